@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AppMenuVolumeDown : AppMenuButton {
+	
+	public UIVolume myUIVolume;
+
+	public override void OnTriggerDepress ()
+	{
+		base.OnTriggerDepress();
+		// Forwards the press to UIVolume after the base press handling.
+		myUIVolume.RemoveVolume();
+		
+	}
+}

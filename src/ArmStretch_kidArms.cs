@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class ArmStretch_kidArms : MonoBehaviour
+{
+	public Transform IkTarget;
+	public Transform Shoulder;
+	public Transform Elbow;
+	public Transform Hand;
+	private float ShoulderElbow;
+	private float ElbowHand;
+	private float baseArmLength;
+	private float stretchValue;
+	/// <summary>
+	/// The rest arm length is measured once. Stretching applies only while the target is farther
+	/// away than this.
+	/// </summary>
+	private void Start()
+	{
+		this.ShoulderElbow = Vector3.Distance(this.Shoulder.position, this.Elbow.position);
+		this.ElbowHand = Vector3.Distance(this.Elbow.position, this.Hand.position);
+		this.baseArmLength = this.ShoulderElbow + this.ElbowHand;
+	}
+	private void FixedUpdate()
+	{
+		float num = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
+		float num2 = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
+		if (num > this.baseArmLength)
+		{
+			// Example: target 3 from the shoulder with a current arm of 2 grows the shoulder
+			// x-scale by 1.5 and shrinks the hand by 2/3 to offset it. The scale multiplies again
+			// on every step the condition holds.
+			this.stretchValue = num / num2;
+			float d = num2 / num;
+			this.Shoulder.transform.localScale = new Vector3(this.Shoulder.transform.localScale.x * this.stretchValue, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
+			this.Hand.transform.localScale = new Vector3(this.Hand.transform.localScale.x * d, this.Hand.transform.localScale.y, this.Hand.transform.localScale.z);
+		}
+	}
+}

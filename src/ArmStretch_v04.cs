@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class ArmStretch_v04 : MonoBehaviour
+{
+	public Transform IkTarget;
+  public Transform Shoulder;
+	public Transform Elbow;
+	public Transform Hand;
+	private float ShoulderElbow;
+	private float ElbowHand;
+	private float baseArmLength;
+	private float stretchValue;
+  
+	private void Start()
+	{
+		this.ShoulderElbow = Vector3.Distance(this.Shoulder.position, this.Elbow.position);
+		this.ElbowHand = Vector3.Distance(this.Elbow.position, this.Hand.position);
+		this.baseArmLength = this.ShoulderElbow + this.ElbowHand;
+	}
+	private void FixedUpdate()
+	{
+		float num = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
+		float num2 = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
+		
+		if (num > this.baseArmLength)
+		{
+			// Joint offsets are multiplied in place, so the stretch compounds on each step while
+			// the target stays out of reach. Example: target 3 with an arm of 2 gives a factor of
+			// 1.5.
+			this.stretchValue = num / num2;
+
+            Hand.localPosition *= this.stretchValue;
+            Elbow.localPosition *= this.stretchValue;
+		}
+		else
+		{
+			this.stretchValue = 1f;
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class ArmTwist_v003 : MonoBehaviour
+{
+	public GameObject handJoint;
+	public GameObject lowerTwistObject;
+	public GameObject upperTwistObject;
+	private Vector3 baseUp;
+	public float lowerInfluence = 0.8f;
+	public float upperInfluence = 0.5f;
+	private void Start()
+	{
+		// The hand's up direction at start is the untwisted reference.
+		this.baseUp = this.handJoint.transform.up;
+	}
+	private void Update()
+	{
+		Vector3 vector = this.handJoint.transform.position - this.lowerTwistObject.transform.position;
+		// Blends from the rest up toward the current hand up. With the defaults the lower twist
+		// follows by 0.8 and the upper by 0.5, which spreads the twist along the arm.
+		Vector3 upwards = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.lowerInfluence);
+		Vector3 upwards2 = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.upperInfluence);
+		Quaternion rotation = Quaternion.LookRotation(vector, upwards);
+		Quaternion rotation2 = Quaternion.LookRotation(vector, upwards2);
+		this.lowerTwistObject.transform.rotation = rotation;
+		this.upperTwistObject.transform.rotation = rotation2;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// NONE is -1, so default(GameMode) is PRACTICE, not NONE.
+/// </summary>
+public enum GameMode
+{
+	NONE = -1,
+	PRACTICE = 0,
+	STORY = 1
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class PointAtTarget : MonoBehaviour {
+	public Transform LookAtTarget;
+	void Update () {
+		// activeSelf ignores a target whose parent is inactive.
+		if(LookAtTarget != null && LookAtTarget.gameObject.activeSelf){
+			Vector3 vector = LookAtTarget.position - this.transform.position;
+			// Rotation is skipped when the offset is not finite.
+			if(float.IsNaN(vector.magnitude) ||  float.IsPositiveInfinity(vector.magnitude) || float.IsNegativeInfinity(vector.magnitude))
+			{
+				return;
+			}
+			this.transform.rotation =Quaternion.LookRotation(vector);
+		}
+	}
+}

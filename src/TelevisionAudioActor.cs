@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no members, so all behaviour comes from AudioActor.
+/// </summary>
+public class TelevisionAudioActor : AudioActor
+{
+
+}

@@ -1,0 +1,29 @@
+using System;
+/// <summary>
+/// Nineteen single-bit values from 1 up to 262144 (bit 18), so every tape together fits in an int
+/// as 524287.
+/// </summary>
+[Flags]
+public enum VHSTape
+{
+	NONE = 0,
+	DOGEND = 1,
+	DOPPLEGANGER = 2,
+	ETERNALSTORY = 4,
+	FIRSTENCOUNTER = 8,
+	GHOULS = 16,
+	MOGLINS = 32,
+	SHOTGUNTUTORIAL = 64,
+	SOMEDOGSGOTOHELL = 128,
+	THEGOOFIES = 256,
+	THENINJAKID = 512,
+	TREASUREHUNTERS = 1024,
+	TIMEBUDDIES = 2048,
+	NOIINIOWA = 4096,
+	RADICALRACERS = 8192,
+	BOOTLOOSE = 16384,
+	TWELVE = 32768,
+	ODETOGMOD = 65536,
+	BEACHJUSTICE = 131072,
+	KAZOOKID = 262144
+}
