@@ -1,0 +1,7 @@
+// Stand-in for Cinema Director (CinemaDirector): base of the actor tracks (TransformTrack in src).
+namespace CinemaDirector
+{
+    public class ActorItemTrack : TimelineTrack
+    {
+    }
+}
