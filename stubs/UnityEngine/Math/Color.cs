@@ -1,0 +1,137 @@
+// Stand-in for UnityEngine.Color: RGBA colour of floats with Unity's named colours and formulas (only what src/ calls).
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public struct Color : IEquatable<Color>
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = 1f;
+        }
+
+        public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
+        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
+        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
+        public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+        public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
+        public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
+        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+
+        /// <summary>The colour converted from sRGB (gamma) to linear space; alpha unchanged.</summary>
+        public Color linear
+        {
+            get { return new Color(GammaToLinear(r), GammaToLinear(g), GammaToLinear(b), a); }
+        }
+
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
+
+        /// <summary>Colour from hue, saturation and value, each 0..1; alpha 1.</summary>
+        public static Color HSVToRGB(float H, float S, float V)
+        {
+            if (S == 0f)
+            {
+                return new Color(V, V, V, 1f);
+            }
+            float h = (H - (float)Math.Floor(H)) * 6f;
+            int sector = (int)Math.Floor(h);
+            float f = h - sector;
+            float p = V * (1f - S);
+            float q = V * (1f - S * f);
+            float t = V * (1f - S * (1f - f));
+            switch (sector % 6)
+            {
+                case 0: return new Color(V, t, p, 1f);
+                case 1: return new Color(q, V, p, 1f);
+                case 2: return new Color(p, V, t, 1f);
+                case 3: return new Color(p, q, V, 1f);
+                case 4: return new Color(t, p, V, 1f);
+                default: return new Color(V, p, q, 1f);
+            }
+        }
+
+        public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
+        public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
+        public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
+        public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+        public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
+        public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
+
+        public static bool operator ==(Color lhs, Color rhs)
+        {
+            float dr = lhs.r - rhs.r;
+            float dg = lhs.g - rhs.g;
+            float db = lhs.b - rhs.b;
+            float da = lhs.a - rhs.a;
+            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+        }
+
+        public static bool operator !=(Color lhs, Color rhs)
+        {
+            return !(lhs == rhs);
+        }
+
+        public static implicit operator Vector4(Color c)
+        {
+            return new Vector4(c.r, c.g, c.b, c.a);
+        }
+
+        public static implicit operator Color(Vector4 v)
+        {
+            return new Color(v.x, v.y, v.z, v.w);
+        }
+
+        public bool Equals(Color other)
+        {
+            return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Color c && Equals(c);
+        }
+
+        public override int GetHashCode()
+        {
+            return r.GetHashCode() ^ (g.GetHashCode() << 2) ^ (b.GetHashCode() >> 2) ^ (a.GetHashCode() >> 1);
+        }
+
+        public override string ToString()
+        {
+            CultureInfo c = CultureInfo.InvariantCulture;
+            return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
+        }
+
+        private static float GammaToLinear(float value)
+        {
+            if (value <= 0.04045f)
+            {
+                return value / 12.92f;
+            }
+            return (float)Math.Pow((value + 0.055f) / 1.055f, 2.4f);
+        }
+    }
+}
