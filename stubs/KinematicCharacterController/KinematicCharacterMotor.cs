@@ -79,7 +79,7 @@ namespace KinematicCharacterController
             for (int i = 0; i < hits.Length; i++)
             {
                 Collider hitCollider = hits[i].collider;
-                if (hitCollider.isTrigger || hitCollider.transform.IsChildOf(transform))
+                if (hitCollider.isTrigger || IsOwnCollider(hitCollider))
                 {
                     continue;
                 }
@@ -91,6 +91,18 @@ namespace KinematicCharacterController
                 }
             }
             return found;
+        }
+
+        private bool IsOwnCollider(Collider hitCollider)
+        {
+            for (Transform t = hitCollider.transform; t != null; t = t.parent)
+            {
+                if (t == transform)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }
