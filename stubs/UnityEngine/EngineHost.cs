@@ -23,8 +23,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         /// <summary>Folder of Application.persistentDataPath and PlayerPrefs.</summary>
         public static string DataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-host-data");
-        /// <summary>Runs after physics moved bodies in a fixed step; set by the physics stand-in.</summary>
-        internal static Action<float> physicsStep;
 
         /// <summary>Exceptions thrown by scripts (logged and skipped, as in Unity); tests check it.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -104,7 +102,7 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.BeginFixed();
                 ForEachBehaviour("FixedUpdate");
-                physicsStep?.Invoke(Time.fixedDeltaTime);
+                Physics.Simulate(Time.fixedDeltaTime);
                 RunCoroutines(Coroutine.Phase.FixedUpdate);
                 Time.EndFixed();
             }
