@@ -21,6 +21,8 @@ namespace UnityEngine
 
         public float sqrMagnitude { get { return x * x + y * y; } }
 
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
