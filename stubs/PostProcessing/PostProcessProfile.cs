@@ -6,8 +6,9 @@ namespace UnityEngine.Rendering.PostProcessing
     /// <summary>
     /// A profile asset: a list of effect settings objects. The same objects are handed out every
     /// time, so values set through one reference are read back through another.
+    /// (An asset, a ScriptableObject in Unity; the engine stand-in has no ScriptableObject yet.)
     /// </summary>
-    public class PostProcessProfile : ScriptableObject
+    public class PostProcessProfile : Object
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 
