@@ -8,7 +8,7 @@ namespace UnityEngine.Rendering.PostProcessing
     /// time, so values set through one reference are read back through another.
     /// (An asset, a ScriptableObject in Unity; the engine stand-in has no ScriptableObject yet.)
     /// </summary>
-    public class PostProcessProfile : Object
+    public class PostProcessProfile : ScriptableObject
     {
         public List<PostProcessEffectSettings> settings = new List<PostProcessEffectSettings>();
 

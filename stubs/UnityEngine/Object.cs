@@ -274,3 +274,15 @@ namespace UnityEngine
         HideAndDontSave = 61
     }
 }
+
+namespace UnityEngine
+{
+    /// <summary>Stand-in for Unity's ScriptableObject: a data asset that lives outside any scene.</summary>
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)System.Activator.CreateInstance(typeof(T), true);
+        }
+    }
+}
