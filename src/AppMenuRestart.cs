@@ -26,7 +26,7 @@ public class AppMenuRestart : AppMenuButton {
 		else if (SceneManager.GetActiveScene().name == "GameWorld")
 		{
 			
-			if (DuckSeasonManager.instance.gameMode == DuckSeasonGameMode.FULLNIGHT)
+			if (DuckSeasonManager.instance.gameMode == GameMode.FULLNIGHT)
 				buttonText.text = "Title";
 			
 			else
@@ -46,7 +46,7 @@ public class AppMenuRestart : AppMenuButton {
 		// the title.
 		if(SceneManager.GetActiveScene().name == "GameWorld")
 		{
-			if(DuckSeasonManager.instance.gameMode == DuckSeasonGameMode.FULLNIGHT)
+			if(DuckSeasonManager.instance.gameMode == GameMode.FULLNIGHT)
 				DuckSeasonManager.instance.LoadTitleScene();
 			else
 				DuckSeasonManager.instance.LoadLivingRoomScene();

@@ -56,7 +56,7 @@ public class AudioGlitchTesting : MonoBehaviour
     private IEnumerator CoWaitToDrop(HandGrabber grabber, HandGrabbable grabbable)
     {
         yield return new WaitForSeconds(0.35f);
-        grabber.Drop(grabbable, default(Vector3));
+        grabber.Drop(false, default(Vector3));
         yield return null;
         Rigidbody rigid = grabbable.GetComponent<Rigidbody>();
         if (rigid != null)

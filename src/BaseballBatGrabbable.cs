@@ -14,11 +14,11 @@ public class BaseballBatGrabbable : HandGrabbable
         dfDirector = FindObjectOfType<DogFightDirector>();
     }
 
-    public void ToggleColliders(bool state)
+    public void ToggleColliders(bool enable)
     {
         for (int i = 0; i < bladeColliders.Length; i++)
         {
-            bladeColliders[i].enabled = state;
+            bladeColliders[i].enabled = enable;
         }
     }
 

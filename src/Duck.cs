@@ -91,7 +91,7 @@ public class Duck : MonoBehaviour
     Quack quack;
     public SWS.splineMove[] splineMove = new SWS.splineMove[4];
     public PlayerScore playerScore;
-    public CustomLevelLoader custLevelLoader;
+    public DuckSeasonLevelLoader custLevelLoader;
     public LoadShotgun loadShotgun;
     public NPC_Control_Dog_Gameworld dogLogic;
     public DuckSeasonMusic duckSeasonMusic;

@@ -935,7 +935,7 @@ public class FPS_PlayerInput : MonoBehaviour
 			}
 			// No manual reload in WARMUP or while already reloading. When canReload is false, the
 			// press is kept in waitingForReload for ReloadFromWait.
-			if (player.GetButtonDown("Reload") && DuckSeasonManager.instance.difficulty != DuckSeasonManager.Diff.WARMUP && !playerControl.IKAnim_GW.GetBool("reloading"))
+			if (player.GetButtonDown("Reload") && DuckSeasonManager.instance.difficulty != Difficulty.EASY && !playerControl.IKAnim_GW.GetBool("reloading"))
 			{
 				if (canReload)
 				{

@@ -5,5 +5,6 @@ public enum GameMode
 {
 	NONE = -1,
 	PRACTICE = 0,
-	STORY = 1
+	STORY = 1,
+	FULLNIGHT = 2
 }

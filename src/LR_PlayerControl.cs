@@ -394,10 +394,10 @@ public class LR_PlayerControl : MonoBehaviour
         GetComponentInChildren<Valve.VR.InteractionSystem.TeleportArc>().material = darkArcMat;
     }
 
-    public void Crouch(bool state)
+    public void Crouch(bool crouch)
     {
         if (sceneType == SceneType.TINY) { return; }
-        if (state) // CROUCH
+        if (crouch) // CROUCH
         {
             if (standRoutine != null)
             {
@@ -859,11 +859,11 @@ public class LR_PlayerControl : MonoBehaviour
     }
 
     // Zoom the camera in or out
-    public void ZoomCamera(bool zoomIn)
+    public void ZoomCamera(bool aiming)
     {
         if (handCam && !startedFocus)
         {
-            StartCoroutine(CoZoomCamera(zoomIn));
+            StartCoroutine(CoZoomCamera(aiming));
         }
     }
 

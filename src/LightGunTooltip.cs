@@ -5,7 +5,7 @@ public class LightGunTooltip : Actor {
 	//basically copied from lookAtTooltip.cs
 
 	// PUBLIC
-	public UITooltip myUITooltip;
+	public UITooltipGameWorld myUITooltip;
 
 	// PRIVATE
 	private float delayedFocusPercent;
@@ -17,7 +17,7 @@ public class LightGunTooltip : Actor {
 
 	protected override void Awake() {
 		base.Awake();
-		myUITooltip = GetComponentInChildren<UITooltip>();
+		myUITooltip = GetComponentInChildren<UITooltipGameWorld>();
 	}
 
 	/// <summary>

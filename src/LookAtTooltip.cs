@@ -8,11 +8,11 @@ public class LookAtTooltip : Actor {
 
 	// PRIVATE
 	float lookAtTime;
-	UITooltip myUITooltip;
+	UITooltipGameWorld myUITooltip;
 
 	protected override void Awake() {
 		base.Awake(); 
-		myUITooltip =  GetComponent<UITooltip> ();
+		myUITooltip =  GetComponent<UITooltipGameWorld> ();
 	}
 
 	void Start()

@@ -253,7 +253,7 @@ public class MasterGameModeControl : MonoBehaviour
 
                 // In one-round play, each round after the first raises the difficulty before the
                 // sign shows the goals.
-                if (DuckSeasonManager.instance.gameMode == GameMode.ONE_ROUND)
+                if (DuckSeasonManager.instance.gameMode == GameMode.PRACTICE)
                 {
                     if (round != 1) IncreaseDuckSanityDifficulty();
                 }
@@ -268,7 +268,7 @@ public class MasterGameModeControl : MonoBehaviour
                 break;
             case GameType.TIMETRIAL:
 
-                if (DuckSeasonManager.instance.gameMode == GameMode.ONE_ROUND)
+                if (DuckSeasonManager.instance.gameMode == GameMode.PRACTICE)
                 {
                     if (round != 1) IncreaseTimeTrialDifficulty();
                 }
@@ -287,7 +287,7 @@ public class MasterGameModeControl : MonoBehaviour
                 break;
             case GameType.FATDUCK:
 
-                if (DuckSeasonManager.instance.gameMode == GameMode.ONE_ROUND)
+                if (DuckSeasonManager.instance.gameMode == GameMode.PRACTICE)
                 {
                     if (round != 1) IncreaseFatDuckDifficulty();
                 }
@@ -302,7 +302,7 @@ public class MasterGameModeControl : MonoBehaviour
                 break;
             case GameType.CHALLENGE:
 
-                if (DuckSeasonManager.instance.gameMode == GameMode.ONE_ROUND)
+                if (DuckSeasonManager.instance.gameMode == GameMode.PRACTICE)
                 {
                     if (round != 1) IncreaseChallengeDifficulty();
                 }
@@ -372,7 +372,7 @@ public class MasterGameModeControl : MonoBehaviour
 
             // Shuffled one-round play follows the same rotation; unshuffled one-round play repeats
             // the same type.
-            if (DuckSeasonManager.instance.gameMode == GameMode.ONE_ROUND && isShuffling)
+            if (DuckSeasonManager.instance.gameMode == GameMode.PRACTICE && isShuffling)
             {
                 switch (DuckSeasonManager.instance.gameType)
                 {

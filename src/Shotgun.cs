@@ -152,7 +152,7 @@ public class Shotgun : MonoBehaviour {
             duckLogic = GameObject.FindWithTag("scripts").GetComponent<Duck>();
         }
         // Easy difficulty turns on auto-reload, which pumps the gun after every shot.
-        if(DuckSeasonManager.instance.difficulty == DuckSeasonManager.GameDifficulty.EASY) {
+        if(DuckSeasonManager.instance.difficulty == Difficulty.EASY) {
             autoReload = true;
             print("Easy difficulty, autoload shotgun initializing");
         }

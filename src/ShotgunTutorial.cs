@@ -84,7 +84,7 @@ public class ShotgunTutorial : MonoBehaviour
 
         if (DuckSeasonManager.instance.gameMode == GameMode.STORY)
         {
-            if (DuckSeasonManager.instance.gameHour == GameHour.MORNING)
+            if (DuckSeasonManager.instance.gameHour == GameHour.NOON)
             {
                 tutorialBoard.SetActive(true);
                 print("Tutorial board active Duck Season manager game hour is " + DuckSeasonManager.instance.gameHour

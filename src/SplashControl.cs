@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 public class SplashControl : MonoBehaviour {
 
-    public CustomLevelLoader loader;
+    public DuckSeasonLevelLoader loader;
     public bool isThisShowcase;
 
 	// Use this for initialization

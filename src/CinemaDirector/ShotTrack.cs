@@ -1,22 +1,6 @@
 using UnityEngine;
 
 namespace CinemaDirector {
-	/// <summary>
-	/// A handler used to notify that the Shot has just ended and cannot deactivated 
-	/// changing the current camera.
-	/// </summary>
-	/// <param name="sender">CinemaShotTrack firing the event</param>
-	/// <param name="e">The current cutscene instance</param>
-	public delegate void ShotEndsEventHandler(object sender, ShotEventArgs e);
-
-	/// <summary>
-	/// A handler used to notify that the Shot has just begun and been activated 
-	/// changing the current/active camera.
-	/// </summary>
-	/// <param name="sender">CinemaShotTrack firing the event</param>
-	/// <param name="e">The current cutscene instance</param>
-	public delegate void ShotBeginsEventHandler(object sender, ShotEventArgs e);
-
 	[TimelineTrack("Shot Track", TimelineTrackGenre.GlobalTrack, CutsceneItemGenre.CameraShot )]
 	public class ShotTrack : TimelineTrack {
 
