@@ -24,7 +24,7 @@ namespace Rewired
 
         protected abstract IExternalTools GetExternalTools();
 
-        protected virtual void Awake()
+        private void Awake()
         {
             DetectPlatform();
             externalTools = GetExternalTools();

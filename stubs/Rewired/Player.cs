@@ -10,10 +10,21 @@ namespace Rewired
     /// </summary>
     public class Player
     {
+        /// <summary>
+        /// A value set by the host is seen from the next frame on; changeFrame is the frame in which
+        /// the button state (value non-zero or not) last changed.
+        /// </summary>
         private sealed class ActionState
         {
             public float value;
+            public float previousValue;
+            public int valueFrame;
             public int changeFrame = -1;
+
+            public float Current
+            {
+                get { return Time.frameCount >= valueFrame ? value : previousValue; }
+            }
         }
 
         private readonly Dictionary<string, ActionState> actions = new Dictionary<string, ActionState>();
@@ -37,13 +48,13 @@ namespace Rewired
         public bool GetButtonDown(string actionName)
         {
             ActionState state = Find(actionName);
-            return state != null && state.value != 0f && state.changeFrame == Time.frameCount;
+            return state != null && state.changeFrame == Time.frameCount && state.Current != 0f;
         }
 
         public bool GetButtonUp(string actionName)
         {
             ActionState state = Find(actionName);
-            return state != null && state.value == 0f && state.changeFrame == Time.frameCount;
+            return state != null && state.changeFrame == Time.frameCount && state.Current == 0f;
         }
 
         public float GetAxis(string actionName)
@@ -80,17 +91,26 @@ namespace Rewired
                 state = new ActionState();
                 actions[actionName] = state;
             }
-            if ((state.value != 0f) != (value != 0f))
+            float seen = state.Current;
+            int nextFrame = Time.frameCount + 1;
+            if ((seen != 0f) != (value != 0f))
             {
-                state.changeFrame = Time.frameCount + 1;
+                state.changeFrame = nextFrame;
             }
+            else if (state.changeFrame == nextFrame)
+            {
+                // Pressed and released again before the frame saw it: no edge.
+                state.changeFrame = -1;
+            }
+            state.previousValue = seen;
             state.value = value;
+            state.valueFrame = nextFrame;
         }
 
         private float GetValue(string actionName)
         {
             ActionState state = Find(actionName);
-            return state != null ? state.value : 0f;
+            return state != null ? state.Current : 0f;
         }
 
         private ActionState Find(string actionName)

@@ -1,5 +1,6 @@
 // Stand-in for Rewired (ReInput): plain replacement with only the members that src/ calls, plus host setters.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Rewired
 {
@@ -9,6 +10,12 @@ namespace Rewired
     public static class ReInput
     {
         private static readonly PlayerHelper playerHelper = new PlayerHelper();
+
+        static ReInput()
+        {
+            // The engine host's reset (between tests) forgets all players and their state.
+            EngineHost.ResetHooks += playerHelper.Clear;
+        }
 
         public static PlayerHelper players
         {
@@ -67,12 +74,6 @@ namespace Rewired
         public static float GetVibration(int playerId, int motorIndex)
         {
             return players.GetPlayer(playerId).GetMotorLevel(motorIndex);
-        }
-
-        // Host: forgets all players and their state (between tests).
-        public static void Reset()
-        {
-            playerHelper.Clear();
         }
     }
 }
