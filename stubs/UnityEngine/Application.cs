@@ -56,6 +56,19 @@ namespace UnityEngine
         }
     }
 
+    public static class SystemInfo
+    {
+        public static string deviceName
+        {
+            get { return System.Environment.MachineName; }
+        }
+
+        public static string deviceModel
+        {
+            get { return "PC"; }
+        }
+    }
+
     public class Logger
     {
         public bool logEnabled { get; set; } = true;
