@@ -39,8 +39,9 @@ namespace Steamworks
             QueueCallback(data);
         }
 
-        // Host: forgets everything (stats, achievements, leaderboards, queued results, registered callbacks), as between tests.
-        public static void HostReset()
+        // Forgets everything (stats, achievements, leaderboards, queued results, registered callbacks);
+        // runs on EngineHost.Reset() (see SteamManager).
+        internal static void Reset()
         {
             s_Queue.Clear();
             s_Callbacks.Clear();

@@ -1,5 +1,6 @@
 // Stand-in for the SteamManager script that comes with Steamworks.NET (global namespace): starts the local
 // Steam client and runs its callbacks every frame. src/ reads only SteamManager.Initialized.
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Steamworks;
 
@@ -26,6 +27,17 @@ public class SteamManager : MonoBehaviour
             }
             return s_Instance;
         }
+    }
+
+    // A host reset drops every object and starts a fresh player: the Steam client starts afresh too.
+    [ModuleInitializer]
+    internal static void HookHostReset()
+    {
+        EngineHost.ResetHooks += () =>
+        {
+            s_Instance = null;
+            SteamAPI.Reset();
+        };
     }
 
     void Awake()
