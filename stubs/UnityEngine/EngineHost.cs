@@ -66,6 +66,12 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, key and timer, as a fresh start of the player.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components)
+                    c.destroyed = true;
+            }
             objects.Clear();
             Errors.Clear();
             pendingDestroy.Clear();
