@@ -431,6 +431,7 @@ namespace UnityEngine
                     copy.components.Add(cc);
                     if (c is Behaviour b)
                         ((Behaviour)cc).enabledFlag = b.enabledFlag;
+                    cc.OnAddedInternal();
                 }
                 map[c] = cc;
             }
