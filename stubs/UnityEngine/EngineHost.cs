@@ -23,8 +23,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         /// <summary>Folder of Application.persistentDataPath and PlayerPrefs.</summary>
         public static string DataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-host-data");
-        /// <summary>Runs after physics moved bodies in a fixed step; set by the physics stand-in.</summary>
-        internal static Action<float> physicsStep;
 
         /// <summary>Exceptions thrown by scripts (logged and skipped, as in Unity); tests check it.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -66,6 +64,12 @@ namespace UnityEngine
         /// <summary>Clears every object, scene, key and timer, as a fresh start of the player.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components)
+                    c.destroyed = true;
+            }
             objects.Clear();
             Errors.Clear();
             pendingDestroy.Clear();
@@ -104,7 +108,7 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.BeginFixed();
                 ForEachBehaviour("FixedUpdate");
-                physicsStep?.Invoke(Time.fixedDeltaTime);
+                Physics.Simulate(Time.fixedDeltaTime);
                 RunCoroutines(Coroutine.Phase.FixedUpdate);
                 Time.EndFixed();
             }
