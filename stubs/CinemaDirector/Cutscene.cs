@@ -128,7 +128,7 @@ namespace CinemaDirector
             }
         }
 
-        public TrackGroup[] GetTrackGroups()
+        private TrackGroup[] GetTrackGroups()
         {
             return GetComponentsInChildren<TrackGroup>();
         }

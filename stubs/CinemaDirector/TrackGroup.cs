@@ -9,7 +9,7 @@ namespace CinemaDirector
     /// </summary>
     public class TrackGroup : MonoBehaviour
     {
-        public TimelineTrack[] GetTracks()
+        private TimelineTrack[] GetTracks()
         {
             return GetComponentsInChildren<TimelineTrack>();
         }

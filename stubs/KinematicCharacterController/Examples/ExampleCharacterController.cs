@@ -5,8 +5,9 @@ namespace KinematicCharacterController.Examples
 {
     /// <summary>
     /// SetMoveInput gives the wished direction (its length, at most 1, scales MaxMoveSpeed); Jump
-    /// asks for a jump, done on the next frame if the motor stands on ground. While in the air the
-    /// character keeps its horizontal input and falls by Gravity (downward acceleration). Disabled, it gives no velocity.
+    /// asks for a jump, done on the motor's next step if it stands on ground. In the air the
+    /// character keeps its horizontal input and falls by Gravity (a downward acceleration).
+    /// While disabled it gives the motor no velocity. It needs its motor on the same object.
     /// </summary>
     public class ExampleCharacterController : MonoBehaviour, ICharacterController
     {
@@ -28,11 +29,18 @@ namespace KinematicCharacterController.Examples
         }
 
         /// <summary>
-        /// The wished move in world space; only its horizontal part is used.
+        /// The wished move in world space: it is laid flat on the ground plane keeping its length,
+        /// so a direction taken from a camera that looks down still walks at full speed.
         /// </summary>
         public void SetMoveInput(Vector3 input)
         {
-            moveInput = Vector3.ClampMagnitude(Vector3.ProjectOnPlane(input, Vector3.up), 1f);
+            Vector3 flat = Vector3.ProjectOnPlane(input, Vector3.up);
+            if (flat.sqrMagnitude < 1e-8f)
+            {
+                moveInput = Vector3.zero;
+                return;
+            }
+            moveInput = Vector3.ClampMagnitude(flat.normalized * input.magnitude, 1f);
         }
 
         public void Jump()
