@@ -1,0 +1,10 @@
+// Stand-in for SteamVR (SteamVR_Overlay): only the key prefix that overlays are named with.
+using UnityEngine;
+
+public class SteamVR_Overlay : MonoBehaviour
+{
+    public static string key
+    {
+        get { return "unity:" + Application.productName; }
+    }
+}
