@@ -110,6 +110,11 @@ namespace Valve.VR
         private static readonly CVRSystem system = new CVRSystem();
         private static readonly CVROverlay overlay = new CVROverlay();
 
+        static OpenVR()
+        {
+            UnityEngine.EngineHost.ResetHooks += overlay.Reset;
+        }
+
         public static CVRSystem System
         {
             get { return system; }
@@ -172,7 +177,7 @@ namespace Valve.VR
             dashboardVisible = visible;
         }
 
-        // Forgets every overlay; part of SteamVR_Controller.ResetAll.
+        // Forgets every overlay when the host resets the world.
         internal void Reset()
         {
             overlays.Clear();

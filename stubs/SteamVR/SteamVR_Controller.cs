@@ -33,7 +33,7 @@ public class SteamVR_Controller
         private int hairTriggerChangeFrame = -1;
         private readonly int index;
 
-        public Device(int i)
+        internal Device(int i)
         {
             index = i;
             for (int bit = 0; bit < pressChangeFrame.Length; bit++)
@@ -199,6 +199,11 @@ public class SteamVR_Controller
 
     private static Device[] devices;
 
+    static SteamVR_Controller()
+    {
+        EngineHost.ResetHooks += Reset;
+    }
+
     // Null when the index is not a device slot (for example -1, "no device").
     public static Device Input(int deviceIndex)
     {
@@ -268,15 +273,13 @@ public class SteamVR_Controller
         Input(deviceIndex).SetAxis(axisId, value);
     }
 
-    // Host: forgets every device, overlay and event listener (with the world reset between tests).
-    public static void ResetAll()
+    // Forgets every device when the host resets the world.
+    private static void Reset()
     {
         devices = null;
         for (int i = 0; i < SteamVR.connected.Length; i++)
         {
             SteamVR.connected[i] = false;
         }
-        OpenVR.Overlay.Reset();
-        SteamVR_Events.Reset();
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for SteamVR (SteamVR_Events): events with listeners, and Actions that listen while enabled.
 using System.Collections.Generic;
+using UnityEngine;
 using Valve.VR;
 
 public static class SteamVR_Events
@@ -144,6 +145,11 @@ public static class SteamVR_Events
 
     private static readonly Dictionary<EVREventType, Event<VREvent_t>> systemEvents = new Dictionary<EVREventType, Event<VREvent_t>>();
 
+    static SteamVR_Events()
+    {
+        EngineHost.ResetHooks += Reset;
+    }
+
     public static Action DeviceConnectedAction(global::System.Action<int, bool> action)
     {
         return new Action<int, bool>(DeviceConnected, action);
@@ -164,7 +170,8 @@ public static class SteamVR_Events
         SystemEvent(eventType).Send(vrEvent);
     }
 
-    internal static void Reset()
+    // Drops every listener when the host resets the world.
+    private static void Reset()
     {
         DeviceConnected.Clear();
         InputFocus.Clear();

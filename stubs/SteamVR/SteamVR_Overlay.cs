@@ -3,8 +3,5 @@ using UnityEngine;
 
 public class SteamVR_Overlay : MonoBehaviour
 {
-    public static string key
-    {
-        get { return "unity:" + Application.productName; }
-    }
+    public const string key = "unity:overlay";
 }

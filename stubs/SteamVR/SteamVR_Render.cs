@@ -4,8 +4,6 @@ using Valve.VR;
 
 public class SteamVR_Render : MonoBehaviour
 {
-    private static SteamVR_Render _instance;
-
     public ETrackingUniverseOrigin trackingSpace = ETrackingUniverseOrigin.TrackingUniverseStanding;
 
     // The one in the scene, made on first use when there is none.
@@ -13,15 +11,12 @@ public class SteamVR_Render : MonoBehaviour
     {
         get
         {
-            if (_instance == null)
+            SteamVR_Render render = FindObjectOfType<SteamVR_Render>();
+            if (render == null)
             {
-                _instance = FindObjectOfType<SteamVR_Render>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject("[SteamVR]").AddComponent<SteamVR_Render>();
-                }
+                render = new GameObject("[SteamVR]").AddComponent<SteamVR_Render>();
             }
-            return _instance;
+            return render;
         }
     }
 
