@@ -44,7 +44,7 @@ namespace UnityEngine
     }
 
     /// <summary>Script attached to an Animator state; told when the state is entered, updated and left.</summary>
-    public abstract class StateMachineBehaviour : Object
+    public abstract class StateMachineBehaviour : ScriptableObject
     {
         /// <summary>Each Animator runs its own copy, as Unity gives each animator instance its own behaviours.</summary>
         internal StateMachineBehaviour CopyForAnimator()
@@ -170,6 +170,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) { bools[name] = false; }
 
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
+        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f); }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
@@ -294,9 +295,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Legacy animation component: plays its clip for the clip's length in host (scaled) time.</summary>
+    /// <summary>Legacy animation component: plays a clip for the clip's length in host (scaled) time.</summary>
     public class Animation : Behaviour
     {
+        List<AnimationClip> namedClips = new List<AnimationClip>();
         float startTime = float.NegativeInfinity;
         AnimationClip playingClip;
 
@@ -307,11 +309,32 @@ namespace UnityEngine
             get { return isActiveAndEnabled && playingClip != null && Time.time - startTime < playingClip.length; }
         }
 
+        /// <summary>Adds a clip that Play(name) can play under that name.</summary>
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            AnimationClip named = AnimationClip.Create(newName, clip.length);
+            namedClips.RemoveAll(c => c.name == newName);
+            namedClips.Add(named);
+        }
+
         public bool Play()
         {
-            if (clip == null || !isActiveAndEnabled)
+            return Begin(clip);
+        }
+
+        public bool Play(string animation)
+        {
+            AnimationClip found = namedClips.Find(c => c.name == animation);
+            if (found == null && clip != null && clip.name == animation)
+                found = clip;
+            return Begin(found);
+        }
+
+        bool Begin(AnimationClip toPlay)
+        {
+            if (toPlay == null || !isActiveAndEnabled)
                 return false;
-            playingClip = clip;
+            playingClip = toPlay;
             startTime = Time.time;
             return true;
         }

@@ -293,7 +293,7 @@ namespace UnityEngine.Audio
         readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
         readonly List<AudioMixerSnapshot> snapshots = new List<AudioMixerSnapshot>();
 
-        /// <summary>Host: the snapshot last transitioned to.</summary>
+        // Host: the snapshot last transitioned to (the first one until then).
         public AudioMixerSnapshot activeSnapshot { get; internal set; }
 
         // Host: a mixer asset with its group paths ("Master/Game SFX/Music") and snapshot names.

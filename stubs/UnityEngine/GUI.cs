@@ -22,4 +22,23 @@ namespace UnityEngine
         {
         }
     }
+
+    public enum EventType
+    {
+        Repaint = 7,
+        Layout = 8
+    }
+
+    /// <summary>The GUI event being processed; nothing is drawn here, so it is always a repaint.</summary>
+    public class Event
+    {
+        static readonly Event repaint = new Event { type = EventType.Repaint };
+
+        public EventType type { get; private set; }
+
+        public static Event current
+        {
+            get { return repaint; }
+        }
+    }
 }

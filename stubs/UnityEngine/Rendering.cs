@@ -12,10 +12,10 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
 
-        /// <summary>Visible to no camera: nothing is drawn.</summary>
+        /// <summary>Enabled, active and its position inside the view of an enabled camera (nothing is drawn).</summary>
         public bool isVisible
         {
-            get { return false; }
+            get { return enabled && gameObject.activeInHierarchy && Camera.AnySees(transform.position); }
         }
 
         public Material sharedMaterial
@@ -117,16 +117,6 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh
-        {
-            get { return mesh; }
-            set { mesh = value; }
-        }
-    }
-
-    public sealed class Mesh : Object
-    {
     }
 
     public class Shader : Object
@@ -153,10 +143,7 @@ namespace UnityEngine
         }
 
         public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalFloat(int nameID, float value) { globals[nameID] = value; }
         public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalColor(int nameID, Color value) { globals[nameID] = value; }
-        public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalVector(int nameID, Vector4 value) { globals[nameID] = value; }
 
         public static float GetGlobalFloat(string name) { return globals.TryGetValue(PropertyToID(name), out object v) && v is float f ? f : 0f; }
@@ -168,11 +155,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps the colours, floats, textures and keywords set on it, by property name.</summary>
+    /// <summary>Keeps the colours, floats and textures set on it, by property name.</summary>
     public class Material : Object
     {
         readonly Dictionary<int, object> properties = new Dictionary<int, object>();
-        readonly HashSet<string> keywords = new HashSet<string>();
 
         public Shader shader { get; set; }
 
@@ -187,12 +173,12 @@ namespace UnityEngine
             shader = source.shader;
             foreach (KeyValuePair<int, object> pair in source.properties)
                 properties[pair.Key] = pair.Value;
-            keywords.UnionWith(source.keywords);
         }
 
+        /// <summary>The main colour: white until set, as in Unity's shaders.</summary>
         public Color color
         {
-            get { return GetColor("_Color"); }
+            get { return Get(Shader.PropertyToID("_Color"), Color.white); }
             set { SetColor("_Color", value); }
         }
 
@@ -207,17 +193,11 @@ namespace UnityEngine
             return properties.TryGetValue(id, out object v) && v is T t ? t : fallback;
         }
 
-        public bool HasProperty(string name) { return properties.ContainsKey(Shader.PropertyToID(name)); }
-
         public void SetColor(string name, Color value) { properties[Shader.PropertyToID(name)] = value; }
-        public void SetColor(int nameID, Color value) { properties[nameID] = value; }
         public Color GetColor(string name) { return Get(Shader.PropertyToID(name), new Color(0f, 0f, 0f, 0f)); }
-        public Color GetColor(int nameID) { return Get(nameID, new Color(0f, 0f, 0f, 0f)); }
 
         public void SetFloat(string name, float value) { properties[Shader.PropertyToID(name)] = value; }
-        public void SetFloat(int nameID, float value) { properties[nameID] = value; }
         public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
-        public float GetFloat(int nameID) { return Get(nameID, 0f); }
 
         public void SetTexture(string name, Texture value) { properties[Shader.PropertyToID(name)] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
@@ -226,10 +206,6 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) { return Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { properties[Shader.PropertyToID(name + "_ST.scale")] = value; }
         public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), new Vector2(1f, 1f)); }
-
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
         /// <summary>Nothing is drawn: always true.</summary>
         public bool SetPass(int pass)
@@ -253,26 +229,14 @@ namespace UnityEngine
         }
     }
 
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
-
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-
-        public int depth { get; set; }
 
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
         }
 
         public bool Create()
@@ -289,23 +253,10 @@ namespace UnityEngine
         {
             isPlaying = true;
         }
-
-        public void Stop()
-        {
-            isPlaying = false;
-        }
     }
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
-        }
     }
 
     public class TextMesh : Component
@@ -324,7 +275,6 @@ namespace UnityEngine
         public static void End() { }
         public static void Color(Color c) { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void Vertex(Vector3 v) { }
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
@@ -354,6 +304,7 @@ namespace UnityEngine
     }
 }
 
+// The scripts only import UnityEngine.Rendering and UnityEngine.Sprites; one type stands in each.
 namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode
@@ -369,9 +320,5 @@ namespace UnityEngine.Sprites
 {
     public static class DataUtility
     {
-        public static Vector4 GetOuterUV(Sprite sprite)
-        {
-            return new Vector4(0f, 0f, 1f, 1f);
-        }
     }
 }

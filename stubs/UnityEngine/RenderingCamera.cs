@@ -5,11 +5,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
+        const float farClipPlane = 1000f;
+
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
-        public RenderTexture targetTexture { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
 
         /// <summary>The first enabled camera on an active GameObject tagged "MainCamera".</summary>
@@ -29,17 +27,17 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth
+        int pixelWidth
         {
-            get { return targetTexture != null ? targetTexture.width : Screen.width; }
+            get { return Screen.width; }
         }
 
-        public int pixelHeight
+        int pixelHeight
         {
-            get { return targetTexture != null ? targetTexture.height : Screen.height; }
+            get { return Screen.height; }
         }
 
-        public float aspect
+        float aspect
         {
             get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
         }
@@ -70,25 +68,36 @@ namespace UnityEngine
             return new Ray(transform.position + direction * nearClipPlane, direction);
         }
 
+        /// <summary>True if an enabled camera on an active GameObject has the point inside its view.</summary>
+        internal static bool AnySees(Vector3 position)
+        {
+            foreach (GameObject go in EngineHost.objects)
+            {
+                if (go.destroyed || !go.activeInHierarchy)
+                    continue;
+                foreach (Component c in go.components)
+                    if (c is Camera cam && !cam.destroyed && cam.enabled && cam.Sees(position))
+                        return true;
+            }
+            return false;
+        }
+
+        bool Sees(Vector3 position)
+        {
+            Vector3 screen = WorldToScreenPoint(position);
+            return screen.z >= nearClipPlane && screen.z <= farClipPlane
+                && screen.x >= 0f && screen.x <= pixelWidth && screen.y >= 0f && screen.y <= pixelHeight;
+        }
+
         public void Render()
         {
         }
     }
 
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point,
-        Area
-    }
-
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
         public int cullingMask { get; set; } = -1;
     }
 }

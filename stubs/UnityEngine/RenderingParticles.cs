@@ -1,5 +1,6 @@
 // Stand-in for Unity's ParticleSystem: nothing is drawn, but particles are counted: emitted at emissionRate per
 // second while playing (or by Emit), each living startLifetime seconds of host (scaled) time, at most maxParticles.
+// A system that plays on awake starts in the first frame its GameObject is active.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,14 +13,38 @@ namespace UnityEngine
         float playStart;
         float simulatedUntil;
         float emissionDebt;
+        float rate = 10f;
+        int maxCount = 1000;
         bool subEmittersEnabled = true;
+
+        public ParticleSystem()
+        {
+            FrameTicker.Ensure();
+        }
 
         public bool playOnAwake { get; set; } = true;
         public bool loop { get; set; } = true;
         public float duration { get; set; } = 5f;
         public float startLifetime { get; set; } = 5f;
-        public float emissionRate { get; set; } = 10f;
-        public int maxParticles { get; set; } = 1000;
+        public float emissionRate
+        {
+            get { return rate; }
+            set
+            {
+                Simulate();
+                rate = value;
+            }
+        }
+
+        public int maxParticles
+        {
+            get { return maxCount; }
+            set
+            {
+                Simulate();
+                maxCount = value;
+            }
+        }
         public Color startColor { get; set; } = Color.white;
 
         public SubEmittersModule subEmitters
@@ -96,12 +121,12 @@ namespace UnityEngine
         void Spawn(float birth)
         {
             deathTimes.RemoveAll(t => t <= birth);
-            if (deathTimes.Count < maxParticles)
+            if (deathTimes.Count < maxCount)
                 deathTimes.Add(birth + startLifetime);
         }
 
         /// <summary>Brings the particles up to the current time: births from the emission rate, deaths by lifetime.</summary>
-        void Simulate()
+        internal void Simulate()
         {
             float now = Time.time;
             if (!started && playOnAwake && gameObject.activeInHierarchy)
@@ -111,16 +136,16 @@ namespace UnityEngine
                 playStart = now;
                 simulatedUntil = now;
             }
-            if (playing && emissionRate > 0f && now > simulatedUntil)
+            if (playing && rate > 0f && now > simulatedUntil)
             {
                 float from = Mathf.Max(simulatedUntil, playStart);
                 float to = loop ? now : Mathf.Min(now, playStart + duration);
                 if (to > from)
                 {
-                    float total = emissionDebt + (to - from) * emissionRate;
+                    float total = emissionDebt + (to - from) * rate;
                     int births = (int)total;
                     for (int k = 1; k <= births; k++)
-                        Spawn(from + (k - emissionDebt) / emissionRate);
+                        Spawn(from + (k - emissionDebt) / rate);
                     emissionDebt = total - births;
                 }
             }
