@@ -159,6 +159,7 @@ namespace UnityEngine
                 return replacement;
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            FillSerializedDefaults(c);
             c.gameObject = this;
             components.Add(c);
             c.OnAddedInternal();
@@ -376,6 +377,30 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>As Unity's serializer does, a serialized field left null gets an empty value: a new instance of a
+        /// serializable class (UnityEvent, ...), an empty list or array, an empty string.</summary>
+        static void FillSerializedDefaults(object component)
+        {
+            for (Type t = component.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(component) != null)
+                        continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
+                        continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string))
+                        f.SetValue(component, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1 && !typeof(Delegate).IsAssignableFrom(ft.GetElementType()))
+                        f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        f.SetValue(component, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        f.SetValue(component, Activator.CreateInstance(ft));
+                }
+        }
+
         internal void MoveToScene(Scene target)
         {
             sceneHandle = target;
@@ -427,6 +452,7 @@ namespace UnityEngine
                 else
                 {
                     cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                    FillSerializedDefaults(cc);
                     cc.gameObject = copy;
                     copy.components.Add(cc);
                     if (c is Behaviour b)

@@ -268,7 +268,7 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-        internal void CopyLocalTo(Transform other)
+        internal virtual void CopyLocalTo(Transform other)
         {
             other.localPositionValue = localPositionValue;
             other.localRotationValue = localRotationValue;
