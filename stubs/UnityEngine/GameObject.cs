@@ -81,6 +81,13 @@ namespace UnityEngine
             get { return sceneHandle; }
         }
 
+        [Obsolete("GameObject.active is obsolete. Use GameObject.SetActive(), GameObject.activeSelf or GameObject.activeInHierarchy.")]
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
         public bool activeSelf
         {
             get { return activeSelfFlag; }
