@@ -57,7 +57,7 @@ public class SteamVR_ControllerManager : MonoBehaviour
                 return i;
             }
         }
-        return (int)SteamVR_TrackedObject.EIndex.None;
+        return SteamVR_TrackedObject.EIndex.None;
     }
 
     private static void Assign(GameObject target, int deviceIndex)

@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class SteamVR_TrackedObject : MonoBehaviour
 {
-    // Device slot numbers; any slot casts in from its int.
-    public enum EIndex
+    // The callers compare the index with ints and with EIndex.None, so the index is an int.
+    public static class EIndex
     {
-        None = -1
+        public const int None = -1;
     }
 
-    public EIndex index = EIndex.None;
+    public int index = EIndex.None;
 
     // The tracking space; when unset, the parent is.
     public Transform origin;
@@ -19,7 +19,7 @@ public class SteamVR_TrackedObject : MonoBehaviour
 
     public void SetDeviceIndex(int index)
     {
-        this.index = (EIndex)index;
+        this.index = index;
     }
 
     private void Update()
