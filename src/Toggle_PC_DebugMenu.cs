@@ -19,7 +19,7 @@ public class Toggle_PC_DebugMenu : MonoBehaviour
 
     public void InitializeAndDisable()
     {
-        SetFirstSelected(false);
+        ShowPage(false);
         gameObject.SetActive(false);
     }
 
@@ -38,6 +38,17 @@ public class Toggle_PC_DebugMenu : MonoBehaviour
     /// </summary>
     public void SetFirstSelected(bool debug)
     {
+        ShowPage(debug);
+
+        EventSystem eventSystem = EventSystem.current;
+        if (eventSystem != null)
+        {
+            eventSystem.SetSelectedGameObject(isDebugShowing ? debugFirstSelected : optionsFirstSelected);
+        }
+    }
+
+    void ShowPage(bool debug)
+    {
         isDebugShowing = debug && (DuckSeasonManager.instance.IsDeveloperToolsEnabled() || DuckSeasonManager.instance.isAllEndingsComplete);
 
         if (optionsMenu != null)
@@ -47,12 +58,6 @@ public class Toggle_PC_DebugMenu : MonoBehaviour
         if (debugMenu != null)
         {
             debugMenu.SetActive(isDebugShowing);
-        }
-
-        EventSystem eventSystem = EventSystem.current;
-        if (eventSystem != null)
-        {
-            eventSystem.SetSelectedGameObject(isDebugShowing ? debugFirstSelected : optionsFirstSelected);
         }
     }
 }
