@@ -11,6 +11,28 @@ namespace UnityEngine
         public float x;
         public float y;
 
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return x;
+                    case 1: return y;
+                    default: throw new System.IndexOutOfRangeException("Invalid Vector2 index!");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: x = value; break;
+                    case 1: y = value; break;
+                    default: throw new System.IndexOutOfRangeException("Invalid Vector2 index!");
+                }
+            }
+        }
+
         public Vector2(float x, float y)
         {
             this.x = x;
