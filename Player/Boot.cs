@@ -1,0 +1,32 @@
+// The engine's part of starting the game: what Unity does with the first scene. It creates the boot objects with
+// the references their Awake reads (the scene would hold them), then activates them.
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+
+public static class Boot
+{
+    /// <summary>Creates DuckSeasonManager (with its scene-loader prefab and post-processing profile) and SplashControl.</summary>
+    public static DuckSeasonManager CreateBootObjects()
+    {
+        GameObject loaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
+
+        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+        profile.AddSettings<Bloom>();
+        profile.AddSettings<MotionBlur>();
+        profile.AddSettings<Grain>();
+        profile.AddSettings<Vignette>();
+        profile.AddSettings<ChromaticAberration>();
+        profile.AddSettings<LensDistortion>();
+        profile.AddSettings<AutoExposure>();
+
+        GameObject managerObject = new GameObject("DuckSeasonManager");
+        managerObject.SetActive(false);
+        DuckSeasonManager manager = managerObject.AddComponent<DuckSeasonManager>();
+        manager.SceneLoaderPrefab = loaderPrefab;
+        manager.postProcessProfile = profile;
+        managerObject.SetActive(true);
+
+        new GameObject("Splash").AddComponent<SplashControl>();
+        return manager;
+    }
+}
