@@ -73,8 +73,13 @@ public class LightgunGrabbable : HandGrabbable
 
     public Transform midnightSocket;
 
-    protected void Awake()
+    protected override void Awake()
     {
+        base.Awake();
+        if (televisionInputReciever == null)
+        {
+            televisionInputReciever = FindObjectOfType<TelevisionInputReciever>();
+        }
         // The gun starts uncharged and becomes ready after RechargeTime.
         StartCoroutine(CoWaitAndCharge(RechargeTime));
     }
@@ -92,8 +97,6 @@ public class LightgunGrabbable : HandGrabbable
         switch (fireMode)
         {
             case FireMode.TELEVISION:
-                // The null check is on the channel manager, but the input receiver is the one
-                // called.
                 if (televisionChannelManager != null)
                 {
                     televisionInputReciever.SetTriggerPressed(false);

@@ -41,10 +41,9 @@ public class PickUpShotgun : MonoBehaviour {
 
 	void Update () {
 
-		// Guarded by the left index but reads the forward controller's device.
 		if (VRController.leftIndex != -1)
 		{
-			SteamVR_Controller.Device device = SteamVR_Controller.Input((int)contAssign.forwardController.index);
+			SteamVR_Controller.Device device = SteamVR_Controller.Input(VRController.leftIndex);
 			if (device.GetPressDown(Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger) && currentHand != null)
 
 			{
@@ -73,10 +72,9 @@ public class PickUpShotgun : MonoBehaviour {
 
 
 
-		// Guarded by the right index but reads the rear controller's device.
 		if (VRController.rightIndex != -1)
 		{
-			SteamVR_Controller.Device device = SteamVR_Controller.Input((int)contAssign.rearController.index);
+			SteamVR_Controller.Device device = SteamVR_Controller.Input(VRController.rightIndex);
 			if (device.GetPressDown(Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger) && currentHand != null)
 			{
 				if (currentHand.tag == "rHand")

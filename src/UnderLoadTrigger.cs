@@ -65,10 +65,10 @@ public class UnderLoadTrigger : MonoBehaviour {
 
 	void OnTriggerEnter (Collider other) {
 		if (other.tag == "loadShell") {
-			// Releases the shell from the left hand unless the touchpad is held or the gun is
+			// Releases the shell from the forward hand unless the touchpad is held or the gun is
 			// full.
-			if(VRController.leftIndex != -1) {
-				var cont = SteamVR_Controller.Input(VRController.leftIndex);
+			if(loadShotgun.contAssign.fControllerReady) {
+				var cont = SteamVR_Controller.Input((int)loadShotgun.contAssign.forwardController.index);
 				if(!cont.GetPress (Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad) && shotgun.ammo < shotgun.fullAmount) {
 					pump.shellInHand = false;
 					loadShotgun.holdShell = false;
