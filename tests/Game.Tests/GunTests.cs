@@ -172,7 +172,7 @@ public class GunTests : World
         contAssign.leftUIHand = contAssign.rightUIHand = menuHands.GetComponent<UIHand>();
         s.score = Fill(player.GetComponent<PlayerScore>());
 
-        GameObject scripts = Inactive("Scripts", typeof(Duck), typeof(DuckSeasonMusic));
+        GameObject scripts = Inactive("Scripts", typeof(Duck), typeof(DuckSeasonMusic), typeof(DuckPool));
         scripts.tag = "scripts";
         // The round logic is another job's: only the hit bookkeeping that the shot calls runs here.
         s.duckLogic = Fill(scripts.GetComponent<Duck>());
@@ -221,6 +221,8 @@ public class GunTests : World
         s.shotgun.contAssign = contAssign;
         s.shotgun.tutorial = s.tutorial;
         s.shotgun.gunTip = Child(gun, "GunTip", new Vector3(0f, 0f, -0.5f)).transform;
+        // The gun starts with a round chambered, so the scene holds it ejectable.
+        s.shotgun.ejectable = true;
         Fill(s.shotgun);
 
         s.pump.enabled = false;
@@ -259,11 +261,16 @@ public class GunTests : World
         s.loader.contAssign = contAssign;
         s.loader.trackedObj = contAssign.forwardController;
         s.loader.boxShell = new GameObject[0];
-        s.loader.grabShell = CreateShell(null, "GrabShell").gameObject;
-        s.loader.grabShell.GetComponent<LoaderShell>().grabber = true;
-        s.loader.grabShell.SetActive(false);
+        s.loader.grabShell = EngineHost.CreatePrefab("GrabShell", typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer), typeof(AudioSource), typeof(LoaderShell));
+        s.loader.grabShell.GetComponent<BoxCollider>().size = Vector3.one * 0.03f;
+        LoaderShell grabShell = s.loader.grabShell.GetComponent<LoaderShell>();
+        grabShell.grabber = true;
+        grabShell.shellAudio = grabShell.summonAudio = s.loader.grabShell.GetComponent<AudioSource>();
+        grabShell.spentRend = s.loader.grabShell.GetComponent<MeshRenderer>();
         s.loader.gunRend = new MeshRenderer[0];
         s.loader.loadShellTrans = Child(forward, "ShellInHand", Vector3.zero).transform;
+        s.loader.handGrabShellCollider = Trigger<BoxCollider>(forward, Vector3.one * 0.05f);
+        s.loader.handGrabShellCollider.enabled = false;
         Fill(s.loader);
 
         underLoad.loadShotgun = s.loader;
@@ -305,6 +312,7 @@ public class GunTests : World
         s.duck.duckLogic = s.duckLogic;
         s.duck.score = s.score;
         s.duck.contAssign = contAssign;
+        s.duck.pool = scripts.GetComponent<DuckPool>();
         s.duck.gunTip = s.shotgun.gunTip;
         s.duck.waterTakeOffClip = s.duck.grassTakeOffClip = new AudioClip[2];
         s.duck.duckHitClip = new AudioClip[3];
@@ -336,6 +344,7 @@ public class GunTests : World
         Frames(3);
         Press(Right, TriggerButton, true);
         Press(Right, TriggerButton, false);
+        EngineHost.Run(1.1f);
     }
 
     static void FireTrigger()
@@ -370,6 +379,66 @@ public class GunTests : World
         Assert.True(s.score.score > 0);
         Assert.Equal(3, s.shotgun.displayAmmo);
         Assert.True(s.tutorial.shotGun);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PumpRackedAfterAShotEjectsTheSpentShellAndChambersTheNext()
+    {
+        VrShotgun s = CreateVrShotgun();
+        PickUp(s);
+        FireTrigger();
+        GameObject spent = s.tube.chamberedRound;
+
+        Rack();
+
+        Assert.Null(spent.transform.parent);
+        Assert.True(spent.GetComponent<LoaderShell>().OnGround);
+        Assert.Equal(3, s.shotgun.ammo);
+        Assert.True(s.shotgun.chambered);
+        Assert.NotSame(spent, s.tube.chamberedRound);
+        Assert.Equal(3, s.tube.shells.Count);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ShellGrabbedFromTheBeltGoesInThroughTheLoadingPortAndTheTutorialMovesOn()
+    {
+        VrShotgun s = CreateVrShotgun();
+        PickUp(s);
+        FireTrigger();
+        Rack();
+        Pose(Left, RestLeft);
+        EngineHost.Run(0.2f);
+        int ammo = s.shotgun.ammo;
+
+        Pose(Left, ShellBelt);
+        Frames(3);
+        SteamVR_Controller.SetPress(Left, TriggerButton, true);
+        Frames(3);
+        GameObject shell = s.loader.loadShell;
+        Assert.NotNull(shell);
+        Pose(Left, LoadPort);
+        Frames(4);
+
+        Assert.True(shell.GetComponent<LoaderShell>().inGun);
+        Assert.Equal(ammo + 1, s.shotgun.ammo);
+        Assert.Equal(4, s.tube.shells.Count);
+        Assert.True(s.tutorial.insertShell && s.tutorial.passedTutorial);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void TriggerWithoutAChamberedRoundOnlyClicks()
+    {
+        VrShotgun s = CreateVrShotgun();
+        PickUp(s);
+        FireTrigger();
+        FireTrigger();
+
+        Assert.Equal(3, s.shotgun.displayAmmo);
+        Assert.Equal(1, s.shotgun.shots);
+        Assert.Equal(1, s.score.totalDuckHits);
         AssertNoScriptErrors();
     }
 }
