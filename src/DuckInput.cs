@@ -64,7 +64,7 @@ public class DuckInput : BaseInput
         while (currGo != null)
         {
             Vector3 worldPoint;
-                   if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, inputItem.camUI.WorldToScreenPoint(inputItem.camUI.transform.position), inputItem.camUI, out worldPoint))
+                   if (RectTransformUtility.ScreenPointToWorldPointInRectangle(rt, inputItem.camUI.WorldToScreenPoint(inputItem.pos), inputItem.camUI, out worldPoint))
             {
                 // The cast throws if inputItem is any IInput other than DuckLaser.
                 DuckLaser duckLaser = (DuckLaser)inputItem;

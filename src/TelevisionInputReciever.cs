@@ -46,7 +46,7 @@ public class TelevisionInputReciever : MonoBehaviour
             Vector3 hitPt = firePt.position + firePt.forward * distance;
 
             // then get hit pt relative to monitor pivot
-            Vector3 hitPtRelative = this.transform.rotation * (hitPt - this.transform.position);
+            Vector3 hitPtRelative = Quaternion.Inverse(this.transform.rotation) * (hitPt - this.transform.position);
 
             // normalize the hitpt to the [0, 1] to canvassize.x, y
 
