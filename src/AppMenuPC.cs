@@ -109,16 +109,20 @@ public class AppMenuPC : Actor
 
             if (isHit)
             {
-                target = interactive;
                 interactive = hit.collider.gameObject.GetComponent<AppMenuInteractive>();
                 hitFocus = interactive != null;
+                if (target != interactive)
+                {
+                    TriggerOnFocus(target, false);
+                }
+                target = interactive;
                 // TriggerOnFocus ignores a repeated state, so calling it every frame plays the
                 // highlight sound only when focus changes.
                 TriggerOnFocus(interactive, true);
             }
             else
             {
-                TriggerOnFocus(interactive, false);
+                TriggerOnFocus(target, false);
                 interactive = null;
                 target = null;
             }
@@ -133,6 +137,10 @@ public class AppMenuPC : Actor
                 {
                     print(interactive.name + "on click");
                 }
+            }
+            if (player.GetButtonUp("Fire"))
+            {
+                TriggerOnTrigger(interactive, false);
             }
         }
     }

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
+using Rewired;
 using Valve.VR;
 using Xunit;
 
@@ -303,5 +304,242 @@ public class GraphicsPauseAndPointerTests : World
         Assert.False(input.cursor.gameObject.activeSelf);
         Assert.Equal(laserObject.transform.forward * 10f, laser.laser.GetPosition(1));
         AssertNoScriptErrors();
+    }
+
+    // ---------------------------------------------------------------- J9 pause, J10 developer pages
+
+    Duck duck;
+    MasterGameModeControl modes;
+    GameWorldGunManager guns;
+    ShotgunModule shotgunModule;
+
+    /// <summary>The game world's duck logic, game-mode control, shotgun module and VR gun manager with its hand models.</summary>
+    void BuildGameWorld(GameType type)
+    {
+        Duck.paused = false;
+        DuckSeasonManager.instance.gameType = type;
+        GameObject logic = new GameObject("DuckLogic");
+        shotgunModule = logic.AddComponent<ShotgunModule>();
+        shotgunModule.enabled = false;
+        duck = logic.AddComponent<Duck>();
+        duck.enabled = false;
+        for (int i = 0; i < duck.pauseQuacks.Length; i++)
+        {
+            GameObject quackObject = Inactive("Quack" + i, typeof(Quack), typeof(Animator), typeof(Rigidbody));
+            Quack quack = quackObject.GetComponent<Quack>();
+            quack.animator = quackObject.GetComponent<Animator>();
+            quack.rb = quackObject.GetComponent<Rigidbody>();
+            quack.audio = quackObject.AddComponent<AudioSource>();
+            quack.turnAudio = quackObject.AddComponent<AudioSource>();
+            duck.pauseQuacks[i] = quack;
+        }
+        modes = new GameObject("GameModes").AddComponent<MasterGameModeControl>();
+        modes.gameObject.AddComponent<AudioSource>();
+        modes.pauseQuacks = new Quack[0];
+
+        GameObject rig = Inactive("Rig", typeof(ControllerAssign), typeof(SwitchHands), typeof(GameWorldGunManager));
+        guns = rig.GetComponent<GameWorldGunManager>();
+        guns.shotgun = Inactive("Shotgun", typeof(Shotgun)).GetComponent<Shotgun>();
+        guns.shotgunModeObjects = new[] { new GameObject("ShotgunModel") };
+        guns.lHandModel = Inactive("LeftHandModel", typeof(SteamVR_RenderModel)).GetComponent<SteamVR_RenderModel>();
+        guns.rHandModel = Inactive("RightHandModel", typeof(SteamVR_RenderModel)).GetComponent<SteamVR_RenderModel>();
+        rig.GetComponent<SwitchHands>().enabled = false;
+        rig.SetActive(true);
+        Frames(1);
+    }
+
+    static T AddMenu<T>(Action<T> wire) where T : Component
+    {
+        GameObject go = Inactive("Menu", typeof(Animation), typeof(AudioSource), typeof(T));
+        T menu = go.GetComponent<T>();
+        wire(menu);
+        go.SetActive(true);
+        return menu;
+    }
+
+    /// <summary>A menu item with its collider on the UI layer, at the menu's centre.</summary>
+    static T AddItem<T>(Component menu) where T : AppMenuButton
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        go.layer = LayerMask.NameToLayer("UI");
+        go.transform.SetParent(menu.transform, false);
+        go.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.1f, 0.02f);
+        T item = go.AddComponent<T>();
+        item.backgroundImage = new GameObject("Background").AddComponent<Image>();
+        return item;
+    }
+
+    Transform head;
+    AppMenuGameWorld vrMenu;
+
+    /// <summary>The VR game-world menu, the head, and the right hand's UIHand on its tracked controller.</summary>
+    void BuildVrMenu()
+    {
+        head = new GameObject("Head").transform;
+        head.position = new Vector3(0f, 1.6f, 0f);
+        vrMenu = AddMenu<AppMenuGameWorld>(m =>
+        {
+            m.hmdTrackedObject = head;
+            m.gunManager = guns;
+            m.duckLogic = duck;
+            m.masterGameModeControl = modes;
+            m.fadeInAnimation = AnimationClip.Create("FadeIn", 0.3f);
+            m.fadeOutAnimation = AnimationClip.Create("FadeOut", 0.3f);
+            m.debugScenes = new GameObject("DebugScenes");
+            m.gameOptions = new GameObject("GameOptions");
+        });
+        vrMenu.debugScenes.SetActive(false);
+
+        SteamVR_Controller.SetDevice(Hand, ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetPose(Hand, new Vector3(0f, 1.6f, 0.3f), Quaternion.identity, Vector3.zero, Vector3.zero);
+        GameObject controller = new GameObject("Controller");
+        controller.AddComponent<SteamVR_TrackedObject>().index = Hand;
+        GameObject handObject = Inactive("UIHand", typeof(MeshRenderer), typeof(UIHand));
+        handObject.transform.SetParent(controller.transform, false);
+        UIHand hand = handObject.GetComponent<UIHand>();
+        hand.appMenuGameWorld = vrMenu;
+        hand.gameWorld = true;
+        handObject.SetActive(true);
+    }
+
+    static void Press(EVRButtonId button)
+    {
+        SteamVR_Controller.SetPress(Hand, button, true);
+        Frames(2);
+        SteamVR_Controller.SetPress(Hand, button, false);
+        Frames(2);
+    }
+
+    [Fact]
+    public void VrMenuButtonInTheGameWorldPausesDucksAndModesWithUiHandsAndPressingAgainResumes()
+    {
+        Manager();
+        BuildGameWorld(GameType.CHALLENGE);
+        BuildVrMenu();
+
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.True(vrMenu.isShowing);
+        Assert.True(Duck.paused);
+        Assert.True(modes.paused);
+        Assert.False(shotgunModule.isReadyToFire);
+        Assert.False(guns.shotgunModeObjects[0].activeSelf);
+        Assert.True(guns.rHandModel.gameObject.activeSelf);
+        Assert.Equal(head.position + head.forward * 0.5f, vrMenu.transform.position);
+
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.False(vrMenu.isShowing);
+        Assert.False(Duck.paused);
+        Assert.False(modes.paused);
+        Assert.True(shotgunModule.isReadyToFire);
+        Assert.True(guns.shotgunModeObjects[0].activeSelf);
+        Assert.False(guns.rHandModel.gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ClassicPauseFreezesTheDucksOnlyAndTheNukeEndingKeepsTheMenuShut()
+    {
+        Manager();
+        BuildGameWorld(GameType.CLASSIC);
+        BuildVrMenu();
+        duck.pauseQuacks[0].animator.speed = 1.5f;
+
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.True(Duck.paused);
+        Assert.False(modes.paused);
+        Assert.Equal(0f, duck.pauseQuacks[0].animator.speed);
+        Assert.True(duck.pauseQuacks[0].rb.isKinematic);
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.Equal(1.5f, duck.pauseQuacks[0].animator.speed);
+        Assert.False(duck.pauseQuacks[0].rb.isKinematic);
+
+        duck.nukeEnding = true;
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.False(vrMenu.isShowing);
+        Assert.False(Duck.paused);
+    }
+
+    [Fact]
+    public void DesktopMenuPausesAndTheMouseWithFirePressesTheItemUnderIt()
+    {
+        Manager();
+        BuildGameWorld(GameType.CHALLENGE);
+        GameObject cameraObject = new GameObject("MainCamera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.AddComponent<Camera>();
+        cameraObject.transform.position = new Vector3(0f, 1.6f, 0f);
+        AppMenuPC menu = AddMenu<AppMenuPC>(m =>
+        {
+            m.cameraObject = cameraObject;
+            m.duckLogic = duck;
+            m.masterGameModeControl = modes;
+            m.gunManager = guns;
+        });
+        AppMenuQuit quit = AddItem<AppMenuQuit>(menu);
+
+        menu.ToggleGameWorld();
+        Assert.True(Duck.paused);
+        Assert.True(modes.paused);
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Frames(2);
+        Assert.Equal(quit.hoverColor, quit.backgroundImage.color);
+        ReInput.SetButton(0, "Fire", true);
+        Frames(2);
+        Assert.False(EngineHost.QuitRequested);
+        ReInput.SetButton(0, "Fire", false);
+        Frames(2);
+        Assert.True(EngineHost.QuitRequested);
+
+        Input.mousePosition = Vector3.zero;
+        Frames(2);
+        Assert.Equal(quit.defaultColor, quit.backgroundImage.color);
+        menu.ToggleGameWorld();
+        Assert.False(Duck.paused);
+        Assert.False(modes.paused);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SceneSelectStaysShutForAnOrdinaryPlayerAndOpensOnceAllEndingsAreDone()
+    {
+        DuckSeasonManager manager = Manager();
+        BuildGameWorld(GameType.CHALLENGE);
+        BuildVrMenu();
+        AppMenuShowSceneSelect sceneSelect = AddItem<AppMenuShowSceneSelect>(vrMenu);
+        sceneSelect.myAppMenuGameWorld = vrMenu;
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+
+        Press(EVRButtonId.k_EButton_SteamVR_Trigger);
+        Assert.False(vrMenu.debugScenes.activeSelf);
+        Assert.True(vrMenu.gameOptions.activeSelf);
+
+        foreach (GameTrophy trophy in Enum.GetValues(typeof(GameTrophy)))
+            manager.ClaimTrophy(trophy);
+        Press(EVRButtonId.k_EButton_SteamVR_Trigger);
+        Assert.True(vrMenu.debugScenes.activeSelf);
+        Assert.False(vrMenu.gameOptions.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void TypingTheUnlockCodeUnlocksCheatsButNotDeveloperToolsAndAWrongKeyStartsOver()
+    {
+        DuckSeasonManager manager = Manager();
+        foreach (KeyCode key in new[] { KeyCode.U, KeyCode.N, KeyCode.X, KeyCode.L, KeyCode.O, KeyCode.C, KeyCode.K })
+            Type(key);
+        Assert.False(manager.isCheatsUnlocked);
+
+        foreach (KeyCode key in new[] { KeyCode.U, KeyCode.N, KeyCode.L, KeyCode.O, KeyCode.C, KeyCode.K })
+            Type(key);
+        Assert.True(manager.isCheatsUnlocked);
+        Assert.False(manager.IsDeveloperToolsEnabled());
+    }
+
+    static void Type(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Frames(1);
+        Input.SetKey(key, false);
+        Frames(1);
     }
 }
