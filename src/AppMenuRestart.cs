@@ -19,7 +19,7 @@ public class AppMenuRestart : AppMenuButton {
 		if (SceneManager.GetActiveScene().name == "01_Title")
 			buttonText.text = "Quit";
 
-		else if (SceneManager.GetActiveScene().name == "GameWorld Nightmare"  || SceneManager.GetActiveScene().name == "15_HourMidnight")
+		else if (SceneManager.GetActiveScene().name == "GameWorld Nightmare_Boss"  || SceneManager.GetActiveScene().name == "15_HourMidnight")
 			buttonText.text = "HAHAHA"; // because why not
 		
 		// Duck Season

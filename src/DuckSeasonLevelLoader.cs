@@ -201,6 +201,7 @@ public class DuckSeasonLevelLoader : MonoBehaviour
 				case LevelLoadCanvasInfo.LOADTYPE.PRACTICE:
 					StartCoroutine(CoFadeImageOff());
 					break;
+				case LevelLoadCanvasInfo.LOADTYPE.GWNIGHT:
 				case LevelLoadCanvasInfo.LOADTYPE.GW:
 					StartCoroutine(CoFadeImageOff());
 					break;
@@ -277,6 +278,9 @@ public class DuckSeasonLevelLoader : MonoBehaviour
                 
                 StartCoroutine(ShowClockSequence(10));
                 print("hour10");
+                break;
+            case GameHour.HOUR11:
+                StartCoroutine(ShowClockSequence(11));
                 break;
             case GameHour.HOUR12:
                 
@@ -497,7 +501,7 @@ public class DuckSeasonLevelLoader : MonoBehaviour
 	private IEnumerator FadeVolume(float fadeTime, float target)
 	{
 
-		float curVolume = DuckSeasonManager.instance.masterVolume;
+		curVolume = DuckSeasonManager.instance.masterVolume;
 		float time = 0f;
 		float rate = 1f / fadeTime;
 
