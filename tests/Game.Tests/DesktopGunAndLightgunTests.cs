@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using KinematicCharacterController;
+using KinematicCharacterController.Examples;
+using Rewired;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UnityStandardAssets.Characters.FirstPerson;
+using Xunit;
+
+/// <summary>J16, J17: the desktop shotgun (move, look, aim, fire, reload, shell icons, sensitivity) and the lightgun.</summary>
+public class DesktopGunAndLightgunTests : World
+{
+    // ---- helpers: the scene's objects ----
+
+    /// <summary>Fills every unset engine-type field (GameObject, Transform, audio, animator, text, ...) with a plain child object, as a scene holds them.</summary>
+    static T Fill<T>(T c) where T : Component
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.FieldType.IsArray)
+            {
+                if (f.GetValue(c) is Array a)
+                    for (int i = 0; i < a.Length; i++)
+                        if (!(a.GetValue(i) is UnityEngine.Object o && o != null))
+                            a.SetValue(Placeholder(f.FieldType.GetElementType(), c, f.Name + i), i);
+            }
+            else if (!(f.GetValue(c) is UnityEngine.Object o && o != null) && Placeholder(f.FieldType, c, f.Name) is object p)
+                f.SetValue(c, p);
+        }
+        return c;
+    }
+
+    static object Placeholder(Type t, Component owner, string name)
+    {
+        if (t == typeof(Material))
+            return new Material((Shader)null);
+        if (t != typeof(GameObject) && t != typeof(Transform) && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract
+            || t.Assembly != typeof(GameObject).Assembly || typeof(Collider).IsAssignableFrom(t)))
+            return null;
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(owner.transform, false);
+        if (t == typeof(GameObject))
+            return child;
+        return t == typeof(Transform) ? child.transform : child.AddComponent(t);
+    }
+
+    static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = localPosition;
+        foreach (Type t in components)
+            go.AddComponent(t);
+        return go;
+    }
+
+    static void CreatePool(params string[] effects)
+    {
+        GameObject poolObject = Inactive("Pool", typeof(ObjectPool));
+        GameObject[] prefabs = new GameObject[effects.Length];
+        for (int i = 0; i < effects.Length; i++)
+            prefabs[i] = EngineHost.CreatePrefab(effects[i], typeof(PEffect));
+        poolObject.GetComponent<ObjectPool>().objectPrefabs = prefabs;
+        poolObject.SetActive(true);
+    }
+
+    /// <summary>Presses and releases a Rewired action of player 0, a frame apart.</summary>
+    static void Press(string action)
+    {
+        ReInput.SetButton(0, action, true);
+        Frames(2);
+        ReInput.SetButton(0, action, false);
+        Frames(1);
+    }
+
+    static void Click(GameObject button)
+    {
+        ExecuteEvents.Execute(button, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>Counts physics steps, to know how many look steps an axis held for a while gave.</summary>
+    class FixedSteps : MonoBehaviour
+    {
+        public int count;
+        void FixedUpdate() { count++; }
+    }
+
+    /// <summary>
+    /// The arms' "Fired" clip: while the animator's Fired is set it sends the clip's animation events to the
+    /// AnimMessenger (rack back, eject, rack forward, finished), as Unity's animator does from the clip.
+    /// </summary>
+    class FiredClip : MonoBehaviour
+    {
+        static readonly string[] events = { "RackBack", "EjectRackedShell", "RackForward", "FinishedRack" };
+        float time = -1f;
+
+        void Update()
+        {
+            Animator arms = GetComponent<Animator>();
+            if (time < 0f && arms.GetBool("Fired"))
+                time = 0f;
+            if (time < 0f)
+                return;
+            float before = time;
+            time += Time.deltaTime;
+            for (int i = 0; i < events.Length; i++)
+                if (before < 0.1f * (i + 1) && time >= 0.1f * (i + 1))
+                    SendMessage(events[i]);
+            if (time >= 0.1f * events.Length)
+                time = -1f;
+        }
+    }
+
+    // ---- J16: the desktop shotgun ----
+
+    class DesktopShotgun
+    {
+        public FPS_PlayerInput input;
+        public FPS_PlayerControl control;
+        public ShotgunModule gun;
+        public Transform mover;
+        public Transform cameraMover;
+        public Camera camera;
+        public Quack duck;
+        public PlayerScore score;
+        public UISens sens;
+        public GameObject sensUp;
+        public FixedSteps steps;
+    }
+
+    /// <summary>The boot objects, then the practice game world loaded through the scene loader, which hands control to the player.</summary>
+    static DesktopShotgun LoadDesktopShotgun(int savedMouseSens = 30, bool inverted = false)
+    {
+        Duck.paused = false;
+        DuckSeasonManager dsm = Boot.CreateBootObjects();
+        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<SplashControl>().gameObject);
+        Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        dsm.masterMouseSens = savedMouseSens;
+        dsm.isInverted = inverted;
+        dsm.difficulty = Difficulty.MEDIUM;
+        dsm.gameType = GameType.CLASSIC;
+        DesktopShotgun s = null;
+        EngineHost.OnSceneLoad("LoadScreen", () => Canvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
+        EngineHost.OnSceneLoad("GameWorld_Practice", () =>
+        {
+            Canvas(LevelLoadCanvasInfo.LOADTYPE.PRACTICE);
+            s = CreateDesktopShotgun();
+        });
+        dsm.LoadGameWorldScene(GameMode.PRACTICE);
+        EngineHost.Run(3f);
+        Assert.NotNull(s);
+        Assert.True(s.input.canControl);
+        return s;
+    }
+
+    static void Canvas(LevelLoadCanvasInfo.LOADTYPE type)
+    {
+        LevelLoadCanvasInfo info = new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>();
+        info.loadType = type;
+        info.fadeImage = new GameObject("Fade").AddComponent<Image>();
+        info.sliderDucks = new Image[10];
+        for (int i = 0; i < info.sliderDucks.Length; i++)
+            info.sliderDucks[i] = new GameObject("Duck" + i).AddComponent<Image>();
+    }
+
+    static DesktopShotgun CreateDesktopShotgun()
+    {
+        DesktopShotgun s = new DesktopShotgun();
+        CreatePool("MuzzleFireEffect", "ComboSmoke", "inpact_sparks", "DuckFeather_Poof", "leaf_Poof");
+        new GameObject("Steam").AddComponent<SteamStatsAndAchievements>();
+        GameObject ground = new GameObject("Ground");
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+
+        // The round logic is another job's: only the hit bookkeeping that the shot calls runs here.
+        GameObject scripts = Inactive("Scripts", typeof(Duck), typeof(DuckSeasonMusic), typeof(DuckPool), typeof(PlayerScore));
+        scripts.tag = "scripts";
+        Duck duckLogic = scripts.GetComponent<Duck>();
+        duckLogic.enabled = false;
+        s.score = Fill(scripts.GetComponent<PlayerScore>());
+        duckLogic.playerScore = s.score;
+        duckLogic.duckSeasonMusic = Fill(scripts.GetComponent<DuckSeasonMusic>());
+        duckLogic.imageDuckKilled = new GameObject[10];
+        duckLogic.pauseQuacks = new Quack[0];
+        Fill(duckLogic);
+
+        // The player: mover (character) > camera mover (pitch) > camera > sway > arms and gun.
+        GameObject player = Inactive("FPSPlayer", typeof(AudioControl), typeof(MouseLook_custom), typeof(FPS_PlayerControl), typeof(FPS_PlayerInput));
+        player.tag = "Player";
+        s.input = player.GetComponent<FPS_PlayerInput>();
+        s.control = player.GetComponent<FPS_PlayerControl>();
+        Fill(player.GetComponent<AudioControl>());
+        GameObject mover = Child(player, "PlayerMover", Vector3.zero, typeof(KinematicCharacterMotor), typeof(ExampleCharacterController));
+        s.mover = mover.transform;
+        GameObject cameraMover = Child(mover, "CameraMover", new Vector3(0f, 1.6f, 0f));
+        s.cameraMover = cameraMover.transform;
+        GameObject cameraObject = Child(cameraMover, "Camera", Vector3.zero, typeof(Camera));
+        cameraObject.tag = "MainCamera";
+        s.camera = cameraObject.GetComponent<Camera>();
+        s.camera.fieldOfView = 50f;
+        GameObject sway = Child(cameraObject, "Sway", Vector3.zero, typeof(WeaponSway));
+        GameObject arms = Child(sway, "Arms", Vector3.zero, typeof(Animator), typeof(AnimMessenger), typeof(FiredClip));
+
+        s.input.cameraMover = cameraMover;
+        s.input.playerRotater = Child(player, "Rotater", Vector3.zero);
+        s.input.nullMover = Child(player, "NullMover", Vector3.zero);
+        s.input.walkAudio = player.AddComponent<AudioSource>();
+        s.input.walkClips = new AudioClip[2];
+
+        // The gun faces back along its own forward: its rays go down -forward, so it is turned round.
+        GameObject gunObject = Child(sway, "Shotgun", new Vector3(0.2f, -0.2f, 0.5f), typeof(ShotgunModule));
+        gunObject.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        s.gun = gunObject.GetComponent<ShotgunModule>();
+        s.gun.gunTip = s.gun.muzzle = Child(gunObject, "GunTip", new Vector3(0f, 0f, -0.6f)).transform;
+        s.gun.gunRend = new MeshRenderer[0];
+        s.gun.shakeCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
+        s.gun.ejectShellObjects = new GameObject[2];
+        for (int i = 0; i < s.gun.ejectShellObjects.Length; i++)
+        {
+            GameObject shell = Child(gunObject, "Spent" + i, Vector3.zero, typeof(Rigidbody), typeof(EjectableShell));
+            shell.SetActive(false);
+            shell.GetComponent<EjectableShell>().start = gunObject.transform;
+            s.gun.ejectShellObjects[i] = shell;
+        }
+        // The HUD: five slots (and the lower slots the icons rise from), six icons in the pool.
+        GameObject hud = new GameObject("HUD");
+        s.gun.ammoSprites = new GameObject[5];
+        s.gun.spritePositions = new Transform[5];
+        s.gun.lowerSpritePositions = new Transform[5];
+        for (int i = 0; i < 5; i++)
+        {
+            s.gun.spritePositions[i] = Child(hud, "Slot" + i, new Vector3(40f * i, 0f, 0f)).transform;
+            s.gun.lowerSpritePositions[i] = Child(hud, "Lower" + i, new Vector3(40f * i, -60f, 0f)).transform;
+        }
+        for (int i = 0; i < 6; i++)
+        {
+            GameObject icon = Child(hud, "ShellIcon" + i, Vector3.zero, typeof(Image), typeof(Rigidbody2D));
+            icon.SetActive(false);
+            s.gun.ammoSpritePool.Add(icon);
+        }
+        s.gun.allSprites = new GameObject[0];
+        s.gun.allGoldSprites = new Image[0];
+        Fill(s.gun);
+
+        s.control.forwHandControl = Child(sway, "ForwardHand", Vector3.zero).transform;
+        s.control.pump = Child(gunObject, "PumpPoint", new Vector3(0f, -0.05f, -0.3f)).transform;
+        s.control.shellInHand = Child(sway, "ShellInHand", new Vector3(-0.2f, -0.3f, 0.3f)).transform;
+        s.control.IKAnim_GW = arms.GetComponent<Animator>();
+        s.control.lerpShells = new GameObject[2];
+        for (int i = 0; i < s.control.lerpShells.Length; i++)
+        {
+            GameObject shell = Child(player, "BeltShell" + i, new Vector3(-0.3f, 1f, 0f), typeof(AudioSource), typeof(LerpShell));
+            Child(shell, "Mesh", Vector3.zero, typeof(MeshRenderer));
+            shell.GetComponent<LerpShell>().summonClip = new AudioClip[3];
+            s.control.lerpShells[i] = shell;
+        }
+        // The pause menu with the sensitivity bars and their "+" button.
+        GameObject options = Child(player, "OptionsCanvas", Vector3.zero, typeof(Toggle_PC_DebugMenu));
+        GameObject sensObject = Child(options, "Sensitivity", Vector3.zero, typeof(UISens));
+        s.sens = sensObject.GetComponent<UISens>();
+        s.sens.volumeBars = new Image[5];
+        for (int i = 0; i < 5; i++)
+            s.sens.volumeBars[i] = Child(sensObject, "Bar" + i, Vector3.zero, typeof(Image)).GetComponent<Image>();
+        s.sensUp = Child(sensObject, "Up", Vector3.zero, typeof(Image), typeof(Button));
+        s.sensUp.GetComponent<Button>().onClick.AddListener(s.sens.AddSens);
+        s.control.optionsCanvas = options;
+        Fill(s.control);
+
+        // A duck flying straight down the sight line.
+        GameObject duckObject = Inactive("Duck", typeof(Rigidbody), typeof(BoxCollider), typeof(Quack));
+        duckObject.tag = "duck";
+        duckObject.transform.position = new Vector3(0.2f, 1.4f, 12f);
+        duckObject.GetComponent<Rigidbody>().useGravity = false;
+        duckObject.GetComponent<BoxCollider>().size = Vector3.one;
+        s.duck = duckObject.GetComponent<Quack>();
+        s.duck.duckLogic = duckLogic;
+        s.duck.score = s.score;
+        s.duck.pool = scripts.GetComponent<DuckPool>();
+        s.duck.gunTip = s.gun.gunTip;
+        s.duck.waterTakeOffClip = s.duck.grassTakeOffClip = new AudioClip[2];
+        s.duck.duckHitClip = new AudioClip[3];
+        Fill(s.duck);
+
+        s.steps = new GameObject("Steps").AddComponent<FixedSteps>();
+        scripts.SetActive(true);
+        player.SetActive(true);
+        duckObject.SetActive(true);
+        return s;
+    }
+
+    [Fact]
+    public void MouseTurnsAtTheSavedSensitivityAndFireShootsTheDuckInTheSights()
+    {
+        DesktopShotgun s = LoadDesktopShotgun(savedMouseSens: 20);
+        GameObject topIcon = s.gun.ammoSprites[4];
+
+        ReInput.SetAxis(0, "AimHorizontalMouse", 1f);
+        Frames(1);
+        s.steps.count = 0;
+        Frames(9);
+        int looked = s.steps.count;
+        ReInput.SetAxis(0, "AimHorizontalMouse", 0f);
+        Frames(3);
+        Assert.Equal(2f * looked, s.mover.eulerAngles.y, 2);
+        ReInput.SetAxis(0, "AimHorizontalMouse", -1f);
+        Frames(1);
+        s.steps.count = 0;
+        Frames(9);
+        looked = s.steps.count;
+        ReInput.SetAxis(0, "AimHorizontalMouse", 0f);
+        Frames(3);
+        Assert.True(looked > 0);
+        Assert.Equal(0f, Mathf.DeltaAngle(0f, s.mover.eulerAngles.y), 2);
+
+        Press("Fire");
+
+        Assert.True(s.duck.dead);
+        Assert.Equal(1, s.score.totalDuckHits);
+        Assert.True(s.score.score > 0);
+        Assert.Equal(4, s.gun.ammo);
+        Assert.Equal("4", s.gun.ammoText.text);
+        Assert.DoesNotContain(topIcon, s.gun.ammoSprites);
+        Assert.Equal(RigidbodyConstraints2D.None, topIcon.GetComponent<Rigidbody2D>().constraints);
+        AssertNoScriptErrors();
+    }
+}
