@@ -128,6 +128,7 @@ public class DesktopGunAndLightgunTests : World
         public Quack duck;
         public PlayerScore score;
         public UISens sens;
+        public GameObject sensTab;
         public GameObject sensUp;
         public FixedSteps steps;
     }
@@ -266,6 +267,8 @@ public class DesktopGunAndLightgunTests : World
         s.sens.volumeBars = new Image[5];
         for (int i = 0; i < 5; i++)
             s.sens.volumeBars[i] = Child(sensObject, "Bar" + i, Vector3.zero, typeof(Image)).GetComponent<Image>();
+        s.sensTab = Child(options, "SensitivityTab", Vector3.zero, typeof(Image), typeof(Button));
+        s.sensTab.GetComponent<Button>().onClick.AddListener(s.sens.OnOpen);
         s.sensUp = Child(sensObject, "Up", Vector3.zero, typeof(Image), typeof(Button));
         s.sensUp.GetComponent<Button>().onClick.AddListener(s.sens.AddSens);
         s.control.optionsCanvas = options;
@@ -326,6 +329,127 @@ public class DesktopGunAndLightgunTests : World
         Assert.Equal("4", s.gun.ammoText.text);
         Assert.DoesNotContain(topIcon, s.gun.ammoSprites);
         Assert.Equal(RigidbodyConstraints2D.None, topIcon.GetComponent<Rigidbody2D>().constraints);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AfterTheRackReloadPutsShellsBackOneByOneAndTheirIconsRise()
+    {
+        DesktopShotgun s = LoadDesktopShotgun();
+        GameObject flung = s.gun.ammoSprites[4];
+        Press("Fire");
+        EngineHost.Run(0.6f);
+        Assert.True(s.gun.ejectShellObjects[0].activeSelf);
+        Assert.Same(s.gun.spentShellParent, s.gun.ejectShellObjects[0].transform.parent);
+        Assert.True(s.input.canReload);
+
+        Press("Reload");
+        Assert.False(s.gun.isReadyToFire);
+        EngineHost.Run(0.6f);
+        Assert.Equal(5, s.gun.ammo);
+        GameObject refilled = s.gun.ammoSprites[4];
+        Assert.NotSame(flung, refilled);
+        Assert.True(refilled.activeSelf);
+        EngineHost.Run(1f);
+        Assert.Equal(s.gun.spritePositions[4].localPosition.y, refilled.transform.localPosition.y, 1);
+
+        Assert.True(s.gun.isReadyToFire);
+        Assert.False(s.control.IKAnim_GW.GetBool("reloading"));
+        Assert.False(flung.activeSelf);
+        Assert.Contains(flung, s.gun.ammoSpritePool);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void FireDuringAReloadStopsItWithADryClick()
+    {
+        DesktopShotgun s = LoadDesktopShotgun();
+        Press("Fire");
+        EngineHost.Run(0.6f);
+        Press("Reload");
+        Press("Fire");
+
+        Assert.False(s.control.IKAnim_GW.GetBool("reloading"));
+        Assert.Equal(4, s.gun.ammo);
+        EngineHost.Run(1f);
+        Assert.Equal(4, s.gun.ammo);
+        Assert.True(s.gun.isReadyToFire);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void MoveWalksWhereTheCameraLooksAndAimZoomsIn()
+    {
+        DesktopShotgun s = LoadDesktopShotgun();
+        ReInput.SetAxis(0, "AimHorizontalMouse", 1f);
+        Frames(1);
+        s.steps.count = 0;
+        Frames(9);
+        float yaw = 3f * s.steps.count;
+        ReInput.SetAxis(0, "AimHorizontalMouse", 0f);
+        Frames(2);
+
+        ReInput.SetAxis(0, "MoveVertical", 1f);
+        EngineHost.Run(1f);
+        ReInput.SetAxis(0, "MoveVertical", 0f);
+        Frames(3);
+        Vector3 walked = s.mover.position;
+        Assert.Equal(yaw, Vector3.SignedAngle(Vector3.forward, new Vector3(walked.x, 0f, walked.z), Vector3.up), 1);
+        Assert.InRange(walked.magnitude, 4f, 6f);
+        Assert.Equal(0f, walked.y, 3);
+
+        ReInput.SetButton(0, "Aim", true);
+        EngineHost.Run(0.4f);
+        Assert.Equal(35f, s.camera.fieldOfView, 1);
+        Assert.True(s.control.isAiming);
+        Assert.Equal(s.gun.minShakeAmt, s.gun.shakeAmt);
+        ReInput.SetButton(0, "Aim", false);
+        EngineHost.Run(0.4f);
+        Assert.Equal(50f, s.camera.fieldOfView, 1);
+        Assert.Equal(s.gun.maxShakeAmt, s.gun.shakeAmt);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SavedInvertTurnsMouseUpIntoLookingDown()
+    {
+        DesktopShotgun plain = LoadDesktopShotgun();
+        ReInput.SetAxis(0, "AimVerticalMouse", 0.5f);
+        Frames(4);
+        ReInput.SetAxis(0, "AimVerticalMouse", 0f);
+        Frames(2);
+        Assert.True(Mathf.DeltaAngle(0f, plain.cameraMover.localEulerAngles.x) < 0f);
+
+        EngineHost.Reset();
+        DesktopShotgun inverted = LoadDesktopShotgun(inverted: true);
+        ReInput.SetAxis(0, "AimVerticalMouse", 0.5f);
+        Frames(4);
+        ReInput.SetAxis(0, "AimVerticalMouse", 0f);
+        Frames(2);
+        Assert.True(Mathf.DeltaAngle(0f, inverted.cameraMover.localEulerAngles.x) > 0f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SensitivityPlusInThePauseMenuLightsABarAndIsSavedOnResume()
+    {
+        DesktopShotgun s = LoadDesktopShotgun();
+        Press("Pause");
+        Assert.True(Duck.paused);
+        Assert.True(s.control.optionsCanvas.activeSelf);
+        Click(s.sensTab);
+        Assert.Equal(Color.red, s.sens.volumeBars[3].color);
+
+        Click(s.sensUp);
+        Press("Pause");
+
+        Assert.False(Duck.paused);
+        Assert.Equal(Color.green, s.sens.volumeBars[3].color);
+        Assert.Equal(Color.red, s.sens.volumeBars[4].color);
+        Assert.Equal(40, s.input.mouseSensitivity);
+        DuckSeasonManager.instance.masterMouseSens = 10;
+        DuckSeasonManager.instance.Load();
+        Assert.Equal(40, DuckSeasonManager.instance.masterMouseSens);
         AssertNoScriptErrors();
     }
 }
