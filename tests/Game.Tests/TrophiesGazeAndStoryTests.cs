@@ -1,0 +1,217 @@
+using System.Collections.Generic;
+using Steamworks;
+using UnityEngine;
+using Valve.VR;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+
+/// <summary>J23, J24, J25: trophies and achievements, gaze, living-room story events.</summary>
+public class TrophiesGazeAndStoryTests : World
+{
+    readonly List<string> storedAchievements = new List<string>();
+
+    /// <summary>The boot scene's manager, without the splash that would load the title.</summary>
+    static DuckSeasonManager CreateManager()
+    {
+        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+        profile.AddSettings<Bloom>();
+        GameObject go = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
+        DuckSeasonManager dsm = go.GetComponent<DuckSeasonManager>();
+        dsm.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
+        dsm.postProcessProfile = profile;
+        go.SetActive(true);
+        return dsm;
+    }
+
+    /// <summary>The stats object, and a listener for the achievements Steam reports stored.</summary>
+    SteamStatsAndAchievements CreateStats()
+    {
+        SteamStatsAndAchievements.instance = null;
+        GameObject go = Inactive("SteamStats", typeof(SteamStatsAndAchievements));
+        go.SetActive(true);
+        Callback<UserAchievementStored_t>.Create(a => storedAchievements.Add(a.m_rgchAchievementName));
+        return go.GetComponent<SteamStatsAndAchievements>();
+    }
+
+    static int StoredStat(string name)
+    {
+        SteamUserStats.RequestCurrentStats();
+        SteamAPI.RunCallbacks();
+        SteamUserStats.GetStat(name, out int value);
+        return value;
+    }
+
+    static GameObject Box(string name, string tag, Vector3 position, bool body)
+    {
+        GameObject go = new GameObject(name);
+        go.tag = tag;
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        if (body)
+            go.AddComponent<Rigidbody>().isKinematic = true;
+        return go;
+    }
+
+    /// <summary>The head: the HMD's tracked camera, and the Director that reads it.</summary>
+    static Transform CreateHead(Vector3 position, Vector3 forward)
+    {
+        Director.actors = null;
+        SteamVR_Controller.SetDevice(0, ETrackedDeviceClass.HMD, true);
+        Look(position, forward);
+        GameObject head = new GameObject("Camera (eye)");
+        head.tag = "MainCamera";
+        head.AddComponent<Camera>();
+        head.AddComponent<SteamVR_TrackedObject>().index = 0;
+        new GameObject("Director").AddComponent<Director>();
+        return head.transform;
+    }
+
+    static void Look(Vector3 position, Vector3 forward)
+    {
+        SteamVR_Controller.SetPose(0, position, Quaternion.LookRotation(forward), Vector3.zero, Vector3.zero);
+    }
+
+    // ---- J23 trophies and achievements ----
+
+    [Fact]
+    public void ClaimingATrophyShowsItOnTheShelfAndStoresItsAchievement()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        CreateStats();
+        Frames(3);
+
+        GameObject shelfObject = Inactive("Shelf", typeof(TrophyShelf));
+        TrophyShelf shelf = shelfObject.GetComponent<TrophyShelf>();
+        foreach (System.Reflection.FieldInfo f in typeof(TrophyShelf).GetFields())
+            f.SetValue(shelf, new GameObject(f.Name));
+        GameObject claim = Inactive("PhoneTrophy", typeof(AutoClaimTrophy));
+        claim.GetComponent<AutoClaimTrophy>().trophy = GameTrophy.PHONE;
+        claim.SetActive(true);
+        shelfObject.SetActive(true);
+        Frames(3);
+
+        Assert.True(dsm.HasTrophy(GameTrophy.PHONE));
+        Assert.True(shelf.trophyPhoneGameObject.activeSelf);
+        Assert.False(shelf.boxPhoneGameObject.activeSelf);
+        Assert.False(shelf.trophyNukeGameObject.activeSelf);
+        Assert.True(shelf.boxNukeGameObject.activeSelf);
+        Assert.Equal(new[] { "ACH_PHONE" }, storedAchievements);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LookingAtTheCatClockStoresWhatTimeIsIt()
+    {
+        CreateStats();
+        CreateHead(Vector3.zero, Vector3.back);
+        GameObject clock = new GameObject("CatClock");
+        clock.transform.position = new Vector3(0f, 0f, 2f);
+        clock.AddComponent<CatClockAchievement>();
+        Frames(3);
+        Assert.Empty(storedAchievements);
+
+        Look(Vector3.zero, Vector3.forward);
+        Frames(3);
+
+        Assert.True(clock.GetComponent<CatClockAchievement>().IsInFocus);
+        Assert.Equal(new[] { "ACH_WHAT_TIME_IS_IT" }, storedAchievements);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void TakingAToyOutOfTheCatBedMeowsAndStoresScatCat()
+    {
+        CreateStats();
+        GameObject bed = new GameObject("CatBed");
+        AudioSource meow = bed.AddComponent<AudioSource>();
+        meow.clip = AudioClip.Create("meow", 44100, 1, 44100, false);
+        bed.AddComponent<BoxCollider>().isTrigger = true;
+        bed.AddComponent<ScatCatAchievement>();
+        GameObject toy = Box("interactable_toy", "interactable", Vector3.zero, true);
+        GameObject hand = Box("hand", "rHand", Vector3.zero, true);
+        Frames(3);
+        Assert.False(meow.isPlaying);
+
+        hand.transform.position = Vector3.up * 5f;
+        Frames(3);
+        Assert.False(meow.isPlaying);
+        toy.transform.position = Vector3.up * 5f;
+        Frames(3);
+
+        Assert.True(meow.isPlaying);
+        Assert.Equal(new[] { "ACH_SCAT_CAT" }, storedAchievements);
+        AssertNoScriptErrors();
+    }
+
+    static GameObject CreateTable()
+    {
+        GameObject table = new GameObject("Table");
+        table.AddComponent<BoxCollider>().isTrigger = true;
+        table.AddComponent<SetTableAchievement>();
+        return table;
+    }
+
+    static void Lay(string piece, string tag, int count)
+    {
+        for (int i = 0; i < count; i++)
+            Box("interactable_" + piece, tag, Vector3.up * 5f, true).transform.position = Vector3.zero;
+    }
+
+    [Fact]
+    public void SettingTwoOfEveryPieceOnTheTableStoresDinnerTime()
+    {
+        CreateStats();
+        CreateTable();
+        Frames(3);
+        Lay("plate", "interactable", 2);
+        Lay("silverware_fork", "VHSTape", 2);
+        Lay("silverware_knife", "cartridge", 2);
+        Lay("silverware_spoon", "interactable", 1);
+        Frames(3);
+        Assert.Empty(storedAchievements);
+
+        Lay("silverware_spoon", "interactable", 1);
+        Frames(3);
+
+        Assert.Equal(new[] { "ACH_DINNER_TIME" }, storedAchievements);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PieceTakenOffOrWronglyTaggedDoesNotCountForTheTable()
+    {
+        CreateStats();
+        CreateTable();
+        Frames(3);
+        GameObject plate = Box("interactable_plate", "interactable", Vector3.zero, true);
+        Lay("plate", "interactable", 1);
+        Lay("silverware_fork", "interactable", 2);
+        Lay("silverware_knife", "interactable", 2);
+        Lay("silverware_spoon", "interactable", 1);
+        Lay("silverware_spoon", "Untagged", 1);
+        Frames(3);
+        Assert.Empty(storedAchievements);
+
+        plate.transform.position = Vector3.up * 5f;
+        Frames(3);
+        Lay("silverware_spoon", "interactable", 1);
+        Frames(3);
+
+        Assert.Empty(storedAchievements);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void StayingWithTheDogFiveSecondsStoresLetsBeFriends()
+    {
+        CreateStats();
+        new GameObject("Friends").AddComponent<LetsBeFriendsAchievement>();
+        EngineHost.Run(4.9f);
+        Assert.Empty(storedAchievements);
+
+        EngineHost.Run(0.2f);
+
+        Assert.Equal(new[] { "ACH_DONT_SHOOT_DOG" }, storedAchievements);
+        AssertNoScriptErrors();
+    }
+}
