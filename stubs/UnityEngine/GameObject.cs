@@ -154,7 +154,7 @@ namespace UnityEngine
                 return transformComponent;
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
+                    if (t != null && typeof(Component).IsAssignableFrom(t) && GetComponent(t) == null)
                         AddComponent(t);
             if (typeof(Transform).IsAssignableFrom(componentType))
             {

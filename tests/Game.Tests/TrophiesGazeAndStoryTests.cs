@@ -214,4 +214,144 @@ public class TrophiesGazeAndStoryTests : World
         Assert.Equal(new[] { "ACH_DONT_SHOOT_DOG" }, storedAchievements);
         AssertNoScriptErrors();
     }
+
+    // ---- J24 gaze ----
+
+    static T Place<T>(string name, Vector3 position) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        return go.AddComponent<T>();
+    }
+
+    static AudioActor CreateRadio(Vector3 position)
+    {
+        GameObject go = Inactive("Radio", typeof(AudioActor));
+        go.transform.position = position;
+        AudioActor radio = go.GetComponent<AudioActor>();
+        radio.baseClip = AudioClip.Create("music", 44100, 1, 44100, false);
+        radio.subjectiveClip = AudioClip.Create("whisper", 44100, 1, 44100, false);
+        radio.baseSourceVolumeRange = new VolumeRange { min = 0.2f, max = 1f };
+        radio.subjectiveSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+        go.SetActive(true);
+        return radio;
+    }
+
+    [Fact]
+    public void LookingAtTheRadioCrossFadesToItsSubjectiveSoundAndBack()
+    {
+        CreateHead(Vector3.zero, Vector3.back);
+        AudioActor radio = CreateRadio(new Vector3(0f, 0f, 2f));
+        Frames(3);
+        Assert.Equal(1f, radio.baseSource.volume);
+        Assert.Equal(0f, radio.subjectiveSource.volume);
+        Assert.True(radio.subjectiveSource.isPlaying);
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(1.5f);
+        Assert.True(radio.IsInFocus);
+        Assert.InRange(radio.subjectiveSource.volume, 0.95f, 1.02f);
+        Assert.InRange(radio.baseSource.volume, 0.18f, 0.25f);
+
+        Look(Vector3.zero, Vector3.back);
+        EngineHost.Run(1.5f);
+        Assert.False(radio.IsInFront);
+        Assert.Equal(0f, radio.subjectiveSource.volume);
+        Assert.Equal(1f, radio.baseSource.volume);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DirectorSortsActorsIntoFrontFrameAndFocus()
+    {
+        CreateHead(Vector3.zero, Vector3.forward);
+        Actor behind = Place<Actor>("behind", new Vector3(0f, 0f, -2f));
+        Actor aside = Place<Actor>("aside", new Vector3(1.88f, 0f, 0.68f));
+        Actor offCentre = Place<Actor>("offCentre", new Vector3(1.5f, 0f, 3f));
+        Actor tooFar = Place<Actor>("tooFar", new Vector3(0f, 0f, 12f));
+        GameObject hiddenObject = Inactive("hidden", typeof(MeshRenderer), typeof(Actor));
+        hiddenObject.transform.position = new Vector3(0f, 0f, 3f);
+        hiddenObject.GetComponent<MeshRenderer>().enabled = false;
+        hiddenObject.SetActive(true);
+        Actor hidden = hiddenObject.GetComponent<Actor>();
+        Actor looked = Place<Actor>("looked", new Vector3(0.5f, 0f, 2f));
+        Frames(3);
+
+        Actor[] all = { behind, aside, offCentre, tooFar, hidden, looked };
+        Assert.Equal(new[] { false, true, true, false, false, true }, System.Array.ConvertAll(all, a => a.IsInFront));
+        Assert.Equal(new[] { false, false, true, false, false, true }, System.Array.ConvertAll(all, a => a.IsInFrame));
+        Assert.Equal(new[] { false, false, false, false, false, true }, System.Array.ConvertAll(all, a => a.IsInFocus));
+        Assert.Equal(1.5f, offCentre.distFromFocalPoint, 3);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void OnlyTheNearestUnblockedActorIsInFocus()
+    {
+        CreateHead(Vector3.zero, Vector3.forward);
+        Actor near = Place<Actor>("near", new Vector3(-0.4f, 0f, 2f));
+        Actor far = Place<Actor>("far", new Vector3(0.4f, 0f, 4f));
+        Frames(3);
+        Assert.True(near.IsInFocus);
+        Assert.False(far.IsInFocus);
+
+        Place<BoxCollider>("wall", new Vector3(-0.2f, 0f, 1f)).size = Vector3.one * 0.2f;
+        Frames(3);
+
+        Assert.False(near.IsInFocus);
+        Assert.True(far.IsInFocus);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LookAtTriggerFiresItsEventTheFrameAfterComingIntoView()
+    {
+        CreateHead(Vector3.zero, Vector3.back);
+        LookAtTrigger trigger = Place<LookAtTrigger>("Poster", new Vector3(1f, 0f, 3f));
+        trigger.OnLookAt = new UnityEngine.Events.UnityEvent();
+        int fired = 0;
+        trigger.OnLookAt.AddListener(() => fired++);
+        Frames(3);
+        Assert.Equal(0, fired);
+
+        Look(Vector3.zero, Vector3.forward);
+        Frames(1);
+        Assert.True(trigger.IsInFrame);
+        Assert.Equal(0, fired);
+        Frames(1);
+
+        Assert.Equal(1, fired);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void FocusedGlowLightsUpOverItsFadeTimeAndGoesDarkAgain()
+    {
+        CreateHead(Vector3.zero, Vector3.back);
+        GameObject go = Inactive("Cartridge", typeof(MeshRenderer), typeof(lookatglow));
+        go.transform.position = new Vector3(0f, 0f, 2f);
+        lookatglow glow = go.GetComponent<lookatglow>();
+        glow.FadeTime = 1f;
+        glow.Scaling = true;
+        glow.ScaleFactor = 2f;
+        glow.toScale = go;
+        go.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+        go.SetActive(true);
+        Material mat = go.GetComponent<MeshRenderer>().material;
+        Frames(3);
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(0.5f);
+        Color half = mat.GetColor("_EmissionColor");
+        Assert.InRange(half.r, 0.15f, 0.35f);
+        EngineHost.Run(0.7f);
+        Assert.Equal(Color.gray, mat.GetColor("_EmissionColor"));
+        Assert.Equal(2f, go.transform.localScale.x, 2);
+
+        Look(Vector3.zero, Vector3.back);
+        EngineHost.Run(1.2f);
+        Assert.Equal(Color.black, mat.GetColor("_EmissionColor"));
+        Assert.Equal(1f, go.transform.localScale.x, 2);
+        AssertNoScriptErrors();
+    }
 }
