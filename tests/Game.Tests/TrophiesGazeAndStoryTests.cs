@@ -354,4 +354,144 @@ public class TrophiesGazeAndStoryTests : World
         Assert.Equal(1f, go.transform.localScale.x, 2);
         AssertNoScriptErrors();
     }
+
+    /// <summary>A world tooltip: its animation and a text child.</summary>
+    static GameObject CreateTooltip(string name, params System.Type[] more)
+    {
+        System.Type[] types = new System.Type[more.Length + 2];
+        types[0] = typeof(Animation);
+        types[1] = typeof(UITooltipGameWorld);
+        more.CopyTo(types, 2);
+        GameObject go = Inactive(name, types);
+        go.GetComponent<UITooltipGameWorld>().tooltipText = "Grab me";
+        go.GetComponent<UITooltipGameWorld>().fadeInClip = new AnimationClip();
+        go.GetComponent<UITooltipGameWorld>().fadeOutClip = new AnimationClip();
+        new GameObject("Text").AddComponent<UnityEngine.UI.Text>().transform.SetParent(go.transform, false);
+        return go;
+    }
+
+    [Fact]
+    public void TooltipShowsAfterTwoSecondsOfLookingAndOnlyOnce()
+    {
+        Transform head = CreateHead(Vector3.zero, Vector3.back);
+        GameObject go = CreateTooltip("ShellsTooltip", typeof(LookAtTooltip));
+        go.transform.position = new Vector3(0f, 0f, 2f);
+        UITooltipGameWorld tooltip = go.GetComponent<UITooltipGameWorld>();
+        tooltip.hmdTrackedObject = head;
+        go.SetActive(true);
+        Frames(3);
+        Assert.Equal("Grab me", go.GetComponentInChildren<UnityEngine.UI.Text>().text);
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(1.8f);
+        Assert.False(tooltip.isShown);
+        EngineHost.Run(0.4f);
+        Assert.True(tooltip.isShown);
+        Assert.Same(tooltip.fadeInClip, go.GetComponent<Animation>().clip);
+        Assert.Equal(Vector3.back, go.transform.forward);
+
+        Look(Vector3.zero, Vector3.back);
+        EngineHost.Run(2.2f);
+        Assert.False(tooltip.isShown);
+        Assert.Same(tooltip.fadeOutClip, go.GetComponent<Animation>().clip);
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(2.5f);
+        Assert.False(tooltip.isShown);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LightGunTooltipShowsAfterItsDwellAndHidesAtOnceOutOfFrame()
+    {
+        CreateHead(Vector3.zero, Vector3.back);
+        GameObject gun = Inactive("LightGun", typeof(LightGunTooltip));
+        gun.transform.position = new Vector3(0f, 0f, 2f);
+        GameObject tip = CreateTooltip("GunTooltip");
+        tip.GetComponent<UITooltipGameWorld>().showOnlyOnce = false;
+        tip.transform.SetParent(gun.transform, false);
+        tip.SetActive(true);
+        gun.SetActive(true);
+        UITooltipGameWorld tooltip = tip.GetComponent<UITooltipGameWorld>();
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(0.9f);
+        Assert.False(tooltip.isShown);
+        EngineHost.Run(0.2f);
+        Assert.True(tooltip.isShown);
+
+        Look(Vector3.zero, Vector3.back);
+        Frames(1);
+        Assert.False(tooltip.isShown);
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(1.1f);
+        Assert.True(tooltip.isShown);
+        AssertNoScriptErrors();
+    }
+
+    /// <summary>The living-room TV with its menu video and dog-dance channels.</summary>
+    static Television CreateTelevision()
+    {
+        new GameObject("MovieManager").AddComponent<MovieManager>().playableVideos = new MovieManager.PlayableVideo[0];
+        GameObject tv = Inactive("Television", typeof(Television));
+        GameObject channels = Inactive("Channels", typeof(TelevisionChannelManager));
+        channels.transform.SetParent(tv.transform, false);
+        TelevisionChannelManager manager = channels.GetComponent<TelevisionChannelManager>();
+        manager.cVideos = Place<VideoChannel>("Videos", Vector3.zero);
+        manager.cDogDance = Place<DogDanceChannel>("DogDance", Vector3.zero);
+        manager.cDogCam = Place<TelevisionChannel>("DogCam", Vector3.zero);
+        channels.SetActive(true);
+        tv.SetActive(true);
+        return tv.GetComponent<Television>();
+    }
+
+    static MeshRenderer Lamp(string name)
+    {
+        MeshRenderer r = new GameObject(name).AddComponent<MeshRenderer>();
+        r.sharedMaterial = new Material((Shader)null);
+        r.sharedMaterial.SetColor("_Color", new Color(0.8f, 0f, 0f, 1f));
+        return r;
+    }
+
+    [Fact]
+    public void LookingIntoTheKitchenAfterTenSecondsScaresLightsItAndTurnsTheTvOff()
+    {
+        CreateManager();
+        Television tv = CreateTelevision();
+        CreateHead(Vector3.zero, Vector3.back);
+        GameObject go = Inactive("Kitchen", typeof(AudioSpookActor));
+        go.transform.position = new Vector3(0f, 0f, 3f);
+        AudioSpookActor spook = go.GetComponent<AudioSpookActor>();
+        spook.SpookClip = AudioClip.Create("scream", 44100, 1, 44100, false);
+        spook.baseSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+        spook.subjectiveSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+        spook.kitchenLight = new GameObject("KitchenLight").AddComponent<Light>();
+        spook.kitchenLightShade = Lamp("LightShade");
+        spook.kitchenLightMeshRenderer = Lamp("LightBulb");
+        spook.KitchenShade = Lamp("KitchenShade");
+        spook.BloodMessage = Lamp("Blood");
+        go.SetActive(true);
+        tv.cManager.TurnOn(TelevisionChannelManager.Type.DOGDANCE);
+        Frames(2);
+        Assert.False(spook.kitchenLight.enabled);
+        Assert.Equal(0f, spook.BloodMessage.material.GetColor("_Color").a);
+        Assert.True(tv.cManager.cVideos.isTurnedOn);
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(9f);
+        Assert.False(spook.kitchenLight.enabled);
+        Look(Vector3.zero, Vector3.back);
+        EngineHost.Run(1.5f);
+        Look(Vector3.zero, Vector3.forward);
+        Frames(2);
+
+        Assert.True(spook.kitchenLight.enabled);
+        Assert.False(spook.KitchenShade.enabled);
+        Assert.Contains(go.GetComponents<AudioSource>(), a => a.clip == spook.SpookClip && a.isPlaying);
+        Assert.False(tv.cManager.cVideos.isTurnedOn);
+        Assert.False(tv.cManager.cDogDance.isTurnedOn);
+        Assert.True(((DogDanceChannel)tv.cManager.cDogDance).isBeingSkipped);
+        EngineHost.Run(9.5f);
+        Assert.Equal(new Color(0.8f, 0f, 0f, 1f), spook.BloodMessage.material.GetColor("_Color"));
+        AssertNoScriptErrors();
+    }
 }
