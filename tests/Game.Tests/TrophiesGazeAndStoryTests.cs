@@ -494,4 +494,129 @@ public class TrophiesGazeAndStoryTests : World
         Assert.Equal(new Color(0.8f, 0f, 0f, 1f), spook.BloodMessage.material.GetColor("_Color"));
         AssertNoScriptErrors();
     }
+
+    // ---- J25 living-room story ----
+
+    static BehindRoomLightingControl CreateRoomLights()
+    {
+        GameObject go = Inactive("BehindRoomLighting", typeof(BehindRoomLightingControl));
+        BehindRoomLightingControl lights = go.GetComponent<BehindRoomLightingControl>();
+        lights.SunLights = new[] { Place<Light>("Sun", Vector3.zero), Place<Light>("Sun2", Vector3.zero) };
+        lights.TVLight = Place<Light>("TVLight", Vector3.zero);
+        lights.TVLight.intensity = 2f;
+        lights.LampShades = new Renderer[] { Lamp("LampShade") };
+        lights.LampShades[0].sharedMaterial.SetColor("_EmissionColor", Color.white);
+        lights.HourStartSunColor = new Color(1f, 0.9f, 0.8f, 0.5f);
+        lights.Hour4SunColor = Color.yellow;
+        lights.Hour5SunColor = Color.red;
+        lights.Hour6SunColor = Color.magenta;
+        go.SetActive(true);
+        return lights;
+    }
+
+    [Fact]
+    public void LivingRoomAtHourTwoTakesTheDaySunDimsLampsAndTheCatClockShowsTwo()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        dsm.gameMode = GameMode.STORY;
+        dsm.gameHour = GameHour.HOUR2;
+        BehindRoomLightingControl lights = CreateRoomLights();
+        GameObject roomObject = Inactive("GameLivingRoom", typeof(GameLivingRoom));
+        GameLivingRoom room = roomObject.GetComponent<GameLivingRoom>();
+        room.globalLightEmissive = new Color32(200, 100, 50, 255);
+        room.emissiveLights = new[] { Lamp("CeilingLamp") };
+        roomObject.SetActive(true);
+        GameObject clockObject = Inactive("CatClock", typeof(CatClock));
+        CatClock clock = clockObject.GetComponent<CatClock>();
+        foreach (string part in new[] { "tailSwing", "leftEye", "rightEye", "minuteHand", "hourHand", "lookTarget" })
+            typeof(CatClock).GetField(part).SetValue(clock, new GameObject(part).transform);
+        clock.subjectiveSourceVolumeRange = clock.baseSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+        clockObject.SetActive(true);
+        Frames(2);
+
+        Assert.Equal(lights.HourStartSunColor, lights.SunLights[1].color);
+        Assert.Equal(1f, lights.TVLight.intensity);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.5f), lights.LampShades[0].material.GetColor("_EmissionColor"));
+        Assert.Equal((Color)new Color32(200, 100, 50, 255), room.emissiveLights[0].material.GetColor("_EmissionColor"));
+        Assert.Equal(Quaternion.Euler(90f, -60f, 0f), clock.hourHand.localRotation);
+        Vector3 eye = clock.leftEye.localEulerAngles;
+        EngineHost.Run(0.25f);
+        Assert.NotEqual(eye, clock.leftEye.localEulerAngles);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void EveningHoursOnlyRecolourTheSunAndNightTurnsItOff()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        dsm.gameMode = GameMode.STORY;
+        dsm.gameHour = GameHour.HOUR5;
+        BehindRoomLightingControl evening = CreateRoomLights();
+        dsm.gameHour = GameHour.HOUR7;
+        BehindRoomLightingControl night = CreateRoomLights();
+        dsm.gameMode = GameMode.PRACTICE;
+        BehindRoomLightingControl practice = CreateRoomLights();
+        practice.SunLights[0].color = Color.blue;
+        Frames(2);
+
+        Assert.Equal(Color.red, evening.SunLights[0].color);
+        Assert.Equal(2f, evening.TVLight.intensity);
+        Assert.False(night.SunLights[0].gameObject.activeSelf);
+        Assert.True(night.TVLight.gameObject.activeSelf);
+        Assert.Equal(Color.blue, practice.SunLights[0].color);
+        Assert.True(practice.SunLights[0].gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AtHourSevenTheDogFilmsThePlayerWhoLooksAwayAndLeavesWhenSeen()
+    {
+        CreateManager();
+        Television tv = CreateTelevision();
+        CreateHead(Vector3.zero, Vector3.forward);
+        GameObject go = Inactive("DogHour07", typeof(NPC_Control_Dog_Hour_07));
+        go.transform.position = new Vector3(0f, 0f, 2f);
+        NPC_Control_Dog_Hour_07 dog = go.GetComponent<NPC_Control_Dog_Hour_07>();
+        dog.dogObject = new GameObject("Dog");
+        dog.dogObject.transform.position = new Vector3(0f, 0f, 2.5f);
+        dog.myAnimator = dog.dogObject.AddComponent<Animator>();
+        dog.television = tv;
+        dog.KidBody = new GameObject("KidBody");
+        dog.OutsideLight = new GameObject("OutsideLight");
+        dog.EndPosition = Place<Transform>("DogExit", new Vector3(3f, 0f, 2f));
+        dog.cartridgeInput = Inactive("Console", typeof(GameSystemCartridgeInput)).GetComponent<GameSystemCartridgeInput>();
+        dog.vhsInput = Inactive("VCR", typeof(VHSInputGrabber)).GetComponent<VHSInputGrabber>();
+        GameObject cam = Inactive("DogCam", typeof(Camera), typeof(LookAtSmooth), typeof(LimitFramerate));
+        dog.CameraController = cam.GetComponent<LookAtSmooth>();
+        dog.CameraController.FollowObject = dog.dogObject.transform;
+        dog.CameraController.LookAtObject = new GameObject("PlayerHead").transform;
+        dog.CameraController.LerpSpeed = 0.2f;
+        cam.SetActive(true);
+        go.SetActive(true);
+
+        EngineHost.Run(3f);
+        Assert.Equal(Vector3.up * 999f, dog.dogObject.transform.position);
+        Assert.False(tv.cManager.cDogCam.isTurnedOn);
+
+        Look(Vector3.zero, Vector3.back);
+        EngineHost.Run(1.5f);
+        Assert.Equal(new Vector3(0f, 0f, 2.5f), dog.dogObject.transform.position);
+        Assert.True(tv.cManager.cDogCam.isTurnedOn);
+        Assert.True(dog.CameraController.isRecording);
+        Assert.True(dog.myAnimator.GetBool("Recording"));
+
+        Look(Vector3.zero, Vector3.forward);
+        EngineHost.Run(2f);
+        Assert.False(tv.cManager.cDogCam.isTurnedOn);
+        Assert.False(cam.GetComponent<Camera>().enabled);
+        Assert.Equal(dog.EndPosition.position, dog.dogObject.transform.position);
+        EngineHost.Run(6.2f);
+
+        Assert.False(dog.dogObject.activeSelf);
+        Assert.False(dog.KidBody.activeSelf);
+        Assert.False(dog.OutsideLight.activeSelf);
+        Assert.True(tv.cManager.cVideos.isTurnedOn);
+        Assert.True(DuckSeasonManager.instance.hasBeenFilmed);
+        AssertNoScriptErrors();
+    }
 }
