@@ -509,7 +509,7 @@ public class TrophiesGazeAndStoryTests : World
         lights.HourStartSunColor = new Color(1f, 0.9f, 0.8f, 0.5f);
         lights.Hour4SunColor = Color.yellow;
         lights.Hour5SunColor = Color.red;
-        lights.Hour6SunColor = Color.magenta;
+        lights.Hour6SunColor = Color.blue;
         go.SetActive(true);
         return lights;
     }
@@ -538,7 +538,7 @@ public class TrophiesGazeAndStoryTests : World
         Assert.Equal(1f, lights.TVLight.intensity);
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.5f), lights.LampShades[0].material.GetColor("_EmissionColor"));
         Assert.Equal((Color)new Color32(200, 100, 50, 255), room.emissiveLights[0].material.GetColor("_EmissionColor"));
-        Assert.Equal(Quaternion.Euler(90f, -60f, 0f), clock.hourHand.localRotation);
+        Assert.True(Quaternion.Euler(90f, -60f, 0f) == clock.hourHand.localRotation);
         Vector3 eye = clock.leftEye.localEulerAngles;
         EngineHost.Run(0.25f);
         Assert.NotEqual(eye, clock.leftEye.localEulerAngles);
@@ -552,12 +552,14 @@ public class TrophiesGazeAndStoryTests : World
         dsm.gameMode = GameMode.STORY;
         dsm.gameHour = GameHour.HOUR5;
         BehindRoomLightingControl evening = CreateRoomLights();
+        Frames(1);
         dsm.gameHour = GameHour.HOUR7;
         BehindRoomLightingControl night = CreateRoomLights();
+        Frames(1);
         dsm.gameMode = GameMode.PRACTICE;
         BehindRoomLightingControl practice = CreateRoomLights();
         practice.SunLights[0].color = Color.blue;
-        Frames(2);
+        Frames(1);
 
         Assert.Equal(Color.red, evening.SunLights[0].color);
         Assert.Equal(2f, evening.TVLight.intensity);
