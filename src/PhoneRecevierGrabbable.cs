@@ -54,6 +54,9 @@ public class PhoneRecevierGrabbable : HandGrabbable {
 
     protected override void OnGrab(bool isSilent = false) {
         base.OnGrab(false);
+        if (!diled) {
+            StartCoroutine(CheckDistance());
+        }
     }
 
     protected override void TakeHome() {

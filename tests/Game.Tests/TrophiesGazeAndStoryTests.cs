@@ -621,4 +621,70 @@ public class TrophiesGazeAndStoryTests : World
         Assert.True(DuckSeasonManager.instance.hasBeenFilmed);
         AssertNoScriptErrors();
     }
+
+    static PhoneRecevierGrabbable CreatePhone(Transform head)
+    {
+        GameObject go = Inactive("PhoneReceiver", typeof(Rigidbody), typeof(AudioSource), typeof(UltimateRope));
+        go.transform.position = new Vector3(1f, 0f, 0f);
+        PhoneRecevierGrabbable phone = go.AddComponent<PhoneRecevierGrabbable>();
+        phone._state = BaseGrabbable.states.ENABLE;
+        phone.SubColliders = new Collider[0];
+        phone.renderers = phone.HighlightRenderers = new Renderer[0];
+        phone.grabbedAudioClips = new AudioClip[0];
+        phone.RopeSystem = go.GetComponent<UltimateRope>();
+        phone.headtrack = head;
+        phone.speakerAudioSource = new GameObject("Speaker").AddComponent<AudioSource>();
+        phone.AnswerAudioClip = AudioClip.Create("answer", 44100 * 2, 1, 44100, false);
+        phone.ConfirmAudioClip = AudioClip.Create("confirm", 44100 * 3, 1, 44100, false);
+        phone.DialToneClip = AudioClip.Create("dialtone", 44100, 1, 44100, false);
+        go.SetActive(true);
+        return phone;
+    }
+
+    [Fact]
+    public void PickingUpThePhoneToTheEarPlaysTheCallAndCallsTheCops()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        Transform head = new GameObject("Head").transform;
+        PhoneRecevierGrabbable phone = CreatePhone(head);
+        Frames(2);
+        phone.state = BaseGrabbable.states.GRAB;
+        EngineHost.Run(1f);
+        Assert.False(phone.speakerAudioSource.isPlaying);
+
+        phone.transform.position = new Vector3(0.1f, 0f, 0f);
+        EngineHost.Run(1f);
+        Assert.Same(phone.AnswerAudioClip, phone.speakerAudioSource.clip);
+        Assert.True(phone.speakerAudioSource.isPlaying);
+        EngineHost.Run(7.5f);
+        Assert.Same(phone.ConfirmAudioClip, phone.speakerAudioSource.clip);
+        Assert.True(dsm.isCopsCalled);
+        EngineHost.Run(3.2f);
+
+        Assert.Same(phone.DialToneClip, phone.speakerAudioSource.clip);
+        Assert.True(phone.speakerAudioSource.loop);
+        Assert.Equal(1, phone.RopeSystem.regenerateCount);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PhoneCalledAgainSaysTheyAreComingAndIsHiddenBeforeGamePlus()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        dsm.isCopsCalled = true;
+        PhoneRecevierGrabbable phone = CreatePhone(new GameObject("Head").transform);
+        phone.TheyreComingClip = AudioClip.Create("coming", 44100, 1, 44100, false);
+        GameObject phone911 = new GameObject("Phone911");
+        phone911.AddComponent<Phone911>();
+        Frames(2);
+        Assert.False(phone911.activeSelf);
+
+        phone.state = BaseGrabbable.states.GRAB;
+        phone.transform.position = Vector3.zero;
+        EngineHost.Run(8.5f);
+
+        Assert.Same(phone.TheyreComingClip, phone.speakerAudioSource.clip);
+        Assert.True(phone.speakerAudioSource.isPlaying);
+        AssertNoScriptErrors();
+    }
 }
