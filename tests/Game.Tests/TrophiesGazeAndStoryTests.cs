@@ -687,4 +687,71 @@ public class TrophiesGazeAndStoryTests : World
         Assert.True(phone.speakerAudioSource.isPlaying);
         AssertNoScriptErrors();
     }
+
+    static void Throw(string name, Vector3 at)
+    {
+        GameObject thing = new GameObject(name);
+        thing.transform.position = at + Vector3.left * 0.5f;
+        thing.AddComponent<SphereCollider>().radius = 0.05f;
+        Rigidbody body = thing.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.velocity = Vector3.right * 4f;
+        EngineHost.Run(0.3f);
+        Object.Destroy(thing);
+    }
+
+    [Fact]
+    public void FirstDreamPutsThePlayerOnTheWallAndThreeHitsWakeTheKid()
+    {
+        DuckSeasonManager dsm = CreateManager();
+        new GameObject("PlayerMotor").AddComponent<KinematicCharacterController.KinematicCharacterMotor>();
+        GameObject go = Inactive("DreamControl", typeof(DreamControl));
+        DreamControl dream = go.GetComponent<DreamControl>();
+        dream.DreamObjects = new GameObject("Dream");
+        dream.NonDreamObjects = new GameObject("Room");
+        dream.KidObject = new GameObject("Kid");
+        dream.KidAnimator = dream.KidObject.AddComponent<Animator>();
+        dream.KidAnimator.SetBool("Asleep", true);
+        dream.KidPuppet = new GameObject("KidPuppet").AddComponent<RootMotion.Dynamics.PuppetMaster>();
+        dream.PlayerRig = new GameObject("PlayerRig");
+        dream.PC_PlayerRig = new GameObject("PC_PlayerRig");
+        dream.playerWallTransform = Place<Transform>("Wall", new Vector3(-3f, 1f, 0f));
+        dream.audiosrc = go.AddComponent<AudioSource>();
+        dream.dreamMixer = new UnityEngine.Audio.AudioMixerSnapshot();
+        dream.vhsInput = Inactive("VCR", typeof(VHSInputGrabber)).GetComponent<VHSInputGrabber>();
+        dream.cartridgeInput = Inactive("Console", typeof(GameSystemCartridgeInput)).GetComponent<GameSystemCartridgeInput>();
+        dream.ZzzParticles = Place<ParticleSystem>("Zzz", Vector3.zero);
+        dream.ZzzParticles.gameObject.AddComponent<AudioSource>();
+        go.SetActive(true);
+        GameObject kidBody = Inactive("KidBody", typeof(BoxCollider), typeof(KidHit));
+        kidBody.transform.position = new Vector3(0f, 0f, 5f);
+        kidBody.GetComponent<KidHit>().dreamControl = dream;
+        kidBody.SetActive(true);
+        Frames(2);
+
+        Assert.True(dsm.hasBeenInDream);
+        Assert.False(dream.NonDreamObjects.activeSelf);
+        Assert.Equal(new Vector3(-3f, 1f, 0f), dream.PC_PlayerRig.transform.position);
+        Assert.False(Object.FindObjectOfType<KinematicCharacterController.KinematicCharacterMotor>().enabled);
+        Throw("ball", kidBody.transform.position);
+        Assert.False(dream.KidAnimator.GetBool("Hit_A"));
+
+        EngineHost.Run(3f);
+        Throw("interactable_globe", kidBody.transform.position);
+        Assert.True(dream.KidAnimator.GetBool("Hit_A"));
+        Assert.Equal(new Vector3(-0.479f, 2.473f, -1.339f), dream.PlayerRig.transform.localPosition);
+        Throw("ball", kidBody.transform.position);
+        Assert.False(dream.KidAnimator.GetBool("Hit_B"));
+        EngineHost.Run(3f);
+        Throw("ball", kidBody.transform.position);
+        Assert.True(dream.KidAnimator.GetBool("Hit_B"));
+        Assert.Equal(new Vector3(1.602f, 1.106f, -1.416f), dream.PlayerRig.transform.localPosition);
+        EngineHost.Run(3f);
+        Throw("interactable_toy_truck", kidBody.transform.position);
+
+        Assert.False(dream.KidAnimator.GetBool("Asleep"));
+        Assert.Equal(RootMotion.Dynamics.PuppetMaster.Mode.Kinematic, dream.KidPuppet.mode);
+        Assert.Equal(new Vector3(-3.338f, 1.106f, -1.106f), dream.PlayerRig.transform.localPosition);
+        AssertNoScriptErrors();
+    }
 }
