@@ -754,4 +754,22 @@ public class TrophiesGazeAndStoryTests : World
         Assert.Equal(new Vector3(-3.338f, 1.106f, -1.106f), dream.PlayerRig.transform.localPosition);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void MomTakesHerScenesHourPoseAndTheKidBlinks()
+    {
+        GameObject mom = Inactive("Mom", typeof(Animator), typeof(NPC_Control_Mom));
+        mom.GetComponent<NPC_Control_Mom>().currentHour = 2;
+        mom.SetActive(true);
+        GameObject kid = Inactive("Kid", typeof(Animator), typeof(NPC_Control_Kid));
+        kid.SetActive(true);
+        Frames(1);
+        Animator momAnim = mom.GetComponent<Animator>();
+        Assert.Equal(2, momAnim.GetInteger("HourAnimation"));
+        Assert.Equal(AnimatorCullingMode.AlwaysAnimate, momAnim.cullingMode);
+
+        EngineHost.Run(3.6f);
+        Assert.True(kid.GetComponent<Animator>().GetBool("blink"));
+        AssertNoScriptErrors();
+    }
 }
