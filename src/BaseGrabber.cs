@@ -296,6 +296,11 @@ public class BaseGrabber : MonoBehaviour {
             // RemoveAll takes out every entry of this grabber, in case it was added more than
             // once.
             targetGrabbable.grabbers.RemoveAll(i => i == this);
+            // A grabber left holding the object alone is told so (a console keeps the cartridge).
+            if (targetGrabbable.grabbers.Count == 1)
+            {
+                targetGrabbable.grabbers[0].OnOnlyGrabber();
+            }
             StopPullCoroutine();
 
             Rigidbody currentSecondaryBody = targetGrabbable.secondaryBody;

@@ -43,6 +43,7 @@ public class GameSystemCartridgeInput : TriggerEventManager {
 
     void Start () {
         isEmpty = true;
+        StartCoroutine(CoCheckForInput());
 
         // The slot is enabled only long enough to equip the default cartridge, so the game starts
         // with it seated and locked; the television is not told to play it.
@@ -63,6 +64,7 @@ public class GameSystemCartridgeInput : TriggerEventManager {
         // Cartridges being pulled, grabbed or held by more than one grabber are ignored, as is
         // anything on layer 25.
         if (cartridge.state == BaseGrabbable.states.PULL || cartridge.grabbers.Count > 1 || cartridge.state == BaseGrabbable.states.GRAB || cartridge.gameObject.layer == 25) {
+            cartridges.Add(cartridge);
             return;
         }
 
@@ -74,7 +76,7 @@ public class GameSystemCartridgeInput : TriggerEventManager {
             var grabber = (HandGrabber)cartridge.grabbers[i];
             
             if (grabber != null) {
-                if (input.isInspecting) {
+                if (input && input.isInspecting) {
                     return;
                 }
 
@@ -91,6 +93,7 @@ public class GameSystemCartridgeInput : TriggerEventManager {
     }
 
     protected override void OnTrustedTriggerExit (Collider other) {
+        cartridges.Remove(other.GetComponent<CartridgeGrabbable>());
     }
 
     /// <summary>

@@ -28,6 +28,7 @@ public class VHSInputGrabber : TriggerEventManager {
 
     void Start() {
         isEmpty = true;
+        StartCoroutine(CoCheckForInput());
     
         if (defaultVHS != null) {
             EquipVHS(defaultVHS);
@@ -48,6 +49,7 @@ public class VHSInputGrabber : TriggerEventManager {
         // Rejected while the tape is grabbed, pulled, held by more than one hand or on layer 25.
         if(vhsGrabbable.state == HandGrabbable.states.GRAB || vhsGrabbable.state == HandGrabbable.states.PULL || vhsGrabbable.grabbers.Count > 1 || vhsGrabbable.gameObject.layer == 25)
         {
+            vhsGrabbables.Add(vhsGrabbable);
             return;
         }
 
@@ -65,7 +67,7 @@ public class VHSInputGrabber : TriggerEventManager {
     }
 
     protected override void OnTrustedTriggerExit(Collider other) {
-
+        vhsGrabbables.Remove(other.GetComponent<VHSGrabbable>());
     }
 
     IEnumerator CoCheckForInput() {
@@ -135,7 +137,9 @@ public class VHSInputGrabber : TriggerEventManager {
             return;
         }
         isWorking = true;
-        vhsPlayer.EjectTape();
+        if (vhsPlayer != null) {
+            vhsPlayer.EjectTape();
+        }
         if (television != null) {
             television.EjectVHSTape();
         }

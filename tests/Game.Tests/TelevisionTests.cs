@@ -1,0 +1,165 @@
+using System;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J20, J21, J22: the TV and the console, the VCR, and the cartridge games.</summary>
+public class TelevisionTests : World
+{
+    static readonly Vector3 ShelfPos = new Vector3(1f, 1f, 0f);
+    static readonly Vector3 SlotPos = new Vector3(0f, 1f, 1f);
+
+    Television tv;
+    TelevisionChannelManager channels;
+    GameIntroChannel intro;
+    VideoChannel video;
+
+    /// <summary>The boot objects (without the splash, which would leave the scene) and the living-room TV.</summary>
+    void BuildTelevision(params TelevisionChannel[] games)
+    {
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        Boot.CreateBootObjects();
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("Splash"));
+
+        GameObject movies = Inactive("MovieManager", typeof(MovieManager));
+        movies.GetComponent<MovieManager>().playableVideos = new[]
+        {
+            new MovieManager.PlayableVideo { tag = "menu", texture = MovieTexture.Create("menu", 30f) },
+            new MovieManager.PlayableVideo { tag = "ghouls", texture = MovieTexture.Create("ghouls", 5f) },
+        };
+        movies.SetActive(true);
+
+        video = new GameObject("Videos").AddComponent<VideoChannel>();
+        new GameObject("Screen").AddComponent<MeshRenderer>().transform.SetParent(video.transform);
+        intro = Inactive("Intro", typeof(Animator), typeof(GameIntroChannel)).GetComponent<GameIntroChannel>();
+        intro.gameObject.SetActive(true);
+
+        GameObject tvObject = Inactive("Television", typeof(TelevisionChannelManager), typeof(Television));
+        channels = tvObject.GetComponent<TelevisionChannelManager>();
+        channels.cVideos = video;
+        channels.cGameIntro = intro;
+        foreach (TelevisionChannel game in games)
+        {
+            if (game is WhalingControl) channels.cWhaling = game;
+            if (game is FinalFiestaControl) channels.cFinalFiesta = game;
+            if (game is SinatraControl) channels.cSinatra = game;
+            if (game is BattleBrosControl) channels.cBattleBros = game;
+        }
+        tv = tvObject.GetComponent<Television>();
+        tv.defaultMovieTextureTag = "menu";
+        tvObject.SetActive(true);
+        Frames(1);
+    }
+
+    static T Channel<T>(string name) where T : TelevisionChannel
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    /// <summary>A grabbable as the scene holds it: collider, resting body, serialized arrays empty.</summary>
+    static T Grabbable<T>(string name, string tag, Vector3 position) where T : HandGrabbable
+    {
+        GameObject go = Inactive(name, typeof(BoxCollider), typeof(Rigidbody), typeof(T));
+        go.tag = tag;
+        go.transform.position = position;
+        go.GetComponent<BoxCollider>().size = new Vector3(0.1f, 0.02f, 0.1f);
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        T g = go.GetComponent<T>();
+        g.HighlightRenderers = g.renderers = new Renderer[0];
+        g.SubColliders = new Collider[0];
+        g.grabbedAudioClips = g.thrownAudioClips = new AudioClip[0];
+        go.SetActive(true);
+        return g;
+    }
+
+    /// <summary>A hand on a tracked controller; the held object hangs under the hand.</summary>
+    static HandGrabber Hand()
+    {
+        GameObject controller = new GameObject("Controller");
+        GameObject go = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
+        go.transform.SetParent(controller.transform, false);
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        HandGrabber hand = go.GetComponent<HandGrabber>();
+        hand.playerLeftHand = go.transform;
+        go.SetActive(true);
+        return hand;
+    }
+
+    /// <summary>The player reaches to the object, takes it, and carries it to a place.</summary>
+    static void Carry(HandGrabber hand, BaseGrabbable grabbable, Vector3 to)
+    {
+        hand.transform.parent.position = grabbable.transform.position;
+        hand.Grab(grabbable);
+        Frames(2);
+        Assert.True(hand.isGrabbing);
+        hand.transform.parent.position = to;
+        Frames(4);
+    }
+
+    GameSystemCartridgeInput BuildConsole()
+    {
+        GameObject slot = Inactive("CartridgeSlot", typeof(BoxCollider), typeof(AudioSource), typeof(GameSystemCartridgeInput));
+        slot.transform.position = SlotPos;
+        slot.GetComponent<BoxCollider>().isTrigger = true;
+        slot.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+        GameSystemCartridgeInput input = slot.GetComponent<GameSystemCartridgeInput>();
+        input.tags = new[] { "cartridge" };
+        input.audioSource = slot.GetComponent<AudioSource>();
+        input.socket = new GameObject("Socket").transform;
+        input.socket.SetParent(slot.transform, false);
+        input.socket.localPosition = new Vector3(0f, -0.05f, 0f);
+        slot.SetActive(true);
+        return input;
+    }
+
+    CartridgeGrabbable Cartridge(ConsoleGames game)
+    {
+        CartridgeGrabbable cartridge = Grabbable<CartridgeGrabbable>("Cartridge", "cartridge", ShelfPos);
+        cartridge.game = game;
+        return cartridge;
+    }
+
+    /// <summary>The intro clip's animation event at its end.</summary>
+    void IntroClipEnds()
+    {
+        intro.gameObject.SendMessage("OnIntroComplete");
+        Frames(1);
+    }
+
+    [Fact]
+    public void CartridgeReleasedIntoSlotPlaysItsGameAndGrabbingItBringsBackTheMenu()
+    {
+        WhalingControl whaling = Channel<WhalingControl>("Whaling");
+        BuildTelevision(whaling);
+        GameSystemCartridgeInput console = BuildConsole();
+        CartridgeGrabbable cartridge = Cartridge(ConsoleGames.WHALING);
+        HandGrabber hand = Hand();
+        Assert.True(video.isTurnedOn);
+
+        Carry(hand, cartridge, SlotPos);
+        Assert.True(console.isEmpty);
+        hand.OnTriggerDepressed();
+        Frames(10);
+
+        Assert.Same(cartridge, console.currentCartridge);
+        Assert.Same(console.socket, cartridge.transform.parent);
+        Assert.Equal(console.socket.position, cartridge.transform.position);
+        Assert.True(intro.isTurnedOn);
+        Assert.False(video.isTurnedOn);
+        IntroClipEnds();
+        Assert.False(intro.isTurnedOn);
+        Assert.True(whaling.isTurnedOn);
+
+        EngineHost.Run(2.1f);
+        hand.transform.parent.position = cartridge.transform.position;
+        hand.Grab(cartridge);
+        Frames(2);
+
+        Assert.True(console.isEmpty);
+        Assert.Null(cartridge.transform.parent);
+        Assert.False(whaling.isTurnedOn);
+        Assert.True(video.isTurnedOn);
+        Assert.Equal("menu", video.movieTextureTag);
+        AssertNoScriptErrors();
+    }
+}
