@@ -156,10 +156,133 @@ public class TelevisionTests : World
         Frames(2);
 
         Assert.True(console.isEmpty);
-        Assert.Null(cartridge.transform.parent);
+        Assert.Same(hand.transform, cartridge.transform.parent);
         Assert.False(whaling.isTurnedOn);
         Assert.True(video.isTurnedOn);
         Assert.Equal("menu", video.movieTextureTag);
+        AssertNoScriptErrors();
+    }
+
+    VHSInputGrabber BuildDeck(bool withPlayer = true)
+    {
+        GameObject deck = Inactive("VCR", typeof(AudioSource), typeof(VHSPlayer));
+        GameObject slot = Inactive("TapeSlot", typeof(BoxCollider), typeof(VHSInputGrabber));
+        slot.transform.SetParent(deck.transform, false);
+        slot.transform.position = SlotPos;
+        slot.GetComponent<BoxCollider>().isTrigger = true;
+        slot.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+        VHSInputGrabber input = slot.GetComponent<VHSInputGrabber>();
+        input.tags = new[] { "VHSTape" };
+        input.socket = new GameObject("Socket").transform;
+        input.socket.SetParent(slot.transform, false);
+        if (!withPlayer)
+            UnityEngine.Object.DestroyImmediate(deck.GetComponent<VHSPlayer>());
+        deck.SetActive(true);
+        slot.SetActive(true);
+        return input;
+    }
+
+    VHSGrabbable Tape()
+    {
+        VHSGrabbable tape = Grabbable<VHSGrabbable>("Tape", "VHSTape", ShelfPos);
+        tape.type = VHSTape.GHOULS;
+        tape.movieTextureTag = "ghouls";
+        return tape;
+    }
+
+    [Fact]
+    public void TapeReleasedIntoDeckPlaysOnTheTvIsCountedAndTriggerEjectsIt()
+    {
+        BuildTelevision();
+        new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
+        VHSInputGrabber deck = BuildDeck();
+        VHSGrabbable tape = Tape();
+        HandGrabber hand = Hand();
+
+        Carry(hand, tape, SlotPos);
+        hand.OnTriggerDepressed();
+        Frames(10);
+        Assert.Same(deck.socket, tape.transform.parent);
+        Assert.Equal(BaseGrabbable.states.IMMOBILE, tape.state);
+        Assert.Equal("menu", video.movieTextureTag);
+        EngineHost.Run(1.3f);
+
+        Assert.Equal("ghouls", video.movieTextureTag);
+        Assert.True(video.isPlaying);
+        Assert.False(video.isSkippable);
+        Assert.Equal(VHSTape.GHOULS, DuckSeasonManager.instance.vhsTapes);
+        Assert.True(SteamUserStats.GetStat("STAT_VHS_PLAYED", out int watched));
+        Assert.Equal(1, watched);
+
+        hand.transform.parent.position = tape.transform.position;
+        hand.Grab(tape);
+        Frames(1);
+        Assert.Equal("menu", video.movieTextureTag);
+        EngineHost.Run(1.5f);
+        Assert.Null(tape.transform.parent);
+        Assert.False(deck.isEmpty);
+        EngineHost.Run(1f);
+        Assert.True(deck.isEmpty);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void TapePlayedToItsEndGivesTheScreenBackToTheMenu()
+    {
+        BuildTelevision();
+        new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
+        BuildDeck();
+        VHSGrabbable tape = Tape();
+        tape.GetComponent<Rigidbody>().isKinematic = false;
+        tape.transform.position = SlotPos + Vector3.up * 0.15f;
+        EngineHost.Run(1.5f);
+        Assert.Equal("ghouls", video.movieTextureTag);
+
+        EngineHost.Run(5f);
+        Assert.Equal("menu", video.movieTextureTag);
+        Assert.True(video.isPlaying);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DeckWithoutItsPlayerStillEjects()
+    {
+        BuildTelevision();
+        new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
+        VHSInputGrabber deck = BuildDeck(false);
+        VHSGrabbable tape = Tape();
+        deck.InsertVHS(tape);
+        EngineHost.Run(1.5f);
+        Assert.Equal("ghouls", video.movieTextureTag);
+
+        deck.EjectVHS();
+        EngineHost.Run(2.5f);
+        Assert.True(deck.isEmpty);
+        Assert.Equal("menu", video.movieTextureTag);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DessertBossCartridgePopsOutByItselfAfterTenSeconds()
+    {
+        BuildTelevision();
+        GameSystemCartridgeInput console = BuildConsole();
+        CartridgeGrabbable cartridge = Cartridge(ConsoleGames.DESSERTBOSS);
+        HandGrabber hand = Hand();
+        Carry(hand, cartridge, SlotPos);
+        hand.OnTriggerDepressed();
+        EngineHost.Run(3f);
+        IntroClipEnds();
+        hand.transform.parent.position = cartridge.transform.position;
+        hand.Grab(cartridge);
+        Frames(2);
+        Assert.False(console.isEmpty);
+
+        EngineHost.Run(7.1f);
+        Assert.True(console.isEmpty);
+        Assert.Null(cartridge.transform.parent);
+        Assert.True(cartridge.GetComponent<Rigidbody>().velocity.y < -3f);
+        Assert.True(video.isTurnedOn);
         AssertNoScriptErrors();
     }
 }
