@@ -285,4 +285,49 @@ public class TelevisionTests : World
         Assert.True(video.isTurnedOn);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void OldConsoleTakesTheFinalFiestaCartridgeBackAndLoadsIt()
+    {
+        FinalFiestaControl fiesta = Channel<FinalFiestaControl>("FinalFiesta");
+        BuildTelevision(fiesta);
+        HandGrabbable cartridge = Grabbable<HandGrabbable>("FFCart", "FinalFiestaCartrage", SlotPos);
+        GameObject body = new GameObject("ConsoleBody", typeof(Animator), typeof(BoxCollider));
+        GameObject slot = Inactive("Slot", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(BoxCollider), typeof(GameSystemInputGrabber));
+        body.transform.position = SlotPos;
+        slot.transform.SetParent(body.transform, false);
+        slot.GetComponent<Rigidbody>().isKinematic = true;
+        slot.GetComponent<BoxCollider>().isTrigger = true;
+        slot.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+        body.GetComponent<BoxCollider>().center = Vector3.down * 5f;
+        GameSystemInputGrabber console = slot.GetComponent<GameSystemInputGrabber>();
+        console.defaultCart = cartridge;
+        console.gameSystemCollider = body.GetComponent<BoxCollider>();
+        console.television = tv;
+        slot.SetActive(true);
+        Animator animator = body.GetComponent<Animator>();
+        HandGrabber hand = Hand();
+
+        EngineHost.Run(5.1f);
+        Assert.True(animator.GetBool("Eject"));
+        Assert.True(cartridge.isIgnoreGrab);
+        animator.Play("Ejected");
+        Frames(1);
+        Assert.False(cartridge.isIgnoreGrab);
+
+        Carry(hand, cartridge, ShelfPos);
+        hand.transform.parent.position = SlotPos;
+        Frames(4);
+        Assert.Same(cartridge, console.targetGrabbable);
+        hand.OnTriggerDepressed();
+        Frames(1);
+        Assert.True(animator.GetBool("Load"));
+        Assert.True(cartridge.isIgnoreGrab);
+        animator.Play("Loaded");
+        EngineHost.Run(2.1f);
+
+        Assert.True(fiesta.isTurnedOn);
+        Assert.False(video.isTurnedOn);
+        AssertNoScriptErrors();
+    }
 }
