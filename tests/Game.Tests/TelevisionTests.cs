@@ -330,4 +330,81 @@ public class TelevisionTests : World
         Assert.False(video.isTurnedOn);
         AssertNoScriptErrors();
     }
+
+    /// <summary>A cartridge dropped into the slot, its intro played through: the game's channel is on.</summary>
+    void PlayCartridge(ConsoleGames game)
+    {
+        BuildConsole();
+        CartridgeGrabbable cartridge = Cartridge(game);
+        cartridge.GetComponent<Rigidbody>().isKinematic = false;
+        cartridge.transform.position = SlotPos + Vector3.up * 0.15f;
+        EngineHost.Run(0.5f);
+        IntroClipEnds();
+    }
+
+    /// <summary>
+    /// The light gun aimed at the middle of the TV, whose 800 x 600 screen is an overlay canvas under the channel,
+    /// with the event system and the TV input module. Returns the canvas.
+    /// </summary>
+    static Transform LightgunAtScreen(TelevisionChannel channel, out LightgunFPS gun)
+    {
+        GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+        canvas.transform.SetParent(channel.transform, false);
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(800f, 600f);
+        new GameObject("EventSystem", typeof(UnityEngine.EventSystems.EventSystem), typeof(TelevisionInputModule));
+        GameObject receiver = Inactive("TVInput", typeof(TelevisionInputReciever));
+        receiver.GetComponent<TelevisionInputReciever>().tvUICanvasRect = (RectTransform)canvas.transform;
+        receiver.GetComponent<TelevisionInputReciever>().displaySizeInWorld = new Vector2(0.8f, 0.6f);
+        receiver.SetActive(true);
+        GameObject gunObject = Inactive("Lightgun", typeof(AudioSource), typeof(LightgunFPS));
+        gun = gunObject.GetComponent<LightgunFPS>();
+        gun.triggerAudioClips = new AudioClip[0];
+        gun.firePointSocket = new GameObject("FirePoint").transform;
+        gun.firePointSocket.position = new Vector3(0f, 0f, -2f);
+        gunObject.SetActive(true);
+        return canvas.transform;
+    }
+
+    /// <summary>A button on the TV's screen at a canvas point (the middle is 400, 300).</summary>
+    static UnityEngine.UI.Button ScreenButton(Transform canvas, string name, Vector2 at)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button));
+        go.transform.SetParent(canvas, false);
+        go.transform.position = at;
+        ((RectTransform)go.transform).sizeDelta = new Vector2(40f, 40f);
+        return go.GetComponent<UnityEngine.UI.Button>();
+    }
+
+    static void Shoot(LightgunFPS gun)
+    {
+        gun.FireLightGun();
+        Frames(3);
+        gun.ReleaseTrigger();
+        EngineHost.Run(0.6f);
+    }
+
+    [Fact]
+    public void ShotSeagullDiesWithItsSound()
+    {
+        WhalingControl whaling = Channel<WhalingControl>("Whaling");
+        whaling.seagullDeathClip = AudioClip.Create("squawk", 44100, 1, 44100, false);
+        BuildTelevision(whaling);
+        Transform canvas = LightgunAtScreen(whaling, out LightgunFPS gun);
+        UnityEngine.UI.Button bird = ScreenButton(canvas, "Seagull", new Vector2(400f, 300f));
+        Seagull seagull = bird.gameObject.AddComponent<Seagull>();
+        bird.gameObject.AddComponent<Animator>();
+        seagull.wControl = whaling;
+        seagull.resetTime = 100f;
+        bird.onClick.AddListener(seagull.SeagullDeath);
+        PlayCartridge(ConsoleGames.WHALING);
+        EngineHost.Run(1.5f);
+        Assert.False(whaling.GetComponent<AudioSource>().isPlaying);
+
+        gun.FireLightGun();
+        Frames(3);
+
+        Assert.True(whaling.GetComponent<AudioSource>().isPlaying);
+        Assert.True(bird.GetComponent<Animator>().GetBool("hit"));
+        AssertNoScriptErrors();
+    }
 }
