@@ -407,4 +407,43 @@ public class TelevisionTests : World
         Assert.True(bird.GetComponent<Animator>().GetBool("hit"));
         AssertNoScriptErrors();
     }
+
+    /// <summary>The fade canvas a loading scene holds.</summary>
+    static void LoadCanvas(LevelLoadCanvasInfo.LOADTYPE type)
+    {
+        LevelLoadCanvasInfo info = new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>();
+        info.loadType = type;
+        info.fadeImage = new GameObject("Fade").AddComponent<UnityEngine.UI.Image>();
+        info.sliderDucks = new UnityEngine.UI.Image[10];
+        for (int i = 0; i < info.sliderDucks.Length; i++)
+            info.sliderDucks[i] = new GameObject("Duck" + i).AddComponent<UnityEngine.UI.Image>();
+    }
+
+    [Fact]
+    public void FinalFiestaWalkPlaysItsMusicAndReturnsToTheTitle()
+    {
+        FinalFiestaControl fiesta = Channel<FinalFiestaControl>("FinalFiesta");
+        fiesta.musicClip = AudioClip.Create("fiesta", 44100, 1, 44100, false);
+        BuildTelevision(fiesta);
+        GameObject walker = Inactive("Walker", typeof(Animator), typeof(FinalFiestaWalkAnimationEvents));
+        walker.GetComponent<FinalFiestaWalkAnimationEvents>().ffc = fiesta;
+        walker.transform.SetParent(fiesta.transform);
+        walker.SetActive(true);
+        PlayCartridge(ConsoleGames.FINALFIESTA);
+
+        walker.SendMessage("PlayMusic");
+        EngineHost.Run(3f);
+        Assert.True(fiesta.GetComponent<AudioSource>().isPlaying);
+        EngineHost.OnSceneLoad("LoadScreen", () => LoadCanvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
+        EngineHost.OnSceneLoad("01_Title", () =>
+        {
+            LoadCanvas(LevelLoadCanvasInfo.LOADTYPE.TITLE);
+            new GameObject("DesktopPlayer").AddComponent<FPS_PlayerInput>().enabled = false;
+        });
+        walker.SendMessage("WalkComplete");
+        EngineHost.Run(5f);
+
+        Assert.Equal("01_Title", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        AssertNoScriptErrors();
+    }
 }
