@@ -65,6 +65,8 @@ public class DuckGameTests : World
         dsm.difficulty = difficulty;
         dsm.gameMode = mode;
         dsm.gameType = type;
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        Duck.paused = false;
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
     }
 
@@ -135,7 +137,7 @@ public class DuckGameTests : World
         duck.difficultyManager = scripts.GetComponent<DifficultyManager>();
         duck.audio = scripts.GetComponent<AudioSource>();
         duck.deadDuckAudio = Add<AudioSource>("DeadDuckAudio", scripts.transform);
-        duck.greatSignClip = duck.failClip = duck.loadRoomClip = duck.finalFiestaClip = duck.seentDogClip = Clips(1)[0];
+        duck.greatSignClip = duck.failClip = duck.loadRoomClip = duck.finalFiestaClip = duck.seentDogClip = AudioClip.Create("Jingle", 88200, 1, 44100, false);
         duck.welcomeClips = duck.forceClips = Clips(2);
         duck.playerScore = score;
         duck.pauseQuacks = new Quack[4];
@@ -345,6 +347,73 @@ public class DuckGameTests : World
         EngineHost.Run(3f);
         Assert.Contains(q.gameObject, pool.DucksL);
         Assert.False(q.gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DuckLeftAloneEscapesAsAMissTheMusicStepsDownAndTheDogLaughsThenHides()
+    {
+        CreateGameWorld(GameHour.HOUR1, Difficulty.EASY);
+        dog.dogAnim.AddStateBehaviour("Reaction", ScriptableObject.CreateInstance<AnimNotification>());
+        Quack q = StartRound();
+        EngineHost.Run(15.5f);
+        Assert.True(q.escapee);
+        Assert.False(q.dead);
+        EngineHost.Run(8f);
+
+        Assert.Contains(q.gameObject, pool.DucksL);
+        Assert.Equal(Color.black, duck.imageDuckMissed[0].GetComponent<Image>().color);
+        Assert.Equal(0, music.level);
+        Assert.Equal(0, duck.duckStreak);
+        EngineHost.Run(2f);
+        Assert.True(dog.dogAnim.GetBool("TriggerAction"));
+        Assert.False(dog.dogAnim.GetBool("DuckHit"));
+        Assert.True(dog.moveUp);
+
+        dog.dogAnim.Play("Reaction");
+        EngineHost.Run(0.3f);
+        Assert.False(dog.moveUp);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PassingTheHoursRoundSavesTheScoreAndLoadsTheNextHour()
+    {
+        CreateGameWorld(GameHour.HOUR1, Difficulty.EASY);
+        StartRound();
+        PlayRound(0);
+        EngineHost.Run(1.5f);
+        Assert.True(dog.dogAnim.GetBool("RoundOver"));
+        Assert.True(dog.dogAnim.GetBool("NextRoundHappening"));
+        Assert.Equal(2, duck.round);
+        Assert.True(duck.greatSign.activeSelf);
+
+        EngineHost.Run(3f);
+        Assert.Equal(GameHour.HOUR2, dsm.gameHour);
+        Assert.False(DuckSeasonManager.isSceneLoadingComplete);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "playerInfo.dat")));
+        Assert.Equal(10, dsm.lastGameDucksKilled);
+        Assert.Equal(score.score, dsm.lastGameScore);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void FailingTheRoundDropsTheFailSignAndSendsThePlayerBackAtTheSameHour()
+    {
+        CreateGameWorld(GameHour.HOUR1, Difficulty.EASY);
+        StartRound();
+        PlayRound(6);
+        EngineHost.Run(3f);
+        Assert.True(dog.dogAnim.GetBool("RoundOver"));
+        Assert.False(dog.dogAnim.GetBool("NextRoundHappening"));
+        Assert.True(duck.failDrop.activeSelf);
+        Assert.Equal(0f, music.layerOneAudioSource.volume);
+        Assert.False(music.layerOneAudioSource.enabled);
+
+        EngineHost.Run(2f);
+        Assert.Equal(GameHour.HOUR1, dsm.gameHour);
+        Assert.False(DuckSeasonManager.isSceneLoadingComplete);
+        Assert.Equal(1, duck.round);
         AssertNoScriptErrors();
     }
 }
