@@ -63,10 +63,11 @@ public class PlayerScore : MonoBehaviour {
 
     public void SaveHighScore()
     {
-        // Only the in-memory value rises; nothing here writes it back to PlayerPrefs.
+        // A new best is kept in PlayerPrefs, where Start reads it back.
         if (score > Highscore)
         {
             Highscore = score;
+            PlayerPrefs.SetInt("Highscore", Highscore);
         }
         if (HighscoreText != null)
         {

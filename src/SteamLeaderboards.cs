@@ -86,7 +86,7 @@ public class SteamLeaderboards : MonoBehaviour
 		{
 			if ( !m_bIsValid )
 			{
-				OnComplete( null, false );
+				OnComplete( null, true );
 				return;
 			}
 
@@ -109,7 +109,7 @@ public class SteamLeaderboards : MonoBehaviour
 		{
 			if ( !m_bIsValid )
 			{
-				OnComplete( null, false );
+				OnComplete( null, true );
 				return;
 			}
 
@@ -131,7 +131,7 @@ public class SteamLeaderboards : MonoBehaviour
 		{
 			if ( !m_bIsValid )
 			{
-				OnComplete( false );
+				OnComplete( true );
 				return;
 			}
 

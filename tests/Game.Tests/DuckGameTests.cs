@@ -416,4 +416,66 @@ public class DuckGameTests : World
         Assert.Equal(1, duck.round);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void HighScoreOfAPassedHourIsKeptAndTheNextGameStartsFromIt()
+    {
+        CreateGameWorld(GameHour.HOUR1, Difficulty.EASY);
+        StartRound();
+        PlayRound(0);
+        EngineHost.Run(4.5f);
+
+        Assert.True(dsm.lastGameScore > 0);
+        Assert.Equal(dsm.lastGameScore, PlayerPrefs.GetInt("Highscore"));
+        Assert.Equal(dsm.lastGameScore.ToString(), score.HighscoreText.text);
+        PlayerScore next = new GameObject("NextPlayer").AddComponent<PlayerScore>();
+        Frames(1);
+        Assert.Equal(dsm.lastGameScore, next.Highscore);
+        AssertNoScriptErrors();
+    }
+
+    const string Board = "LEAD_DUCK_SEASON_HIGH_SCORE";
+
+    static SteamLeaderboards CreateLeaderboards()
+    {
+        SteamLeaderboards boards = new GameObject("Leaderboards").AddComponent<SteamLeaderboards>();
+        Frames(3);
+        return boards;
+    }
+
+    [Fact]
+    public void LeaderboardFoundTakesTheUploadedScoreAndDownloadsTheRanking()
+    {
+        Steamworks.SteamUserStats.HostCreateLeaderboard(Board, Steamworks.ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending);
+        Steamworks.SteamUserStats.HostSetLeaderboardScore(Board, new Steamworks.CSteamID(7), 500);
+        SteamLeaderboards boards = CreateLeaderboards();
+
+        bool? uploadFailed = null;
+        boards.UploadLeaderboardScores(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, 800, failed => uploadFailed = failed);
+        Frames(2);
+        Assert.False(uploadFailed);
+
+        List<Steamworks.LeaderboardEntry_t> entries = null;
+        boards.DownloadLeaderboard(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, (list, failed) => entries = failed ? null : list);
+        Frames(2);
+        Assert.Equal(new[] { 800, 500 }, entries.ConvertAll(e => e.m_nScore));
+        Assert.Equal(Steamworks.SteamUser.GetSteamID().m_SteamID, entries[0].m_steamIDUser.m_SteamID);
+
+        uploadFailed = null;
+        boards.UploadLeaderboardScores(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, 300, failed => uploadFailed = failed);
+        Frames(2);
+        Assert.True(uploadFailed);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LeaderboardMissingFromTheAppFailsEveryRequestAtOnce()
+    {
+        SteamLeaderboards boards = CreateLeaderboards();
+        bool? uploadFailed = null, downloadFailed = null;
+        boards.UploadLeaderboardScores(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, 800, failed => uploadFailed = failed);
+        boards.DownloadLeaderboard(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, (list, failed) => downloadFailed = failed);
+        Assert.True(uploadFailed);
+        Assert.True(downloadFailed);
+    }
 }
