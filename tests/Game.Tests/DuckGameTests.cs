@@ -164,7 +164,7 @@ public class DuckGameTests : World
         duck.readyUpPrefab = CreateReadySign();
         duck.splineMove = new SWS.splineMove[4];
         for (int i = 0; i < 4; i++)
-            duck.splineMove[i] = CreateTubePath(i);
+            duck.splineMove[i] = CreateTubePath(i, m => duck.TriggerDeadDuckRelease(m));
 
         GameObject dogObject = Inactive("Dog", typeof(AudioSource), typeof(NPC_Control_Dog_Gameworld));
         dog = dogObject.GetComponent<NPC_Control_Dog_Gameworld>();
@@ -189,11 +189,50 @@ public class DuckGameTests : World
         duck.dogLogic = dog;
 
         CreateDesktopGun();
+        CreateModes(scripts);
 
         player.SetActive(true);
         musicObject.SetActive(true);
         dogObject.SetActive(true);
         scripts.SetActive(true);
+    }
+
+    /// <summary>The arcade modes' control with its scoreboards, signs and the challenge pool.</summary>
+    void CreateModes(GameObject scripts)
+    {
+        GameObject go = Inactive("Modes", typeof(AudioSource), typeof(MasterGameModeControl));
+        master = go.GetComponent<MasterGameModeControl>();
+        duck.masterGameModeControl = master;
+        master.classicScoreBoard = Child("Classic", go.transform, Vector3.zero);
+        master.duckSanityScoreBoard = Child("SanityBoard", go.transform, Vector3.zero);
+        master.ttScoreBoard = Child("TimeBoard", go.transform, Vector3.zero);
+        master.CanYouScoreBoard = Child("ChallengeBoard", go.transform, Vector3.zero);
+        master.fatScoreBoard = Child("FatBoard", go.transform, Vector3.zero);
+        master.challengeGoalText = Add<Text>("Goal", go.transform);
+        master.challengeEscapeMaxText = Add<Text>("EscapeMax", go.transform);
+        master.canYouHitsText = Add<Text>("Hits", go.transform);
+        master.canYouEscapesText = Add<Text>("Escapes", go.transform);
+        master.roundText = Add<Text>("Round", go.transform);
+        master.duckHitsText = Add<Text>("DuckHits", go.transform);
+        master.greatSign = Child("GreatSpecial", go.transform, Vector3.zero);
+        master.greatSign.SetActive(false);
+        GameObject sign = CreateReadySign();
+        sign.GetComponentInChildren<BoxCollider>(true).tag = "readySpecial";
+        ReadyUpUI ui = sign.AddComponent<ReadyUpUI>();
+        ui.goalText = sign.GetComponent<BlastChildren>().roundText;
+        ui.secondaryGoalText = sign.GetComponent<BlastChildren>().roundTextDS;
+        master.cySignGOPrefab = sign;
+        master.canYouPool = Add<DuckPool>("ChallengePool");
+        master.canYouPool.DucksL = new List<GameObject>();
+        master.allCanYouDucks = new Quack[6];
+        for (int i = 0; i < 6; i++)
+            master.allCanYouDucks[i] = CreateQuack("ChallengeDuck" + i, master.canYouPool);
+        master.splineMovers = new[] { CreateTubePath(4, m => master.TriggerDeadDuckRelease(m)), CreateTubePath(5, m => master.TriggerDeadDuckRelease(m)) };
+        master.truckDucks = Objects("TruckDuck", 4, typeof(Rigidbody), typeof(DeadDuck));
+        foreach (GameObject truckDuck in master.truckDucks)
+            truckDuck.SetActive(false);
+        master.deadDuckAudioSpecial = new[] { Add<AudioSource>("Tube", go.transform) };
+        go.SetActive(true);
     }
 
     GameObject CreateReadySign()
@@ -216,7 +255,7 @@ public class DuckGameTests : World
     }
 
     /// <summary>The tube a shot duck rides into the truck: its last waypoint drops the dead duck, as the scene's event does.</summary>
-    SWS.splineMove CreateTubePath(int index)
+    SWS.splineMove CreateTubePath(int index, Action<SWS.splineMove> release)
     {
         SWS.PathManager path = Add<SWS.PathManager>("Tube" + index);
         path.waypoints = new[] { Child("In", path.transform, new Vector3(3f, 5f, 0f)).transform, Child("Out", path.transform, new Vector3(3f, 5f, -1f)).transform };
@@ -224,7 +263,7 @@ public class DuckGameTests : World
         SWS.splineMove mover = go.GetComponent<SWS.splineMove>();
         mover.pathContainer = path;
         mover.events = new List<UnityEvent> { new UnityEvent(), new UnityEvent() };
-        mover.events[1].AddListener(() => duck.TriggerDeadDuckRelease(mover));
+        mover.events[1].AddListener(() => release(mover));
         return mover;
     }
 
@@ -477,5 +516,34 @@ public class DuckGameTests : World
         boards.DownloadLeaderboard(SteamLeaderboards.Leaderboard.LEAD_DUCK_SEASON_HIGH_SCORE, (list, failed) => downloadFailed = failed);
         Assert.True(uploadFailed);
         Assert.True(downloadFailed);
+    }
+
+    Quack FlyingIn(Quack[] ducks)
+    {
+        for (int i = 0; i < 90 * 20 && Array.Find(ducks, q => q.gameObject.activeSelf && !q.dead) == null; i++)
+            Frames(1);
+        return Array.Find(ducks, q => q.gameObject.activeSelf && !q.dead);
+    }
+
+    [Fact]
+    public void ChallengeSignShotSendsADuckWhoseHitCountsAndClearsTheWaveForTwoMore()
+    {
+        CreateGameWorld(GameHour.HOUR1, Difficulty.EASY, GameMode.PRACTICE, GameType.CHALLENGE);
+        EngineHost.Run(10.5f);
+        Assert.True(master.CanYouScoreBoard.activeSelf);
+        Assert.Equal("10", master.cySignGO.GetComponent<ReadyUpUI>().goalText.text);
+        ShootAt(master.cySignGO.transform.position);
+        Rack();
+
+        Quack q = FlyingIn(master.allCanYouDucks);
+        ShootAt(q.transform.position);
+        Rack();
+        Assert.True(q.dead);
+        Assert.Equal("1", master.canYouHitsText.text);
+        Assert.Equal(200, score.score);
+        Assert.Equal(2, master.ducksPerWave);
+        EngineHost.Run(4f);
+        Assert.Equal(2, Array.FindAll(master.allCanYouDucks, d => d.gameObject.activeSelf && !d.dead).Length);
+        AssertNoScriptErrors();
     }
 }
