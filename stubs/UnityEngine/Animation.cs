@@ -1,5 +1,5 @@
 // Stand-in for Unity's animation: Animator (parameters, current state per layer, state machine behaviours ticked
-// each frame), legacy Animation, AnimationClip, AnimationCurve (Hermite keys) and Gradient. Nothing is posed.
+// each frame), legacy Animation (clip events sent when their time comes), AnimationClip, AnimationCurve (Hermite keys) and Gradient. Nothing is posed.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -300,7 +300,13 @@ namespace UnityEngine
     {
         List<AnimationClip> namedClips = new List<AnimationClip>();
         float startTime = float.NegativeInfinity;
+        float eventsDoneUpTo;
         AnimationClip playingClip;
+
+        public Animation()
+        {
+            FrameTicker.Ensure();
+        }
 
         public AnimationClip clip { get; set; }
 
@@ -336,7 +342,22 @@ namespace UnityEngine
                 return false;
             playingClip = toPlay;
             startTime = Time.time;
+            eventsDoneUpTo = -1f;
             return true;
+        }
+
+        /// <summary>Once a frame: the playing clip's events whose time has come are sent to this object by name.</summary>
+        internal void Tick()
+        {
+            if (playingClip == null)
+                return;
+            AnimationClip playing = playingClip;
+            float upTo = Mathf.Min(Time.time - startTime, playing.length);
+            float from = eventsDoneUpTo;
+            eventsDoneUpTo = upTo;
+            foreach (AnimationEvent e in playing.events.ToArray())
+                if (e.time > from && e.time <= upTo && playingClip == playing && isActiveAndEnabled)
+                    SendMessage(e.functionName);
         }
 
         public void Stop()
@@ -345,9 +366,24 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A call to a method of the animated object at a time of its clip.</summary>
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+    }
+
     public sealed class AnimationClip : Object
     {
+        internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
         public float length { get; private set; }
+
+        // Host: an event of the clip asset (Unity's AnimationClip.AddEvent).
+        public void AddEvent(AnimationEvent evt)
+        {
+            events.Add(evt);
+        }
 
         // Host: a clip asset of the given length in seconds.
         public static AnimationClip Create(string name, float length)

@@ -1,4 +1,4 @@
-// Stand-in for the engine's own per-frame update of Animators, NavMeshAgents and ParticleSystems: run once a frame after the
+// Stand-in for the engine's own per-frame update of Animators, legacy Animations, NavMeshAgents and ParticleSystems: run once a frame after the
 // scripts' Update (where Unity evaluates them), as an engine routine with no script behind it.
 using System;
 using System.Collections;
@@ -41,6 +41,8 @@ namespace UnityEngine
                             agent.Tick(dt);
                         else if (c is Animator animator && !animator.destroyed && animator.enabled)
                             animator.Tick(dt);
+                        else if (c is Animation animation && !animation.destroyed && animation.enabled)
+                            animation.Tick();
                         else if (c is ParticleSystem particles && !particles.destroyed)
                             particles.Simulate();
                     }
