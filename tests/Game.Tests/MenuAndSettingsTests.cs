@@ -220,4 +220,225 @@ public class MenuAndSettingsTests : World
         Assert.True(File.Exists(Path.Combine(dataPath, "playerInfo.dat")));
         AssertNoScriptErrors();
     }
+
+    // ---- J5: volume ----
+
+    /// <summary>The menu's volume bars (UIVolume with ten bars) and its up and down items.</summary>
+    UIVolume VolumeItems()
+    {
+        GameObject go = Inactive("Volume", typeof(UIVolume));
+        UIVolume volume = go.GetComponent<UIVolume>();
+        volume.volumeBars = new Image[10];
+        for (int i = 0; i < 10; i++)
+            volume.volumeBars[i] = new GameObject("Bar" + i).AddComponent<Image>();
+        go.transform.SetParent(menu.transform, false);
+        go.SetActive(true);
+        Item<AppMenuVolumeDown>(-0.1f).myUIVolume = volume;
+        Item<AppMenuVolumeUp>(0.1f).myUIVolume = volume;
+        return volume;
+    }
+
+    static int GreenBars(UIVolume volume)
+    {
+        return System.Array.FindAll(volume.volumeBars, b => b.color == Color.green).Length;
+    }
+
+    [Fact]
+    public void VolumeItemsStepTheMasterVolumeAndTheListenerFollows()
+    {
+        Manager("01_Title");
+        Menu<AppMenu>();
+        UIVolume volume = VolumeItems();
+        Rig();
+        OpenMenu();
+        Assert.Equal(6, GreenBars(volume));
+
+        Click(0.1f);
+        Click(0.1f);
+        Assert.Equal(0.8f, dsm.masterVolume, 4);
+        Assert.Equal(0.8f, AudioListener.volume, 4);
+        Assert.Equal(8, GreenBars(volume));
+        Click(-0.1f);
+        Assert.Equal(0.7f, AudioListener.volume, 4);
+        Assert.Equal(7, GreenBars(volume));
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void VolumeStopsAtFullAndAtSilence()
+    {
+        Manager("01_Title");
+        Menu<AppMenu>();
+        UIVolume volume = VolumeItems();
+        Rig();
+        OpenMenu();
+
+        for (int i = 0; i < 5; i++)
+            Click(0.1f);
+        Assert.Equal(1f, dsm.masterVolume);
+        for (int i = 0; i < 11; i++)
+            Click(-0.1f);
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(0, GreenBars(volume));
+    }
+
+    /// <summary>The volume slider, half a metre wide, 0.1 below the menu's centre.</summary>
+    AppMenuVolume VolumeSlider()
+    {
+        GameObject go = Inactive("VolumeSlider", typeof(RectTransform), typeof(BoxCollider), typeof(Slider), typeof(AppMenuVolume));
+        go.layer = LayerMask.NameToLayer("UI");
+        go.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.05f, 0.01f);
+        go.transform.SetParent(menu.transform, false);
+        go.transform.localPosition = new Vector3(0f, -0.1f, 0f);
+        go.SetActive(true);
+        return go.GetComponent<AppMenuVolume>();
+    }
+
+    [Fact]
+    public void DraggingTheSliderSetsTheVolumeAndTheNextSceneLoadSavesIt()
+    {
+        Manager("04_Hour01");
+        Menu<AppMenu>();
+        AppMenuVolume slider = VolumeSlider();
+        Item<AppMenuRestart>(0f);
+        Rig();
+        OpenMenu();
+        Assert.Equal(0.6f, slider.GetComponent<Slider>().value);
+
+        PointAt(Right, 0.1f, -0.1f);
+        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, true);
+        PointAt(Right, 0.2f, -0.1f);
+        Assert.Equal(0.729f, dsm.masterVolume, 3); // hand 0.12 right of centre on the focused (x1.05) slider
+        PointAt(Right, 0.6f, -0.1f);
+        Assert.Equal(1f, dsm.masterVolume);
+        PointAt(Right, -0.2f, -0.1f);
+        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, false);
+        PointAt(Right, 0.1f, -0.1f);
+        Assert.Equal(0.271f, AudioListener.volume, 3);
+
+        Click(0f);
+        EngineHost.Run(0.3f);
+        dsm.masterVolume = 1f;
+        dsm.Load();
+        Assert.Equal(0.271f, dsm.masterVolume, 3);
+        AssertNoScriptErrors();
+    }
+
+    // ---- J6: difficulty ----
+
+    [Fact]
+    public void DifficultyItemCyclesEasyMediumHardAndTheNextSceneLoadSavesIt()
+    {
+        Manager("04_Hour01");
+        Menu<AppMenu>();
+        AppMenuToggleDifficulty toggle = Item<AppMenuToggleDifficulty>(0.1f);
+        toggle.difficultyButtonText = toggle.GetComponentInChildren<Text>(true);
+        menu.difficultyToggle = toggle;
+        Item<AppMenuRestart>(-0.1f);
+        Rig();
+        OpenMenu();
+        Assert.Equal("MEDIUM", toggle.difficultyButtonText.text);
+
+        Click(0.1f);
+        Assert.Equal(Difficulty.HARD, dsm.difficulty);
+        Assert.Equal("Hard", toggle.difficultyButtonText.text);
+        Click(0.1f);
+        Assert.Equal(Difficulty.EASY, dsm.difficulty);
+        Click(0.1f);
+        Click(0.1f);
+        Assert.Equal(Difficulty.HARD, dsm.difficulty);
+
+        Click(-0.1f);
+        EngineHost.Run(0.3f);
+        dsm.difficulty = Difficulty.EASY;
+        dsm.Load();
+        Assert.Equal(Difficulty.HARD, dsm.difficulty);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ShowroomForcesMediumAndItsExitDoorRestoresTheOldDifficulty()
+    {
+        Manager("Showroom");
+        dsm.difficulty = Difficulty.HARD;
+        ForceDifficulty force = new GameObject("ForceDifficulty").AddComponent<ForceDifficulty>();
+        Rig();
+        GameObject teleporter = Inactive("Teleporter", typeof(ShowroomTeleporter));
+        teleporter.transform.SetParent(rig.right.transform, false);
+        ShowroomTeleporter aim = teleporter.GetComponent<ShowroomTeleporter>();
+        aim.svrTrackedObject = rig.right.GetComponent<SteamVR_TrackedObject>();
+        aim.firePointTransform = teleporter.transform;
+        aim.cameraRig = rig.transform;
+        teleporter.SetActive(true);
+        GameObject door = Inactive("ExitDoor", typeof(BoxCollider), typeof(ShowroomTeleportHotspotExit));
+        door.tag = "exit";
+        door.transform.position = new Vector3(0f, 1.2f, 3f);
+        door.GetComponent<ShowroomTeleportHotspotExit>().forceDifficulty = force;
+        door.SetActive(true);
+        Frames(2);
+        Assert.Equal(Difficulty.MEDIUM, dsm.difficulty);
+
+        Press(Right, EVRButtonId.k_EButton_SteamVR_Trigger);
+        Assert.Equal(Difficulty.HARD, dsm.difficulty);
+        EngineHost.Run(0.3f);
+        Assert.Equal("LoadScreen", SceneManager.GetActiveScene().name);
+        AssertNoScriptErrors();
+    }
+
+    /// <summary>The game world's duck logic with its DifficultyManager, four pooled quacks and the parts Start touches.</summary>
+    static Duck DuckLogic()
+    {
+        GameObject go = Inactive("Scripts", typeof(Duck), typeof(DifficultyManager));
+        Duck duck = go.GetComponent<Duck>();
+        duck.difficultyManager = go.GetComponent<DifficultyManager>();
+        GameObject dog = Inactive("Dog", typeof(Animator), typeof(NPC_Control_Dog_Gameworld));
+        duck.dogLogic = dog.GetComponent<NPC_Control_Dog_Gameworld>();
+        duck.dogLogic.dogAnim = dog.GetComponent<Animator>();
+        for (int i = 0; i < duck.imageDuckPerc.Length; i++)
+            duck.imageDuckPerc[i] = new GameObject("Perc" + i);
+        for (int i = 0; i < duck.pauseQuacks.Length; i++)
+            duck.pauseQuacks[i] = Inactive("Quack" + i, typeof(Quack)).GetComponent<Quack>();
+        duck.tutorialAttachPoints = new GameObject("TutorialAttachPoints");
+        duck.tutorialBoard = new GameObject("TutorialBoard");
+        duck.roundText = new GameObject("RoundText").AddComponent<Text>();
+        go.SetActive(true);
+        return duck;
+    }
+
+    [Fact]
+    public void StoryHourStartHandsTheDifficultysTuningToTheDucks()
+    {
+        Manager("GameWorld");
+        dsm.gameMode = GameMode.STORY;
+        dsm.gameHour = GameHour.HOUR3;
+        dsm.difficulty = Difficulty.HARD;
+        Duck duck = DuckLogic();
+        Frames(1);
+
+        Assert.Equal(9, duck.masterEscapeTime);
+        Assert.Equal(1.9f, duck.masterMinMoveRate);
+        Assert.Equal(3.9f, duck.pauseQuacks[3].moveRateMax);
+        Assert.Equal(9, duck.pauseQuacks[0].escapeTime);
+        Assert.Equal(3, duck.ducksPerWave);
+        Assert.True(duck.spookable);
+        Assert.Equal("R = 1/3", duck.roundText.text);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void EasyHourSevenPlaysSixRoundsOfSingleDucksWithoutSpook()
+    {
+        Manager("GameWorld");
+        dsm.gameMode = GameMode.STORY;
+        dsm.gameHour = GameHour.HOUR7;
+        dsm.difficulty = Difficulty.EASY;
+        Duck duck = DuckLogic();
+        Frames(1);
+
+        Assert.Equal(6, duck.numberOfRounds);
+        Assert.Equal(1, duck.ducksPerWave);
+        Assert.False(duck.spookable);
+        Assert.Equal(3.7f, duck.masterMaxMoveRate);
+        Assert.Equal("R = 1/3", duck.roundText.text);
+    }
 }
