@@ -37,9 +37,7 @@ public class GameWorldGunManager : MonoBehaviour
         if (!isRightHanded && controllerAssign.rightHanded == true)
         {           
             switchHands.ToggleHands();
-            // Writes the negation of the parameter, which is true here since this branch runs only
-            // for left-handed.
-            DuckSeasonManager.instance.isRightHanded = !isRightHanded;
+            DuckSeasonManager.instance.isRightHanded = isRightHanded;
             if (KidModelHandManager != null)
             {
                 KidModelHandManager.SwitchRig(isRightHanded);

@@ -1,7 +1,9 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using RootMotion.FinalIK;
 using Valve.VR;
 using Xunit;
 
@@ -13,6 +15,7 @@ public class MenuAndSettingsTests : World
 
     DuckSeasonManager dsm;
     AppMenu menu;
+    Transform menuRoot;
     SteamVR_ControllerManager rig;
 
     /// <summary>The boot manager (without the splash) in the named scene, loading done.</summary>
@@ -72,6 +75,7 @@ public class MenuAndSettingsTests : World
             w(appMenu);
         go.SetActive(true);
         menu = appMenu;
+        menuRoot = go.transform;
         return appMenu;
     }
 
@@ -85,7 +89,7 @@ public class MenuAndSettingsTests : World
         item.backgroundImage = go.GetComponent<Image>();
         Text label = new GameObject("Label").AddComponent<Text>();
         label.transform.SetParent(go.transform, false);
-        go.transform.SetParent(menu.transform, false);
+        go.transform.SetParent(menuRoot, false);
         go.transform.localPosition = new Vector3(x, y, 0f);
         go.SetActive(true);
         return item;
@@ -231,7 +235,7 @@ public class MenuAndSettingsTests : World
         volume.volumeBars = new Image[10];
         for (int i = 0; i < 10; i++)
             volume.volumeBars[i] = new GameObject("Bar" + i).AddComponent<Image>();
-        go.transform.SetParent(menu.transform, false);
+        go.transform.SetParent(menuRoot, false);
         go.SetActive(true);
         Item<AppMenuVolumeDown>(-0.1f).myUIVolume = volume;
         Item<AppMenuVolumeUp>(0.1f).myUIVolume = volume;
@@ -288,7 +292,7 @@ public class MenuAndSettingsTests : World
         GameObject go = Inactive("VolumeSlider", typeof(RectTransform), typeof(BoxCollider), typeof(Slider), typeof(AppMenuVolume));
         go.layer = LayerMask.NameToLayer("UI");
         go.GetComponent<BoxCollider>().size = new Vector3(0.5f, 0.05f, 0.01f);
-        go.transform.SetParent(menu.transform, false);
+        go.transform.SetParent(menuRoot, false);
         go.transform.localPosition = new Vector3(0f, -0.1f, 0f);
         go.SetActive(true);
         return go.GetComponent<AppMenuVolume>();
@@ -440,5 +444,136 @@ public class MenuAndSettingsTests : World
         Assert.False(duck.spookable);
         Assert.Equal(3.7f, duck.masterMaxMoveRate);
         Assert.Equal("R = 1/3", duck.roundText.text);
+    }
+
+    // ---- J7: handedness and the lightgun peripheral ----
+
+    /// <summary>Gives every unset GameObject, Transform and Animator field of a part an object of its own, as the scene's references.</summary>
+    static T Wired<T>(T part) where T : Component
+    {
+        foreach (FieldInfo f in typeof(T).GetFields())
+        {
+            if (f.GetValue(part) is Object o && o != null)
+                continue;
+            if (f.FieldType == typeof(GameObject))
+                f.SetValue(part, new GameObject(f.Name));
+            else if (f.FieldType == typeof(Transform))
+                f.SetValue(part, new GameObject(f.Name).transform);
+            else if (f.FieldType == typeof(Animator))
+                f.SetValue(part, new GameObject(f.Name).AddComponent<Animator>());
+        }
+        return part;
+    }
+
+    /// <summary>A part kept on an inactive object (its own start-up is another job's).</summary>
+    static T Idle<T>() where T : Component
+    {
+        return Inactive(typeof(T).Name, typeof(T)).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// The game world's VR player, right-handed: controller pairing, the hand switcher with the shotgun's parts, the kid
+    /// model's hands, the gun manager and its in-game menu with the left/right hand buttons.
+    /// </summary>
+    GameWorldGunManager GameWorldPlayer(out SwitchHands switcher, out HandManager kid)
+    {
+        Rig();
+        ControllerAssign assign = Inactive("ControllerAssign", typeof(ControllerAssign)).GetComponent<ControllerAssign>();
+        assign.rearController = rig.right.GetComponent<SteamVR_TrackedObject>();
+        assign.forwardController = rig.left.GetComponent<SteamVR_TrackedObject>();
+        assign.gameObject.SetActive(true);
+
+        switcher = Inactive("SwitchHands", typeof(SwitchHands)).GetComponent<SwitchHands>();
+        switcher.rightController = rig.right;
+        switcher.leftController = rig.left;
+        switcher.contAssign = assign;
+        switcher.pump = Idle<Pump>();
+        switcher.loadShotgun = Idle<LoadShotgun>();
+        switcher.shotgun = Wired(Idle<Shotgun>());
+        switcher.rearHandFollow = Idle<PhysicalFollowPosition>();
+        Wired(switcher).gameObject.SetActive(true);
+
+        GameObject kidObject = Inactive("Kid", typeof(VRIK), typeof(HandManager));
+        kid = Wired(kidObject.GetComponent<HandManager>());
+        kid.vrikRig = kidObject.GetComponent<VRIK>();
+        kidObject.SetActive(true);
+
+        GameObject managerObject = Inactive("GunManager", typeof(GameWorldGunManager));
+        GameWorldGunManager guns = managerObject.GetComponent<GameWorldGunManager>();
+        guns.shotgun = switcher.shotgun;
+        guns.shotgunModeObjects = new[] { new GameObject("ShotgunModeObject") };
+        guns.lHandModel = new GameObject("LeftModel").AddComponent<SteamVR_RenderModel>();
+        guns.rHandModel = new GameObject("RightModel").AddComponent<SteamVR_RenderModel>();
+        guns.KidModelHandManager = kid;
+        managerObject.SetActive(true);
+
+        GameObject menuObject = Inactive("AppMenuGameWorld", typeof(Animation), typeof(AudioSource), typeof(AppMenuGameWorld));
+        AppMenuGameWorld worldMenu = menuObject.GetComponent<AppMenuGameWorld>();
+        worldMenu.gunManager = guns;
+        worldMenu.hmdTrackedObject = Object.FindObjectOfType<SteamVR_Camera>().transform;
+        worldMenu.fadeInAnimation = AnimationClip.Create("FadeIn", 0.3f);
+        worldMenu.fadeOutAnimation = AnimationClip.Create("FadeOut", 0.3f);
+        menuObject.SetActive(true);
+        menuRoot = menuObject.transform;
+        foreach (UIHand hand in Object.FindObjectsOfType<UIHand>())
+            hand.appMenuGameWorld = worldMenu;
+        AppMenuToggleGameWorld leftButton = Item<AppMenuToggleGameWorld>(-0.1f);
+        AppMenuToggleGameWorld rightButton = Item<AppMenuToggleGameWorld>(0.1f);
+        rightButton.isRightHanded = true;
+        leftButton.otherButton = rightButton;
+        rightButton.otherButton = leftButton;
+        Frames(1);
+        return guns;
+    }
+
+    [Fact]
+    public void LeftHandButtonInTheGameWorldPutsTheGunInTheLeftHandAndMirrorsTheKid()
+    {
+        Manager("GameWorld");
+        GameWorldGunManager guns = GameWorldPlayer(out SwitchHands switcher, out HandManager kid);
+        OpenMenu();
+        Assert.False(guns.shotgunModeObjects[0].activeSelf);
+
+        Click(-0.1f);
+        Frames(1);
+        Assert.False(dsm.isRightHanded);
+        Assert.False(switcher.contAssign.rightHanded);
+        Assert.Same(rig.left, switcher.contAssign.rearController.gameObject);
+        Assert.True(switcher.lHandGun.activeSelf);
+        Assert.False(switcher.rHandGun.activeSelf);
+        Assert.Same(rig.right.transform, switcher.forwardHandObjects.transform.parent);
+        Assert.Same(rig.left.transform, switcher.rearHandObjects.transform.parent);
+        Assert.Same(rig.right, switcher.pump.forwardController);
+        Assert.Equal(-1f, kid.rigToInvert.localScale.x);
+        Assert.Same(kid.RightHandParentRef.transform, kid.LeftHandRef.transform.parent);
+
+        Click(0.1f);
+        Assert.True(dsm.isRightHanded);
+        Assert.True(switcher.rHandGun.activeSelf);
+        Assert.Same(rig.right, switcher.contAssign.rearController.gameObject);
+        Assert.Equal(1f, kid.rigToInvert.localScale.x);
+        OpenMenu();
+        Assert.True(guns.shotgunModeObjects[0].activeSelf);
+        Assert.False(guns.lHandModel.gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void WithTheLightgunPuckTheLeftHandButtonSavesLeftHanded()
+    {
+        Manager("GameWorld");
+        dsm.isLightgunPerif = true;
+        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
+        GameWorldGunManager guns = GameWorldPlayer(out SwitchHands switcher, out HandManager kid);
+        OpenMenu();
+
+        Click(-0.1f);
+        Frames(1);
+        Assert.False(dsm.isRightHanded);
+        Assert.False(guns.isRightHanded);
+        Assert.True(switcher.lHandGun.activeSelf);
+        Assert.Equal(-1f, kid.rigToInvert.localScale.x);
+        Assert.Equal(new Vector3(0f, 0f, 0.13f), switcher.shotgun.rearHandSwitchObjectsGO.transform.localPosition);
+        AssertNoScriptErrors();
     }
 }
