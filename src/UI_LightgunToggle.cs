@@ -28,7 +28,7 @@ public class UI_LightgunToggle : MonoBehaviour
         else
         {
             DuckSeasonManager.instance.isLightgunPerif = true;
-            handedButtonText.text = "ENABLED";
+            handedButtonText.text = (DuckSeasonManager.instance.isLightgunPerif) ? "ENABLED" : "DISABLED";
             hgm.UnequipPerifLightgun();
         }
     }

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using RootMotion.FinalIK;
@@ -574,6 +575,109 @@ public class MenuAndSettingsTests : World
         Assert.True(switcher.lHandGun.activeSelf);
         Assert.Equal(-1f, kid.rigToInvert.localScale.x);
         Assert.Equal(new Vector3(0f, 0f, 0.13f), switcher.shotgun.rearHandSwitchObjectsGO.transform.localPosition);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void HandItemInTheLivingRoomFlipsHandednessAndTheNextSceneLoadSavesIt()
+    {
+        Manager("04_Hour01");
+        Menu<AppMenu>();
+        AppMenuToggleHand toggle = Item<AppMenuToggleHand>(0.1f);
+        toggle.handedButtonText = toggle.GetComponentInChildren<Text>(true);
+        menu.handToggle = toggle;
+        Item<AppMenuRestart>(-0.1f);
+        Rig();
+        rig.gameObject.AddComponent<HandGrabberManager>();
+        OpenMenu();
+        Assert.Equal("RIGHT HAND", toggle.handedButtonText.text);
+
+        Click(0.1f);
+        Assert.False(dsm.isRightHanded);
+        Assert.Equal("LEFT HAND", toggle.handedButtonText.text);
+        Assert.False(toggle.isTargeted);
+        Click(-0.1f);
+        EngineHost.Run(0.5f);
+        dsm.isRightHanded = true;
+        dsm.Load();
+        Assert.False(dsm.isRightHanded);
+        AssertNoScriptErrors();
+    }
+
+    /// <summary>A button of the options screen whose click calls the toggle, as the scene's onClick does.</summary>
+    static Button OptionButton(UnityEngine.Events.UnityAction onClick)
+    {
+        Button button = new GameObject("OptionButton").AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    static void ClickButton(Button button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Frames(1);
+    }
+
+    UI_LightgunToggle LightgunOption()
+    {
+        Manager("04_Hour01");
+        Rig();
+        rig.gameObject.AddComponent<HandGrabberManager>();
+        UI_LightgunToggle toggle = new GameObject("LightgunToggle").AddComponent<UI_LightgunToggle>();
+        toggle.handedButtonText = new GameObject("Label").AddComponent<Text>();
+        Frames(1);
+        return toggle;
+    }
+
+    [Fact]
+    public void LightgunOptionWithAPuckTurnsThePeripheralOnAndOff()
+    {
+        UI_LightgunToggle toggle = LightgunOption();
+        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
+        Button button = OptionButton(toggle.ToggleUIHandedness);
+
+        ClickButton(button);
+        Assert.True(dsm.isLightgunPerif);
+        Assert.Equal("ENABLED", toggle.handedButtonText.text);
+        ClickButton(button);
+        Assert.False(dsm.isLightgunPerif);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
+        EngineHost.Run(0.2f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LightgunOptionWithoutAPuckShowsWhatTheGameUses()
+    {
+        UI_LightgunToggle toggle = LightgunOption();
+        Button button = OptionButton(toggle.ToggleUIHandedness);
+
+        ClickButton(button);
+        Assert.False(dsm.isLightgunPerif);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
+        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
+        Assert.True(dsm.isLightgunPerif);
+    }
+
+    [Fact]
+    public void TitleLightgunOptionFlipsOnlyWhenAPuckIsThere()
+    {
+        Manager("01_Title");
+        Rig();
+        rig.gameObject.AddComponent<TitleLightgunGrabManager>();
+        UI_LightgunToggleTitle toggle = new GameObject("LightgunToggle").AddComponent<UI_LightgunToggleTitle>();
+        toggle.handedButtonText = new GameObject("Label").AddComponent<Text>();
+        Button button = OptionButton(toggle.ToggleUIHandedness);
+        EngineHost.Run(0.2f);
+
+        ClickButton(button);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
+        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
+        ClickButton(button);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
+        ClickButton(button);
+        Assert.Equal("ENABLED", toggle.handedButtonText.text);
+        EngineHost.Run(0.3f);
         AssertNoScriptErrors();
     }
 }
