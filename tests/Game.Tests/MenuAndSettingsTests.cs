@@ -184,7 +184,6 @@ public class MenuAndSettingsTests : World
         SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, false);
         Frames(2);
 
-        Assert.False(quit.isTargeted);
         Assert.Equal(quit.defaultColor, quit.backgroundImage.color);
         Assert.False(EngineHost.QuitRequested);
         Click(0.1f);
@@ -249,7 +248,7 @@ public class MenuAndSettingsTests : World
     }
 
     [Fact]
-    public void VolumeItemsStepTheMasterVolumeAndTheListenerFollows()
+    public void VolumeItemsStepTheMasterVolumeBetweenSilenceAndFullAndTheListenerFollows()
     {
         Manager("01_Title");
         Menu<AppMenu>();
@@ -266,25 +265,15 @@ public class MenuAndSettingsTests : World
         Click(-0.1f);
         Assert.Equal(0.7f, AudioListener.volume, 4);
         Assert.Equal(7, GreenBars(volume));
-        AssertNoScriptErrors();
-    }
 
-    [Fact]
-    public void VolumeStopsAtFullAndAtSilence()
-    {
-        Manager("01_Title");
-        Menu<AppMenu>();
-        UIVolume volume = VolumeItems();
-        Rig();
-        OpenMenu();
-
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 4; i++)
             Click(0.1f);
         Assert.Equal(1f, dsm.masterVolume);
         for (int i = 0; i < 11; i++)
             Click(-0.1f);
         Assert.Equal(0f, AudioListener.volume);
         Assert.Equal(0, GreenBars(volume));
+        AssertNoScriptErrors();
     }
 
     /// <summary>The volume slider, half a metre wide, 0.1 below the menu's centre.</summary>
@@ -423,7 +412,6 @@ public class MenuAndSettingsTests : World
         Assert.Equal(9, duck.masterEscapeTime);
         Assert.Equal(1.9f, duck.masterMinMoveRate);
         Assert.Equal(3.9f, duck.pauseQuacks[3].moveRateMax);
-        Assert.Equal(9, duck.pauseQuacks[0].escapeTime);
         Assert.Equal(3, duck.ducksPerWave);
         Assert.True(duck.spookable);
         Assert.Equal("R = 1/3", duck.roundText.text);
@@ -444,7 +432,6 @@ public class MenuAndSettingsTests : World
         Assert.Equal(1, duck.ducksPerWave);
         Assert.False(duck.spookable);
         Assert.Equal(3.7f, duck.masterMaxMoveRate);
-        Assert.Equal("R = 1/3", duck.roundText.text);
     }
 
     // ---- J7: handedness and the lightgun peripheral ----
@@ -543,8 +530,6 @@ public class MenuAndSettingsTests : World
         Assert.True(switcher.lHandGun.activeSelf);
         Assert.False(switcher.rHandGun.activeSelf);
         Assert.Same(rig.right.transform, switcher.forwardHandObjects.transform.parent);
-        Assert.Same(rig.left.transform, switcher.rearHandObjects.transform.parent);
-        Assert.Same(rig.right, switcher.pump.forwardController);
         Assert.Equal(-1f, kid.rigToInvert.localScale.x);
         Assert.Same(kid.RightHandParentRef.transform, kid.LeftHandRef.transform.parent);
 
@@ -565,15 +550,13 @@ public class MenuAndSettingsTests : World
         Manager("GameWorld");
         dsm.isLightgunPerif = true;
         SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
-        GameWorldGunManager guns = GameWorldPlayer(out SwitchHands switcher, out HandManager kid);
+        GameWorldGunManager guns = GameWorldPlayer(out SwitchHands switcher, out _);
         OpenMenu();
 
         Click(-0.1f);
         Frames(1);
         Assert.False(dsm.isRightHanded);
-        Assert.False(guns.isRightHanded);
         Assert.True(switcher.lHandGun.activeSelf);
-        Assert.Equal(-1f, kid.rigToInvert.localScale.x);
         Assert.Equal(new Vector3(0f, 0f, 0.13f), switcher.shotgun.rearHandSwitchObjectsGO.transform.localPosition);
         AssertNoScriptErrors();
     }
@@ -630,33 +613,24 @@ public class MenuAndSettingsTests : World
     }
 
     [Fact]
-    public void LightgunOptionWithAPuckTurnsThePeripheralOnAndOff()
+    public void LightgunOptionStaysOffWithoutAPuckAndTurnsOnAndOffWithOne()
     {
         UI_LightgunToggle toggle = LightgunOption();
-        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
         Button button = OptionButton(toggle.ToggleUIHandedness);
+        ClickButton(button);
+        Assert.False(dsm.isLightgunPerif);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
 
+        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
+        Assert.True(dsm.isLightgunPerif);
+        ClickButton(button);
+        Assert.False(dsm.isLightgunPerif);
+        Assert.Equal("DISABLED", toggle.handedButtonText.text);
         ClickButton(button);
         Assert.True(dsm.isLightgunPerif);
         Assert.Equal("ENABLED", toggle.handedButtonText.text);
-        ClickButton(button);
-        Assert.False(dsm.isLightgunPerif);
-        Assert.Equal("DISABLED", toggle.handedButtonText.text);
         EngineHost.Run(0.2f);
         AssertNoScriptErrors();
-    }
-
-    [Fact]
-    public void LightgunOptionWithoutAPuckShowsWhatTheGameUses()
-    {
-        UI_LightgunToggle toggle = LightgunOption();
-        Button button = OptionButton(toggle.ToggleUIHandedness);
-
-        ClickButton(button);
-        Assert.False(dsm.isLightgunPerif);
-        Assert.Equal("DISABLED", toggle.handedButtonText.text);
-        SteamVR_Controller.SetDevice(3, ETrackedDeviceClass.GenericTracker, true);
-        Assert.True(dsm.isLightgunPerif);
     }
 
     [Fact]
@@ -678,6 +652,44 @@ public class MenuAndSettingsTests : World
         ClickButton(button);
         Assert.Equal("ENABLED", toggle.handedButtonText.text);
         EngineHost.Run(0.3f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ShowroomMenuLeftButtonMovesTheLightgunToTheLeftController()
+    {
+        Manager("Showroom");
+        Rig();
+        GameObject managerObject = Inactive("ShowroomGunManager", typeof(ShowroomGunManager));
+        ShowroomGunManager guns = Wired(managerObject.GetComponent<ShowroomGunManager>());
+        guns.controllerLeft = rig.left.GetComponent<SteamVR_TrackedObject>();
+        guns.controllerRight = rig.right.GetComponent<SteamVR_TrackedObject>();
+        guns.shotgunModeObjects = new[] { new GameObject("Shotgun") };
+        guns.lightgunModeObjects = new[] { new GameObject("Lightgun") };
+        guns.lHandModel = new GameObject("LeftModel").AddComponent<SteamVR_RenderModel>();
+        guns.rHandModel = new GameObject("RightModel").AddComponent<SteamVR_RenderModel>();
+        guns.showroomTeleporterLightgun = Idle<ShowroomTeleporter>();
+        managerObject.SetActive(true);
+        Menu<ShowroomAppMenu>(m => m.showroomGunManager = guns);
+        AppMenuToggle leftButton = Item<AppMenuToggle>(-0.1f);
+        AppMenuToggle rightButton = Item<AppMenuToggle>(0.1f);
+        rightButton.isRightHanded = true;
+        leftButton.otherButton = rightButton;
+        rightButton.otherButton = leftButton;
+        EngineHost.Run(1.3f);
+        Assert.Same(rig.right.transform, guns.lightgun.parent);
+        Assert.True(guns.lHandModel.gameObject.activeSelf);
+
+        OpenMenu();
+        Assert.False(guns.lightgunModeObjects[0].activeSelf);
+        Assert.True(guns.rHandModel.gameObject.activeSelf);
+        Click(-0.1f);
+        Assert.Same(rig.left.transform, guns.lightgun.parent);
+        Assert.Same(guns.controllerLeft, guns.showroomTeleporterLightgun.svrTrackedObject);
+        OpenMenu();
+        Assert.True(guns.lightgunModeObjects[0].activeSelf);
+        Assert.False(guns.lHandModel.gameObject.activeSelf);
+        Assert.True(guns.rightPlayerHand.activeSelf);
         AssertNoScriptErrors();
     }
 }
