@@ -174,9 +174,7 @@ public class DesktopGunAndLightgunTests : World
         DesktopShotgun s = new DesktopShotgun();
         CreatePool("MuzzleFireEffect", "ComboSmoke", "inpact_sparks", "DuckFeather_Poof", "leaf_Poof");
         new GameObject("Steam").AddComponent<SteamStatsAndAchievements>();
-        GameObject ground = new GameObject("Ground");
-        ground.transform.position = new Vector3(0f, -0.5f, 0f);
-        ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+        Ground();
 
         // The round logic is another job's: only the hit bookkeeping that the shot calls runs here.
         GameObject scripts = Inactive("Scripts", typeof(Duck), typeof(DuckSeasonMusic), typeof(DuckPool), typeof(PlayerScore));
@@ -450,6 +448,130 @@ public class DesktopGunAndLightgunTests : World
         DuckSeasonManager.instance.masterMouseSens = 10;
         DuckSeasonManager.instance.Load();
         Assert.Equal(40, DuckSeasonManager.instance.masterMouseSens);
+        AssertNoScriptErrors();
+    }
+
+    // ---- J17: the lightgun ----
+
+    class DesktopLightgun
+    {
+        public LightgunFPS gun;
+        public Transform mover;
+        public Transform ballParent;
+    }
+
+    /// <summary>
+    /// The living-room desktop player holding the light gun (its barrel, -z, along the camera's view), in the
+    /// given fire mode. Whatever the scene holds (TV, dog) is built first, so the gun's Awake finds it.
+    /// </summary>
+    static DesktopLightgun CreateDesktopLightgun(LightgunFPS.FireMode mode)
+    {
+        DesktopLightgun s = new DesktopLightgun();
+        Ground();
+        GameObject console = Inactive("Console", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(GameSystemCartridgeInput));
+        console.GetComponent<GameSystemCartridgeInput>().socket = Child(console, "Socket", Vector3.zero).transform;
+        console.SetActive(true);
+
+        GameObject gunObject = Inactive("Lightgun", typeof(AudioSource), typeof(LightgunFPS));
+        s.gun = gunObject.GetComponent<LightgunFPS>();
+        s.gun.fireMode = mode;
+        s.gun.triggerAudioClips = new AudioClip[1];
+        s.gun.midnightSocket = Child(gunObject, "MidnightSocket", new Vector3(0f, 0f, -0.2f)).transform;
+        s.gun.midnightSocket.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        s.gun.firePointSocketOG = Child(gunObject, "FirePoint", Vector3.zero).transform;
+        s.gun.GunChargedEffect = Child(gunObject, "Charged", Vector3.zero);
+        s.gun.GunChargedEffect.SetActive(false);
+        s.gun.GunBlastEffect = EngineHost.CreatePrefab("GunBlast");
+        s.gun.DogHitEffect = EngineHost.CreatePrefab("DogHit");
+        s.gun.NerfBall = EngineHost.CreatePrefab("NerfBall", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));
+        s.ballParent = s.gun.BallParent = new GameObject("Balls").transform;
+
+        GameObject player = Inactive("LRPlayer", typeof(AudioSource), typeof(MouseLook_custom), typeof(LR_PlayerControl), typeof(FPS_PlayerInput));
+        player.tag = "Player";
+        LR_PlayerControl control = player.GetComponent<LR_PlayerControl>();
+        FPS_PlayerInput input = player.GetComponent<FPS_PlayerInput>();
+        Child(player, "LoadCanvas", Vector3.zero, typeof(LevelLoadCanvasInfo));
+        Child(player, "Mouth", Vector3.zero, typeof(MouthTrigger));
+        Child(player, "Hand", Vector3.zero, typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
+        GameObject mover = Child(player, "PlayerMover", Vector3.zero, typeof(KinematicCharacterMotor), typeof(ExampleCharacterController));
+        s.mover = mover.transform;
+        GameObject cameraMover = Child(mover, "CameraMover", new Vector3(0f, 1.2f, 0f));
+        GameObject cameraObject = Child(cameraMover, "Camera", Vector3.zero, typeof(Camera));
+        cameraObject.tag = "MainCamera";
+        control.lighGunReplaceSocket = Child(cameraObject, "GunSocket", new Vector3(0f, 0f, 0.3f)).transform;
+        GameObject follow = Child(cameraObject, "LightgunFollow", new Vector3(0.1f, -0.1f, 0.3f));
+        follow.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+        typeof(LR_PlayerControl).GetField("lightgunFollow", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, follow.transform);
+        input.cameraMover = cameraMover;
+        input.playerRotater = Child(player, "Rotater", Vector3.zero);
+        GameObject arc = Child(player, "Arc", Vector3.zero, typeof(PredictTrajectory), typeof(Valve.VR.InteractionSystem.TeleportArc));
+        arc.SetActive(false);
+        input.arcObject = arc;
+
+        gunObject.SetActive(true);
+        player.SetActive(true);
+        EngineHost.Run(0.6f);
+        return s;
+    }
+
+    static LightgunChannel CreateTelevision(out Button screenButton)
+    {
+        new GameObject("EventSystem").AddComponent<TelevisionInputModule>();
+        GameObject manager = Inactive("TelevisionChannelManager", typeof(TelevisionChannelManager));
+        LightgunChannel flash = Child(manager, "LightgunFlash", Vector3.zero, typeof(LightgunChannel), typeof(MeshRenderer)).GetComponent<LightgunChannel>();
+        manager.GetComponent<TelevisionChannelManager>().cLightgun = flash;
+        manager.SetActive(true);
+
+        Canvas canvas = new GameObject("TvCanvas").AddComponent<Canvas>();
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(800f, 600f);
+        canvas.transform.position = new Vector3(400f, 300f, 0f);
+        GameObject buttonObject = new GameObject("Button");
+        buttonObject.AddComponent<Image>();
+        ((RectTransform)buttonObject.transform).sizeDelta = new Vector2(100f, 40f);
+        buttonObject.transform.SetParent(canvas.transform, false);
+        screenButton = buttonObject.AddComponent<Button>();
+
+        GameObject tv = Inactive("Television", typeof(TelevisionInputReciever));
+        tv.transform.position = new Vector3(0f, 1.2f, 2f);
+        tv.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        tv.GetComponent<TelevisionInputReciever>().tvUICanvasRect = (RectTransform)canvas.transform;
+        tv.GetComponent<TelevisionInputReciever>().displaySizeInWorld = new Vector2(0.8f, 0.6f);
+        tv.SetActive(true);
+        return flash;
+    }
+
+    static void Ground()
+    {
+        GameObject ground = new GameObject("Ground");
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
+        ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+    }
+
+    static void Manager()
+    {
+        Boot.CreateBootObjects();
+        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<SplashControl>().gameObject);
+        Duck.paused = false;
+    }
+
+    [Fact]
+    public void DesktopFireAtTheTvGivesTheHairTriggerFlashAndClicksTheItemInTheSights()
+    {
+        Manager();
+        LightgunChannel flash = CreateTelevision(out Button item);
+        int clicks = 0;
+        item.onClick.AddListener(() => clicks++);
+        DesktopLightgun s = CreateDesktopLightgun(LightgunFPS.FireMode.TELEVISION);
+
+        ReInput.SetButton(0, "Fire", true);
+        Frames(3);
+        Assert.True(flash.isTurnedOn);
+        ReInput.SetButton(0, "Fire", false);
+        EngineHost.Run(0.3f);
+
+        Assert.False(flash.isTurnedOn);
+        Assert.Equal(1, clicks);
+        Assert.False(s.gun.hasBeenPressed);
         AssertNoScriptErrors();
     }
 }
