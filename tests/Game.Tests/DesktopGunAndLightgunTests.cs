@@ -484,6 +484,7 @@ public class DesktopGunAndLightgunTests : World
         s.gun.GunBlastEffect = EngineHost.CreatePrefab("GunBlast");
         s.gun.DogHitEffect = EngineHost.CreatePrefab("DogHit");
         s.gun.NerfBall = EngineHost.CreatePrefab("NerfBall", typeof(Rigidbody), typeof(SphereCollider), typeof(MeshRenderer));
+        s.gun.NerfBall.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
         s.ballParent = s.gun.BallParent = new GameObject("Balls").transform;
 
         GameObject player = Inactive("LRPlayer", typeof(AudioSource), typeof(MouseLook_custom), typeof(LR_PlayerControl), typeof(FPS_PlayerInput));
@@ -572,6 +573,81 @@ public class DesktopGunAndLightgunTests : World
         Assert.False(flash.isTurnedOn);
         Assert.Equal(1, clicks);
         Assert.False(s.gun.hasBeenPressed);
+        AssertNoScriptErrors();
+    }
+
+    static DogFightDirector CreateDogFight(out Rigidbody doll)
+    {
+        // The midnight progression is another job's: the director only takes the hits here.
+        GameObject director = Inactive("DogFightDirector", typeof(DogFightDirector));
+        director.GetComponent<DogFightDirector>().enabled = false;
+        director.GetComponent<DogFightDirector>().dogBoss = Inactive("DogBoss", typeof(NPC_Control_RealWorldBossDog)).GetComponent<NPC_Control_RealWorldBossDog>();
+        director.SetActive(true);
+        GameObject dollObject = new GameObject("DogDoll");
+        dollObject.tag = "dogDoll";
+        dollObject.transform.position = new Vector3(0f, 1.2f, 6f);
+        dollObject.AddComponent<BoxCollider>().size = Vector3.one;
+        doll = dollObject.AddComponent<Rigidbody>();
+        doll.useGravity = false;
+        return director.GetComponent<DogFightDirector>();
+    }
+
+    [Fact]
+    public void DesktopFireInTheDogFightHitsTheDogAndDamagesIt()
+    {
+        Manager();
+        DogFightDirector director = CreateDogFight(out Rigidbody doll);
+        DesktopLightgun s = CreateDesktopLightgun(LightgunFPS.FireMode.DOGFIGHT);
+        Assert.True(director.grabbedLightgun);
+        Assert.True(s.gun.GunChargedEffect.activeSelf);
+
+        Press("Fire");
+
+        Assert.Equal(90f, director.dogHealth);
+        Assert.True(doll.velocity.z > 0f);
+        Assert.NotNull(GameObject.Find("DogHit(Clone)"));
+        Assert.Same(s.gun.midnightSocket, GameObject.Find("GunBlast(Clone)").transform.parent);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DogFightShotsBeforeTheRechargeOrOffTheDogDoNoDamage()
+    {
+        Manager();
+        DogFightDirector director = CreateDogFight(out Rigidbody doll);
+        DesktopLightgun s = CreateDesktopLightgun(LightgunFPS.FireMode.DOGFIGHT);
+        Press("Fire");
+        Press("Fire");
+        Assert.Equal(90f, director.dogHealth);
+        EngineHost.Run(0.6f);
+
+        ReInput.SetAxis(0, "AimHorizontalMouse", 1f);
+        Frames(10);
+        ReInput.SetAxis(0, "AimHorizontalMouse", 0f);
+        Frames(2);
+        Press("Fire");
+
+        Assert.Equal(90f, director.dogHealth);
+        Assert.False(s.gun.chargedAndReady);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DesktopNerfFireLaunchesABallAlongTheViewOncePerRecharge()
+    {
+        Manager();
+        DesktopLightgun s = CreateDesktopLightgun(LightgunFPS.FireMode.NERF);
+
+        Press("Fire");
+        Press("Fire");
+        Assert.Equal(1, s.ballParent.childCount);
+        Transform ball = s.ballParent.GetChild(0);
+        float startZ = ball.position.z;
+        EngineHost.Run(0.6f);
+        Assert.True(ball.position.z > startZ + 0.1f);
+        Press("Fire");
+
+        Assert.Equal(2, s.ballParent.childCount);
         AssertNoScriptErrors();
     }
 }
