@@ -76,12 +76,39 @@ public class LightgunGrabbable : HandGrabbable
     protected override void Awake()
     {
         base.Awake();
+        if (televisionChannelManager == null)
+        {
+            televisionChannelManager = FindObjectOfType<TelevisionChannelManager>();
+        }
         if (televisionInputReciever == null)
         {
             televisionInputReciever = FindObjectOfType<TelevisionInputReciever>();
         }
         // The gun starts uncharged and becomes ready after RechargeTime.
         StartCoroutine(CoWaitAndCharge(RechargeTime));
+    }
+
+    /// <summary>
+    /// The trigger of the hand holding the gun pulls and releases the gun's trigger. Read each
+    /// frame, as a press or release counts only in the frame it happens.
+    /// </summary>
+    void Update()
+    {
+        SteamVR_TrackedObject trackedObj = GetTrackedObject();
+        if (trackedObj == null)
+        {
+            return;
+        }
+
+        SteamVR_Controller.Device device = SteamVR_Controller.Input((int)trackedObj.index);
+        if (device.GetPressDown(SteamVR_Controller.ButtonMask.Trigger))
+        {
+            FireLightGun();
+        }
+        if (device.GetPressUp(SteamVR_Controller.ButtonMask.Trigger))
+        {
+            ReleaseTrigger();
+        }
     }
 
     public void Reset()
