@@ -20,6 +20,20 @@ public class CursorCollider : TriggerEventManager {
 		myCollider.isTrigger = true;
 	}
     
+    protected override void OnTrustedTriggerEnter(Collider other)
+    {
+        BaseGrabbable grabbable = other.GetComponent<BaseGrabbable>();
+        if (grabbable != null && !grabbables.Contains(grabbable))
+        {
+            grabbables.Add(grabbable);
+        }
+    }
+
+    protected override void OnTrustedTriggerExit(Collider other)
+    {
+        grabbables.Remove(other.GetComponent<BaseGrabbable>());
+    }
+
     public int GetCount()
     {
         return grabbables.Count;

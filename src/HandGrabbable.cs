@@ -408,7 +408,12 @@ public class HandGrabbable : BaseGrabbable {
 
     protected SteamVR_TrackedObject GetTrackedObject()
     {
-        return null;
+        // The controller of the hand holding this object; OnDrop clears it.
+        if (svrTrackedObject == null && grabbers.Count > 0)
+        {
+            svrTrackedObject = grabbers[0].GetComponentInParent<SteamVR_TrackedObject>();
+        }
+        return svrTrackedObject;
     }
 
     public void ReturnHome()

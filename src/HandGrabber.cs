@@ -250,6 +250,28 @@ public class HandGrabber : BaseGrabber
 
     private void FixedUpdate()
     {
+        positionHistory[positionHistoryLastIndex] = transform.position;
+        positionHistoryLastIndex = (positionHistoryLastIndex + 1) % positionHistory.Length;
+
+        // A hand on a tracked controller: its cursor picks the nearest grabbable, and the trigger
+        // or grip grabs it and lets it go.
+        if (svrTrackedObject != null) {
+            if (cursor != null) {
+                closestGrabbable = cursor.GetClosestGrabbable();
+            }
+            SteamVR_Controller.Device device = SteamVR_Controller.Input(svrTrackedObject.index);
+            bool pressed = device != null && device.GetPress(SteamVR_Controller.ButtonMask.Trigger | SteamVR_Controller.ButtonMask.Grip);
+            if (pressed && triggerButtonState == ButtonState.DEPRESSED) {
+                triggerButtonState = ButtonState.PRESSED;
+                OnTriggerPressed();
+            }
+            else if (!pressed && triggerButtonState == ButtonState.PRESSED) {
+                triggerButtonState = ButtonState.DEPRESSED;
+                gripState = GripState.ENABLE;
+                OnTriggerDepressed();
+            }
+        }
+
 
         // Only OPENED and RESTED follow the target; CLOSED, HIDDEN and DISABLE keep their state.
         if (gripState == GripState.OPENED || gripState == GripState.RESTED) {

@@ -190,7 +190,31 @@ public class HandGrabberManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.1f);
         DuckSeasonManager.instance.CalculateHandedness();
+        UpdateConnection(handGrabberRight);
+        UpdateConnection(handGrabberLeft);
         UnequipPerifLightgun();
+    }
+
+    /// <summary>
+    /// Tells a hand when the controller it sits on connects or goes away.
+    /// </summary>
+    private void UpdateConnection(HandGrabber hand)
+    {
+        if (hand == null || hand.svrTrackedObject == null) {
+            return;
+        }
+        SteamVR_Controller.Device device = SteamVR_Controller.Input(hand.svrTrackedObject.index);
+        bool connected = device != null && device.connected;
+        if (connected == hand.isEnabledManager) {
+            return;
+        }
+        hand.isEnabledManager = connected;
+        if (connected) {
+            hand.OnConnect();
+        }
+        else {
+            hand.OnDisconnect();
+        }
     }
 
     /// <summary>

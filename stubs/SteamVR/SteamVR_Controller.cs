@@ -9,6 +9,7 @@ public class SteamVR_Controller
         public const ulong ApplicationMenu = 1ul << (int)EVRButtonId.k_EButton_ApplicationMenu;
         public const ulong Touchpad = 1ul << (int)EVRButtonId.k_EButton_SteamVR_Touchpad;
         public const ulong Trigger = 1ul << (int)EVRButtonId.k_EButton_SteamVR_Trigger;
+        public const ulong Grip = 1ul << (int)EVRButtonId.k_EButton_Grip;
     }
 
     // How far the trigger axis must travel before the hair trigger counts as pressed.
@@ -42,7 +43,7 @@ public class SteamVR_Controller
             }
         }
 
-        internal bool connected
+        public bool connected
         {
             get { return SteamVR.connected[index]; }
         }

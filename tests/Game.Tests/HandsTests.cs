@@ -1,0 +1,210 @@
+using System;
+using UnityEngine;
+using Valve.VR;
+using Xunit;
+
+/// <summary>J18, J19: the hands grab, pull, throw and socket things and the toys work when held; the desktop
+/// living-room player looks, grabs, inspects, throws along the arc, crouches, eats and pauses.</summary>
+public class HandsTests : World
+{
+    const int Right = 1;
+    const float Fixed = 0.02f;
+
+    static void Steps(int count)
+    {
+        for (int i = 0; i < count; i++)
+            EngineHost.Step(Fixed);
+    }
+
+    /// <summary>A grabbable as a scene holds it: serialized arrays empty, enabled, resting (kinematic).</summary>
+    static T Grabbable<T>(string name, Vector3 position, Action<T> wire = null) where T : HandGrabbable
+    {
+        GameObject go = Inactive(name, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+        go.tag = "interactable";
+        go.transform.position = position;
+        go.GetComponent<SphereCollider>().radius = 0.05f;
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        T g = go.AddComponent<T>();
+        g._state = BaseGrabbable.states.ENABLE;
+        g.SubColliders = new Collider[0];
+        g.SubRigidbodies = new Rigidbody[0];
+        g.allSubObjects = new GameObject[0];
+        g.renderers = g.HighlightRenderers = new Renderer[0];
+        g.wallHitAudioClips = g.floorHitAudioClips = g.thrownAudioClips = g.grabbedAudioClips = new AudioClip[0];
+        wire?.Invoke(g);
+        go.SetActive(true);
+        return g;
+    }
+
+    static HandGrabber Hand(Transform parent, out HandCursor cursor)
+    {
+        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
+        hand.transform.SetParent(parent, false);
+        hand.GetComponent<Rigidbody>().isKinematic = true;
+        HandGrabber grabber = hand.AddComponent<HandGrabber>();
+        grabber.pullRate = 1f;
+        grabber.playerLeftHand = hand.transform;
+
+        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
+        cursorObject.transform.SetParent(hand.transform, false);
+        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
+        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
+        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
+        cursor = cursorObject.GetComponent<HandCursor>();
+        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
+        grabber.cursor = cursor;
+        cursorObject.SetActive(true);
+        hand.SetActive(true);
+        return grabber;
+    }
+
+    /// <summary>A right controller at the origin of tracking space with a hand on it.</summary>
+    static HandGrabber VRHand(out HandCursor cursor)
+    {
+        SteamVR_Controller.SetDevice(Right, ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetRole(Right, ETrackedControllerRole.RightHand);
+        Pose(new Vector3(0f, 1f, 0f));
+        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
+        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(Right);
+        controller.SetActive(true);
+        HandGrabber hand = Hand(controller.transform, out cursor);
+        Steps(2);
+        return hand;
+    }
+
+    static void Pose(Vector3 position)
+    {
+        SteamVR_Controller.SetPose(Right, position, Quaternion.identity, Vector3.zero, Vector3.zero);
+    }
+
+    static void Trigger(bool pressed)
+    {
+        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
+    }
+
+    void RegisterPhysicsWake()
+    {
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+    }
+
+    // ---------------------------------------------------------------- J18: VR hands
+
+    [Fact]
+    public void TriggerNearAGrabbablePullsItIntoTheHandAndASwingingReleaseThrowsIt()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out _);
+        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.15f, 1f, 0f));
+        Steps(3);
+
+        Trigger(true);
+        Steps(15);
+        Assert.True(hand.isGrabbing);
+        Assert.Same(hand.transform, ball.transform.parent);
+        Assert.Equal(BaseGrabbable.states.GRAB, ball.state);
+
+        for (int i = 1; i <= 6; i++)
+        {
+            Pose(new Vector3(0.05f * i, 1f, 0f));
+            Steps(1);
+        }
+        Assert.True(Vector3.Distance(hand.transform.position, ball.transform.position) < 0.02f);
+
+        Trigger(false);
+        Steps(1);
+        Rigidbody body = ball.GetComponent<Rigidbody>();
+        Assert.False(hand.isGrabbing);
+        Assert.Null(ball.transform.parent);
+        Assert.False(body.isKinematic);
+        Assert.Equal(0.05f * 75f, body.velocity.x, 2);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void CursorPicksTheNearestEnabledGrabbableAndForgetsOneThatLeaves()
+    {
+        HandGrabber hand = VRHand(out HandCursor cursor);
+        HandGrabbable far = Grabbable<HandGrabbable>("Far", new Vector3(0.15f, 1f, 0f));
+        HandGrabbable near = Grabbable<HandGrabbable>("Near", new Vector3(0f, 1.05f, 0f));
+        HandGrabbable off = Grabbable<HandGrabbable>("Off", new Vector3(0f, 1f, 0.02f), g => g._state = BaseGrabbable.states.NONE);
+        Steps(3);
+
+        Assert.Equal(3, cursor.GetCount());
+        Assert.Same(near, cursor.GetClosestGrabbable());
+        Assert.Same(near, hand.closestGrabbable);
+        Assert.Equal(BaseGrabbable.states.FOCUS, near.state);
+
+        near.transform.position = new Vector3(2f, 1f, 0f);
+        off.transform.position = new Vector3(2f, 0f, 0f);
+        Steps(2);
+        Assert.Equal(1, cursor.GetCount());
+        Assert.Same(far, cursor.GetClosestGrabbable());
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ReleasingAStillHandDropsTheObject()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out _);
+        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        Steps(2);
+        Trigger(true);
+        Steps(15);
+        Trigger(false);
+        Steps(1);
+
+        Assert.Equal(0f, ball.GetComponent<Rigidbody>().velocity.x);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.y < 0f);
+        Assert.Empty(ball.grabbers);
+        Assert.Equal(28, ball.gameObject.layer);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PullingAFarObjectTakesDistanceOverPullRate()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out HandCursor cursor);
+        cursor.GetComponent<SphereCollider>().radius = 1f;
+        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.8f, 1f, 0f));
+        Steps(2);
+        Trigger(true);
+        Steps(20);
+
+        Assert.Equal(BaseGrabbable.states.PULL, ball.state);
+        Assert.False(hand.isGrabbing);
+        Assert.True(ball.transform.position.x < 0.8f && ball.transform.position.x > 0.1f);
+        Steps(25);
+        Assert.True(hand.isGrabbing);
+        Assert.Same(hand.transform, ball.transform.parent);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SocketTakesAGrabbableThatEntersItAndDropsItWhenItLeaves()
+    {
+        GameObject socketObject = Inactive("Socket", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(BoxCollider), typeof(MeshRenderer));
+        socketObject.GetComponent<BoxCollider>().isTrigger = true;
+        socketObject.GetComponent<Rigidbody>().isKinematic = true;
+        InputGrabber socket = socketObject.AddComponent<InputGrabber>();
+        socket.myRenderer = socketObject.GetComponent<MeshRenderer>();
+        socket.myRenderer.sharedMaterial = new Material(Shader.Find("Standard"));
+        socketObject.SetActive(true);
+        HandGrabbable tape = Grabbable<HandGrabbable>("Tape", new Vector3(3f, 0f, 0f));
+        Steps(1);
+
+        tape.transform.position = Vector3.zero;
+        Steps(2);
+        Assert.Same(tape, socket.targetGrabbable);
+        Assert.Equal(BaseGrabbable.states.GRAB, tape.state);
+        Assert.Same(tape.GetComponent<Rigidbody>(), socketObject.GetComponent<ConfigurableJoint>().connectedBody);
+
+        tape.transform.position = new Vector3(3f, 0f, 0f);
+        Steps(2);
+        Assert.Null(socket.targetGrabbable);
+        Assert.Equal(BaseGrabbable.states.NONE, tape.state);
+        foreach (var e in EngineHost.Errors) Console.WriteLine("DBG " + e.GetType() + e.Message + e.StackTrace);
+        AssertNoScriptErrors();
+    }
+}
