@@ -204,7 +204,125 @@ public class HandsTests : World
         Steps(2);
         Assert.Null(socket.targetGrabbable);
         Assert.Equal(BaseGrabbable.states.NONE, tape.state);
-        foreach (var e in EngineHost.Errors) Console.WriteLine("DBG " + e.GetType() + e.Message + e.StackTrace);
         AssertNoScriptErrors();
+    }
+
+    static Material Mat()
+    {
+        return new Material(Shader.Find("Standard"));
+    }
+
+    static MeshRenderer Rend(string name)
+    {
+        MeshRenderer r = new GameObject(name).AddComponent<MeshRenderer>();
+        r.sharedMaterial = Mat();
+        return r;
+    }
+
+    [Fact]
+    public void HeldFlashlightTakesTheBlueFilterFromTheLowerRightOfTheTouchpad()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out _);
+        FlashLightGrabbable torch = Grabbable<FlashLightGrabbable>("FlashLight", new Vector3(0.1f, 1f, 0f), f =>
+        {
+            f.lightCone = new GameObject("Cone").AddComponent<Light>();
+            f.knob = new GameObject("Knob");
+            f.lightBulb = Rend("Bulb");
+            f.LightVol = Rend("Volume");
+            f.lightYellowColor = Color.yellow;
+        });
+        Steps(2);
+        Trigger(true);
+        Steps(15);
+        Assert.True(torch.lightCone.gameObject.activeSelf);
+        Assert.Equal(Color.yellow, torch.lightCone.color);
+
+        SteamVR_Controller.SetTouch(Right, EVRButtonId.k_EButton_SteamVR_Touchpad, true);
+        SteamVR_Controller.SetAxis(Right, EVRButtonId.k_EButton_Axis0, new Vector2(0.8f, -0.6f));
+        Steps(2);
+
+        Assert.Equal(Color.blue, torch.lightCone.color);
+        Assert.NotEqual(0, torch.lightCone.cullingMask & (1 << LayerMask.NameToLayer("SecretGlow")));
+        Assert.Equal(1, SteamVR_Controller.Input(Right).hapticPulseCount);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void HeldActionFigureFiresItsMissileOnTouchpadAndReloadsItAfterTwoSeconds()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out _);
+        ActionFigureGrabbable figure = Grabbable<ActionFigureGrabbable>("ActionFigure", new Vector3(0.1f, 1f, 0f), f =>
+        {
+            f.plasticMissileSocket = new GameObject("Socket").transform;
+            f.plasticMissileSocket.SetParent(f.transform, false);
+            GameObject missile = new GameObject("Missile", typeof(Rigidbody), typeof(CapsuleCollider));
+            f.plasticMissile = missile.AddComponent<PlasticMissile>();
+            f.plasticMissile.myRigidbody = missile.GetComponent<Rigidbody>();
+            f.plasticMissile.myCollider = missile.GetComponent<CapsuleCollider>();
+            missile.transform.SetParent(f.transform, false);
+            f.crossbowCollider = f.GetComponent<SphereCollider>();
+            f.LaunchSound = new GameObject("Launch").AddComponent<AudioSource>();
+            f.LaunchSound.clip = AudioClip.Create("Launch", 44100, 1, 44100, false);
+            f.actionFigureAudioClips = new AudioClip[0];
+        });
+        Steps(2);
+        Trigger(true);
+        Steps(110);
+        Assert.True(hand.isGrabbing);
+        Assert.Same(figure.transform, figure.plasticMissile.transform.parent);
+
+        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Touchpad, true);
+        Steps(2);
+        Assert.Null(figure.plasticMissile.transform.parent);
+        Assert.True(figure.plasticMissile.myRigidbody.velocity.magnitude > 0f);
+        Assert.True(figure.LaunchSound.isPlaying);
+
+        EngineHost.Run(2.1f, Fixed);
+        Assert.Same(figure.transform, figure.plasticMissile.transform.parent);
+        Assert.True(figure.plasticMissile.myRigidbody.isKinematic);
+        Assert.Equal(25, figure.plasticMissile.gameObject.layer);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ControllerThatDisconnectsDropsWhatItsHandHoldsAndTheHandIsDisabled()
+    {
+        RegisterPhysicsWake();
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        CreateManager();
+        HandGrabber hand = VRHand(out _);
+        GameObject rig = Inactive("[CameraRig]", typeof(SteamVR_ControllerManager), typeof(HandGrabberManager));
+        rig.GetComponent<SteamVR_ControllerManager>().right = hand.transform.parent.gameObject;
+        rig.GetComponent<HandGrabberManager>().defaultHandGrabberRight = hand;
+        rig.SetActive(true);
+        EngineHost.Run(0.3f, Fixed);
+        Assert.True(hand.isEnabledManager);
+
+        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        Steps(2);
+
+        Trigger(true);
+        Steps(15);
+        Assert.True(hand.isGrabbing);
+        SteamVR_Controller.SetDevice(Right, ETrackedDeviceClass.Controller, false);
+        EngineHost.Run(0.15f, Fixed);
+
+        Assert.False(hand.isEnabledManager);
+        Assert.Equal(HandGrabber.GripState.DISABLE, hand.gripState);
+        Assert.Empty(ball.grabbers);
+        Assert.False(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
+
+    static DuckSeasonManager CreateManager()
+    {
+        GameObject managerObject = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
+        DuckSeasonManager manager = managerObject.GetComponent<DuckSeasonManager>();
+        manager.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
+        manager.postProcessProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
+        managerObject.SetActive(true);
+        return manager;
     }
 }
