@@ -325,4 +325,150 @@ public class HandsTests : World
         managerObject.SetActive(true);
         return manager;
     }
+
+    // ---------------------------------------------------------------- J19: desktop living-room player
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.FlattenHierarchy).SetValue(target, value);
+    }
+
+    static Transform Child(Transform parent, string name, Vector3 localPosition)
+    {
+        Transform t = new GameObject(name).transform;
+        t.SetParent(parent, false);
+        t.localPosition = localPosition;
+        return t;
+    }
+
+    static void Button(string action, bool pressed)
+    {
+        Rewired.ReInput.SetButton(0, action, pressed);
+    }
+
+    /// <summary>The desktop player of a living-room scene, standing at the origin and looking along +z.</summary>
+    LR_PlayerControl DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand)
+    {
+        RegisterPhysicsWake();
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        CreateManager();
+        new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
+        new GameObject("Lightgun").AddComponent<LightgunFPS>();
+        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+
+        GameObject root = Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
+        Transform t = root.transform;
+        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
+        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
+            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
+        mover.GetComponent<Rigidbody>().isKinematic = true;
+        mover.transform.SetParent(t, false);
+        Transform cameraObj = Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
+        Camera camera = cameraObj.gameObject.AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.fieldOfView = 50f;
+        Transform mouth = Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
+        mouth.gameObject.AddComponent<AudioSource>();
+        mouth.gameObject.AddComponent<ParticleSystem>();
+        MouthTrigger mouthTrigger = mouth.gameObject.AddComponent<MouthTrigger>();
+
+        GameObject handObject = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
+        handObject.transform.SetParent(Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
+        handObject.GetComponent<Rigidbody>().isKinematic = true;
+        hand = handObject.AddComponent<HandGrabber>();
+        hand.pullRate = 2f;
+        hand.playerLeftHand = handObject.transform;
+        Set(hand, "isReadyToCapCast", true);
+        Set(hand, "startCap", Child(cameraObj, "StartCap", Vector3.zero));
+        Set(hand, "endCap", Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
+        handObject.SetActive(true);
+
+        GameObject arc = Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
+        arc.transform.SetParent(t, false);
+        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
+        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
+        predict.pointerLineRenderer.positionCount = 2;
+        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
+        predict.pointerStartTransform = handObject.transform;
+        predict.cameraObj = cameraObj.gameObject;
+
+        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
+        control.cameraObj = cameraObj.gameObject;
+        control.stand = Child(mover.transform, "Stand", cameraObj.localPosition);
+        Set(control, "crouch", Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
+        Set(control, "rightHandFollowObj", Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
+        Set(control, "lightgunFollow", Child(cameraObj, "GunFollow", Vector3.zero));
+        Set(control, "grabParent", handObject.transform.parent.gameObject);
+        control.targetThrow = Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
+        control.hiddenGun = Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
+        control.lighGunReplaceSocket = Child(cameraObj, "GunSocket", Vector3.zero);
+        control.IKanim = root.AddComponent<Animator>();
+        control.mouthTrig = mouthTrigger;
+        control.rightParentFollow = root.AddComponent<parentFollow>();
+        control.leftParentFollow = root.AddComponent<parentFollow>();
+        control.leftHandFollowObj = handObject.transform.parent.gameObject;
+        control.leftHandFollowObjOG = control.leftHandFollowObj;
+        control.leftHide = control.hiddenGun;
+        GameObject menu = Inactive("OptionsMenu");
+        menu.transform.SetParent(t, false);
+        Toggle_PC_DebugMenu pages = menu.AddComponent<Toggle_PC_DebugMenu>();
+        pages.optionsMenu = new GameObject("Options");
+        pages.debugMenu = new GameObject("Debug");
+        menu.SetActive(true);
+        control.lrOptionsMenu = menu;
+
+        input = root.AddComponent<FPS_PlayerInput>();
+        input.cameraMover = cameraObj.gameObject;
+        input.playerRotater = mover;
+        input.arcObject = arc;
+        input.grab = handObject.transform.parent;
+        input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
+        input.grabParent = handObject.transform.parent.gameObject;
+        root.SetActive(true);
+        Steps(2);
+        return control;
+    }
+
+    static T Item<T>(string name, Vector3 position, BaseGrabbable.GrabTypes type, Action<T> wire = null) where T : HandGrabbable
+    {
+        return Grabbable<T>(name, position, g =>
+        {
+            g.grabType = type;
+            g.gameObject.layer = LayerMask.NameToLayer("HandInteractable");
+            g.GetComponent<SphereCollider>().radius = 0.1f;
+            wire?.Invoke(g);
+        });
+    }
+
+    [Fact]
+    public void LookingAtAnItemAndHoldingGrabHoldsItThenReleasingThrowsItAlongTheArc()
+    {
+        LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand);
+        HandGrabbable ball = Item<HandGrabbable>("Ball", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.NONE);
+        Steps(2);
+        Assert.Same(ball, hand.closestGrabbable);
+
+        Button("Grab", true);
+        Steps(40);
+        Assert.True(hand.isGrabbing);
+        Assert.Same(hand.transform, ball.transform.parent);
+        Button("Grab", false);
+        Steps(2);
+        Assert.True(hand.isGrabbing);
+
+        Button("Grab", true);
+        Steps(50);
+        Assert.True(input.Arc.isShown);
+        Assert.True(player.throwForce > player.throwForceMin);
+
+        Button("Grab", false);
+        Steps(2);
+        Vector3 expected = (player.targetThrow.position - hand.transform.position).normalized * player.throwForce;
+        Rigidbody body = ball.GetComponent<Rigidbody>();
+        Assert.False(hand.isGrabbing);
+        Assert.False(input.Arc.isShown);
+        Assert.True(Vector3.Distance(expected, body.velocity) < 0.25f, body.velocity + " vs " + expected);
+        AssertNoScriptErrors();
+    }
 }
