@@ -471,4 +471,84 @@ public class HandsTests : World
         Assert.True(Vector3.Distance(expected, body.velocity) < 0.25f, body.velocity + " vs " + expected);
         AssertNoScriptErrors();
     }
+
+    static void Press(string action, int steps = 2)
+    {
+        Button(action, true);
+        Steps(steps);
+        Button(action, false);
+        Steps(2);
+    }
+
+    [Fact]
+    public void PauseOpensTheOptionsMenuAndFreesTheCursorAndPausingAgainClosesItAndSaves()
+    {
+        LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out _);
+        Assert.False(player.lrOptionsMenu.activeSelf);
+
+        Press("Pause");
+        Assert.True(player.isPaused);
+        Assert.True(player.lrOptionsMenu.activeSelf);
+        Assert.Equal(FPS_PlayerInput.MouseState.PAUSED, input.mouseState);
+        Assert.True(Cursor.visible);
+
+        Press("Pause");
+        Assert.False(player.isPaused);
+        Assert.False(player.lrOptionsMenu.activeSelf);
+        Assert.Equal(FPS_PlayerInput.MouseState.LOOK, input.mouseState);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "playerInfo.dat")));
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void HoldingCrouchLowersTheCameraAndLettingGoStandsUp()
+    {
+        LR_PlayerControl player = DesktopPlayer(out _, out _);
+        Button("Crouch", true);
+        EngineHost.Run(0.4f, Fixed);
+        Assert.Equal(0.9f, player.cameraObj.transform.localPosition.y, 3);
+
+        Button("Crouch", false);
+        EngineHost.Run(0.4f, Fixed);
+        Assert.Equal(1.6f, player.cameraObj.transform.localPosition.y, 3);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void UseOnHeldFoodEatsItBiteByBiteAndTheLastBiteEmptiesTheHand()
+    {
+        LR_PlayerControl player = DesktopPlayer(out _, out HandGrabber hand);
+        eatable[] bites = new eatable[3];
+        HandGrabbable food = Item<HandGrabbable>("Cookie", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.EAT, g =>
+        {
+            g.gameObject.AddComponent<EatController>().EatableSubobjects = new eatable[0];
+            for (int i = 0; i < bites.Length; i++)
+            {
+                GameObject bite = Inactive("Bite" + i);
+                bite.tag = "EatMe";
+                bite.transform.SetParent(g.transform, false);
+                bites[i] = bite.AddComponent<eatable>();
+                bites[i].ObjectsToDisable = new System.Collections.Generic.List<GameObject>();
+                bite.SetActive(true);
+            }
+        });
+        Steps(2);
+        Press("Grab", 40);
+        Assert.True(hand.isGrabbing);
+
+        Press("Use");
+        EngineHost.Run(0.5f, Fixed);
+        Assert.False(bites[2].gameObject.activeSelf);
+        Assert.True(bites[1].gameObject.activeSelf);
+
+        Press("Use");
+        EngineHost.Run(0.5f, Fixed);
+        Press("Use");
+        EngineHost.Run(0.5f, Fixed);
+        Assert.False(bites[0].gameObject.activeSelf);
+        Assert.False(food.gameObject.activeSelf);
+        Assert.False(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
 }
