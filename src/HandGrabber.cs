@@ -250,12 +250,11 @@ public class HandGrabber : BaseGrabber
 
     private void FixedUpdate()
     {
-        positionHistory[positionHistoryLastIndex] = transform.position;
-        positionHistoryLastIndex = (positionHistoryLastIndex + 1) % positionHistory.Length;
-
-        // A hand on a tracked controller: its cursor picks the nearest grabbable, and the trigger
-        // or grip grabs it and lets it go.
+        // A hand on a tracked controller: its positions give the throw velocity, its cursor picks
+        // the nearest grabbable, and the trigger or grip grabs it and lets it go.
         if (svrTrackedObject != null) {
+            positionHistory[positionHistoryLastIndex] = transform.position;
+            positionHistoryLastIndex = (positionHistoryLastIndex + 1) % positionHistory.Length;
             if (cursor != null) {
                 closestGrabbable = cursor.GetClosestGrabbable();
             }
