@@ -74,20 +74,20 @@ public class NecronomiconGrabbable : HandGrabbable
         #region Deluxe Secret Endings
         if (DuckSeasonManager.instance.isAllOtherEndingsComplete)
         {
-            // This switch matches tags, so the cartridge-box case only fires for an object whose
-            // tag equals that string.
+            // "Finish" is a tag; the game box is matched by its name, as KidWizardGrabbable does.
             switch (col.gameObject.tag)
             {
                 case "Finish":
                     //deluxe secret scene
                     DuckSeasonManager.instance.LoadSecretBeyond();
                     break;
-                case "interactable_gameBox_A_DuckSeason":
-                    //deluxe secret ending
-                    DuckSeasonManager.instance.LoadLivingRoomScene();
-                    break;
 
                 default:
+                    if (col.gameObject.name == "interactable_gameBox_A_DuckSeason")
+                    {
+                        //deluxe secret ending
+                        DuckSeasonManager.instance.LoadLivingRoomScene();
+                    }
                     break;
             }
         }
