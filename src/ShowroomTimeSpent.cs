@@ -36,8 +36,8 @@ public class ShowroomTimeSpent : MonoBehaviour
 					if (this.lastedTime_Press >= this.checkedTime_Press)
 					{
 						// Once the target is reached, the item is re-checked every tick while the
-						// player stays, e.g. 120 ticks at the start room.
-						this.checklist.OnCheckedItem(ShowroomChecklist.ListItem.WATCHGAMEPLAY);
+						// player stays, e.g. 120 ticks at the start room; CheckItem ignores repeats.
+						ShowroomChecklist.CheckItem(ShowroomChecklist.ListItem.WATCHGAMEPLAY);
 					}
 				}
 				if (ShowroomTeleportHotspot.currentHotspot.name == "TS_Showroom01" || ShowroomTeleportHotspot.currentHotspot.name == "TS_Showroom02")
@@ -48,7 +48,7 @@ public class ShowroomTimeSpent : MonoBehaviour
 					}
 					if (this.lastedTime_Commercial >= this.checkedTime_Commercial)
 					{
-						this.checklist.OnCheckedItem(ShowroomChecklist.ListItem.WATCHTRAILER);
+						ShowroomChecklist.CheckItem(ShowroomChecklist.ListItem.WATCHTRAILER);
 					}
 				}
 				if (ShowroomTeleportHotspot.currentHotspot.name == "TS_Hallway")
@@ -59,7 +59,7 @@ public class ShowroomTimeSpent : MonoBehaviour
 					}
 					if (this.lastedTime_Dog >= this.checkedTime_Dog)
 					{
-						this.checklist.OnCheckedItem(ShowroomChecklist.ListItem.PETDOG);
+						ShowroomChecklist.CheckItem(ShowroomChecklist.ListItem.PETDOG);
 					}
 				}
 				// The checklist is hidden only in the shotgun gallery and shown on every other

@@ -412,4 +412,230 @@ public class SecretsShowroomAndRigTests : World
         go.GetComponent<HideManager>().whenVisible = mode;
         return go;
     }
+
+    // ---- J31: showroom ----
+
+    static T Hotspot<T>(string name, Vector3 position, Transform pressDestination, ShowroomTeleportHotspot.Room switchTo) where T : ShowroomTeleportHotspot
+    {
+        GameObject go = Inactive(name, typeof(BoxCollider));
+        go.transform.position = position;
+        go.tag = "exit";
+        T hotspot = go.AddComponent<T>();
+        hotspot.pressDestination = hotspot.showDestination = hotspot.targetRoomDestination = pressDestination;
+        hotspot.pressIsEnabled = hotspot.showIsEnabled = hotspot.targetShowIsEnabled = true;
+        hotspot.pressSwitchToRoom = hotspot.showSwitchToRoom = hotspot.targetSwitchToRoom = switchTo;
+        hotspot.teleportEffect = new GameObject(name + "Effect");
+        go.SetActive(true);
+        return hotspot;
+    }
+
+    /// <summary>The lightgun teleporter on controller 1, which is posed at the origin aiming along +z.</summary>
+    static ShowroomTeleporter Teleporter(Transform rig, ShowroomTeleportHotspot start)
+    {
+        SteamVR_Controller.SetDevice(1, Valve.VR.ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetPose(1, Vector3.zero, Quaternion.identity, Vector3.zero, Vector3.zero);
+        GameObject go = Inactive("Lightgun", typeof(SteamVR_TrackedObject), typeof(ShowroomTeleporter), typeof(AudioSource));
+        go.GetComponent<SteamVR_TrackedObject>().index = 1;
+        ShowroomTeleporter teleporter = go.GetComponent<ShowroomTeleporter>();
+        teleporter.svrTrackedObject = go.GetComponent<SteamVR_TrackedObject>();
+        teleporter.firePointTransform = go.transform;
+        teleporter.cameraRig = rig;
+        teleporter.startRoomHotspot = start;
+        teleporter.lightEffect = new GameObject("LightEffect");
+        go.SetActive(true);
+        return teleporter;
+    }
+
+    static void AimAndPull(Vector3 at)
+    {
+        SteamVR_Controller.SetPose(1, Vector3.zero, Quaternion.LookRotation(at), Vector3.zero, Vector3.zero);
+        Frames(2);
+        SteamVR_Controller.SetAxis(1, Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger, new Vector2(1f, 0f));
+        Frames(2);
+        SteamVR_Controller.SetAxis(1, Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger, Vector2.zero);
+        Frames(2);
+    }
+
+    static ShowroomGunManager GunManager()
+    {
+        GameObject go = Inactive("GunManager", typeof(ShowroomGunManager));
+        ShowroomGunManager guns = go.GetComponent<ShowroomGunManager>();
+        guns.shotgunModeObjects = new[] { new GameObject("Shotgun") };
+        guns.lightgunModeObjects = new[] { new GameObject("LightgunModel") };
+        guns.lHandModel = new GameObject("LHand").AddComponent<SteamVR_RenderModel>();
+        guns.rHandModel = new GameObject("RHand").AddComponent<SteamVR_RenderModel>();
+        guns.leftPlayerHand = new GameObject("LeftPlayerHand");
+        guns.rightPlayerHand = new GameObject("RightPlayerHand");
+        guns.controllerLeft = new GameObject("ControllerLeft").AddComponent<SteamVR_TrackedObject>();
+        guns.controllerRight = new GameObject("ControllerRight").AddComponent<SteamVR_TrackedObject>();
+        guns.controllerLeft.index = 2;
+        guns.controllerRight.index = 1;
+        guns.lightgun = new GameObject("LightgunMount").transform;
+        go.SetActive(true);
+        return guns;
+    }
+
+    [Fact]
+    public void TeleporterAimedAtAHotspotMovesTheRigAndTheShotgunHotspotsSwitchGuns()
+    {
+        Manager();
+        ShowroomGunManager guns = GunManager();
+        Transform rig = new GameObject("CameraRig").transform;
+        ShowroomTeleportHotspot start = Hotspot<ShowroomTeleportHotspot>("TS_Start", new Vector3(0f, -50f, 0f), new GameObject("StartPad").transform, ShowroomTeleportHotspot.Room.PRESS);
+        start.showDestination.position = new Vector3(1f, 0f, 1f);
+        Transform galleryPad = new GameObject("GalleryPad").transform;
+        galleryPad.position = new Vector3(20f, 0f, 20f);
+        ShowroomTeleportHotspot gallery = Hotspot<ShowroomTeleportHotspotShotgun>("TS_ShotgunGallery", new Vector3(0f, 0f, 5f), galleryPad, ShowroomTeleportHotspot.Room.TARGET);
+        Transform hallPad = new GameObject("HallPad").transform;
+        hallPad.position = new Vector3(-20f, 0f, 0f);
+        Hotspot<ShowroomTeleportHotspot>("TS_Hallway", new Vector3(5f, 0f, 0f), hallPad, ShowroomTeleportHotspot.Room.SHOW);
+        ShowroomTeleporter teleporter = Teleporter(rig, start);
+        guns.showroomTeleporterLightgun = teleporter;
+        Frames(2);
+        Assert.Equal(new Vector3(1f, 0f, 1f), rig.position);
+        EngineHost.Run(1.5f);
+        Assert.True(guns.isLightgunMode);
+
+        AimAndPull(Vector3.forward);
+        Assert.Equal(galleryPad.position, rig.position);
+        Assert.Equal(ShowroomTeleportHotspot.Room.TARGET, ShowroomTeleportHotspot.currentRoom);
+        Assert.Same(gallery, ShowroomTeleportHotspot.currentHotspot);
+        Assert.False(galleryPad.gameObject.activeSelf);
+        Assert.False(guns.isLightgunMode);
+        Assert.True(guns.shotgunModeObjects[0].activeSelf);
+        Assert.False(guns.lightgunModeObjects[0].activeSelf);
+
+        AimAndPull(Vector3.right);
+        Assert.Equal(hallPad.position, rig.position);
+        Assert.Equal(ShowroomTeleportHotspot.Room.SHOW, ShowroomTeleportHotspot.currentRoom);
+        Assert.True(guns.isLightgunMode);
+        Assert.True(guns.lightgunModeObjects[0].activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ExitHotspotRestoresTheDifficultyAndLoadsTheLivingRoom()
+    {
+        DuckSeasonManager dsm = Manager();
+        dsm.difficulty = Difficulty.HARD;
+        dsm.gameHour = GameHour.HOUR4;
+        ForceDifficulty force = new GameObject("ForceDifficulty").AddComponent<ForceDifficulty>();
+        ShowroomTeleportHotspot start = Hotspot<ShowroomTeleportHotspot>("TS_Start", new Vector3(0f, -50f, 0f), new GameObject("StartPad").transform, ShowroomTeleportHotspot.Room.PRESS);
+        ShowroomTeleportHotspotExit exit = Hotspot<ShowroomTeleportHotspotExit>("TS_Exit", new Vector3(0f, 0f, 5f), null, ShowroomTeleportHotspot.Room.NONE);
+        exit.forceDifficulty = force;
+        Transform rig = new GameObject("CameraRig").transform;
+        Teleporter(rig, start);
+        Frames(2);
+        Assert.Equal(Difficulty.MEDIUM, dsm.difficulty);
+
+        AimAndPull(Vector3.forward);
+        Assert.Equal(Difficulty.HARD, dsm.difficulty);
+        Assert.Equal(exit.transform.position, rig.position);
+        EngineHost.Run(3f);
+        Assert.Equal("07_Hour04", ActiveScene);
+        AssertNoScriptErrors();
+    }
+
+    static Text Label(string name) => new GameObject(name).AddComponent<Text>();
+
+    static ShowroomChecklist Checklist()
+    {
+        GameObject go = Inactive("Checklist", typeof(ShowroomChecklist));
+        ShowroomChecklist list = go.GetComponent<ShowroomChecklist>();
+        list.watchGameplay = Label("Gameplay");
+        list.watchTrailer = Label("Trailer");
+        list.examineObjects = Label("Pizzas");
+        list.petDog = Label("Dog");
+        list.duckHitText = Label("Ducks");
+        list.countDownTimerText = Label("Countdown");
+        list.checkMark_presentation = new GameObject("CheckGameplay");
+        list.checkMark_commercial = new GameObject("CheckTrailer");
+        list.checkMark_pizzasFound = new GameObject("CheckPizzas");
+        list.checkMark_danceDog = new GameObject("CheckDog");
+        list.checkMark_ducksHit = new GameObject("CheckDucks");
+        list.megaClock = new GameObject("MegaClock");
+        list.hiddenCanvas = new GameObject("HiddenCanvas");
+        list.hiddenObject = new GameObject("HiddenObject");
+        list.playerToScale = new GameObject("Player");
+        list.youWonCanvas = new GameObject("YouWon");
+        foreach (GameObject mark in new[] { list.checkMark_presentation, list.checkMark_commercial, list.checkMark_pizzasFound,
+            list.checkMark_danceDog, list.checkMark_ducksHit, list.megaClock, list.hiddenObject, list.youWonCanvas })
+            mark.SetActive(false);
+        list.endTime = DateTime.Now.AddDays(2).AddHours(3).AddMinutes(30);
+        go.SetActive(true);
+        return list;
+    }
+
+    static void StandAt(string hotspotName, float seconds)
+    {
+        ShowroomTeleportHotspot.currentHotspot = Hotspot<ShowroomTeleportHotspot>(hotspotName, new Vector3(0f, -90f, 0f), null, ShowroomTeleportHotspot.Room.NONE);
+        EngineHost.Run(seconds, 0.1f);
+    }
+
+    [Fact]
+    public void ChecklistTicksPizzasDogDucksAndTimeSpentThenCountsDown()
+    {
+        ShowroomChecklist.completed.Clear();
+        ShowroomChecklist.ducksHit = ShowroomChecklist.checkedPizzas = 0;
+        ShowroomTeleportHotspot.currentHotspot = null;
+        ShowroomChecklist list = Checklist();
+        ShowroomTimeSpent timeSpent = Inactive("TimeSpent", typeof(ShowroomTimeSpent)).GetComponent<ShowroomTimeSpent>();
+        timeSpent.checklist = list;
+        timeSpent.gameObject.SetActive(true);
+        BaseGrabber hand = Hand(Vector3.up);
+        for (int i = 1; i <= 8; i++)
+        {
+            PizzaGrabber pizza = Grabbable<PizzaGrabber>("Pizza" + i, new Vector3(i, 0f, 0f));
+            pizza.pizzaNumber = i;
+            pizza.gameObject.SetActive(true);
+            Frames(1);
+            hand.Grab(pizza);
+            hand.Drop();
+            hand.Grab(pizza);
+            hand.Drop();
+        }
+        Assert.Equal("8/8 Pizzas found", list.examineObjects.text);
+        Assert.True(list.checkMark_pizzasFound.activeSelf);
+
+        StandAt("TS_Hallway", 25f);
+        Assert.True(list.checkMark_danceDog.activeSelf);
+        Assert.False(list.checkMark_presentation.activeSelf);
+        StandAt("TS_Start", 135f);
+        StandAt("TS_Showroom01", 135f);
+        Assert.True(list.checkMark_commercial.activeSelf);
+        Assert.False(list.megaClock.activeSelf);
+
+        ShowroomDuckReset duck = Inactive("ShowroomDuck", typeof(ShowroomDuckReset)).GetComponent<ShowroomDuckReset>();
+        duck.resetTime = 1f;
+        duck.gameObject.SetActive(true);
+        for (int i = 0; i < 6; i++)
+        {
+            duck.StartResetTimer();
+            EngineHost.Run(1.2f);
+        }
+        Frames(1);
+        Assert.Equal("5/5 Ducks hit", list.duckHitText.text);
+        Assert.True(list.megaClock.activeSelf);
+        Assert.True(list.hiddenObject.activeSelf);
+        Assert.False(list.hiddenCanvas.activeSelf);
+        Assert.StartsWith("02:03:", list.countDownTimerText.text);
+
+        Object.DestroyImmediate(list.gameObject);
+        Assert.Equal(Color.green, Checklist().petDog.color);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void NinthPizzaShowsTheHiddenEnding()
+    {
+        ShowroomChecklist list = Checklist();
+        PizzaGrabber pizza = Grabbable<PizzaGrabber>("GoldPizza", Vector3.zero);
+        pizza.pizzaNumber = 9;
+        pizza.gameObject.SetActive(true);
+        Frames(1);
+        Hand(Vector3.up).Grab(pizza);
+
+        Assert.True(list.youWonCanvas.activeSelf);
+        Assert.Equal(new Vector3(5f, 5f, 5f), list.playerToScale.transform.localScale);
+    }
 }
