@@ -638,4 +638,73 @@ public class SecretsShowroomAndRigTests : World
         Assert.True(list.youWonCanvas.activeSelf);
         Assert.Equal(new Vector3(5f, 5f, 5f), list.playerToScale.transform.localScale);
     }
+
+    static GameObject Held() { GameObject go = new GameObject("Held"); go.SetActive(false); return go; }
+
+    [Fact]
+    public void PlayerSwapTriggersAndCameraRigsSwapTheShowroomPlayers()
+    {
+        ShowcasePlayerSwap swap = new GameObject("Swap").AddComponent<ShowcasePlayerSwap>();
+        GameObject showcase = Held(), shotgun = Held();
+        swap.showcaseCharControl = showcase.AddComponent<KinematicCharacterController.Examples.ExampleCharacterController>();
+        swap.showcasePlayerInput = showcase.AddComponent<FPS_PlayerInput>();
+        swap.showcasePlayerControl = showcase.AddComponent<LR_PlayerControl>();
+        swap.showcasePlayerCamera = showcase.AddComponent<Camera>();
+        swap.showcaseListener = showcase.AddComponent<AudioListener>();
+        swap.shotgunCharControl = shotgun.AddComponent<KinematicCharacterController.Examples.ExampleCharacterController>();
+        swap.shotgunPlayerInput = shotgun.AddComponent<FPS_PlayerInput>();
+        swap.shotgunPlayerControl = shotgun.AddComponent<FPS_PlayerControl>();
+        swap.shotgunPlayerCamera = shotgun.AddComponent<Camera>();
+        swap.shotgunListener = shotgun.AddComponent<AudioListener>();
+        swap.showcasePlayerMover = new GameObject("ShowcaseMover");
+        swap.shotgunPlayerMover = new GameObject("ShotgunMover");
+        swap.shotgunPlayerMover.SetActive(false);
+        swap.showcasePlayerReady = new GameObject("ShowcaseReady").transform;
+        swap.showcasePlayerReady.position = new Vector3(0f, 0f, 9f);
+        swap.shotgunPlayerWait = new GameObject("ShotgunWait").transform;
+        swap.shotgunPlayerWait.position = new Vector3(0f, -9f, 0f);
+
+        swap.TrigSwap();
+        Assert.False(swap.isShowPlayer);
+        Assert.True(swap.shotgunPlayerMover.activeSelf && swap.shotgunPlayerInput.enabled && swap.shotgunPlayerCamera.enabled);
+        Assert.False(swap.showcasePlayerMover.activeSelf || swap.showcasePlayerInput.enabled || swap.showcaseListener.enabled);
+        Assert.Equal(new Vector3(0f, -9f, 0f), swap.shotgunPlayerMover.transform.position);
+        Assert.Equal(new Vector3(0f, 0f, 9f), swap.showcasePlayerMover.transform.position);
+
+        GameObject lightRig = new GameObject("LightgunRig"), shotRig = new GameObject("ShotgunRig");
+        shotRig.SetActive(false);
+        ShowroomTrigger gallery = new GameObject("GalleryDoor").AddComponent<ShowroomTrigger>();
+        gallery.trigType = ShowroomTrigger.TrigType.SHOTGUNON;
+        gallery.currRig = lightRig;
+        gallery.altRig = shotRig;
+        gallery.altTrigger = new GameObject("GalleryExitDoor");
+        gallery.altTrigger.SetActive(false);
+        gallery.currRigPlayerMover = new GameObject("Mover");
+        gallery.dest = new GameObject("Dest").transform;
+        gallery.dest.position = new Vector3(4f, 0f, 4f);
+        ShowroomTrigger door = new GameObject("ExitDoor").AddComponent<ShowroomTrigger>();
+        door.trigType = ShowroomTrigger.TrigType.EXIT;
+        FPS_PlayerInput input = new GameObject("DesktopPlayer").AddComponent<FPS_PlayerInput>();
+        input.enabled = false;
+        Frames(1);
+
+        gallery.ShowRoomCollisionEnter();
+        Assert.True(shotRig.activeSelf && gallery.altTrigger.activeSelf);
+        Assert.False(lightRig.activeSelf || gallery.gameObject.activeSelf);
+        Assert.Equal(gallery.dest.position, gallery.currRigPlayerMover.transform.position);
+        door.ShowRoomCollisionEnter();
+        Assert.Equal(FPS_PlayerInput.TriggerState.DOOR, input.triggerState);
+        door.ShowRoomCollisionExit();
+        Assert.Equal(FPS_PlayerInput.TriggerState.NONE, input.triggerState);
+
+        ShowroomCameraSceneManger.instance = null;
+        ShowroomCameraSceneManger rigs = new GameObject("RigScenes").AddComponent<ShowroomCameraSceneManger>();
+        Frames(3);
+        Assert.True(SceneManager.GetSceneByName("ShowcaseLightgunCameraRig").isLoaded);
+        rigs.LoadShotgunCamera();
+        Frames(3);
+        Assert.True(SceneManager.GetSceneByName("ShowcaseShotgunCameraRig").isLoaded);
+        Assert.False(SceneManager.GetSceneByName("ShowcaseLightgunCameraRig").isLoaded);
+        AssertNoScriptErrors();
+    }
 }
