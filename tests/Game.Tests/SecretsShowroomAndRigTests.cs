@@ -707,4 +707,66 @@ public class SecretsShowroomAndRigTests : World
         Assert.False(SceneManager.GetSceneByName("ShowcaseLightgunCameraRig").isLoaded);
         AssertNoScriptErrors();
     }
+
+    // ---- J32: rig helpers ----
+
+    [Fact]
+    public void BodyRigAndArmHelpersFollowTheTrackedHeadAndHandsEveryFrame()
+    {
+        Transform root = new GameObject("PlayerRoot").transform;
+        Transform trackRoot = new GameObject("VRTrackRoot").transform;
+        trackRoot.SetParent(root, false);
+        Transform head = new GameObject("Camera (eye)").transform;
+        head.SetParent(trackRoot, false);
+        head.localPosition = new Vector3(0f, 1.7f, 0f);
+        Transform left = new GameObject("Controller (left)").transform, right = new GameObject("Controller (right)").transform;
+        left.SetParent(trackRoot, false);
+        right.SetParent(trackRoot, false);
+        left.localPosition = new Vector3(-0.3f, 1.1f, 0.3f);
+        right.localPosition = new Vector3(0.3f, 1.1f, 0.3f);
+
+        GameObject bodyObject = Inactive("Body", typeof(RENRAREN_shoulder));
+        bodyObject.transform.SetParent(root, false);
+        RENRAREN_shoulder body = bodyObject.GetComponent<RENRAREN_shoulder>();
+        body.AutoBuildTransforms();
+        body.followObjects.head = body.followObjects.vrCamera = head;
+        body.followObjects.leftHand = left;
+        body.followObjects.rightHand = right;
+        body.followObjects.playerRoot = root;
+        body.followObjects.vrTrackRoot = trackRoot;
+        body.spine.thoracicTwistCurve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(180f, 0f));
+        body.arms.ElbowLimitCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+
+        GameObject armObject = Inactive("RightArm", typeof(ArmStretch_v04), typeof(SimpleLookAt), typeof(FollowPosition));
+        ArmStretch_v04 stretch = armObject.GetComponent<ArmStretch_v04>();
+        stretch.IkTarget = right;
+        stretch.Shoulder = body.references.rightShoulder;
+        stretch.Elbow = body.references.rightElbow;
+        stretch.Hand = body.references.rightWrist;
+        SimpleLookAt look = armObject.GetComponent<SimpleLookAt>();
+        look.baseObject = body.references.tempHead;
+        look.whatToLookAt = right.gameObject;
+        FollowPosition follow = armObject.GetComponent<FollowPosition>();
+        follow.toFollow = new GameObject("Shadow").transform;
+        follow.toDrive = head;
+        follow.localPos = false;
+        bodyObject.SetActive(true);
+        armObject.SetActive(true);
+        EngineHost.Run(1f);
+
+        head.localPosition = new Vector3(0.4f, 1.5f, 0.2f);
+        right.localPosition = new Vector3(1.5f, 1.5f, 0.5f);
+        EngineHost.Run(1f);
+
+        Assert.Equal(head.position, bodyObject.transform.position);
+        Vector3 l1 = body.references.l1Vertebra.position, feet = body.references.feetCenter.position;
+        Assert.Equal(0f, feet.y, 3);
+        Assert.Equal(l1.x, feet.x, 3);
+        Assert.Equal(l1.z, feet.z, 3);
+        Assert.True(body.references.sacrum.position.y < body.references.t1Offset.position.y);
+        Assert.True(Vector3.Distance(stretch.Shoulder.position, stretch.Hand.position) > 0.62f);
+        Assert.Equal(head.position, follow.toFollow.position);
+        Assert.True(Vector3.Angle(right.position - look.baseObject.transform.position, look.baseObject.transform.forward) < 1f);
+        AssertNoScriptErrors();
+    }
 }
