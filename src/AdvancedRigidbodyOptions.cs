@@ -21,7 +21,7 @@ public class AdvancedRigidbodyOptions : MonoBehaviour
 	private void Start()
 	{
 	}
-	private void fixedUpdate()
+	private void FixedUpdate()
 	{
 		if (this.overrideDefaults)
 		{

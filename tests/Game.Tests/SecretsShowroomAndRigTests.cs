@@ -769,4 +769,129 @@ public class SecretsShowroomAndRigTests : World
         Assert.True(Vector3.Angle(right.position - look.baseObject.transform.position, look.baseObject.transform.forward) < 1f);
         AssertNoScriptErrors();
     }
+
+    // ---- J30: Halloween ----
+
+    static HalloweenPlayer HalloweenPlayerAt(Vector3 position)
+    {
+        GameObject go = Inactive("HalloweenPlayer", typeof(AudioSource), typeof(KinematicCharacterController.KinematicCharacterMotor), typeof(HalloweenPlayer));
+        go.transform.position = position;
+        HalloweenPlayer player = go.GetComponent<HalloweenPlayer>();
+        player.hitNotifier = new GameObject("HitNotifier");
+        player.hitNotifier.SetActive(false);
+        player.gruntClips = new[] { AudioClip.Create("grunt", 4410, 1, 44100, false) };
+        player.ufoAnim = new GameObject("UFO").AddComponent<Animator>();
+        player.musicControlSource = player.ufoAnim.gameObject.AddComponent<AudioSource>();
+        go.SetActive(true);
+        return player;
+    }
+
+    static ZombieController Zombie(HalloweenPlayer player, Vector3 position, Vector3 spawn)
+    {
+        GameObject pool = Inactive("Pool", typeof(ObjectPool));
+        pool.GetComponent<ObjectPool>().objectPrefabs = new[] { EngineHost.CreatePrefab("Blood_poof_Complex", typeof(PEffect)) };
+        pool.SetActive(true);
+        GameObject parent = Inactive("Zombie", typeof(ZombieParent), typeof(AudioSource));
+        GameObject body = new GameObject("ZombieBody", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(AudioSource));
+        body.transform.SetParent(parent.transform, false);
+        body.transform.position = position;
+        ZombieController zombie = body.AddComponent<ZombieController>();
+        zombie.puppet = body.AddComponent<RootMotion.Dynamics.PuppetMaster>();
+        zombie.parentObject = parent;
+        zombie.spawnPoints = new[] { new GameObject("Spawn").transform };
+        zombie.spawnPoints[0].position = spawn;
+        zombie.splatClips = new[] { AudioClip.Create("splat", 4410, 1, 44100, false) };
+        ZombieParent zp = parent.GetComponent<ZombieParent>();
+        zp.zombieControl = zombie;
+        zp.player = player;
+        zp.audio = parent.GetComponent<AudioSource>();
+        zp.clips = zombie.splatClips;
+        parent.SetActive(true);
+        return zombie;
+    }
+
+    [Fact]
+    public void ZombieChasesThePlayerHurtsHimOnReachingAndRespawnsUntilHeDies()
+    {
+        DuckSeasonManager dsm = Manager();
+        dsm.gameHour = GameHour.HOUR5;
+        HalloweenPlayer player = HalloweenPlayerAt(Vector3.zero);
+        ZombieController zombie = Zombie(player, new Vector3(0f, 0f, 10f), new Vector3(0f, 0f, 40f));
+
+        EngineHost.Run(1.6f);
+        Assert.InRange(zombie.transform.position.z, 3f, 6f);
+        Assert.Equal(3, player.health);
+        EngineHost.Run(1.5f);
+        Assert.Equal(1, player.health);
+        Assert.True(player.hitNotifier.activeSelf);
+        Assert.True(zombie.anim.GetBool("attacking"));
+        Assert.InRange(zombie.transform.position.z, 39f, 40f);
+        Assert.True(zombie.parentObject.activeSelf);
+
+        EngineHost.Run(15f);
+        Assert.True(player.health <= 0);
+        EngineHost.Run(3f);
+        Assert.Equal("08_Hour05", ActiveScene);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ZombieDiesAfterItsSecondHitAndComesBackAtASpawnPoint()
+    {
+        HalloweenPlayer player = HalloweenPlayerAt(Vector3.zero);
+        ZombieController zombie = Zombie(player, new Vector3(0f, 0f, 100f), new Vector3(30f, 0f, 100f));
+        Frames(1);
+
+        zombie.ReduceHealth();
+        Assert.False(zombie.isDead);
+        zombie.ReduceHealth();
+        Assert.True(zombie.isDead);
+        Assert.Equal(RootMotion.Dynamics.PuppetMaster.State.Dead, zombie.puppet.state);
+        EngineHost.Run(3.1f);
+
+        Assert.False(zombie.isDead);
+        Assert.Equal(2, zombie.health);
+        Assert.Equal(RootMotion.Dynamics.PuppetMaster.State.Alive, zombie.puppet.state);
+        Assert.InRange(zombie.transform.position.x, 29f, 30f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AbductedPlayerRisesToTheUfoGetsTheAchievementAndTheRevolver()
+    {
+        DuckSeasonManager dsm = Manager();
+        dsm.gameHour = GameHour.HOUR5;
+        HalloweenPlayer player = HalloweenPlayerAt(Vector3.zero);
+        Transform beam = new GameObject("UfoGrab").transform;
+        beam.position = new Vector3(0f, 30f, 0f);
+        typeof(HalloweenPlayer).GetField("ufoGrab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(player, beam);
+        Frames(1);
+
+        player.LerpToTheSky();
+        Assert.False(player.GetComponent<KinematicCharacterController.KinematicCharacterMotor>().enabled);
+        EngineHost.Run(4.1f);
+        Assert.Equal(beam.position, player.transform.position);
+        Assert.True(Achieved(SteamStatsAndAchievements.Achievement.ACH_HALLOWEEN));
+        Assert.True(dsm.isRevovlerOn);
+        EngineHost.Run(17f);
+        Assert.Equal("08_Hour05", ActiveScene);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void RigidbodyOptionsOverrideTheDepenetrationSpeedOnFixedSteps()
+    {
+        GameObject go = Inactive("Crate", typeof(Rigidbody), typeof(AdvancedRigidbodyOptions));
+        float original = go.GetComponent<Rigidbody>().maxDepenetrationVelocity;
+        AdvancedRigidbodyOptions options = go.GetComponent<AdvancedRigidbodyOptions>();
+        options.overrideDefaults = true;
+        options.maxDepenetrationVelocity = 2f;
+        go.SetActive(true);
+        EngineHost.Run(0.1f);
+        Assert.Equal(2f, go.GetComponent<Rigidbody>().maxDepenetrationVelocity);
+
+        options.overrideDefaults = false;
+        EngineHost.Run(0.1f);
+        Assert.Equal(original, go.GetComponent<Rigidbody>().maxDepenetrationVelocity);
+    }
 }
