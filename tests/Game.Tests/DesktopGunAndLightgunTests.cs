@@ -9,6 +9,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
+using Valve.VR;
 using Xunit;
 
 /// <summary>J16, J17: the desktop shotgun (move, look, aim, fire, reload, shell icons, sensitivity) and the lightgun.</summary>
@@ -648,6 +649,120 @@ public class DesktopGunAndLightgunTests : World
         Press("Fire");
 
         Assert.Equal(2, s.ballParent.childCount);
+        AssertNoScriptErrors();
+    }
+
+    // ---- J17: the VR light gun ----
+
+    const int RightHand = 1;
+
+    static void VrSteps(int count)
+    {
+        for (int i = 0; i < count; i++)
+            EngineHost.Step(0.02f);
+    }
+
+    static void VrTrigger(bool pressed)
+    {
+        SteamVR_Controller.SetPress(RightHand, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
+        VrSteps(2);
+    }
+
+    /// <summary>The right controller with its hand and grab cursor, and the light gun resting by it; the grip takes it and holds it.</summary>
+    static LightgunGrabbable GrabVrLightgun(LightgunGrabbable.FireMode mode, Action<LightgunGrabbable> wire = null)
+    {
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        SteamVR_Controller.SetDevice(RightHand, ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetRole(RightHand, ETrackedControllerRole.RightHand);
+        SteamVR_Controller.SetPose(RightHand, new Vector3(0f, 1f, 0f), Quaternion.identity, Vector3.zero, Vector3.zero);
+        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
+        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(RightHand);
+        controller.SetActive(true);
+        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
+        hand.transform.SetParent(controller.transform, false);
+        hand.GetComponent<Rigidbody>().isKinematic = true;
+        hand.GetComponent<HandGrabber>().pullRate = 1f;
+        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
+        cursorObject.transform.SetParent(hand.transform, false);
+        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
+        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
+        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
+        HandCursor cursor = cursorObject.GetComponent<HandCursor>();
+        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
+        hand.GetComponent<HandGrabber>().cursor = cursor;
+        cursorObject.SetActive(true);
+        hand.SetActive(true);
+
+        GameObject gunObject = Inactive("Lightgun", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+        gunObject.tag = "interactable";
+        gunObject.transform.position = new Vector3(0.1f, 1f, 0f);
+        gunObject.GetComponent<SphereCollider>().radius = 0.05f;
+        gunObject.GetComponent<Rigidbody>().isKinematic = true;
+        LightgunGrabbable gun = gunObject.AddComponent<LightgunGrabbable>();
+        gun._state = BaseGrabbable.states.ENABLE;
+        gun.fireMode = mode;
+        gun.SubColliders = new Collider[0];
+        gun.SubRigidbodies = new Rigidbody[0];
+        gun.allSubObjects = new GameObject[0];
+        gun.renderers = gun.HighlightRenderers = new Renderer[0];
+        gun.wallHitAudioClips = gun.floorHitAudioClips = gun.thrownAudioClips = gun.grabbedAudioClips = gun.triggerAudioClips = new AudioClip[0];
+        wire?.Invoke(gun);
+        gunObject.SetActive(true);
+        VrSteps(3);
+
+        SteamVR_Controller.SetPress(RightHand, EVRButtonId.k_EButton_Grip, true);
+        VrSteps(15);
+        Assert.True(hand.GetComponent<HandGrabber>().isGrabbing);
+        Assert.Same(hand.GetComponent<HandGrabber>(), gun.grabbers[0]);
+        VrSteps(20);
+        return gun;
+    }
+
+    [Fact]
+    public void HeldVrLightgunsTriggerGivesTheTvTheHairTriggerOncePerPull()
+    {
+        Manager();
+        LightgunChannel flash = CreateTelevision(out _);
+        // The living room also holds the desktop player's light gun, switched off in VR; the TV's receiver keeps it.
+        GameObject desktopGun = Inactive("DesktopLightgun", typeof(LightgunFPS));
+        desktopGun.GetComponent<LightgunFPS>().firePointSocket = desktopGun.transform;
+        UnityEngine.Object.FindObjectOfType<TelevisionInputReciever>().lightgun = desktopGun.GetComponent<LightgunFPS>();
+        LightgunGrabbable gun = GrabVrLightgun(LightgunGrabbable.FireMode.TELEVISION);
+        Assert.False(flash.isTurnedOn);
+
+        SteamVR_Controller.SetPress(RightHand, EVRButtonId.k_EButton_SteamVR_Trigger, true);
+        VrSteps(2);
+        Assert.True(flash.isTurnedOn);
+        Assert.True(gun.hasBeenPressed);
+        VrSteps(30);
+        Assert.False(flash.isTurnedOn);
+        Assert.True(gun.uiChargedAndReady);
+        VrTrigger(false);
+
+        Assert.False(gun.hasBeenPressed);
+        VrTrigger(true);
+        Assert.True(flash.isTurnedOn);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void HeldVrLightgunInTheDogFightHitsTheDogAlongItsBarrel()
+    {
+        Manager();
+        DogFightDirector director = CreateDogFight(out Rigidbody doll);
+        doll.transform.position = new Vector3(0.1f, 1f, 5f);
+        LightgunGrabbable gun = GrabVrLightgun(LightgunGrabbable.FireMode.DOGFIGHT, g =>
+        {
+            g.midnightSocket = new GameObject("MidnightSocket").transform;
+            g.midnightSocket.SetParent(g.transform, false);
+            g.GunBlastEffect = EngineHost.CreatePrefab("GunBlast");
+            g.DogHitEffect = EngineHost.CreatePrefab("DogHit");
+        });
+
+        VrTrigger(true);
+
+        Assert.Equal(90f, director.dogHealth);
+        Assert.True(doll.velocity.z > 0f);
         AssertNoScriptErrors();
     }
 }
