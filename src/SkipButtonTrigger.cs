@@ -62,6 +62,23 @@ public class SkipButtonTrigger : MonoBehaviour {
         }
     }
 
+    void OnTriggerEnter(Collider other)
+    {
+        if(isFrozen || isDisabled)
+        {
+            return;
+        }
+
+        if((other.gameObject.layer == handGrabberLayer || 
+            other.gameObject.layer == handInteractableLayer ||
+            other.gameObject.layer == cableColLayer ||
+            other.gameObject.layer == gunInteractableLayer) && !other.isTrigger)
+        {
+            isDisabled = true;
+            ClickButton();
+        }
+    }
+
     void OnTriggerExit(Collider other)
     {
         if(isCoolingDown)
