@@ -92,9 +92,9 @@ public class DuckSeasonBossMusic : MonoBehaviour
     }
 
     public void OutroLevelAudio() {
-        layerTwoAudioSource.loop = false;
-        layerThreeAudioSource.loop = false;
-        layerFourAudioSource.loop = false;
+        audioSourceBoss[1].loop = false;
+        audioSourceBoss[2].loop = false;
+        audioSourceBoss[3].loop = false;
 
         StartCoroutine(WaitForOutro());
     }

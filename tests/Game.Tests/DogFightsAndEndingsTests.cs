@@ -121,4 +121,132 @@ public class DogFightsAndEndingsTests : World
         Assert.Equal(Cutscene.CutsceneState.Paused, ending.cutscene.State);
         AssertNoScriptErrors();
     }
+    // ---- J27: game-world dog boss ----
+
+    static GameObject Child(string name, bool active = true)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(active);
+        return go;
+    }
+
+    static AudioSource Source(string name, float seconds)
+    {
+        AudioSource source = Add<AudioSource>(name);
+        source.playOnAwake = false;
+        source.clip = AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
+        return source;
+    }
+
+    /// <summary>The boss scene: the boss dog with its UI, music and TV, and one throwable.</summary>
+    NPC_Control_Dog_Gameworld_Boss Boss(out TelevisionHealthBossBattle tv, out ThrowableObject throwable)
+    {
+        GameObject go = Inactive("DogBoss", typeof(NPC_Control_Dog_Gameworld_Boss), typeof(splineMove));
+        NPC_Control_Dog_Gameworld_Boss boss = go.GetComponent<NPC_Control_Dog_Gameworld_Boss>();
+        boss.tvHealth = 2;
+        boss.puppetMaster = Add<PuppetMaster>("Puppet");
+        boss.giantDogBoss = Child("Giant", false).AddComponent<GiantDogBoss>();
+        boss.pathFollowCuber = Child("Cuber");
+        boss.pathFollowCuber.AddComponent<splineMove>();
+        boss.pathFollowRotChild = Child("RotChild");
+        boss.coneObject = Child("Cone");
+        boss.coneObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Vortex"));
+        foreach (string name in new[] { "dogPawIcon", "tvHealthSliderGO", "bossSliderGO", "TVScreenBack", "BreakEffect", "dogRig", "ShardsEffect" })
+            typeof(NPC_Control_Dog_Gameworld_Boss).GetField(name).SetValue(boss, Child(name));
+        boss.CutsceneTrigger = Child("CutsceneTrigger", false);
+        boss.tvHealthSlider = Add<Slider>("TvSlider");
+        boss.bossSlider = Add<Slider>("BossSlider");
+        boss.tvHealthSliderFill = Add<Image>("Fill");
+        boss.tvHealthIcon = Add<Image>("TvIcon");
+        boss.bossHealthIcon = Add<Image>("BossIcon");
+        boss.tvDamage = new Sprite[7];
+        boss.bossDamage = new Sprite[6];
+        boss.dogAnim = Add<Animator>("DogAnim");
+        boss.audio = Add<AudioSource>("Audio");
+        boss.tvAudio = Add<AudioSource>("TvAudio");
+        boss.elevatorAudio = Add<AudioSource>("Elevator");
+        boss.russtleUpClips = new[] { AudioClip.Create("Up", 4410, 1, 44100, false) };
+        boss.dogSpots = new Transform[4];
+        boss.elevatorTrans = new Transform[8];
+        for (int i = 0; i < 8; i++)
+        {
+            boss.elevatorTrans[i] = Child("Lift" + i).transform;
+            if (i < 4)
+                boss.dogSpots[i] = Child("Spot" + i).transform;
+        }
+
+        GameObject music = Inactive("BossMusic", typeof(DuckSeasonBossMusic));
+        boss.bossMusic = music.GetComponent<DuckSeasonBossMusic>();
+        boss.bossMusic.audioSourceBoss = new AudioSource[5];
+        for (int i = 0; i < 5; i++)
+        {
+            boss.bossMusic.audioSourceBoss[i] = Source("Layer" + i, i == 0 ? 1f : 2f);
+            boss.bossMusic.audioSourceBoss[i].transform.SetParent(music.transform);
+            boss.bossMusic.audioSourceBoss[i].enabled = i == 4;
+            boss.bossMusic.audioSourceBoss[i].playOnAwake = i < 4;
+            boss.bossMusic.audioSourceBoss[i].loop = i > 0 && i < 4;
+        }
+
+        GameObject screen = Inactive("TV", typeof(TelevisionHealthBossBattle), typeof(AudioSource));
+        screen.AddComponent<BoxCollider>().isTrigger = true;
+        tv = screen.GetComponent<TelevisionHealthBossBattle>();
+        tv.dogBossLogic = boss;
+        tv.audio = screen.GetComponent<AudioSource>();
+        tv.duckImprints = new[] { Child("Imprint") };
+        boss.tvHealthBossBattle = tv;
+
+        GameObject thrown = Inactive("Vase", typeof(ThrowableObject), typeof(BoxCollider), typeof(Rigidbody));
+        thrown.tag = "dogThrowable";
+        thrown.transform.position = new Vector3(0, 0, 5);
+        thrown.GetComponent<Rigidbody>().useGravity = false;
+        throwable = thrown.GetComponent<ThrowableObject>();
+        throwable.throwParent = Child("Shelf").transform;
+
+        music.SetActive(true);
+        screen.SetActive(true);
+        thrown.SetActive(true);
+        go.SetActive(true);
+        return boss;
+    }
+
+    static void HitTheTv(ThrowableObject throwable)
+    {
+        throwable.transform.position = Vector3.zero;
+        EngineHost.Run(0.1f);
+        throwable.transform.position = new Vector3(0, 0, 5);
+        throwable.body.isKinematic = false;
+        EngineHost.Run(0.1f);
+    }
+
+    [Fact]
+    public void ThrownObjectsThatHitTheTvBreakItTheOutroPlaysAndTheDogFliesOff()
+    {
+        BootManager().difficulty = Difficulty.EASY;
+        NPC_Control_Dog_Gameworld_Boss boss = Boss(out TelevisionHealthBossBattle tv, out ThrowableObject throwable);
+        Frames(2);
+        Assert.Equal(6, boss.health);
+        Assert.Equal(60, boss.giantDogBoss.giantHealth);
+        Assert.True(boss.bossMusic.waitingForIntro);
+        EngineHost.Run(1.1f);
+        Assert.Equal(2, boss.bossMusic.currLevel);
+        Assert.Equal(0.15f, boss.bossMusic.audioSourceBoss[1].volume);
+
+        HitTheTv(throwable);
+        Assert.Equal(1, boss.tvHealth);
+        Assert.True(tv.glassBroken);
+        Assert.False(boss.bossMusic.audioSourceBoss[3].loop);
+        Assert.True(boss.bossMusic.waitingForOutro);
+
+        HitTheTv(throwable);
+        Assert.Equal(0f, boss.tvHealthSlider.value);
+        Assert.True(boss.gameOver);
+        Assert.True(boss.BreakEffect.activeSelf);
+        EngineHost.Run(2f);
+        Assert.True(boss.bossMusic.audioSourceBoss[4].isPlaying);
+        EngineHost.Run(15f);
+        Assert.True(boss.pathAnimation);
+        Assert.True(boss.CutsceneTrigger.activeSelf);
+        Assert.False(boss.bossMusic.gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
 }
