@@ -367,6 +367,21 @@ public class DogFightsAndEndingsTests : World
         EngineHost.Run(0.6f);
     }
 
+    /// <summary>The player looks away, at the window until the build-up ends, then at the garage.</summary>
+    static void LookAtWindowThenGarage(DogFightDirector director, Transform head)
+    {
+        Look(head, new Vector3(0, -10, 0));
+        EngineHost.Run(10.5f);
+        Look(head, director.midnightAudioActors[0].transform.position);
+        EngineHost.Run(1.5f);
+        Assert.True(director.hearThrob.isPlaying);
+
+        EngineHost.Run(12f);
+        Assert.Equal(new Vector3(3, 0, 6), director.dogBoss.bossObject.transform.Find("Animated").position);
+        Look(head, director.midnightAudioActors[1].transform.position);
+        EngineHost.Run(4f);
+    }
+
     [Fact]
     public void LooksPickTheScareAndTheAttackSpotAndBatHitsKillTheDogForTheCanonEnding()
     {
@@ -378,16 +393,7 @@ public class DogFightsAndEndingsTests : World
         bat.GetComponent<BaseballBatGrabbable>().HighlightRenderers = new Renderer[0];
         bat.SetActive(true);
 
-        Look(head, new Vector3(0, -10, 0));
-        EngineHost.Run(10.5f);
-        Look(head, director.midnightAudioActors[0].transform.position);
-        EngineHost.Run(1.5f);
-        Assert.True(director.hearThrob.isPlaying);
-
-        EngineHost.Run(12f);
-        Assert.Equal(new Vector3(3, 0, 6), director.dogBoss.bossObject.transform.Find("Animated").position);
-        Look(head, director.midnightAudioActors[1].transform.position);
-        EngineHost.Run(4f);
+        LookAtWindowThenGarage(director, head);
         Assert.True(director.thingMusic.isPlaying);
         Assert.Equal(60f, director.dogHealth);
 
@@ -400,6 +406,48 @@ public class DogFightsAndEndingsTests : World
         Assert.True(director.DeathEffects.PopEffects.activeSelf);
         EngineHost.Run(18.5f);
         Assert.Equal("Cinematic_Ending_Canon", loader.loadNext);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void KnifeStrikeAnimationGrabsThePlayerBloodiesTheViewAndGoesToTheYouDieEnding()
+    {
+        BootManager().difficulty = Difficulty.EASY;
+        DogFightDirector director = Midnight(out Transform head, out _);
+        GameObject animated = director.dogBoss.bossObject.transform.Find("Animated").gameObject;
+        animated.SetActive(false);
+        animated.AddComponent<SendKillMessage>();
+        DogAttackTrigger grab = animated.AddComponent<DogAttackTrigger>();
+        grab.MatchMove = Inactive("Rig", typeof(RestrictHeadMovement)).GetComponent<RestrictHeadMovement>();
+        head.SetParent(grab.MatchMove.transform, true);
+        grab.MatchMove.HeadPos = head;
+        grab.RestrictPoint = Child("RestrictPoint").transform;
+        grab.MatchMove.TargetPos = grab.RestrictPoint;
+        grab.cameraEye = head;
+        grab.TargetPoint = Child("Lifted").transform;
+        grab.TargetPoint.position = new Vector3(0, 1, 0);
+        grab.fadeTime = 1f;
+        HandIKController hands = Inactive("Hands", typeof(FullBodyBipedIK), typeof(HandIKController)).GetComponent<HandIKController>();
+        hands.IKTarget = Child("KnifeTarget").transform;
+        hands.gameObject.SetActive(true);
+        director.dogBoss.BloodFader = Child("Blood").AddComponent<MeshRenderer>();
+        Material(director.dogBoss.BloodFader);
+        animated.SetActive(true);
+        grab.MatchMove.gameObject.SetActive(true);
+        LookAtWindowThenGarage(director, head);
+        Assert.Equal(100f, director.dogHealth);
+
+        animated.SendMessage("Attacking");
+        animated.SendMessage("KnifeStrike");
+        EngineHost.Run(2f);
+        Assert.True(hands.Grabbed);
+        Assert.Equal(new Vector3(0, 1, 0), grab.RestrictPoint.position);
+        Assert.Equal(1f, head.position.y, 3);
+        Assert.True(director.dogBoss.HeadKnife.activeSelf);
+        Assert.False(director.thingMusic.isPlaying);
+        EngineHost.Run(4.5f);
+        Assert.Equal(1f, director.dogBoss.BloodFader.material.GetFloat("_Opacity"));
+        Assert.Equal("Cinematic_Ending_YouDie", loader.loadNext);
         AssertNoScriptErrors();
     }
 }

@@ -26,6 +26,7 @@ namespace RootMotion.FinalIK
             // Moves the restriction point to the current eye position before the grab flag is set.
             RestrictPoint.transform.position = cameraEye.transform.position;
             IKcontroller.Grabbed = true;
+            StartCoroutine(PickUp());
         }
         IEnumerator PickUp ()
         {
@@ -36,7 +37,7 @@ namespace RootMotion.FinalIK
                 yield return new WaitForEndOfFrame();
                 elapsedTime += Time.deltaTime;
                 float lerpaderp = Mathf.Clamp01(elapsedTime/fadeTime);
-                RestrictPoint.position = TargetPoint.position;
+                RestrictPoint.position = Vector3.Lerp(currentHeight, TargetPoint.position, lerpaderp);
             }    
         }
         public void Drop ()
