@@ -1,0 +1,261 @@
+using CinemaDirector;
+using RootMotion.Dynamics;
+using RootMotion.FinalIK;
+using SWS;
+using UnityEngine;
+using Valve.VR;
+using Xunit;
+using Cue = DogFightDirector.SubjectiveCues;
+
+/// <summary>J26, J28: the midnight dog walks, lunges and is shot, its health and scares by the player's looks;
+/// the platoon endings play their cutscenes and the cranks and lever drive the credits.</summary>
+public class DogFightAndCreditsTests : World
+{
+    DuckSeasonLevelLoader loader;
+
+    /// <summary>The boot scene's manager (no splash) and the stats object, with loading allowed.</summary>
+    DuckSeasonManager BootManager(Difficulty difficulty)
+    {
+        DuckSeasonManager manager = Boot.CreateBootObjects();
+        Object.DestroyImmediate(Object.FindObjectOfType<SplashControl>().gameObject);
+        loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
+        new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        Duck.paused = false;
+        Frames(3);
+        manager.difficulty = difficulty;
+        return manager;
+    }
+
+    static T Add<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    static GameObject Child(string name, Transform parent = null)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static PathManager Path(string name, params Vector3[] points)
+    {
+        PathManager path = Add<PathManager>(name);
+        path.waypoints = new Transform[points.Length];
+        for (int i = 0; i < points.Length; i++)
+        {
+            path.waypoints[i] = Child(name + i).transform;
+            path.waypoints[i].position = points[i];
+        }
+        return path;
+    }
+
+    // ---- J26: the midnight dog fight ----
+
+    static Vector3 At(Cue cue)
+    {
+        switch (cue)
+        {
+            case Cue.WINDOW: return new Vector3(0, 0, 5);
+            case Cue.KITCHEN: return new Vector3(0, 0, -5);
+            case Cue.GARAGE: return new Vector3(5, 0, 0);
+            case Cue.HALLWAY: return new Vector3(-5, 0, 0);
+            default: return new Vector3(3.5f, 0, -3.5f);
+        }
+    }
+
+    static AudioSource Source(string name)
+    {
+        AudioSource source = Add<AudioSource>(name);
+        source.clip = AudioClip.Create(name, 44100 * 60, 1, 44100, false);
+        return source;
+    }
+
+    /// <summary>
+    /// The midnight living room: the player's eye (the gaze director's head) at the origin, a listening spot per cue,
+    /// the dog (its doll on the animated body) with its paths, the death effects and the director.
+    /// </summary>
+    DogFightDirector Midnight(out Transform head, params Cue[] cues)
+    {
+        DogFightDirector.instance = null;
+        Director.instance = null;
+        Director.actors = null;
+        GameObject player = Child("Player");
+        head = Child("Eye", player.transform).transform;
+        head.gameObject.AddComponent<ValveCamera>();
+        GameObject gaze = Inactive("Director", typeof(Director));
+        gaze.GetComponent<Director>().hmdTrackedObject = head;
+        gaze.SetActive(true);
+
+        GameObject dogGo = Inactive("RealWorldDog", typeof(NPC_Control_RealWorldBossDog));
+        NPC_Control_RealWorldBossDog dog = dogGo.GetComponent<NPC_Control_RealWorldBossDog>();
+        dog.bossObject = Child("Boss", dogGo.transform);
+        GameObject puppet = Child("Puppet", dog.bossObject.transform);
+        puppet.AddComponent<PuppetMaster>();
+        GameObject animated = Child("Animated", dog.bossObject.transform);
+        animated.AddComponent<Animator>();
+        animated.AddComponent<splineMove>();
+        animated.AddComponent<AudioSource>();
+        GameObject doll = Child("Doll", animated.transform);
+        doll.tag = "dogDoll";
+        doll.AddComponent<BoxCollider>();
+        doll.AddComponent<Rigidbody>().isKinematic = true;
+        dog.playerObject = player;
+        dog.HeadKnife = Child("HeadKnife");
+        dog.HeldKnife = Child("HeldKnife");
+        dog.animateDoor = Add<Animation>("GarageDoor");
+        dog.animateKitchen = Add<Animation>("Kitchen");
+        dog.SoftSpook = Add<AudioSource>("SoftSpook");
+        dog.tvWindowPath = Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
+        dog.KitchenWindowPath = Path("KitchenWindow", new Vector3(3, 0, -6), new Vector3(-3, 0, -6));
+        dog.HallwayPath = Path("Hallway", new Vector3(0, 0, 8), new Vector3(0, 0, 0));
+        dog.OutsidePath = Path("Outside", new Vector3(8, 0, -8), new Vector3(0, 0, 0));
+        dog.StopPosition = Child("Stop").transform;
+        dog.StopPosition.position = new Vector3(0, 0, 1);
+
+        GameObject go = Inactive("DogFightDirector", typeof(DogFightDirector));
+        DogFightDirector director = go.GetComponent<DogFightDirector>();
+        director.dogBoss = dog;
+        director.midnightAudioActors = new AudioActor[cues.Length];
+        for (int i = 0; i < cues.Length; i++)
+        {
+            GameObject spot = Inactive(cues[i].ToString(), typeof(DogFightAudioActor));
+            spot.transform.position = At(cues[i]);
+            DogFightAudioActor actor = spot.GetComponent<DogFightAudioActor>();
+            actor.subjectiveCue = cues[i];
+            actor.baseSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+            actor.subjectiveSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
+            actor.isFocusAlwaysActivated = true;
+            spot.SetActive(true);
+            director.midnightAudioActors[i] = actor;
+        }
+        director.hearThrob = Source("Heartbeat");
+        director.thingMusic = Source("ThingMusic");
+        director.frontDoorAudio = Source("FrontDoor");
+        director.BackyardSound = Source("Backyard");
+
+        GameObject death = Inactive("DeathEffects", typeof(DogDeathEffects), typeof(SpringJoint));
+        death.GetComponent<DogDeathEffects>().fadeTime = 1f;
+        DogDeathEffects effects = death.GetComponent<DogDeathEffects>();
+        effects.PopEffects = Child("Pop");
+        effects.ActiveEffects = Child("Active");
+        effects.DogRenderer = Child("DogMesh").AddComponent<MeshRenderer>();
+        effects.OutlineEffect = Child("Outline").AddComponent<MeshRenderer>();
+        effects.DogRenderer.sharedMaterial = new Material(Shader.Find("Dog"));
+        effects.OutlineEffect.sharedMaterial = new Material(Shader.Find("Dog"));
+        effects.DogSpineJoint = doll.AddComponent<SpringJoint>();
+        effects.DogObject = dog.bossObject;
+        effects.KillMusic = director.thingMusic;
+        director.DeathEffects = effects;
+
+        dogGo.SetActive(true);
+        death.SetActive(true);
+        go.SetActive(true);
+        return director;
+    }
+
+    static void Look(Transform head, Vector3 at, float seconds)
+    {
+        head.rotation = Quaternion.LookRotation(at - head.position, Vector3.up);
+        EngineHost.Run(seconds);
+    }
+
+    static Transform Animated(DogFightDirector director)
+    {
+        return director.dogBoss.bossObject.transform.Find("Animated");
+    }
+
+    /// <summary>The player looks away for the first ten seconds, then at the window (its scare) through the build-up.</summary>
+    static void ScareAtTheWindow(DogFightDirector director, Transform head)
+    {
+        Look(head, new Vector3(0, -10, 0), 10.5f);
+        Look(head, At(Cue.WINDOW), 13.5f);
+        Assert.True(director.hearThrob.isPlaying);
+    }
+
+    /// <summary>The right controller holding the light gun by its grip, its barrel along the controller's forward.</summary>
+    static LightgunGrabbable HeldLightgun(Vector3 position)
+    {
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        SteamVR_Controller.SetDevice(1, ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetRole(1, ETrackedControllerRole.RightHand);
+        SteamVR_Controller.SetPose(1, position, Quaternion.identity, Vector3.zero, Vector3.zero);
+        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
+        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(1);
+        controller.SetActive(true);
+        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
+        hand.transform.SetParent(controller.transform, false);
+        hand.GetComponent<Rigidbody>().isKinematic = true;
+        hand.GetComponent<HandGrabber>().pullRate = 1f;
+        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
+        cursorObject.transform.SetParent(hand.transform, false);
+        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
+        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
+        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
+        HandCursor cursor = cursorObject.GetComponent<HandCursor>();
+        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
+        hand.GetComponent<HandGrabber>().cursor = cursor;
+        cursorObject.SetActive(true);
+        hand.SetActive(true);
+
+        GameObject gunObject = Inactive("Lightgun", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+        gunObject.tag = "interactable";
+        gunObject.transform.position = position + new Vector3(0, 0.1f, 0);
+        gunObject.GetComponent<SphereCollider>().radius = 0.05f;
+        gunObject.GetComponent<Rigidbody>().isKinematic = true;
+        LightgunGrabbable gun = gunObject.AddComponent<LightgunGrabbable>();
+        gun._state = BaseGrabbable.states.ENABLE;
+        gun.fireMode = LightgunGrabbable.FireMode.DOGFIGHT;
+        gun.SubColliders = new Collider[0];
+        gun.SubRigidbodies = new Rigidbody[0];
+        gun.allSubObjects = new GameObject[0];
+        gun.renderers = gun.HighlightRenderers = new Renderer[0];
+        gun.wallHitAudioClips = gun.floorHitAudioClips = gun.thrownAudioClips = gun.grabbedAudioClips = gun.triggerAudioClips = new AudioClip[0];
+        gun.midnightSocket = Child("MidnightSocket", gunObject.transform).transform;
+        gun.GunBlastEffect = EngineHost.CreatePrefab("GunBlast");
+        gun.DogHitEffect = EngineHost.CreatePrefab("DogHit");
+        gunObject.SetActive(true);
+        Frames(3);
+        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_Grip, true);
+        EngineHost.Run(0.7f);
+        return gun;
+    }
+
+    static void Shoot()
+    {
+        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_SteamVR_Trigger, true);
+        EngineHost.Run(0.1f);
+        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_SteamVR_Trigger, false);
+        EngineHost.Run(0.5f);
+    }
+
+    [Fact]
+    public void DogHidesWalksTheHallwayLungesAndThreeLightgunHitsOnHardKillItForTheCanonEnding()
+    {
+        BootManager(Difficulty.HARD);
+        DogFightDirector director = Midnight(out Transform head, Cue.WINDOW, Cue.HALLWAY);
+        director.dogHealthHallwayHard = 30;
+        Assert.Equal(new Vector3(0, -3, 0), director.dogBoss.transform.position);
+        LightgunGrabbable gun = HeldLightgun(Vector3.zero);
+        Assert.True(gun.grabbers.Count == 1);
+
+        ScareAtTheWindow(director, head);
+        Look(head, At(Cue.HALLWAY), 1.5f);
+        Assert.Equal(30f, director.dogHealth);
+        Assert.True(director.frontDoorAudio.isPlaying);
+        Assert.Equal(Vector3.zero, director.dogBoss.transform.position);
+        Assert.InRange(Animated(director).position.z, 6f, 8f);
+
+        EngineHost.Run(7f);
+        Assert.Equal(new Vector3(0, 0, 1), Animated(director).position);
+        Shoot();
+        Shoot();
+        Assert.Equal(10f, director.dogHealth);
+        Shoot();
+        Assert.Equal(PuppetMaster.State.Dead, Animated(director).parent.GetComponentInChildren<PuppetMaster>().state);
+        EngineHost.Run(20f);
+        Assert.Equal("Cinematic_Ending_Canon", loader.loadNext);
+        AssertNoScriptErrors();
+    }
+}
