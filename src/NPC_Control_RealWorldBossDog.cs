@@ -452,12 +452,12 @@ public class NPC_Control_RealWorldBossDog : MonoBehaviour
 
         BossPathSystem.events.Clear();
 
-        // Waits while the door's Animation component is enabled; hallway and outside starts
-        // disable it, so they move at once.
-        while (animateDoor.isActiveAndEnabled)
+        // Waits a frame (StartAttack picks the path after starting this), then while the garage door
+        // opens; hallway and outside starts disable the door, so they move at once.
+        do
         {
             yield return null;
-        }
+        } while (animateDoor.isPlaying);
 
         BossPathSystem.speed = 1f;
         BossPathSystem.StartMove();

@@ -106,10 +106,13 @@ public class DogFightAndCreditsTests : World
         dog.HeldKnife = Child("HeldKnife");
         dog.animateDoor = Add<Animation>("GarageDoor");
         dog.animateKitchen = Add<Animation>("Kitchen");
+        dog.animateDoor.clip = AnimationClip.Create("DoorOpen", 2f);
+        dog.animateKitchen.clip = AnimationClip.Create("KitchenRattle", 2f);
         dog.SoftSpook = Add<AudioSource>("SoftSpook");
         dog.tvWindowPath = Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
         dog.KitchenWindowPath = Path("KitchenWindow", new Vector3(3, 0, -6), new Vector3(-3, 0, -6));
         dog.HallwayPath = Path("Hallway", new Vector3(0, 0, 8), new Vector3(0, 0, 0));
+        dog.GaragePath = Path("Garage", new Vector3(8, 0, 0), new Vector3(0, 0, 0));
         dog.OutsidePath = Path("Outside", new Vector3(8, 0, -8), new Vector3(0, 0, 0));
         dog.StopPosition = Child("Stop").transform;
         dog.StopPosition.position = new Vector3(0, 0, 1);
@@ -256,6 +259,94 @@ public class DogFightAndCreditsTests : World
         Assert.Equal(PuppetMaster.State.Dead, Animated(director).parent.GetComponentInChildren<PuppetMaster>().state);
         EngineHost.Run(20f);
         Assert.Equal("Cinematic_Ending_Canon", loader.loadNext);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LooksInTheFirstTenSecondsAreForgottenAndALaterLookAtTheKitchenRunsTheKitchenScare()
+    {
+        BootManager(Difficulty.MEDIUM);
+        DogFightDirector director = Midnight(out Transform head, Cue.WINDOW, Cue.KITCHEN);
+        Look(head, At(Cue.WINDOW), 3f);
+        Look(head, new Vector3(0, -10, 0), 7.5f);
+        Assert.False(director.hearThrob.isPlaying);
+
+        Look(head, At(Cue.KITCHEN), 1.5f);
+        Assert.True(director.hearThrob.isPlaying);
+        Assert.True(director.dogBoss.animateKitchen.isPlaying);
+        Assert.Equal(-6f, Animated(director).position.z);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LookingOutsideAfterTheBuildUpStartsTheDogFromTheBackyardWithTheEasyOutsideHealth()
+    {
+        BootManager(Difficulty.EASY);
+        DogFightDirector director = Midnight(out Transform head, Cue.WINDOW, Cue.OUTSIDE);
+        director.dogHealthOutsideEasy = 40;
+        director.dogHealthOutsideMedium = 70;
+        ScareAtTheWindow(director, head);
+        Assert.False(director.thingMusic.isPlaying);
+
+        Look(head, At(Cue.OUTSIDE), 1.5f);
+        Assert.Equal(40f, director.dogHealth);
+        Assert.True(director.BackyardSound.isPlaying);
+        Assert.True(director.thingMusic.isPlaying);
+        Assert.False(director.hearThrob.isPlaying);
+        Assert.False(director.frontDoorAudio.isPlaying);
+        Assert.True(Animated(director).position.x > 6f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void TheDogsDollKnocksAChairLooseButTheHandDoesNot()
+    {
+        GameObject chair = Inactive("Chair", typeof(Rigidbody), typeof(BoxCollider), typeof(EnablePhysicsWithTag));
+        chair.GetComponent<Rigidbody>().isKinematic = true;
+        chair.GetComponent<BoxCollider>().isTrigger = true;
+        chair.SetActive(true);
+        GameObject hand = Inactive("Hand", typeof(BoxCollider), typeof(Rigidbody));
+        hand.GetComponent<Rigidbody>().isKinematic = true;
+        hand.transform.position = new Vector3(0, 0, 3);
+        hand.SetActive(true);
+        GameObject doll = Object.Instantiate(hand);
+        doll.tag = "dogDoll";
+        EngineHost.Run(0.1f);
+
+        hand.transform.position = Vector3.zero;
+        EngineHost.Run(0.1f);
+        Assert.True(chair.GetComponent<Rigidbody>().isKinematic);
+        doll.transform.position = Vector3.zero;
+        EngineHost.Run(0.1f);
+        Assert.False(chair.GetComponent<Rigidbody>().isKinematic);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void KnifeStrikeEventPullsTheDogsRightHandFullyOntoItsTarget()
+    {
+        GameObject rig = Inactive("DogRig", typeof(FullBodyBipedIK), typeof(RealWorldDogBossHandFollow));
+        rig.SetActive(true);
+        Assert.Equal(0f, rig.GetComponent<FullBodyBipedIK>().solver.rightHandEffector.positionWeight);
+
+        rig.SendMessage("KnifeStrike");
+        Frames(1);
+        Assert.Equal(1f, rig.GetComponent<FullBodyBipedIK>().solver.rightHandEffector.positionWeight);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void LookingAtTheGarageOpensItsDoorAndTheDogWalksOutOnceItIsOpen()
+    {
+        BootManager(Difficulty.MEDIUM);
+        DogFightDirector director = Midnight(out Transform head, Cue.WINDOW, Cue.GARAGE);
+        ScareAtTheWindow(director, head);
+        Look(head, At(Cue.GARAGE), 1.5f);
+        Assert.True(director.dogBoss.animateDoor.isPlaying);
+        Assert.Equal(8f, Animated(director).position.x);
+
+        EngineHost.Run(2.5f);
+        Assert.InRange(Animated(director).position.x, 6f, 7.9f);
         AssertNoScriptErrors();
     }
 }
