@@ -349,4 +349,88 @@ public class DogFightAndCreditsTests : World
         Assert.InRange(Animated(director).position.x, 6f, 7.9f);
         AssertNoScriptErrors();
     }
+
+    // ---- J28: the platoon endings ----
+
+    static Cutscene NewCutscene(float duration)
+    {
+        Cutscene cutscene = Add<Cutscene>("Cutscene");
+        cutscene.Duration = duration;
+        return cutscene;
+    }
+
+    [Fact]
+    public void PlatoonEndingWaitsForTheLoadThenPlaysItsCutsceneOnTheTvAndGoesToTheTitleWithTheHourCleared()
+    {
+        DuckSeasonManager dsm = BootManager(Difficulty.MEDIUM);
+        dsm.gameHour = GameHour.HOUR5;
+        DuckSeasonManager.isSceneLoadingComplete = false;
+        GameObject movies = Inactive("MovieManager", typeof(MovieManager));
+        movies.GetComponent<MovieManager>().playableVideos = new[] { new MovieManager.PlayableVideo { tag = "platoon", texture = MovieTexture.Create("platoon", 30f) } };
+        movies.SetActive(true);
+        GameObject tvObject = Inactive("Television", typeof(TelevisionChannelManager), typeof(Television));
+        TelevisionChannelManager channels = tvObject.GetComponent<TelevisionChannelManager>();
+        channels.cVideos = Add<VideoChannel>("Videos");
+        tvObject.GetComponent<Television>().defaultMovieTextureTag = "platoon";
+        tvObject.SetActive(true);
+        GameObject go = Inactive("PlatoonSync", typeof(PlatoonEndingCutsceneSync));
+        go.GetComponent<PlatoonEndingCutsceneSync>().platoonCutscene = NewCutscene(5f);
+        go.SetActive(true);
+        Frames(1);
+        channels.TurnOffAll();
+
+        EngineHost.Run(2f);
+        Assert.Equal(Cutscene.CutsceneState.Inactive, go.GetComponent<PlatoonEndingCutsceneSync>().platoonCutscene.State);
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        EngineHost.Run(1.1f);
+        Assert.Equal(Cutscene.CutsceneState.Playing, go.GetComponent<PlatoonEndingCutsceneSync>().platoonCutscene.State);
+        Assert.True(channels.cVideos.isTurnedOn);
+        Assert.True(string.IsNullOrEmpty(loader.loadNext), loader.loadNext);
+
+        EngineHost.Run(4.3f);
+        Assert.Equal("01_Title", loader.loadNext);
+        Assert.Equal(GameHour.NEWGAME, dsm.gameHour);
+        AssertNoScriptErrors();
+    }
+
+    LookAtCutsceneTriggerPlatoon PlatoonTrigger(LookAtCutsceneTriggerPlatoon.Scene scene)
+    {
+        Director.actors = null;
+        GameObject go = Inactive("PlatoonTrigger", typeof(LookAtCutsceneTriggerPlatoon));
+        LookAtCutsceneTriggerPlatoon trigger = go.GetComponent<LookAtCutsceneTriggerPlatoon>();
+        trigger.Cutscene = NewCutscene(4f);
+        trigger.loadSceneWhenDone = scene;
+        go.SetActive(true);
+        Frames(1);
+        return trigger;
+    }
+
+    [Fact]
+    public void PlatoonTriggerPlaysItsCutsceneAndASecondBeforeItsEndClearsTheHourAndLoadsHourEight()
+    {
+        DuckSeasonManager dsm = BootManager(Difficulty.MEDIUM);
+        dsm.gameHour = GameHour.HOUR5;
+        LookAtCutsceneTriggerPlatoon trigger = PlatoonTrigger(LookAtCutsceneTriggerPlatoon.Scene.LIVINGROOMHOUR8);
+        Assert.Equal(Cutscene.CutsceneState.Playing, trigger.Cutscene.State);
+        EngineHost.Run(2.5f);
+        Assert.True(string.IsNullOrEmpty(loader.loadNext), loader.loadNext);
+
+        EngineHost.Run(0.9f);
+        Assert.Equal("12_Hour08", loader.loadNext);
+        Assert.Equal(GameHour.NEWGAME, dsm.gameHour);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PlatoonTriggerWithNoSceneOnlyClearsTheHour()
+    {
+        DuckSeasonManager dsm = BootManager(Difficulty.MEDIUM);
+        dsm.gameHour = GameHour.HOUR5;
+        PlatoonTrigger(LookAtCutsceneTriggerPlatoon.Scene.NONE);
+        EngineHost.Run(4f);
+        Assert.Equal(GameHour.NEWGAME, dsm.gameHour);
+        Assert.True(string.IsNullOrEmpty(loader.loadNext), loader.loadNext);
+
+        AssertNoScriptErrors();
+    }
 }
