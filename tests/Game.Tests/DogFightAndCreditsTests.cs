@@ -433,4 +433,166 @@ public class DogFightAndCreditsTests : World
 
         AssertNoScriptErrors();
     }
+
+    // ---- J28: the cranks and the lever drive the credits ----
+
+    static Transform Child(Transform parent, string name, Vector3 localPosition)
+    {
+        Transform t = Child(name, parent).transform;
+        t.localPosition = localPosition;
+        return t;
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+    }
+
+    /// <summary>The desktop living-room player at the origin looking along +z, as HandsTests builds it.</summary>
+    static void DesktopPlayer()
+    {
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
+        new GameObject("Lightgun").AddComponent<LightgunFPS>();
+        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+        GameObject root = Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
+        Transform t = root.transform;
+        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
+        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
+            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
+        mover.GetComponent<Rigidbody>().isKinematic = true;
+        mover.transform.SetParent(t, false);
+        Transform cameraObj = Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
+        cameraObj.gameObject.AddComponent<Camera>().tag = "MainCamera";
+        Transform mouth = Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
+        mouth.gameObject.AddComponent<AudioSource>();
+        mouth.gameObject.AddComponent<ParticleSystem>();
+
+        GameObject handObject = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
+        handObject.transform.SetParent(Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
+        handObject.GetComponent<Rigidbody>().isKinematic = true;
+        HandGrabber hand = handObject.AddComponent<HandGrabber>();
+        hand.pullRate = 2f;
+        hand.playerLeftHand = handObject.transform;
+        Set(hand, "isReadyToCapCast", true);
+        Set(hand, "startCap", Child(cameraObj, "StartCap", Vector3.zero));
+        Set(hand, "endCap", Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
+        handObject.SetActive(true);
+
+        GameObject arc = Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
+        arc.transform.SetParent(t, false);
+        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
+        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
+        predict.pointerLineRenderer.positionCount = 2;
+        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
+        predict.pointerStartTransform = handObject.transform;
+        predict.cameraObj = cameraObj.gameObject;
+
+        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
+        control.cameraObj = cameraObj.gameObject;
+        control.stand = Child(mover.transform, "Stand", cameraObj.localPosition);
+        Set(control, "crouch", Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
+        Set(control, "rightHandFollowObj", Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
+        Set(control, "lightgunFollow", Child(cameraObj, "GunFollow", Vector3.zero));
+        Set(control, "grabParent", handObject.transform.parent.gameObject);
+        control.targetThrow = Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
+        control.hiddenGun = Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
+        control.lighGunReplaceSocket = Child(cameraObj, "GunSocket", Vector3.zero);
+        control.IKanim = root.AddComponent<Animator>();
+        control.mouthTrig = mouth.gameObject.AddComponent<MouthTrigger>();
+        control.rightParentFollow = root.AddComponent<parentFollow>();
+        control.leftParentFollow = root.AddComponent<parentFollow>();
+        control.leftHandFollowObj = control.leftHandFollowObjOG = handObject.transform.parent.gameObject;
+        control.leftHide = control.hiddenGun;
+        GameObject menu = Inactive("OptionsMenu");
+        menu.transform.SetParent(t, false);
+        Toggle_PC_DebugMenu pages = menu.AddComponent<Toggle_PC_DebugMenu>();
+        pages.optionsMenu = new GameObject("Options");
+        pages.debugMenu = new GameObject("Debug");
+        menu.SetActive(true);
+        control.lrOptionsMenu = menu;
+
+        FPS_PlayerInput input = root.AddComponent<FPS_PlayerInput>();
+        input.cameraMover = cameraObj.gameObject;
+        input.playerRotater = mover;
+        input.arcObject = arc;
+        input.grab = handObject.transform.parent;
+        input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
+        input.grabParent = handObject.transform.parent.gameObject;
+        root.SetActive(true);
+        Frames(2);
+    }
+
+    /// <summary>A grabbable in front of the player's eyes, as the scene holds it.</summary>
+    static T Handle<T>(string name, BaseGrabbable.GrabTypes type, bool active = true) where T : HandGrabbable
+    {
+        GameObject go = Inactive(name, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
+        go.tag = "interactable";
+        go.layer = LayerMask.NameToLayer("HandInteractable");
+        go.transform.position = new Vector3(0f, 1.6f, 1f);
+        go.GetComponent<SphereCollider>().radius = 0.1f;
+        go.GetComponent<Rigidbody>().isKinematic = true;
+        T g = go.AddComponent<T>();
+        g.grabType = type;
+        g._state = BaseGrabbable.states.ENABLE;
+        g.SubColliders = new Collider[0];
+        g.SubRigidbodies = new Rigidbody[0];
+        g.allSubObjects = new GameObject[0];
+        g.renderers = g.HighlightRenderers = new Renderer[0];
+        g.wallHitAudioClips = g.floorHitAudioClips = g.thrownAudioClips = g.grabbedAudioClips = new AudioClip[0];
+        go.SetActive(active);
+        return g;
+    }
+
+    static Rigidbody Body(string name)
+    {
+        Rigidbody body = Add<Rigidbody>(name);
+        body.useGravity = false;
+        return body;
+    }
+
+    static void Hold(string action, bool pressed, float seconds)
+    {
+        Rewired.ReInput.SetButton(0, action, pressed);
+        EngineHost.Run(seconds);
+    }
+
+    [Fact]
+    public void HoldingUseOnTheGrabbedCrankSpinsTheRingUntilTheCreditsCutsceneRollsTheCredits()
+    {
+        BootManager(Difficulty.MEDIUM);
+        DesktopPlayer();
+        GameObject machine = Inactive("Cranks", typeof(Cranks));
+        Cranks cranks = machine.GetComponent<Cranks>();
+        cranks.firstCrankRigidbody = Body("FirstCrank");
+        cranks.secondCrankRigidbody = Body("SecondCrank");
+        cranks.ropeRingRigidbody = Body("RopeRing");
+        cranks.source = Add<AudioSource>("Music");
+        cranks.secondSource = Add<AudioSource>("SecondMusic");
+        cranks.thirdSource = Add<AudioSource>("Gears");
+        cranks.cutscene = NewCutscene(200f);
+        cranks.triggerAngularVelocity = 0.5f;
+        HandGrabbable handle = Handle<HandGrabbable>("CrankHandle", BaseGrabbable.GrabTypes.CRANK, false);
+        handle.cranks = cranks;
+        handle.gameObject.SetActive(true);
+        LeverGrabbable lever = Handle<LeverGrabbable>("Lever", BaseGrabbable.GrabTypes.LEVER, false);
+        lever.creditsTransform = Child("Credits").transform;
+        lever.cutscene = cranks.cutscene;
+        cranks.cutscene.CutsceneStarted += (sender, e) => lever.StartCreditRoll();
+        lever.transform.position = new Vector3(1f, 1.6f, 1f);
+        lever.gameObject.SetActive(true);
+        machine.SetActive(true);
+        EngineHost.Run(1f);
+        Assert.Equal(1f, cranks.source.volume);
+
+        Hold("Grab", true, 0.1f);
+        Hold("Use", true, 3f);
+        Assert.Equal(Cutscene.CutsceneState.Inactive, cranks.cutscene.State);
+        Assert.True(cranks.thirdSource.pitch > 1f);
+        EngineHost.Run(12f);
+        Assert.True(cranks.isCutscenePlaying);
+        Assert.Equal(Cutscene.CutsceneState.Playing, cranks.cutscene.State);
+        Assert.InRange(lever.creditsTransform.position.y, 0.1f, 3f);
+        AssertNoScriptErrors();
+    }
 }
