@@ -557,11 +557,9 @@ public class DogFightAndCreditsTests : World
         EngineHost.Run(seconds);
     }
 
-    [Fact]
-    public void HoldingUseOnTheGrabbedCrankSpinsTheRingUntilTheCreditsCutsceneRollsTheCredits()
+    /// <summary>The credits machine: two cranks turning the rope ring, its music, the credits cutscene and the lever.</summary>
+    static Cranks CreditsMachine(Vector3 crankAt, Vector3 leverAt, out LeverGrabbable lever)
     {
-        BootManager(Difficulty.MEDIUM);
-        DesktopPlayer();
         GameObject machine = Inactive("Cranks", typeof(Cranks));
         Cranks cranks = machine.GetComponent<Cranks>();
         cranks.firstCrankRigidbody = Body("FirstCrank");
@@ -574,14 +572,29 @@ public class DogFightAndCreditsTests : World
         cranks.triggerAngularVelocity = 0.5f;
         HandGrabbable handle = Handle<HandGrabbable>("CrankHandle", BaseGrabbable.GrabTypes.CRANK, false);
         handle.cranks = cranks;
+        handle.transform.position = crankAt;
         handle.gameObject.SetActive(true);
-        LeverGrabbable lever = Handle<LeverGrabbable>("Lever", BaseGrabbable.GrabTypes.LEVER, false);
+        lever = Handle<LeverGrabbable>("Lever", BaseGrabbable.GrabTypes.LEVER, false);
+        lever.transform.position = leverAt;
         lever.creditsTransform = Child("Credits").transform;
         lever.cutscene = cranks.cutscene;
-        cranks.cutscene.CutsceneStarted += (sender, e) => lever.StartCreditRoll();
-        lever.transform.position = new Vector3(1f, 1.6f, 1f);
+        lever.ControlsDog = Add<Animator>("ControlsDog");
+        lever.HeadIKLerp = Inactive("DogHead", typeof(FBBIKHeadEffector), typeof(HeadIKLerp)).GetComponent<HeadIKLerp>();
+        lever.HeadIKLerp.gameObject.SetActive(true);
+        lever.axleBody = Body("Axle");
+        LeverGrabbable rolling = lever;
+        cranks.cutscene.CutsceneStarted += (sender, e) => rolling.StartCreditRoll();
         lever.gameObject.SetActive(true);
         machine.SetActive(true);
+        return cranks;
+    }
+
+    [Fact]
+    public void HoldingUseOnTheGrabbedCrankSpinsTheRingUntilTheCreditsCutsceneRollsTheCredits()
+    {
+        BootManager(Difficulty.MEDIUM);
+        DesktopPlayer();
+        Cranks cranks = CreditsMachine(new Vector3(0f, 1.6f, 1f), new Vector3(1f, 1.6f, 1f), out LeverGrabbable lever);
         EngineHost.Run(1f);
         Assert.Equal(1f, cranks.source.volume);
 
@@ -593,6 +606,36 @@ public class DogFightAndCreditsTests : World
         Assert.True(cranks.isCutscenePlaying);
         Assert.Equal(Cutscene.CutsceneState.Playing, cranks.cutscene.State);
         Assert.InRange(lever.creditsTransform.position.y, 0.1f, 3f);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void PullingTheGrabbedLeverWithUseSpeedsTheCreditsUpOnceAndAQuickSecondPullOnlyFlipsTheAxle()
+    {
+        BootManager(Difficulty.MEDIUM);
+        DesktopPlayer();
+        Cranks cranks = CreditsMachine(new Vector3(1f, 1.6f, 1f), new Vector3(0f, 1.6f, 1f), out LeverGrabbable lever);
+        cranks.triggerAngularVelocity = 0f;
+        EngineHost.Run(2f);
+        Hold("Grab", true, 0.1f);
+        float before = lever.creditsTransform.position.y;
+        EngineHost.Run(1f);
+        float normal = lever.creditsTransform.position.y - before;
+        Assert.InRange(normal, 0.15f, 0.25f);
+
+        before = lever.creditsTransform.position.y;
+        Hold("Use", true, 0.05f);
+        Hold("Use", false, 0.95f);
+        Assert.True(lever.creditsTransform.position.y - before > 4 * normal);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(100, -90, -90), lever.axleBody.transform.localRotation) < 0.1f);
+        Assert.True(lever.ControlsDog.GetBool("Start"));
+        Assert.InRange(lever.HeadIKLerp.GetComponent<FBBIKHeadEffector>().rotationWeight, 0.2f, 0.5f);
+
+        before = lever.creditsTransform.position.y;
+        Hold("Use", true, 0.05f);
+        Hold("Use", false, 0.95f);
+        Assert.True(Quaternion.Angle(Quaternion.Euler(75, -90, -90), lever.axleBody.transform.localRotation) < 0.1f);
+        Assert.True(lever.creditsTransform.position.y - before < 2 * normal);
         AssertNoScriptErrors();
     }
 }
