@@ -47,5 +47,11 @@ namespace UnityEngine
         {
             get { return otherObject; }
         }
+
+        // Host: the contact the 2D engine would report to a body that met `other` (nothing here detects it).
+        public static Collision2D Create(GameObject other)
+        {
+            return new Collision2D { otherObject = other };
+        }
     }
 }
