@@ -29,8 +29,10 @@ public class BattleBrosControl : TelevisionChannel
     public AudioClip fireWorksClip;
     public AudioClip flagClip;
 
-    int score;
-    int lives;
+    [HideInInspector]
+    public int score;
+    [HideInInspector]
+    public int lives;
     int speedTimer;
     List<GameObject> deadEnemies = new List<GameObject>();
 
@@ -74,13 +76,19 @@ public class BattleBrosControl : TelevisionChannel
     }
 
     /// <summary>
-    /// Takes the enemy off the course until the next round.
+    /// Takes the enemy off the course until the next round; a lance takes its knight with it, whom
+    /// the bro could otherwise still bump.
     /// </summary>
     public void EnemyDeath(GameObject enemy)
     {
         if (!gameIsPlaying)
         {
             return;
+        }
+        KnightHealth knight = enemy.GetComponentInParent<KnightHealth>();
+        if (knight != null)
+        {
+            enemy = knight.gameObject;
         }
         enemy.SetActive(false);
         deadEnemies.Add(enemy);

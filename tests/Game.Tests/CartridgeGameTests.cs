@@ -233,4 +233,276 @@ public class CartridgeGameTests : World
         Assert.Equal(GameCartridge.SINATRA, DuckSeasonManager.instance.gameCartridges);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void SinatraHeroShotDownByAThugLosesAndTheTitleComesBack()
+    {
+        PlaySinatra(true);
+        Shoot(0f, 0f);
+        Shoot(150f, 0f);
+        Assert.True(sinatra.currEnemies[0].activeSelf);
+
+        EngineHost.Run(6.5f);
+        Assert.True(sinatra.playerHealth.dead);
+        Assert.True(sinatra.defeatScreen.activeSelf);
+        Assert.False(sinatra.gameIsPlaying);
+        EngineHost.Run(3f);
+        Assert.False(sinatra.defeatScreen.activeSelf);
+        Assert.True(sinatra.titleScreen.activeSelf);
+        Assert.False(sinatra.playerHealth.dead);
+        Assert.Equal(GameCartridge.NONE, DuckSeasonManager.instance.gameCartridges);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SinatraBossCrushingTheHeroInTheMiddleLosesAfterFiveSeconds()
+    {
+        PlaySinatra();
+        FightThroughTheThugs();
+        Aim(20f, -50f);
+        sinatra.SendMessage("Crush");
+        Assert.False(sinatra.player.activeSelf);
+        Assert.True(sinatra.playerSplat.activeSelf);
+        Assert.True(sinatra.groundCracks.activeSelf);
+        Assert.False(sinatra.gameIsPlaying);
+        EngineHost.Run(4.9f);
+        Assert.False(sinatra.defeatScreen.activeSelf);
+        EngineHost.Run(0.2f);
+        Assert.True(sinatra.defeatScreen.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SinatraHeroHitByTheTruckLosesAfterASecond()
+    {
+        PlaySinatra();
+        Shoot(0f, 0f);
+        Aim(30f, -40f);
+        sinatra.SendMessage("HitByTruck");
+        Assert.False(sinatra.player.activeSelf);
+        Assert.Same(sinatra.truckSplatParent, sinatra.truckSplat.transform.parent);
+        Assert.True(new Vector3(24f, -63.8f, 0f) == sinatra.truckSplat.transform.localPosition);
+        EngineHost.Run(1.1f);
+        Assert.True(sinatra.defeatScreen.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    static AudioClip Clip(string name)
+    {
+        return AudioClip.Create(name, 44100, 1, 44100, false);
+    }
+
+    [Fact]
+    public void SinatraBlackCatShotMeowsAndComesBackOnTheNextMove()
+    {
+        PlaySinatra();
+        sinatra.catClip = Clip("meow");
+        SinatraBlackCat cat = Part("Cat", sinatra.gameScreen.transform, -60f, 10f, typeof(SinatraBlackCat)).GetComponent<SinatraBlackCat>();
+        GameObject trigger = Button("CatButton", sinatra.catTrigger.transform, -60f, 10f, cat.MakeCatSound);
+        trigger.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => sinatra.catTrigger.SetActive(false));
+        Shoot(0f, 0f);
+        Assert.False(sinatra.GetComponent<AudioSource>().isPlaying);
+
+        Shoot(-60f, 10f);
+        Assert.True(sinatra.GetComponent<AudioSource>().isPlaying);
+        Assert.False(sinatra.catTrigger.activeSelf);
+        Shoot(150f, 0f);
+        Assert.True(sinatra.catTrigger.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SinatraBanditRunsOffTheScreenAndTheResetBringsHimBack()
+    {
+        PlaySinatra();
+        sinatra.banditClip = Clip("bandit");
+        Shoot(0f, 0f);
+        sinatra.SendMessage("TriggerBandit");
+        Assert.True(sinatra.banditTrig);
+        Assert.True(sinatra.banditoAnim.GetBool("run"));
+        Assert.True(sinatra.GetComponent<AudioSource>().isPlaying);
+        EngineHost.Run(15f);
+        Assert.False(sinatra.banditoAnim.gameObject.activeSelf);
+        Assert.False(sinatra.banditTrig);
+
+        sinatra.SendMessage("HitByTruck");
+        EngineHost.Run(4.1f);
+        Assert.True(sinatra.banditoAnim.gameObject.activeSelf);
+        Assert.False(sinatra.banditoAnim.GetBool("run"));
+        Assert.Equal(-213f, sinatra.banditoAnim.transform.localPosition.x);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SinatraMoneyFliesApartAndIsClearedAfterItsLifetime()
+    {
+        PlaySinatra();
+        GameObject money = Part("Money", sinatra.gameScreen.transform, 0f, 0f);
+        money.SetActive(false);
+        MoneyControl control = money.AddComponent<MoneyControl>();
+        control.resetTime = 2f;
+        control.bodies = new[] { Part("Bill", money.transform, 0f, 0f, typeof(Rigidbody2D)).GetComponent<Rigidbody2D>() };
+        money.SetActive(true);
+        Shoot(0f, 0f);
+
+        money.SendMessage("Fly");
+        Assert.NotEqual(Vector2.zero, control.bodies[0].velocity);
+        EngineHost.Run(1.9f);
+        Assert.True(money.activeSelf);
+        EngineHost.Run(0.2f);
+        Assert.False(money.activeSelf);
+        AssertNoScriptErrors();
+    }
+
+    BattleBrosControl bros;
+    GameObject bro;
+
+    /// <summary>Battle Bros' channel with the running bro and the flag, played from its cartridge.</summary>
+    void PlayBattleBros()
+    {
+        GameObject root = Inactive("BattleBros", typeof(BattleBrosControl));
+        bros = root.GetComponent<BattleBrosControl>();
+        bros.spikeClip = Clip("spike");
+        bro = Part("Bro", root.transform, 0f, 0f, typeof(Animator), typeof(Rigidbody2D), typeof(Collider2D), typeof(BroCollision));
+        bros.anim = bro.GetComponent<Animator>();
+        BroCollision collision = bro.GetComponent<BroCollision>();
+        collision.broControl = bros;
+        collision.fireWorks = Part("Fireworks", root.transform, 0f, 0f);
+        collision.fireWorks.SetActive(false);
+        collision.flagSolo = Part("FlagSolo", Part("Flag", root.transform, 0f, 0f, typeof(Animator)).transform, 0f, 0f);
+        root.SetActive(true);
+        BuildTelevision(bros);
+        DropCartridge(ConsoleGames.BATTLEBROS);
+    }
+
+    /// <summary>A body on the course: a 2D collider under the channel.</summary>
+    GameObject Body(string name, string tag, Transform parent = null)
+    {
+        GameObject go = Part(name, parent != null ? parent : bros.transform, 0f, 0f, typeof(Collider2D));
+        go.tag = tag;
+        return go;
+    }
+
+    /// <summary>A knight with its lance held out in front of it.</summary>
+    GameObject Knight(out GameObject lance)
+    {
+        GameObject knight = Body("Knight", "knight");
+        knight.AddComponent<Rigidbody2D>();
+        knight.AddComponent<KnightHealth>();
+        lance = Body("image_lance", "Untagged", knight.transform);
+        lance.AddComponent<Lance>();
+        return knight;
+    }
+
+    /// <summary>The bro runs into a trigger: the message the 2D engine sends.</summary>
+    void Enters(GameObject other)
+    {
+        bro.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+        Frames(1);
+    }
+
+    /// <summary>The bro bumps a solid body: the message the 2D engine sends.</summary>
+    void Bumps(GameObject other)
+    {
+        bro.SendMessage("OnCollisionEnter2D", Collision2D.Create(other));
+        Frames(1);
+    }
+
+    [Fact]
+    public void BroScoresOnKnightsLosesALifeOnALancePowersUpAndWinsAtTheFlag()
+    {
+        PlayBattleBros();
+        GameObject knight = Knight(out GameObject lance);
+        GameObject batteryHolder = Part("BatteryIcon", bros.transform, 0f, 0f, typeof(Image));
+        batteryHolder.GetComponent<Image>().enabled = false;
+        GameObject battery = Body("Battery", "battery", batteryHolder.transform);
+        battery.AddComponent<Animation>().clip = AnimationClip.Create("spin", 1f);
+        Assert.True(bros.anim.GetBool("Running"));
+
+        Enters(knight);
+        Assert.Equal(100, bros.score);
+        Enters(lance);
+        Assert.Equal(2, bros.lives);
+        Bumps(battery);
+        Assert.True(battery.GetComponent<Animation>().isPlaying);
+        Assert.True(batteryHolder.GetComponent<Image>().enabled);
+        Enters(lance);
+        Assert.Equal(2, bros.lives);
+        Assert.False(knight.activeInHierarchy);
+
+        Enters(Body("FlagFinishLine", "Untagged"));
+        Assert.True(bro.GetComponent<BroCollision>().fireWorks.activeSelf);
+        Enters(Knight(out lance));
+        Assert.Equal(100, bros.score);
+        EngineHost.Run(3.1f);
+        Assert.Equal(GameCartridge.BATTLEBROS, DuckSeasonManager.instance.gameCartridges);
+        Assert.True(bros.gameIsPlaying);
+        Assert.True(bros.anim.GetBool("Running"));
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void BroBumpingAKnightScoresAndKnocksItOffTheCourse()
+    {
+        PlayBattleBros();
+        GameObject knight = Knight(out GameObject lance);
+        Bumps(knight);
+        Assert.Equal(100, bros.score);
+        Assert.False(knight.activeInHierarchy);
+        Assert.Equal(3, bros.lives);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void BroLosingHisLastLifeStopsTheRoundAndANewOneStartsThreeSecondsLater()
+    {
+        PlayBattleBros();
+        GameObject knight = Knight(out GameObject lance);
+        GameObject spike = Body("spike_Enemy", "Untagged");
+        Bumps(knight);
+        for (int i = 0; i < 3; i++)
+            Enters(spike);
+        Assert.Equal(0, bros.lives);
+        Assert.False(bros.gameIsPlaying);
+        Assert.False(bros.anim.GetBool("Running"));
+        Enters(Knight(out lance));
+        Assert.Equal(100, bros.score);
+
+        EngineHost.Run(3.1f);
+        Assert.True(bros.gameIsPlaying);
+        Assert.Equal(0, bros.score);
+        Assert.Equal(3, bros.lives);
+        Assert.True(knight.activeInHierarchy);
+        Assert.Equal(GameCartridge.NONE, DuckSeasonManager.instance.gameCartridges);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void BroPowerUpsWearOffAfterTenSeconds()
+    {
+        PlayBattleBros();
+        Bumps(Body("Battery", "battery", Part("Icon", bros.transform, 0f, 0f, typeof(Image)).transform).AddComponent<Animation>().gameObject);
+        Bumps(Body("reverse_Battery", "Untagged", Part("Icon2", bros.transform, 0f, 0f, typeof(Image)).transform).AddComponent<Animation>().gameObject);
+        Assert.Equal(2f, bros.anim.speed);
+        GameObject spike = Body("spike_Enemy", "Untagged");
+        Enters(spike);
+        Assert.False(spike.activeSelf);
+        Assert.Equal(3, bros.lives);
+
+        EngineHost.Run(10f);
+        Assert.Equal(1f, bros.anim.speed);
+        Enters(Body("spike_Enemy", "Untagged"));
+        Assert.Equal(2, bros.lives);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void BroPassingTheSpikesPlaysTheirSound()
+    {
+        PlayBattleBros();
+        Assert.False(bros.GetComponent<AudioSource>().isPlaying);
+        Enters(Body("spikeSoundTrig", "Untagged"));
+        Assert.True(bros.GetComponent<AudioSource>().isPlaying);
+        AssertNoScriptErrors();
+    }
 }
