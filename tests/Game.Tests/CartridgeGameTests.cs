@@ -235,6 +235,22 @@ public class CartridgeGameTests : World
     }
 
     [Fact]
+    public void SinatraLeftArrowScrollsTheStreetTheOtherWayToTheFirstThug()
+    {
+        PlaySinatra();
+        Shoot(0f, 0f);
+        Shoot(-150f, 0f);
+        Assert.True(sinatra.rightTruckAnim.GetBool("driveBy"));
+        Assert.False(sinatra.leftArrow.activeSelf);
+        EngineHost.Run(0.5f);
+        Assert.True(sinatra.backgroundScroller.transform.localPosition.x >= 252f);
+        Assert.Equal(1, sinatra.level);
+        Assert.True(sinatra.currEnemies[0].activeSelf);
+        Assert.True(sinatra.canShoot);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
     public void SinatraHeroShotDownByAThugLosesAndTheTitleComesBack()
     {
         PlaySinatra(true);
