@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +13,38 @@ public abstract class World : IDisposable
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>The game's static fields as a fresh start of the player has them.</summary>
+    static readonly List<(FieldInfo field, object value)> initialStatics = SnapshotStatics();
+
+    static List<(FieldInfo, object)> SnapshotStatics()
+    {
+        List<(FieldInfo, object)> fields = new List<(FieldInfo, object)>();
+        foreach (Type t in typeof(DuckSeasonManager).Assembly.GetTypes())
+            if (!t.ContainsGenericParameters)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral)
+                        fields.Add((f, f.GetValue(null)));
+        return fields;
+    }
+
+    static void RestoreStatics()
+    {
+        foreach ((FieldInfo field, object value) in initialStatics)
+        {
+            bool emptyCollection = value is ICollection c && c.Count == 0 && !(value is Array);
+            if (field.IsInitOnly)
+            {
+                if (emptyCollection)
+                    ((dynamic)value).Clear();
+            }
+            else
+                field.SetValue(null, emptyCollection ? Activator.CreateInstance(value.GetType()) : value);
+        }
+    }
+
     protected World()
     {
+        RestoreStatics();
         EngineHost.Reset();
         EngineHost.SetDataPath(dataPath);
         UnityEngine.Random.InitState(1);
