@@ -282,9 +282,9 @@ public class HandGrabber : BaseGrabber
                 gripState = GripState.RESTED;
 
                 if (lastGrabbable != null) {
-                    // When nothing is in reach, the last target is set back to NONE, so the
-                    // capsule scan skips it until something changes its state.
-                    lastGrabbable.state = BaseGrabbable.states.NONE;
+                    // When nothing is in reach, the last target is set back to ENABLE (unfocused
+                    // but grabbable); the scans skip only NONE.
+                    lastGrabbable.state = BaseGrabbable.states.ENABLE;
                 }
             }
         }

@@ -212,7 +212,12 @@ namespace UnityEngine
             touching = now;
 
             foreach ((Collider a, Collider b, bool trigger, bool stay) in messages)
+            {
                 Notify(a, b, trigger, stay ? "Stay" : "Enter", true);
+                // OnTriggerStay comes on every physics update the pair touches, so the first one too, after Enter.
+                if (trigger && !stay)
+                    Notify(a, b, true, "Stay", true);
+            }
             foreach ((Collider a, Collider b, bool trigger) in ended)
                 Notify(a, b, trigger, "Exit", false);
         }
