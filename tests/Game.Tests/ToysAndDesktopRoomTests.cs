@@ -273,7 +273,7 @@ public class ToysAndDesktopRoomTests : World
         input.cameraMover = cameraObj.gameObject;
         input.playerRotater = mover;
         input.arcObject = arc;
-        input.grab = handObject.transform.parent;
+        input.grab = Child(cameraObj, "GrabAnchor", handObject.transform.parent.localPosition);
         input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
         input.grabParent = handObject.transform.parent.gameObject;
         root.SetActive(true);
@@ -432,6 +432,122 @@ public class ToysAndDesktopRoomTests : World
         Assert.True(pumpkin.GetComponent<MeshCollider>().enabled);
         Press("Use");
         Assert.True(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
+
+    // ---------------------------------------------------------------- J19: look, inspect, phone, cartridge
+
+    static void Mouse(string axis, float value, int steps)
+    {
+        Rewired.ReInput.SetAxis(0, axis, value);
+        Steps(steps);
+        Rewired.ReInput.SetAxis(0, axis, 0f);
+        Steps(1);
+    }
+
+    [Fact]
+    public void TurningWithTheMouseLooksAwayFromAnItemAndTurningBackAimsAtItAgain()
+    {
+        DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand, out _);
+        HandGrabbable ball = Item<HandGrabbable>("Ball", BaseGrabbable.GrabTypes.NONE);
+        Steps(2);
+        Assert.Equal(BaseGrabbable.states.FOCUS, ball.state);
+        Transform mover = input.playerRotater.transform;
+
+        Mouse("AimHorizontalMouse", 1f, 30);
+        float turned = mover.eulerAngles.y;
+        Assert.InRange(turned, 30f, 180f);
+        Assert.Null(hand.closestGrabbable);
+        Assert.Equal(BaseGrabbable.states.ENABLE, ball.state);
+
+        Mouse("AimHorizontalMouse", -1f, 30);
+        Assert.InRange(mover.eulerAngles.y, -0.01f, 0.01f);
+        Assert.Same(ball, hand.closestGrabbable);
+        Press("Grab", 40);
+        Assert.Same(hand.transform, ball.transform.parent);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void HoldingInspectBringsTheItemBeforeTheEyesTheMouseSpinsItAndLettingGoPutsItBack()
+    {
+        LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand, out _);
+        HandGrabbable ball = Item<HandGrabbable>("Ball", BaseGrabbable.GrabTypes.NONE);
+        GrabAimed(hand);
+        Transform grabParent = hand.transform.parent;
+
+        Button("Inspect", true);
+        Steps(2);
+        Assert.Equal(FPS_PlayerInput.MouseState.INSPECT, input.mouseState);
+        Assert.Equal(input.centerScreen.position, grabParent.position);
+        Assert.False(hand.GetComponent<Rigidbody>().isKinematic);
+        Mouse("AimHorizontalMouse", 1f, 10);
+        Assert.True(hand.GetComponent<Rigidbody>().angularVelocity.y < 0f);
+        Assert.NotEqual(Quaternion.identity, hand.transform.rotation);
+
+        Button("Inspect", false);
+        Steps(2);
+        Assert.Equal(FPS_PlayerInput.MouseState.LOOK, input.mouseState);
+        Assert.Equal(input.grab.position, grabParent.position);
+        Assert.True(hand.GetComponent<Rigidbody>().isKinematic);
+        Assert.Equal(Vector3.zero, hand.GetComponent<Rigidbody>().angularVelocity);
+        Assert.True(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void UseOnTheHeldPhoneHoldsItToTheEarCallsTheCopsAndHangsUp()
+    {
+        LR_PlayerControl player = DesktopPlayer(out _, out HandGrabber hand, out _);
+        PhoneRecevierGrabbable phone = Item<PhoneRecevierGrabbable>("Receiver", BaseGrabbable.GrabTypes.PHONE, p =>
+        {
+            p.RopeSystem = p.gameObject.AddComponent<UltimateRope>();
+            p.headtrack = player.cameraObj.transform;
+            p.speakerAudioSource = new GameObject("Speaker").AddComponent<AudioSource>();
+            p.AnswerAudioClip = Clip("Answer");
+        });
+        GrabAimed(hand);
+
+        Press("Use");
+        Assert.True(player.onThePhone);
+        Assert.True(player.IKanim.GetBool("phone"));
+        EngineHost.Run(1.2f, Fixed);
+        Assert.Same(phone.AnswerAudioClip, phone.speakerAudioSource.clip);
+        Assert.True(phone.speakerAudioSource.isPlaying);
+        EngineHost.Run(2f, Fixed);
+        Assert.True(DuckSeasonManager.instance.isCopsCalled);
+        Assert.True(hand.isGrabbing);
+
+        EngineHost.Run(9.6f, Fixed);
+        Assert.True(player.IKanim.GetBool("phone"));
+        EngineHost.Run(0.3f, Fixed);
+        Assert.False(player.IKanim.GetBool("phone"));
+        Assert.True(player.onThePhone);
+        EngineHost.Run(0.5f, Fixed);
+        Assert.False(player.onThePhone);
+        Assert.False(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void UseOnAHeldCartridgeCarriesItIntoTheEmptyConsoleAndTheCameraGoesToTheTV()
+    {
+        LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand, out GameSystemCartridgeInput console);
+        CartridgeGrabbable cartridge = Item<CartridgeGrabbable>("Cartridge", BaseGrabbable.GrabTypes.CARTRIDGE, c =>
+        {
+            c.tag = "cartridge";
+            c.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.02f, 0.1f);
+        });
+        GrabAimed(hand);
+
+        Press("Use");
+        EngineHost.Run(0.5f, Fixed);
+        Assert.False(hand.isGrabbing);
+        Assert.False(console.isEmpty);
+        Assert.Same(cartridge, console.currentCartridge);
+        Assert.Same(console.socket, cartridge.transform.parent);
+        Assert.True(player.isFocused);
+        Assert.Equal(FPS_PlayerInput.MouseState.FOCUS, input.mouseState);
         AssertNoScriptErrors();
     }
 }
