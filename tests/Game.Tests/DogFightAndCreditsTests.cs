@@ -202,19 +202,12 @@ public class DogFightAndCreditsTests : World
         cursorObject.SetActive(true);
         hand.SetActive(true);
 
-        GameObject gunObject = Inactive("Lightgun", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-        gunObject.tag = "interactable";
+        LightgunGrabbable gun = Handle<LightgunGrabbable>("Lightgun", BaseGrabbable.GrabTypes.NONE, false);
+        GameObject gunObject = gun.gameObject;
         gunObject.transform.position = position + new Vector3(0, 0.1f, 0);
         gunObject.GetComponent<SphereCollider>().radius = 0.05f;
-        gunObject.GetComponent<Rigidbody>().isKinematic = true;
-        LightgunGrabbable gun = gunObject.AddComponent<LightgunGrabbable>();
-        gun._state = BaseGrabbable.states.ENABLE;
         gun.fireMode = LightgunGrabbable.FireMode.DOGFIGHT;
-        gun.SubColliders = new Collider[0];
-        gun.SubRigidbodies = new Rigidbody[0];
-        gun.allSubObjects = new GameObject[0];
-        gun.renderers = gun.HighlightRenderers = new Renderer[0];
-        gun.wallHitAudioClips = gun.floorHitAudioClips = gun.thrownAudioClips = gun.grabbedAudioClips = gun.triggerAudioClips = new AudioClip[0];
+        gun.triggerAudioClips = new AudioClip[0];
         gun.midnightSocket = Child("MidnightSocket", gunObject.transform).transform;
         gun.GunBlastEffect = EngineHost.CreatePrefab("GunBlast");
         gun.DogHitEffect = EngineHost.CreatePrefab("DogHit");
