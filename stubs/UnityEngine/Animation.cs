@@ -110,7 +110,6 @@ namespace UnityEngine
         List<AttachedBehaviour> behaviours = new List<AttachedBehaviour>();
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
 
@@ -143,13 +142,6 @@ namespace UnityEngine
             behaviours.Add(new AttachedBehaviour { stateName = stateName, behaviour = behaviour, animatorId = GetInstanceID() });
         }
 
-        // Host: the length in seconds of the named state's motion (1 s unless set).
-        public void SetStateLength(string stateName, float seconds)
-        {
-            stateLengths.RemoveAll(s => s.stateName == stateName);
-            stateLengths.Add(new StateLengthEntry { stateName = stateName, seconds = seconds });
-        }
-
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
             foreach (AttachedBehaviour attached in OwnBehaviours())
@@ -167,11 +159,7 @@ namespace UnityEngine
 
         /// <summary>A trigger is a bool that stays set until reset (no transition here consumes it).</summary>
         public void SetTrigger(string name) { bools[name] = true; }
-        public void ResetTrigger(string name) { bools[name] = false; }
-
         public void SetLayerWeight(int layerIndex, float weight) { layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f); }
-
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { }
@@ -313,14 +301,6 @@ namespace UnityEngine
         public bool isPlaying
         {
             get { return isActiveAndEnabled && playingClip != null && Time.time - startTime < playingClip.length; }
-        }
-
-        /// <summary>Adds a clip that Play(name) can play under that name.</summary>
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationClip named = AnimationClip.Create(newName, clip.length);
-            namedClips.RemoveAll(c => c.name == newName);
-            namedClips.Add(named);
         }
 
         public bool Play()
@@ -527,12 +507,6 @@ namespace UnityEngine
         {
             get { return alphaKeyArray; }
             set { alphaKeyArray = Sorted(value, k => k.time); }
-        }
-
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys;
-            this.alphaKeys = alphaKeys;
         }
 
         static T[] Sorted<T>(T[] keys, Func<T, float> timeOf)

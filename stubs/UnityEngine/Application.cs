@@ -95,10 +95,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
         {
         }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true)
-        {
-        }
     }
 
     public static class PlayerPrefs

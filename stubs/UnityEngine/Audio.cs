@@ -326,11 +326,6 @@ namespace UnityEngine.Audio
         {
             return groups.FindAll(g => g.path.Contains(subPath)).ToArray();
         }
-
-        public AudioMixerSnapshot FindSnapshot(string name)
-        {
-            return snapshots.Find(s => s.name == name);
-        }
     }
 
     public class AudioMixerGroup : Object

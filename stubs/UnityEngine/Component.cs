@@ -112,8 +112,6 @@ namespace UnityEngine
         internal bool started;
         internal bool onEnableCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
         internal void Activate()
         {
             if (!awoken)
@@ -254,11 +252,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             EngineHost.invokes.Add(new InvokeCall { target = this, method = methodName, time = Time.time + time });
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineHost.invokes.Add(new InvokeCall { target = this, method = methodName, time = Time.time + time, repeatRate = Mathf.Max(repeatRate, 0.0001f) });
         }
 
         public void CancelInvoke()

@@ -190,10 +190,7 @@ namespace UnityEngine
                 }
                 if (!mb.gameObject.activeInHierarchy)
                     continue;
-                if (call.repeatRate > 0f)
-                    call.time += call.repeatRate;
-                else
-                    call.cancelled = true;
+                call.cancelled = true;
                 mb.CallMessage(call.method);
             }
             invokes.RemoveAll(c => c.cancelled);
@@ -224,7 +221,6 @@ namespace UnityEngine
         public MonoBehaviour target;
         public string method;
         public float time;
-        public float repeatRate;
         public bool cancelled;
     }
 }

@@ -350,11 +350,6 @@ namespace UnityEngine
             return FindGameObjectsWithTag(tag).FirstOrDefault();
         }
 
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindWithTag(tag);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return EngineHost.objects.Where(go => !go.destroyed && go.activeInHierarchy && go.tag == tag).ToArray();

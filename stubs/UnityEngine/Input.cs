@@ -105,7 +105,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => Held("key:" + key);
         public static bool GetKeyDown(KeyCode key) => Edge("key:" + key, true);
-        public static bool GetKeyUp(KeyCode key) => Edge("key:" + key, false);
         public static bool GetButton(string buttonName) => Held(buttonName);
         public static bool GetButtonDown(string buttonName) => Edge(buttonName, true);
         public static bool GetButtonUp(string buttonName) => Edge(buttonName, false);

@@ -21,8 +21,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID()
         {
             return instanceId;
@@ -260,19 +258,6 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
 }
 
 namespace UnityEngine

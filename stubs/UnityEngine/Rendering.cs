@@ -145,11 +145,6 @@ namespace UnityEngine
         public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalVector(int nameID, Vector4 value) { globals[nameID] = value; }
-
-        public static float GetGlobalFloat(string name) { return globals.TryGetValue(PropertyToID(name), out object v) && v is float f ? f : 0f; }
-        public static Color GetGlobalColor(string name) { return globals.TryGetValue(PropertyToID(name), out object v) && v is Color c ? c : new Color(0f, 0f, 0f, 0f); }
-        public static Vector4 GetGlobalVector(string name) { return globals.TryGetValue(PropertyToID(name), out object v) && v is Vector4 w ? w : new Vector4(0f, 0f, 0f, 0f); }
-
         public static void WarmupAllShaders()
         {
         }
@@ -203,10 +198,7 @@ namespace UnityEngine
         public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
 
         public void SetTextureOffset(string name, Vector2 value) { properties[Shader.PropertyToID(name + "_ST.offset")] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { properties[Shader.PropertyToID(name + "_ST.scale")] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(Shader.PropertyToID(name + "_ST.scale"), new Vector2(1f, 1f)); }
-
         /// <summary>Nothing is drawn: always true.</summary>
         public bool SetPass(int pass)
         {

@@ -69,11 +69,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
 
-        public static int sceneCount
-        {
-            get { return loaded.Count; }
-        }
-
         internal static void Reset()
         {
             loaded.Clear();
@@ -164,14 +159,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            AsyncOperation op = new AsyncOperation();
-            UnloadScene(sceneName);
-            op.Complete();
-            return op;
-        }
-
         static void Unload(Scene scene)
         {
             foreach (GameObject go in EngineHost.objects.ToArray())
@@ -210,8 +197,6 @@ namespace UnityEngine.SceneManagement
                     Unload(s);
             Scene scene = NewScene(sceneName);
             loaded.Add(scene);
-            if (mode == LoadSceneMode.Single)
-                Time.levelLoadTime = Time.time;
             Scene previous = mode == LoadSceneMode.Single ? scene : active;
             active = scene;
             EngineHost.BuildScene(sceneName);

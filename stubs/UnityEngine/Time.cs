@@ -13,10 +13,8 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         internal static int fixedStepCount { get; private set; }
         internal static Coroutine.Phase phase { get; set; } = Coroutine.Phase.Update;
-        internal static float levelLoadTime;
 
         public static float time
         {
@@ -28,24 +26,9 @@ namespace UnityEngine
             get { return inFixed ? fixedDeltaTime : frameDelta; }
         }
 
-        public static float fixedTime
-        {
-            get { return fixedTimeValue; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return frameDelta; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return unscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return frameTime - levelLoadTime; }
         }
 
         public static float timeScale
@@ -79,7 +62,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             frameCount = 0;
-            frameTime = frameDelta = fixedTimeValue = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f;
+            frameTime = frameDelta = fixedTimeValue = unscaledTime = unscaledDeltaTime = 0f;
             fixedStepCount = 0;
             inFixed = false;
             scale = 1f;

@@ -15,11 +15,6 @@ namespace UnityEngine.Events
         /// <summary>Listeners added by AddListener; readonly, so a clone made by Instantiate starts without them, as in Unity.</summary>
         protected readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         /// <summary>The listeners as they are when Invoke starts (a listener may add or remove others).</summary>
         protected Delegate[] Snapshot()
         {
