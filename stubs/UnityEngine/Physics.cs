@@ -207,7 +207,8 @@ namespace UnityEngine
                 }
             List<(Collider, Collider, bool)> ended = new List<(Collider, Collider, bool)>();
             foreach (KeyValuePair<(Collider, Collider), bool> pair in touching)
-                if (!now.ContainsKey(pair.Key))
+                // As in Unity, a trigger pair ends without OnTriggerExit when one side was switched off or destroyed.
+                if (!now.ContainsKey(pair.Key) && (!pair.Value || (pair.Key.Item1.IsLive && pair.Key.Item2.IsLive)))
                     ended.Add((pair.Key.Item1, pair.Key.Item2, pair.Value));
             touching = now;
 

@@ -314,10 +314,15 @@ public class ArcadeModeTests : World
         EngineHost.Run(1f);
     }
 
-    static Quack FlyingIn(Quack[] ducks, float seconds = 20f)
+    static void Until(Func<bool> done, float seconds)
     {
-        for (int i = 0; i < 90 * seconds && Array.Find(ducks, q => q.gameObject.activeSelf && !q.dead) == null; i++)
+        for (int i = 0; i < 90 * seconds && !done(); i++)
             Frames(1);
+    }
+
+    static Quack FlyingIn(Quack[] ducks)
+    {
+        Until(() => Array.Exists(ducks, q => q.gameObject.activeSelf && !q.dead), 20f);
         Frames(9); // the player's reaction
         return Array.Find(ducks, q => q.gameObject.activeSelf && !q.dead);
     }
@@ -458,6 +463,89 @@ public class ArcadeModeTests : World
         EngineHost.Run(22f);
         Assert.Equal("3", master.canYouEscapesText.text);
         AssertRoundFailed();
+        AssertNoScriptErrors();
+    }
+
+    /// <summary>The fat duck round's pool of big ducks (eyes that look for walls, spawn points for the halves) and its play area.</summary>
+    void CreateFatDucks()
+    {
+        master.fatPool = Add<DuckPool>("FatPool");
+        master.fatPool.DucksL = new List<GameObject>();
+        master.allFatDucks = Quacks("FatDuck", 16, master.fatPool);
+        foreach (Quack q in master.allFatDucks)
+        {
+            q.fat = true;
+            q.laserEyes = Child("Eyes", q.transform, new Vector3(0.1f, 0f, 0f)).transform;
+            q.laserEyesForw = Child("EyesForw", q.transform, new Vector3(0.2f, 0f, 0f)).transform;
+            q.laserEyesReflect = Child("EyesReflect", q.transform, new Vector3(-0.1f, 0f, 0f)).transform;
+            q.laserEyesReflectForw = Child("EyesReflectForw", q.transform, new Vector3(-0.2f, 0f, 0f)).transform;
+            q.subSpawns = new Transform[7];
+            for (int i = 0; i < 7; i++)
+                q.subSpawns[i] = Child("Sub" + i, q.transform, new Vector3(i % 2 == 0 ? 0.4f : -0.4f, 0f, 0f)).transform;
+        }
+        master.animController = new RuntimeAnimatorController();
+        master.reflectController = new RuntimeAnimatorController();
+        master.deepSpawnLeft = Child("DeepLeft", null, new Vector3(-8f, 4f, 14f)).transform;
+        master.deepSpawnRight = Child("DeepRight", null, new Vector3(8f, 4f, 14f)).transform;
+        GameObject area = Inactive("FatArea", typeof(BoxCollider), typeof(FatDuckAreaTrig));
+        area.transform.position = new Vector3(0f, 5f, 5f);
+        area.GetComponent<BoxCollider>().size = new Vector3(40f, 20f, 30f);
+        area.GetComponent<BoxCollider>().isTrigger = true;
+        master.fatAreaTrig = area.GetComponent<FatDuckAreaTrig>();
+        master.fatAreaTrig.fatPool = master.fatPool;
+        master.fatAreaTrig.masterGameModeControl = master;
+    }
+
+    Quack[] FatFlying()
+    {
+        return Array.FindAll(master.allFatDucks, q => q.gameObject.activeSelf && !q.dead);
+    }
+
+    [Fact]
+    public void FatDuckShotSplitsIntoTwoSmallerDucksAndTheirEscapeFailsTheRound()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.FATDUCK);
+        CreateFatDucks();
+        EngineHost.Run(10.5f);
+        Assert.True(master.fatScoreBoard.activeSelf);
+        Assert.Equal("14", master.fdSignGO.GetComponent<ReadyUpUI>().goalText.text);
+        ShootSign(() => master.fdSignGO);
+        Quack big = FlyingIn(master.allFatDucks);
+        Assert.Equal(4.3f, big.transform.localScale.x);
+        Assert.True(master.fatAreaTrig.gameObject.activeSelf);
+
+        Shoot(big.transform.position);
+        Assert.Contains(big.gameObject, master.fatPool.DucksL);
+        Quack[] halves = FatFlying();
+        Assert.Equal(2, halves.Length);
+        Assert.All(halves, q => Assert.Equal((1, 3f), (q.generation, q.transform.localScale.x)));
+        Assert.Equal("1", master.fatHitsText.text);
+        Assert.Equal(2, master.fatDucksInTheWild);
+
+        EngineHost.Run(25f);
+        Assert.Empty(FatFlying());
+        Assert.Equal(0, master.fatDucksInTheWild);
+        AssertRoundFailed();
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void FourteenFatDuckHitsPassTheRoundOnceTheRestHaveFlownOff()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.FATDUCK);
+        CreateFatDucks();
+        ShootSign(() => master.fdSignGO);
+        for (int n = 0; n < 20 && master.fatHitsText.text != "14"; n++)
+            Shoot(FlyingIn(master.allFatDucks).transform.position);
+        Assert.Equal("14", master.fatHitsText.text);
+        Assert.Equal(Color.blue, master.fatHitsText.color);
+
+        Until(() => master.round == 2, 25f);
+        Assert.True(master.greatSign.activeSelf);
+        Assert.False(master.fatAreaTrig.gameObject.activeSelf);
+        Assert.Equal("0", master.fatHitsText.text);
+        Assert.Equal("14", master.requiredHitsText.text);
+        Assert.Empty(FatFlying());
         AssertNoScriptErrors();
     }
 }
