@@ -100,19 +100,12 @@ public class ArcadeModeTests : World
         duck.pool.DucksL = new List<GameObject>();
         duck.difficultyManager = scripts.GetComponent<DifficultyManager>();
         duck.audio = scripts.GetComponent<AudioSource>();
-        duck.deadDuckAudio = Add<AudioSource>("DeadDuckAudio", scripts.transform);
-        duck.greatSignClip = duck.failClip = duck.loadRoomClip = duck.finalFiestaClip = duck.seentDogClip = AudioClip.Create("Jingle", 88200, 1, 44100, false);
-        duck.welcomeClips = duck.forceClips = Clips(2);
+        duck.failClip = duck.loadRoomClip = AudioClip.Create("Jingle", 88200, 1, 44100, false);
         duck.playerScore = score;
-        duck.pauseQuacks = Quacks("Duck", 4, duck.pool);
         duck.spawnPoints = new Transform[32];
         for (int i = 0; i < 32; i++)
             duck.spawnPoints[i] = Child("Spawn" + i, null, new Vector3(i < 10 ? -8f : 8f, 3f, 10f)).transform;
-        duck.imageDuckKilled = Objects("Killed", 10);
-        duck.imageDuckMissed = Objects("Missed", 10, typeof(Image));
         duck.imageDuckPerc = Objects("Perc", 10);
-        duck.truckDucks = new GameObject[10];
-        duck.roundText = Add<Text>("Round", scripts.transform);
         duck.duckStreakText = Add<Text>("Streak", scripts.transform);
         duck.duckStreakIcon = Add<Image>("StreakIcon", scripts.transform);
         duck.greatSign = Child("Great", null, Vector3.zero);
@@ -121,9 +114,6 @@ public class ArcadeModeTests : World
         duck.failDrop.SetActive(false);
         duck.tutorialBoard = Child("Board", Child("BoardParent", null, Vector3.zero).transform, Vector3.zero);
         duck.tutorialAttachPoints = Child("Attach", Child("AttachParent", null, Vector3.zero).transform, Vector3.zero);
-        duck.deadDuckParent = Child("DeadDucks", null, Vector3.zero);
-        duck.deadDuck = EngineHost.CreatePrefab("DeadDuck", typeof(Rigidbody), typeof(DeadDuck));
-        duck.readyUpPrefab = CreateReadySign();
 
         GameObject dogObject = Inactive("Dog", typeof(AudioSource), typeof(NPC_Control_Dog_Gameworld));
         dog = dogObject.GetComponent<NPC_Control_Dog_Gameworld>();
@@ -225,7 +215,8 @@ public class ArcadeModeTests : World
         go.SetActive(true);
     }
 
-    GameObject CreateReadySign()
+    /// <summary>A mode's ready sign: a board tagged readySpecial that BlastChildren throws loose, ReadyUpUI on the goal texts.</summary>
+    GameObject SpecialSign()
     {
         GameObject sign = EngineHost.CreatePrefab("ReadyUp", typeof(AudioSource), typeof(BlastChildren));
         BlastChildren blast = sign.GetComponent<BlastChildren>();
@@ -240,16 +231,8 @@ public class ArcadeModeTests : World
         GameObject board = EngineHost.CreatePrefab("Board", typeof(BoxCollider), typeof(Rigidbody));
         board.GetComponent<BoxCollider>().size = new Vector3(2f, 1f, 0.2f);
         board.GetComponent<Rigidbody>().isKinematic = true;
-        board.tag = "ready";
+        board.tag = "readySpecial";
         board.transform.SetParent(sign.transform, false);
-        return sign;
-    }
-
-    /// <summary>A mode's ready sign: the board tagged readySpecial and ReadyUpUI on the goal texts.</summary>
-    GameObject SpecialSign()
-    {
-        GameObject sign = CreateReadySign();
-        sign.GetComponentInChildren<BoxCollider>(true).tag = "readySpecial";
         ReadyUpUI ui = sign.AddComponent<ReadyUpUI>();
         ui.goalText = sign.GetComponent<BlastChildren>().roundText;
         ui.secondaryGoalText = sign.GetComponent<BlastChildren>().roundTextDS;
@@ -332,6 +315,7 @@ public class ArcadeModeTests : World
     {
         if (sign() == null)
             EngineHost.Run(10.5f);
+        AssertNoScriptErrors();
         Shoot(sign().transform.position);
         EngineHost.Run(5.6f);
     }
@@ -546,6 +530,153 @@ public class ArcadeModeTests : World
         Assert.Equal("0", master.fatHitsText.text);
         Assert.Equal("14", master.requiredHitsText.text);
         Assert.Empty(FatFlying());
+        AssertNoScriptErrors();
+    }
+
+    /// <summary>One duck of a duck sanity lane: a spline flyer (or an animated one) carrying its ForwardDuckSanity body.</summary>
+    GameObject SanityDuck(string name, Vector3 from, bool animDuck)
+    {
+        GameObject go = Inactive(name, typeof(AudioSource), typeof(DuckSanityControl));
+        go.transform.position = from;
+        go.GetComponent<DuckSanityControl>().animDuck = animDuck;
+        if (!animDuck)
+        {
+            SWS.PathManager path = Add<SWS.PathManager>(name + "Path");
+            path.waypoints = new[] { Child("Start", path.transform, from).transform, Child("End", path.transform, new Vector3(0f, 1.5f, -3f)).transform };
+            SWS.splineMove mover = go.AddComponent<SWS.splineMove>();
+            mover.pathContainer = path;
+            mover.speed = 6f;
+        }
+        GameObject body = new GameObject("Body", typeof(Rigidbody), typeof(SphereCollider), typeof(Animator), typeof(TrailRenderer));
+        body.transform.SetParent(go.transform, false);
+        body.tag = "forwardDuckSanity";
+        body.GetComponent<Rigidbody>().useGravity = false;
+        body.GetComponent<SphereCollider>().radius = 0.5f;
+        ForwardDuckSanity duckBody = body.AddComponent<ForwardDuckSanity>();
+        duckBody.anim = body.GetComponent<Animator>();
+        duckBody.deadAudio = Add<AudioSource>("DeadAudio", body.transform);
+        duckBody.startClips = Clips(2);
+        duckBody.meleeClips = Clips(3);
+        duckBody.duckMesh = Add<SkinnedMeshRenderer>("Mesh", body.transform);
+        duckBody.deadBird = Child("DeadBird", body.transform, from);
+        duckBody.deadBirdRB = duckBody.deadBird.AddComponent<Rigidbody>();
+        duckBody.deadBirdRB.isKinematic = true;
+        duckBody.deadBirdAnim = duckBody.deadBird.AddComponent<Animator>();
+        duckBody.deadBird.SetActive(false);
+        duckBody.localImprintObject = Child("Imprint", null, Vector3.zero);
+        duckBody.localImprintObject.SetActive(false);
+        duckBody.localImprint = duckBody.localImprintObject.transform;
+        return go;
+    }
+
+    /// <summary>The duck sanity lanes (four spline ducks on each of three, one animated duck) and the fog ball round the player.</summary>
+    void CreateSanityDucks()
+    {
+        master.tvTriggerObj = new GameObject("TvTrigger");
+        master.tvTriggerObj.SetActive(false);
+        master.animForwDucks = new[] { SanityDuck("AnimDuck", new Vector3(3f, 3f, 14f), true) };
+        master.topSplineDucks = Objects("Top", 4, new Vector3(0f, 5f, 20f));
+        master.bottomLSplineDucks = Objects("BottomL", 4, new Vector3(-4f, 1f, 20f));
+        master.bottomRSplineDucks = Objects("BottomR", 4, new Vector3(4f, 1f, 20f));
+        List<DuckSanityControl> all = new List<DuckSanityControl>();
+        foreach (GameObject[] lane in new[] { master.animForwDucks, master.topSplineDucks, master.bottomLSplineDucks, master.bottomRSplineDucks })
+            all.AddRange(Array.ConvertAll(lane, d => d.GetComponent<DuckSanityControl>()));
+        master.allSanityDucks = all.ToArray();
+        GameObject fog = Inactive("FogBall", typeof(SphereCollider), typeof(AudioSource), typeof(DuckTrig));
+        fog.transform.position = new Vector3(0f, 1.5f, 0f);
+        fog.GetComponent<SphereCollider>().radius = 1.5f;
+        fog.SetActive(true);
+    }
+
+    GameObject[] Objects(string name, int n, Vector3 from)
+    {
+        GameObject[] lane = new GameObject[n];
+        for (int i = 0; i < n; i++)
+            lane[i] = SanityDuck(name + i, from, false);
+        return lane;
+    }
+
+    ForwardDuckSanity SanityFlying()
+    {
+        return Array.Find(FindObjectsOfTypeAll(), d => d.gameObject.activeInHierarchy && !d.dead && d.transform.position.z > 4f);
+    }
+
+    static ForwardDuckSanity[] FindObjectsOfTypeAll()
+    {
+        return UnityEngine.Object.FindObjectsOfType<ForwardDuckSanity>();
+    }
+
+    [Fact]
+    public void DuckSanityDucksThatReachThePlayerAreMissesAndElevenOfThemFailTheRound()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.DUCKSANITY);
+        CreateSanityDucks();
+        EngineHost.Run(10.5f);
+        Assert.True(master.duckSanityScoreBoard.activeSelf);
+        Assert.True(master.tvTriggerObj.activeSelf);
+        Assert.Equal("10", master.dsSignGO.GetComponent<ReadyUpUI>().goalText.text);
+        Assert.Equal("20", master.duckSanityGoalText.text);
+        ShootSign(() => master.dsSignGO);
+        Until(() => master.topSplineDucks[0].activeSelf, 5f);
+        EngineHost.Run(4.5f);
+        Assert.Equal("1", master.duckSanityMissText.text);
+        Assert.Equal(new Vector3(0f, 5f, 20f), master.topSplineDucks[0].transform.position);
+
+        Until(() => master.sanityRoundOver, 60f);
+        Assert.Equal("20", master.duckSanityHitsText.text);
+        Assert.True(int.Parse(master.duckSanityMissText.text) > 10);
+        Assert.All(master.allSanityDucks, d => Assert.False(d.gameObject.activeSelf));
+        AssertRoundFailed();
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DuckSanityDucksShotBeforeTheyArriveKeepTheMissesDownAndTheTwentiethDuckPassesTheRound()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.DUCKSANITY);
+        CreateSanityDucks();
+        ShootSign(() => master.dsSignGO);
+        Until(() => master.topSplineDucks[0].activeSelf, 5f);
+        ForwardDuckSanity first = SanityFlying();
+        Shoot(first.transform.position);
+        Assert.True(first.dead);
+        Assert.True(first.deadBird.activeSelf);
+        EngineHost.Run(1.5f);
+        Assert.False(master.topSplineDucks[0].activeSelf);
+        Assert.Empty(master.duckSanityMissText.text);
+
+        while (!master.sanityRoundOver)
+        {
+            ForwardDuckSanity target = SanityFlying();
+            if (target != null)
+                Shoot(target.transform.position);
+            else
+                Frames(1);
+        }
+        Assert.Equal(2, master.round);
+        Assert.True(master.greatSign.activeSelf);
+        Assert.True(dog.dogAnim.GetBool("NextRoundHappening"));
+        Assert.Equal("0", master.duckSanityHitsText.text);
+        Assert.Equal("0", master.duckSanityMissText.text);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ShootingAModeSignBlowsItsBoardLooseAndTheSignIsGoneFiveSecondsLater()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.CHALLENGE);
+        EngineHost.Run(10.5f);
+        GameObject sign = master.cySignGO;
+        Rigidbody board = sign.GetComponentInChildren<Rigidbody>();
+        Vector3 start = board.transform.position;
+        Shoot(sign.transform.position);
+        Assert.Equal("Untagged", board.tag);
+        Assert.False(board.isKinematic);
+        Assert.True(board.transform.position.y < start.y);
+        EngineHost.Run(3.9f);
+        Assert.False(sign == null);
+        EngineHost.Run(0.2f);
+        Assert.True(sign == null);
         AssertNoScriptErrors();
     }
 }
