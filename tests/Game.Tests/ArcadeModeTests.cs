@@ -679,4 +679,19 @@ public class ArcadeModeTests : World
         Assert.True(sign == null);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void ShuffleDrawsOneOfTheFourArcadeRoundsAndShowsOnlyItsBoardAndSign()
+    {
+        CreateGameWorld(GameMode.PRACTICE, GameType.SHUFFLE);
+        CreateFatDucks();
+        CreateSanityDucks();
+        EngineHost.Run(10.5f);
+        Assert.InRange(dsm.gameType, GameType.CHALLENGE, GameType.DUCKSANITY);
+        GameObject[] boards = { master.CanYouScoreBoard, master.ttScoreBoard, master.fatScoreBoard, master.duckSanityScoreBoard };
+        GameObject[] signs = { master.cySignGO, master.ttSignGO, master.fdSignGO, master.dsSignGO };
+        Assert.Same(boards[(int)dsm.gameType], Assert.Single(boards, b => b.activeSelf));
+        Assert.Same(signs[(int)dsm.gameType], Assert.Single(signs, g => g != null));
+        AssertNoScriptErrors();
+    }
 }
