@@ -181,26 +181,7 @@ public class DogFightAndCreditsTests : World
     static LightgunGrabbable HeldLightgun(Vector3 position)
     {
         Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
-        SteamVR_Controller.SetDevice(1, ETrackedDeviceClass.Controller, true);
-        SteamVR_Controller.SetRole(1, ETrackedControllerRole.RightHand);
-        SteamVR_Controller.SetPose(1, position, Quaternion.identity, Vector3.zero, Vector3.zero);
-        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
-        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(1);
-        controller.SetActive(true);
-        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
-        hand.transform.SetParent(controller.transform, false);
-        hand.GetComponent<Rigidbody>().isKinematic = true;
-        hand.GetComponent<HandGrabber>().pullRate = 1f;
-        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
-        cursorObject.transform.SetParent(hand.transform, false);
-        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
-        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
-        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
-        HandCursor cursor = cursorObject.GetComponent<HandCursor>();
-        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
-        hand.GetComponent<HandGrabber>().cursor = cursor;
-        cursorObject.SetActive(true);
-        hand.SetActive(true);
+        Scenes.RightHand(position, out _);
 
         LightgunGrabbable gun = Handle<LightgunGrabbable>("Lightgun", BaseGrabbable.GrabTypes.NONE, false);
         GameObject gunObject = gun.gameObject;
@@ -429,112 +410,17 @@ public class DogFightAndCreditsTests : World
 
     // ---- J28: the cranks and the lever drive the credits ----
 
-    static Transform Child(Transform parent, string name, Vector3 localPosition)
-    {
-        Transform t = Child(name, parent).transform;
-        t.localPosition = localPosition;
-        return t;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-    }
-
     /// <summary>The desktop living-room player at the origin looking along +z, as HandsTests builds it.</summary>
     static void DesktopPlayer()
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
-        new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
-        new GameObject("Lightgun").AddComponent<LightgunFPS>();
-        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
-        GameObject root = Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
-        Transform t = root.transform;
-        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
-        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
-            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
-        mover.GetComponent<Rigidbody>().isKinematic = true;
-        mover.transform.SetParent(t, false);
-        Transform cameraObj = Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
-        cameraObj.gameObject.AddComponent<Camera>().tag = "MainCamera";
-        Transform mouth = Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
-        mouth.gameObject.AddComponent<AudioSource>();
-        mouth.gameObject.AddComponent<ParticleSystem>();
-
-        GameObject handObject = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
-        handObject.transform.SetParent(Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
-        handObject.GetComponent<Rigidbody>().isKinematic = true;
-        HandGrabber hand = handObject.AddComponent<HandGrabber>();
-        hand.pullRate = 2f;
-        hand.playerLeftHand = handObject.transform;
-        Set(hand, "isReadyToCapCast", true);
-        Set(hand, "startCap", Child(cameraObj, "StartCap", Vector3.zero));
-        Set(hand, "endCap", Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
-        handObject.SetActive(true);
-
-        GameObject arc = Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
-        arc.transform.SetParent(t, false);
-        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
-        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
-        predict.pointerLineRenderer.positionCount = 2;
-        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
-        predict.pointerStartTransform = handObject.transform;
-        predict.cameraObj = cameraObj.gameObject;
-
-        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
-        control.cameraObj = cameraObj.gameObject;
-        control.stand = Child(mover.transform, "Stand", cameraObj.localPosition);
-        Set(control, "crouch", Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
-        Set(control, "rightHandFollowObj", Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
-        Set(control, "lightgunFollow", Child(cameraObj, "GunFollow", Vector3.zero));
-        Set(control, "grabParent", handObject.transform.parent.gameObject);
-        control.targetThrow = Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
-        control.hiddenGun = Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
-        control.lighGunReplaceSocket = Child(cameraObj, "GunSocket", Vector3.zero);
-        control.IKanim = root.AddComponent<Animator>();
-        control.mouthTrig = mouth.gameObject.AddComponent<MouthTrigger>();
-        control.rightParentFollow = root.AddComponent<parentFollow>();
-        control.leftParentFollow = root.AddComponent<parentFollow>();
-        control.leftHandFollowObj = control.leftHandFollowObjOG = handObject.transform.parent.gameObject;
-        control.leftHide = control.hiddenGun;
-        GameObject menu = Inactive("OptionsMenu");
-        menu.transform.SetParent(t, false);
-        Toggle_PC_DebugMenu pages = menu.AddComponent<Toggle_PC_DebugMenu>();
-        pages.optionsMenu = new GameObject("Options");
-        pages.debugMenu = new GameObject("Debug");
-        menu.SetActive(true);
-        control.lrOptionsMenu = menu;
-
-        FPS_PlayerInput input = root.AddComponent<FPS_PlayerInput>();
-        input.cameraMover = cameraObj.gameObject;
-        input.playerRotater = mover;
-        input.arcObject = arc;
-        input.grab = handObject.transform.parent;
-        input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
-        input.grabParent = handObject.transform.parent.gameObject;
-        root.SetActive(true);
+        DesktopRoom.Player(out _, out _);
         Frames(2);
     }
 
     /// <summary>A grabbable in front of the player's eyes, as the scene holds it.</summary>
     static T Handle<T>(string name, BaseGrabbable.GrabTypes type, bool active = true) where T : HandGrabbable
     {
-        GameObject go = Inactive(name, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-        go.tag = "interactable";
-        go.layer = LayerMask.NameToLayer("HandInteractable");
-        go.transform.position = new Vector3(0f, 1.6f, 1f);
-        go.GetComponent<SphereCollider>().radius = 0.1f;
-        go.GetComponent<Rigidbody>().isKinematic = true;
-        T g = go.AddComponent<T>();
-        g.grabType = type;
-        g._state = BaseGrabbable.states.ENABLE;
-        g.SubColliders = new Collider[0];
-        g.SubRigidbodies = new Rigidbody[0];
-        g.allSubObjects = new GameObject[0];
-        g.renderers = g.HighlightRenderers = new Renderer[0];
-        g.wallHitAudioClips = g.floorHitAudioClips = g.thrownAudioClips = g.grabbedAudioClips = new AudioClip[0];
-        go.SetActive(active);
-        return g;
+        return DesktopRoom.Item<T>(name, new Vector3(0f, 1.6f, 1f), type, null, active);
     }
 
     static Rigidbody Body(string name)

@@ -16,58 +16,10 @@ public class HandsTests : World
             EngineHost.Step(Fixed);
     }
 
-    /// <summary>A grabbable as a scene holds it: serialized arrays empty, enabled, resting (kinematic).</summary>
-    static T Grabbable<T>(string name, Vector3 position, Action<T> wire = null) where T : HandGrabbable
-    {
-        GameObject go = Inactive(name, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-        go.tag = "interactable";
-        go.transform.position = position;
-        go.GetComponent<SphereCollider>().radius = 0.05f;
-        go.GetComponent<Rigidbody>().isKinematic = true;
-        T g = go.AddComponent<T>();
-        g._state = BaseGrabbable.states.ENABLE;
-        g.SubColliders = new Collider[0];
-        g.SubRigidbodies = new Rigidbody[0];
-        g.allSubObjects = new GameObject[0];
-        g.renderers = g.HighlightRenderers = new Renderer[0];
-        g.wallHitAudioClips = g.floorHitAudioClips = g.thrownAudioClips = g.grabbedAudioClips = new AudioClip[0];
-        wire?.Invoke(g);
-        go.SetActive(true);
-        return g;
-    }
-
-    static HandGrabber Hand(Transform parent, out HandCursor cursor)
-    {
-        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
-        hand.transform.SetParent(parent, false);
-        hand.GetComponent<Rigidbody>().isKinematic = true;
-        HandGrabber grabber = hand.AddComponent<HandGrabber>();
-        grabber.pullRate = 1f;
-        grabber.playerLeftHand = hand.transform;
-
-        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
-        cursorObject.transform.SetParent(hand.transform, false);
-        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
-        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
-        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
-        cursor = cursorObject.GetComponent<HandCursor>();
-        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
-        grabber.cursor = cursor;
-        cursorObject.SetActive(true);
-        hand.SetActive(true);
-        return grabber;
-    }
-
     /// <summary>A right controller at the origin of tracking space with a hand on it.</summary>
     static HandGrabber VRHand(out HandCursor cursor)
     {
-        SteamVR_Controller.SetDevice(Right, ETrackedDeviceClass.Controller, true);
-        SteamVR_Controller.SetRole(Right, ETrackedControllerRole.RightHand);
-        Pose(new Vector3(0f, 1f, 0f));
-        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
-        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(Right);
-        controller.SetActive(true);
-        HandGrabber hand = Hand(controller.transform, out cursor);
+        HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out cursor);
         Steps(2);
         return hand;
     }
@@ -94,7 +46,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         HandGrabber hand = VRHand(out _);
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.15f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.15f, 1f, 0f));
         Steps(3);
 
         Trigger(true);
@@ -124,9 +76,9 @@ public class HandsTests : World
     public void CursorPicksTheNearestEnabledGrabbableAndForgetsOneThatLeaves()
     {
         HandGrabber hand = VRHand(out HandCursor cursor);
-        HandGrabbable far = Grabbable<HandGrabbable>("Far", new Vector3(0.15f, 1f, 0f));
-        HandGrabbable near = Grabbable<HandGrabbable>("Near", new Vector3(0f, 1.05f, 0f));
-        HandGrabbable off = Grabbable<HandGrabbable>("Off", new Vector3(0f, 1f, 0.02f), g => g._state = BaseGrabbable.states.NONE);
+        HandGrabbable far = Scenes.Grabbable<HandGrabbable>("Far", new Vector3(0.15f, 1f, 0f));
+        HandGrabbable near = Scenes.Grabbable<HandGrabbable>("Near", new Vector3(0f, 1.05f, 0f));
+        HandGrabbable off = Scenes.Grabbable<HandGrabbable>("Off", new Vector3(0f, 1f, 0.02f), g => g._state = BaseGrabbable.states.NONE);
         Steps(3);
 
         Assert.Equal(3, cursor.GetCount());
@@ -147,7 +99,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         HandGrabber hand = VRHand(out _);
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         Steps(2);
         Trigger(true);
         Steps(15);
@@ -167,7 +119,7 @@ public class HandsTests : World
         RegisterPhysicsWake();
         HandGrabber hand = VRHand(out HandCursor cursor);
         cursor.GetComponent<SphereCollider>().radius = 1f;
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.8f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.8f, 1f, 0f));
         Steps(2);
         Trigger(true);
         Steps(20);
@@ -191,7 +143,7 @@ public class HandsTests : World
         socket.myRenderer = socketObject.GetComponent<MeshRenderer>();
         socket.myRenderer.sharedMaterial = new Material(Shader.Find("Standard"));
         socketObject.SetActive(true);
-        HandGrabbable tape = Grabbable<HandGrabbable>("Tape", new Vector3(3f, 0f, 0f));
+        HandGrabbable tape = Scenes.Grabbable<HandGrabbable>("Tape", new Vector3(3f, 0f, 0f));
         Steps(1);
 
         tape.transform.position = Vector3.zero;
@@ -224,7 +176,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         HandGrabber hand = VRHand(out _);
-        FlashLightGrabbable torch = Grabbable<FlashLightGrabbable>("FlashLight", new Vector3(0.1f, 1f, 0f), f =>
+        FlashLightGrabbable torch = Scenes.Grabbable<FlashLightGrabbable>("FlashLight", new Vector3(0.1f, 1f, 0f), f =>
         {
             f.lightCone = new GameObject("Cone").AddComponent<Light>();
             f.knob = new GameObject("Knob");
@@ -253,7 +205,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         HandGrabber hand = VRHand(out _);
-        ActionFigureGrabbable figure = Grabbable<ActionFigureGrabbable>("ActionFigure", new Vector3(0.1f, 1f, 0f), f =>
+        ActionFigureGrabbable figure = Scenes.Grabbable<ActionFigureGrabbable>("ActionFigure", new Vector3(0.1f, 1f, 0f), f =>
         {
             f.plasticMissileSocket = new GameObject("Socket").transform;
             f.plasticMissileSocket.SetParent(f.transform, false);
@@ -291,7 +243,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         DuckSeasonManager.isSceneLoadingComplete = true;
-        CreateManager();
+        Scenes.Manager();
         HandGrabber hand = VRHand(out _);
         GameObject rig = Inactive("[CameraRig]", typeof(SteamVR_ControllerManager), typeof(HandGrabberManager));
         rig.GetComponent<SteamVR_ControllerManager>().right = hand.transform.parent.gameObject;
@@ -300,7 +252,7 @@ public class HandsTests : World
         EngineHost.Run(0.3f, Fixed);
         Assert.True(hand.isEnabledManager);
 
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         Steps(2);
 
         Trigger(true);
@@ -316,31 +268,7 @@ public class HandsTests : World
         AssertNoScriptErrors();
     }
 
-    static DuckSeasonManager CreateManager()
-    {
-        GameObject managerObject = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
-        DuckSeasonManager manager = managerObject.GetComponent<DuckSeasonManager>();
-        manager.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
-        manager.postProcessProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
-        managerObject.SetActive(true);
-        return manager;
-    }
-
     // ---------------------------------------------------------------- J19: desktop living-room player
-
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-            | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.FlattenHierarchy).SetValue(target, value);
-    }
-
-    static Transform Child(Transform parent, string name, Vector3 localPosition)
-    {
-        Transform t = new GameObject(name).transform;
-        t.SetParent(parent, false);
-        t.localPosition = localPosition;
-        return t;
-    }
 
     static void Button(string action, bool pressed)
     {
@@ -350,102 +278,18 @@ public class HandsTests : World
     /// <summary>The desktop player of a living-room scene, standing at the origin and looking along +z.</summary>
     LR_PlayerControl DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand)
     {
-        RegisterPhysicsWake();
         DuckSeasonManager.isSceneLoadingComplete = true;
-        CreateManager();
-        new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
-        new GameObject("Lightgun").AddComponent<LightgunFPS>();
-        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
-
-        GameObject root = Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
-        Transform t = root.transform;
-        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
-        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
-            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
-        mover.GetComponent<Rigidbody>().isKinematic = true;
-        mover.transform.SetParent(t, false);
-        Transform cameraObj = Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
-        Camera camera = cameraObj.gameObject.AddComponent<Camera>();
-        camera.tag = "MainCamera";
-        camera.fieldOfView = 50f;
-        Transform mouth = Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
-        mouth.gameObject.AddComponent<AudioSource>();
-        mouth.gameObject.AddComponent<ParticleSystem>();
-        MouthTrigger mouthTrigger = mouth.gameObject.AddComponent<MouthTrigger>();
-
-        GameObject handObject = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
-        handObject.transform.SetParent(Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
-        handObject.GetComponent<Rigidbody>().isKinematic = true;
-        hand = handObject.AddComponent<HandGrabber>();
-        hand.pullRate = 2f;
-        hand.playerLeftHand = handObject.transform;
-        Set(hand, "isReadyToCapCast", true);
-        Set(hand, "startCap", Child(cameraObj, "StartCap", Vector3.zero));
-        Set(hand, "endCap", Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
-        handObject.SetActive(true);
-
-        GameObject arc = Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
-        arc.transform.SetParent(t, false);
-        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
-        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
-        predict.pointerLineRenderer.positionCount = 2;
-        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
-        predict.pointerStartTransform = handObject.transform;
-        predict.cameraObj = cameraObj.gameObject;
-
-        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
-        control.cameraObj = cameraObj.gameObject;
-        control.stand = Child(mover.transform, "Stand", cameraObj.localPosition);
-        Set(control, "crouch", Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
-        Set(control, "rightHandFollowObj", Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
-        Set(control, "lightgunFollow", Child(cameraObj, "GunFollow", Vector3.zero));
-        Set(control, "grabParent", handObject.transform.parent.gameObject);
-        control.targetThrow = Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
-        control.hiddenGun = Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
-        control.lighGunReplaceSocket = Child(cameraObj, "GunSocket", Vector3.zero);
-        control.IKanim = root.AddComponent<Animator>();
-        control.mouthTrig = mouthTrigger;
-        control.rightParentFollow = root.AddComponent<parentFollow>();
-        control.leftParentFollow = root.AddComponent<parentFollow>();
-        control.leftHandFollowObj = handObject.transform.parent.gameObject;
-        control.leftHandFollowObjOG = control.leftHandFollowObj;
-        control.leftHide = control.hiddenGun;
-        GameObject menu = Inactive("OptionsMenu");
-        menu.transform.SetParent(t, false);
-        Toggle_PC_DebugMenu pages = menu.AddComponent<Toggle_PC_DebugMenu>();
-        pages.optionsMenu = new GameObject("Options");
-        pages.debugMenu = new GameObject("Debug");
-        menu.SetActive(true);
-        control.lrOptionsMenu = menu;
-
-        input = root.AddComponent<FPS_PlayerInput>();
-        input.cameraMover = cameraObj.gameObject;
-        input.playerRotater = mover;
-        input.arcObject = arc;
-        input.grab = handObject.transform.parent;
-        input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
-        input.grabParent = handObject.transform.parent.gameObject;
-        root.SetActive(true);
+        Scenes.Manager();
+        LR_PlayerControl player = DesktopRoom.Player(out input, out hand);
         Steps(2);
-        return control;
-    }
-
-    static T Item<T>(string name, Vector3 position, BaseGrabbable.GrabTypes type, Action<T> wire = null) where T : HandGrabbable
-    {
-        return Grabbable<T>(name, position, g =>
-        {
-            g.grabType = type;
-            g.gameObject.layer = LayerMask.NameToLayer("HandInteractable");
-            g.GetComponent<SphereCollider>().radius = 0.1f;
-            wire?.Invoke(g);
-        });
+        return player;
     }
 
     [Fact]
     public void LookingAtAnItemAndHoldingGrabHoldsItThenReleasingThrowsItAlongTheArc()
     {
         LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand);
-        HandGrabbable ball = Item<HandGrabbable>("Ball", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.NONE);
+        HandGrabbable ball = DesktopRoom.Item<HandGrabbable>("Ball", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.NONE);
         Steps(2);
         Assert.Same(ball, hand.closestGrabbable);
 
@@ -520,7 +364,7 @@ public class HandsTests : World
     {
         LR_PlayerControl player = DesktopPlayer(out _, out HandGrabber hand);
         eatable[] bites = new eatable[3];
-        HandGrabbable food = Item<HandGrabbable>("Cookie", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.EAT, g =>
+        HandGrabbable food = DesktopRoom.Item<HandGrabbable>("Cookie", new Vector3(0f, 1.6f, 1f), BaseGrabbable.GrabTypes.EAT, g =>
         {
             g.gameObject.AddComponent<EatController>().EatableSubobjects = new eatable[0];
             for (int i = 0; i < bites.Length; i++)

@@ -16,54 +16,13 @@ public class ToysAndDesktopRoomTests : World
             EngineHost.Step(Fixed);
     }
 
-    /// <summary>A grabbable as a scene holds it (as in HandsTests): enabled, resting (kinematic).</summary>
-    static T Grabbable<T>(string name, Vector3 position, Action<T> wire = null) where T : HandGrabbable
-    {
-        GameObject go = Inactive(name, typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-        go.tag = "interactable";
-        go.transform.position = position;
-        go.GetComponent<SphereCollider>().radius = 0.05f;
-        go.GetComponent<Rigidbody>().isKinematic = true;
-        T g = go.AddComponent<T>();
-        g._state = BaseGrabbable.states.ENABLE;
-        g.SubColliders = new Collider[0];
-        g.SubRigidbodies = new Rigidbody[0];
-        g.allSubObjects = new GameObject[0];
-        g.renderers = g.HighlightRenderers = new Renderer[0];
-        g.wallHitAudioClips = g.floorHitAudioClips = g.thrownAudioClips = g.grabbedAudioClips = new AudioClip[0];
-        wire?.Invoke(g);
-        go.SetActive(true);
-        return g;
-    }
-
     /// <summary>A right controller at (0, 1, 0) with a hand and its cursor (radius 0.2) on it.</summary>
     static HandGrabber VRHand()
     {
         Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
-        SteamVR_Controller.SetDevice(Right, ETrackedDeviceClass.Controller, true);
-        SteamVR_Controller.SetRole(Right, ETrackedControllerRole.RightHand);
-        Pose(new Vector3(0f, 1f, 0f));
-        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
-        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(Right);
-        controller.SetActive(true);
-
-        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
-        hand.transform.SetParent(controller.transform, false);
-        hand.GetComponent<Rigidbody>().isKinematic = true;
-        HandGrabber grabber = hand.AddComponent<HandGrabber>();
-        grabber.pullRate = 1f;
-        grabber.playerLeftHand = hand.transform;
-        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
-        cursorObject.transform.SetParent(hand.transform, false);
-        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
-        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
-        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
-        grabber.cursor = cursorObject.GetComponent<HandCursor>();
-        grabber.cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
-        cursorObject.SetActive(true);
-        hand.SetActive(true);
+        HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out _);
         Steps(2);
-        return grabber;
+        return hand;
     }
 
     static void Pose(Vector3 position)
@@ -82,7 +41,7 @@ public class ToysAndDesktopRoomTests : World
     public void ABallDroppedFromTheHandCanBeCaughtAndGrabbedAgain()
     {
         HandGrabber hand = VRHand();
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         Steps(2);
         Trigger(true);
         Steps(15);
@@ -102,7 +61,7 @@ public class ToysAndDesktopRoomTests : World
     public void ABallThatLeftTheHandsReachIsGrabbedWhenTheHandComesBack()
     {
         HandGrabber hand = VRHand();
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         Steps(2);
         Assert.Equal(BaseGrabbable.states.FOCUS, ball.state);
         Pose(new Vector3(2f, 1f, 0f));
@@ -122,7 +81,7 @@ public class ToysAndDesktopRoomTests : World
     public void ABallHeldInReachForASecondIsStillGrabbed()
     {
         HandGrabber hand = VRHand();
-        HandGrabbable ball = Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         EngineHost.Run(1.2f, Fixed);
         Assert.Same(ball, hand.closestGrabbable);
         Trigger(true);
@@ -135,8 +94,8 @@ public class ToysAndDesktopRoomTests : World
     public void TheFirstBallIsStillGrabbedAfterASecondOneCameNearerAndLeft()
     {
         HandGrabber hand = VRHand();
-        HandGrabbable first = Grabbable<HandGrabbable>("First", new Vector3(0.1f, 1f, 0f));
-        HandGrabbable second = Grabbable<HandGrabbable>("Second", new Vector3(2f, 1f, 0f));
+        HandGrabbable first = Scenes.Grabbable<HandGrabbable>("First", new Vector3(0.1f, 1f, 0f));
+        HandGrabbable second = Scenes.Grabbable<HandGrabbable>("Second", new Vector3(2f, 1f, 0f));
         Steps(2);
         second.transform.position = new Vector3(0f, 1.02f, 0f);
         Steps(3);
@@ -154,20 +113,6 @@ public class ToysAndDesktopRoomTests : World
 
     // ---------------------------------------------------------------- the desktop living-room player (as in HandsTests)
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-            | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.FlattenHierarchy).SetValue(target, value);
-    }
-
-    static Transform Child(Transform parent, string name, Vector3 localPosition)
-    {
-        Transform t = new GameObject(name).transform;
-        t.SetParent(parent, false);
-        t.localPosition = localPosition;
-        return t;
-    }
-
     static void Button(string action, bool pressed)
     {
         Rewired.ReInput.SetButton(0, action, pressed);
@@ -181,116 +126,23 @@ public class ToysAndDesktopRoomTests : World
         Steps(2);
     }
 
-    static DuckSeasonManager CreateManager()
-    {
-        GameObject managerObject = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
-        DuckSeasonManager manager = managerObject.GetComponent<DuckSeasonManager>();
-        manager.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
-        manager.postProcessProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
-        managerObject.SetActive(true);
-        return manager;
-    }
-
     /// <summary>The desktop player of a living-room scene at the origin looking along +z, a console with a
     /// cartridge slot (trigger) at (1, 0.5, 2) and the TV focus point.</summary>
     LR_PlayerControl DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand, out GameSystemCartridgeInput console)
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
         DuckSeasonManager.isSceneLoadingComplete = true;
         Duck.paused = false;
-        CreateManager();
-        GameObject consoleObject = Inactive("Console", typeof(AudioSource), typeof(BoxCollider), typeof(GameSystemCartridgeInput));
-        consoleObject.transform.position = new Vector3(1f, 0.5f, 2f);
-        consoleObject.GetComponent<BoxCollider>().isTrigger = true;
-        consoleObject.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.1f, 0.3f);
-        console = consoleObject.GetComponent<GameSystemCartridgeInput>();
-        console.socket = Child(consoleObject.transform, "Slot", Vector3.zero);
-        console.tags = new[] { "cartridge" };
-        console.audioSource = consoleObject.GetComponent<AudioSource>();
-        consoleObject.SetActive(true);
-        new GameObject("Lightgun").AddComponent<LightgunFPS>();
-        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
-
-        GameObject root = Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
-        Transform t = root.transform;
-        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
-        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
-            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
-        mover.GetComponent<Rigidbody>().isKinematic = true;
-        mover.transform.SetParent(t, false);
-        Transform cameraObj = Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
-        Camera camera = cameraObj.gameObject.AddComponent<Camera>();
-        camera.tag = "MainCamera";
-        camera.fieldOfView = 50f;
-        Transform mouth = Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
-        mouth.gameObject.AddComponent<AudioSource>();
-        mouth.gameObject.AddComponent<ParticleSystem>();
-        MouthTrigger mouthTrigger = mouth.gameObject.AddComponent<MouthTrigger>();
-
-        GameObject handObject = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
-        handObject.transform.SetParent(Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
-        handObject.GetComponent<Rigidbody>().isKinematic = true;
-        hand = handObject.AddComponent<HandGrabber>();
-        hand.pullRate = 2f;
-        hand.playerLeftHand = handObject.transform;
-        Set(hand, "isReadyToCapCast", true);
-        Set(hand, "startCap", Child(cameraObj, "StartCap", Vector3.zero));
-        Set(hand, "endCap", Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
-        handObject.SetActive(true);
-
-        GameObject arc = Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
-        arc.transform.SetParent(t, false);
-        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
-        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
-        predict.pointerLineRenderer.positionCount = 2;
-        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
-        predict.pointerStartTransform = handObject.transform;
-        predict.cameraObj = cameraObj.gameObject;
-
-        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
-        control.cameraObj = cameraObj.gameObject;
-        control.stand = Child(mover.transform, "Stand", cameraObj.localPosition);
-        Set(control, "crouch", Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
-        Set(control, "rightHandFollowObj", Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
-        Set(control, "lightgunFollow", Child(cameraObj, "GunFollow", Vector3.zero));
-        Set(control, "grabParent", handObject.transform.parent.gameObject);
-        Set(control, "tvFocus", Child(t, "TVFocus", new Vector3(1f, 1f, 1.5f)));
-        Set(control, "head", Child(mover.transform, "Head", cameraObj.localPosition));
-        control.focusWristOffset = Child(cameraObj, "FocusWrist", Vector3.zero);
-        control.playerControlTransforms = cameraObj;
-        control.targetThrow = Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
-        control.hiddenGun = Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
-        control.lighGunReplaceSocket = Child(cameraObj, "GunSocket", Vector3.zero);
-        control.IKanim = root.AddComponent<Animator>();
-        control.mouthTrig = mouthTrigger;
-        control.rightParentFollow = root.AddComponent<parentFollow>();
-        control.leftParentFollow = root.AddComponent<parentFollow>();
-        control.leftHandFollowObj = handObject.transform.parent.gameObject;
-        control.leftHandFollowObjOG = control.leftHandFollowObj;
-        control.leftHide = control.hiddenGun;
-
-        input = root.AddComponent<FPS_PlayerInput>();
-        input.cameraMover = cameraObj.gameObject;
-        input.playerRotater = mover;
-        input.arcObject = arc;
-        input.grab = Child(cameraObj, "GrabAnchor", handObject.transform.parent.localPosition);
-        input.centerScreen = Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
-        input.grabParent = handObject.transform.parent.gameObject;
-        root.SetActive(true);
+        Scenes.Manager();
+        console = Scenes.CartridgeSlot("Console", new Vector3(1f, 0.5f, 2f), new Vector3(0.3f, 0.1f, 0.3f), Vector3.zero);
+        LR_PlayerControl player = DesktopRoom.Player(out input, out hand, console);
         Steps(2);
-        return control;
+        return player;
     }
 
     /// <summary>An item on the desktop hand's layer, 1 m in front of the eyes.</summary>
     static T Item<T>(string name, BaseGrabbable.GrabTypes type, Action<T> wire = null) where T : HandGrabbable
     {
-        return Grabbable<T>(name, new Vector3(0f, 1.6f, 1f), g =>
-        {
-            g.grabType = type;
-            g.gameObject.layer = LayerMask.NameToLayer("HandInteractable");
-            g.GetComponent<SphereCollider>().radius = 0.1f;
-            wire?.Invoke(g);
-        });
+        return DesktopRoom.Item(name, new Vector3(0f, 1.6f, 1f), type, wire);
     }
 
     static void GrabAimed(HandGrabber hand)

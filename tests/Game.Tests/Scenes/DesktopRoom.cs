@@ -1,0 +1,106 @@
+using System;
+using UnityEngine;
+
+/// <summary>The desktop living room (J19): its player rig and the items it grabs.</summary>
+public static class DesktopRoom
+{
+    /// <summary>
+    /// The desktop player standing at the origin and looking along +z, with the light gun and the floor it needs;
+    /// a bare console unless the room has one. Nothing has run a frame yet.
+    /// </summary>
+    public static LR_PlayerControl Player(out FPS_PlayerInput input, out HandGrabber hand, GameSystemCartridgeInput console = null)
+    {
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        if (console == null)
+            new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
+        new GameObject("Lightgun").AddComponent<LightgunFPS>();
+        new GameObject("Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+
+        GameObject root = Scenes.Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
+        Transform t = root.transform;
+        new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
+        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
+            typeof(KinematicCharacterController.Examples.ExampleCharacterController));
+        mover.GetComponent<Rigidbody>().isKinematic = true;
+        mover.transform.SetParent(t, false);
+        Transform cameraObj = Scenes.Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
+        Camera camera = cameraObj.gameObject.AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.fieldOfView = 50f;
+        Transform mouth = Scenes.Child(cameraObj, "Mouth", new Vector3(0f, -0.1f, 0.05f));
+        mouth.gameObject.AddComponent<AudioSource>();
+        mouth.gameObject.AddComponent<ParticleSystem>();
+        MouthTrigger mouthTrigger = mouth.gameObject.AddComponent<MouthTrigger>();
+
+        GameObject handObject = Scenes.Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint));
+        handObject.transform.SetParent(Scenes.Child(cameraObj, "Grab", new Vector3(-0.2f, -0.2f, 0.4f)), false);
+        handObject.GetComponent<Rigidbody>().isKinematic = true;
+        hand = handObject.AddComponent<HandGrabber>();
+        hand.pullRate = 2f;
+        hand.playerLeftHand = handObject.transform;
+        Scenes.Set(hand, "isReadyToCapCast", true);
+        Scenes.Set(hand, "startCap", Scenes.Child(cameraObj, "StartCap", Vector3.zero));
+        Scenes.Set(hand, "endCap", Scenes.Child(cameraObj, "EndCap", new Vector3(0f, 0f, 0.1f)));
+        handObject.SetActive(true);
+
+        GameObject arc = Scenes.Inactive("Arc", typeof(LineRenderer), typeof(Valve.VR.InteractionSystem.TeleportArc), typeof(PredictTrajectory));
+        arc.transform.SetParent(t, false);
+        PredictTrajectory predict = arc.GetComponent<PredictTrajectory>();
+        predict.pointerLineRenderer = arc.GetComponent<LineRenderer>();
+        predict.pointerLineRenderer.positionCount = 2;
+        predict.teleportArc = arc.GetComponent<Valve.VR.InteractionSystem.TeleportArc>();
+        predict.pointerStartTransform = handObject.transform;
+        predict.cameraObj = cameraObj.gameObject;
+
+        LR_PlayerControl control = root.AddComponent<LR_PlayerControl>();
+        control.cameraObj = cameraObj.gameObject;
+        control.stand = Scenes.Child(mover.transform, "Stand", cameraObj.localPosition);
+        Scenes.Set(control, "crouch", Scenes.Child(mover.transform, "Crouch", new Vector3(0f, 0.9f, 0f)));
+        Scenes.Set(control, "rightHandFollowObj", Scenes.Child(cameraObj, "RightHand", new Vector3(0.2f, -0.2f, 0.4f)));
+        Scenes.Set(control, "lightgunFollow", Scenes.Child(cameraObj, "GunFollow", Vector3.zero));
+        Scenes.Set(control, "grabParent", handObject.transform.parent.gameObject);
+        Scenes.Set(control, "tvFocus", Scenes.Child(t, "TVFocus", new Vector3(1f, 1f, 1.5f)));
+        Scenes.Set(control, "head", Scenes.Child(mover.transform, "Head", cameraObj.localPosition));
+        control.focusWristOffset = Scenes.Child(cameraObj, "FocusWrist", Vector3.zero);
+        control.playerControlTransforms = cameraObj;
+        control.targetThrow = Scenes.Child(cameraObj, "ThrowTarget", new Vector3(0f, 1f, 3f));
+        control.hiddenGun = Scenes.Child(cameraObj, "HiddenGun", new Vector3(0f, -1f, 0f));
+        control.lighGunReplaceSocket = Scenes.Child(cameraObj, "GunSocket", Vector3.zero);
+        control.IKanim = root.AddComponent<Animator>();
+        control.mouthTrig = mouthTrigger;
+        control.rightParentFollow = root.AddComponent<parentFollow>();
+        control.leftParentFollow = root.AddComponent<parentFollow>();
+        control.leftHandFollowObj = control.leftHandFollowObjOG = handObject.transform.parent.gameObject;
+        control.leftHide = control.hiddenGun;
+        GameObject menu = Scenes.Inactive("OptionsMenu");
+        menu.transform.SetParent(t, false);
+        Toggle_PC_DebugMenu pages = menu.AddComponent<Toggle_PC_DebugMenu>();
+        pages.optionsMenu = new GameObject("Options");
+        pages.debugMenu = new GameObject("Debug");
+        menu.SetActive(true);
+        control.lrOptionsMenu = menu;
+
+        input = root.AddComponent<FPS_PlayerInput>();
+        input.cameraMover = cameraObj.gameObject;
+        input.playerRotater = mover;
+        input.arcObject = arc;
+        input.grab = Scenes.Child(cameraObj, "GrabAnchor", handObject.transform.parent.localPosition);
+        input.centerScreen = Scenes.Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
+        input.grabParent = handObject.transform.parent.gameObject;
+        root.SetActive(true);
+        return control;
+    }
+
+    /// <summary>An item on the desktop hand's layer (radius 0.1) that the hand grabs as the given type.</summary>
+    public static T Item<T>(string name, Vector3 position, BaseGrabbable.GrabTypes type, Action<T> wire = null, bool active = true)
+        where T : HandGrabbable
+    {
+        return Scenes.Grabbable<T>(name, position, g =>
+        {
+            g.grabType = type;
+            g.gameObject.layer = LayerMask.NameToLayer("HandInteractable");
+            g.GetComponent<SphereCollider>().radius = 0.1f;
+            wire?.Invoke(g);
+        }, active);
+    }
+}
