@@ -17,38 +17,6 @@ public class DesktopGunAndLightgunTests : World
 {
     // ---- helpers: the scene's objects ----
 
-    /// <summary>Fills every unset engine-type field (GameObject, Transform, audio, animator, text, ...) with a plain child object, as a scene holds them.</summary>
-    static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.FieldType.IsArray)
-            {
-                if (f.GetValue(c) is Array a)
-                    for (int i = 0; i < a.Length; i++)
-                        if (!(a.GetValue(i) is UnityEngine.Object o && o != null))
-                            a.SetValue(Placeholder(f.FieldType.GetElementType(), c, f.Name + i), i);
-            }
-            else if (!(f.GetValue(c) is UnityEngine.Object o && o != null) && Placeholder(f.FieldType, c, f.Name) is object p)
-                f.SetValue(c, p);
-        }
-        return c;
-    }
-
-    static object Placeholder(Type t, Component owner, string name)
-    {
-        if (t == typeof(Material))
-            return new Material((Shader)null);
-        if (t != typeof(GameObject) && t != typeof(Transform) && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract
-            || t.Assembly != typeof(GameObject).Assembly || typeof(Collider).IsAssignableFrom(t)))
-            return null;
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        if (t == typeof(GameObject))
-            return child;
-        return t == typeof(Transform) ? child.transform : child.AddComponent(t);
-    }
-
     static GameObject Child(GameObject parent, string name, Vector3 localPosition, params Type[] components)
     {
         GameObject go = new GameObject(name);
@@ -138,8 +106,7 @@ public class DesktopGunAndLightgunTests : World
     static DesktopShotgun LoadDesktopShotgun(int savedMouseSens = 30, bool inverted = false)
     {
         Duck.paused = false;
-        DuckSeasonManager dsm = Boot.CreateBootObjects();
-        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<SplashControl>().gameObject);
+        DuckSeasonManager dsm = Scenes.BootWithoutSplash();
         Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
         DuckSeasonManager.isSceneLoadingComplete = true;
         dsm.masterMouseSens = savedMouseSens;
@@ -147,10 +114,10 @@ public class DesktopGunAndLightgunTests : World
         dsm.difficulty = Difficulty.MEDIUM;
         dsm.gameType = GameType.CLASSIC;
         DesktopShotgun s = null;
-        EngineHost.OnSceneLoad("LoadScreen", () => Canvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
+        EngineHost.OnSceneLoad("LoadScreen", () => Scenes.LoadCanvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
         EngineHost.OnSceneLoad("GameWorld_Practice", () =>
         {
-            Canvas(LevelLoadCanvasInfo.LOADTYPE.PRACTICE);
+            Scenes.LoadCanvas(LevelLoadCanvasInfo.LOADTYPE.PRACTICE);
             s = CreateDesktopShotgun();
         });
         dsm.LoadGameWorldScene(GameMode.PRACTICE);
@@ -158,16 +125,6 @@ public class DesktopGunAndLightgunTests : World
         Assert.NotNull(s);
         Assert.True(s.input.canControl);
         return s;
-    }
-
-    static void Canvas(LevelLoadCanvasInfo.LOADTYPE type)
-    {
-        LevelLoadCanvasInfo info = new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>();
-        info.loadType = type;
-        info.fadeImage = new GameObject("Fade").AddComponent<Image>();
-        info.sliderDucks = new Image[10];
-        for (int i = 0; i < info.sliderDucks.Length; i++)
-            info.sliderDucks[i] = new GameObject("Duck" + i).AddComponent<Image>();
     }
 
     static DesktopShotgun CreateDesktopShotgun()
@@ -182,19 +139,19 @@ public class DesktopGunAndLightgunTests : World
         scripts.tag = "scripts";
         Duck duckLogic = scripts.GetComponent<Duck>();
         duckLogic.enabled = false;
-        s.score = Fill(scripts.GetComponent<PlayerScore>());
+        s.score = Scenes.Fill(scripts.GetComponent<PlayerScore>());
         duckLogic.playerScore = s.score;
-        duckLogic.duckSeasonMusic = Fill(scripts.GetComponent<DuckSeasonMusic>());
+        duckLogic.duckSeasonMusic = Scenes.Fill(scripts.GetComponent<DuckSeasonMusic>());
         duckLogic.imageDuckKilled = new GameObject[10];
         duckLogic.pauseQuacks = new Quack[0];
-        Fill(duckLogic);
+        Scenes.Fill(duckLogic);
 
         // The player: mover (character) > camera mover (pitch) > camera > sway > arms and gun.
         GameObject player = Inactive("FPSPlayer", typeof(AudioControl), typeof(MouseLook_custom), typeof(FPS_PlayerControl), typeof(FPS_PlayerInput));
         player.tag = "Player";
         s.input = player.GetComponent<FPS_PlayerInput>();
         s.control = player.GetComponent<FPS_PlayerControl>();
-        Fill(player.GetComponent<AudioControl>());
+        Scenes.Fill(player.GetComponent<AudioControl>());
         GameObject mover = Child(player, "PlayerMover", Vector3.zero, typeof(KinematicCharacterMotor), typeof(ExampleCharacterController));
         s.mover = mover.transform;
         GameObject cameraMover = Child(mover, "CameraMover", new Vector3(0f, 1.6f, 0f));
@@ -245,7 +202,7 @@ public class DesktopGunAndLightgunTests : World
         }
         s.gun.allSprites = new GameObject[0];
         s.gun.allGoldSprites = new Image[0];
-        Fill(s.gun);
+        Scenes.Fill(s.gun);
 
         s.control.forwHandControl = Child(sway, "ForwardHand", Vector3.zero).transform;
         s.control.pump = Child(gunObject, "PumpPoint", new Vector3(0f, -0.05f, -0.3f)).transform;
@@ -271,7 +228,7 @@ public class DesktopGunAndLightgunTests : World
         s.sensUp = Child(sensObject, "Up", Vector3.zero, typeof(Image), typeof(Button));
         s.sensUp.GetComponent<Button>().onClick.AddListener(s.sens.AddSens);
         s.control.optionsCanvas = options;
-        Fill(s.control);
+        Scenes.Fill(s.control);
 
         // A duck flying straight down the sight line.
         GameObject duckObject = Inactive("Duck", typeof(Rigidbody), typeof(BoxCollider), typeof(Quack));
@@ -286,7 +243,7 @@ public class DesktopGunAndLightgunTests : World
         s.duck.gunTip = s.gun.gunTip;
         s.duck.waterTakeOffClip = s.duck.grassTakeOffClip = new AudioClip[2];
         s.duck.duckHitClip = new AudioClip[3];
-        Fill(s.duck);
+        Scenes.Fill(s.duck);
 
         s.steps = new GameObject("Steps").AddComponent<FixedSteps>();
         scripts.SetActive(true);
@@ -551,8 +508,7 @@ public class DesktopGunAndLightgunTests : World
 
     static void Manager()
     {
-        Boot.CreateBootObjects();
-        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<SplashControl>().gameObject);
+        Scenes.BootWithoutSplash();
         Duck.paused = false;
     }
 
@@ -672,48 +628,19 @@ public class DesktopGunAndLightgunTests : World
     static LightgunGrabbable GrabVrLightgun(LightgunGrabbable.FireMode mode, Action<LightgunGrabbable> wire = null)
     {
         Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
-        SteamVR_Controller.SetDevice(RightHand, ETrackedDeviceClass.Controller, true);
-        SteamVR_Controller.SetRole(RightHand, ETrackedControllerRole.RightHand);
-        SteamVR_Controller.SetPose(RightHand, new Vector3(0f, 1f, 0f), Quaternion.identity, Vector3.zero, Vector3.zero);
-        GameObject controller = Inactive("Controller (right)", typeof(SteamVR_TrackedObject));
-        controller.GetComponent<SteamVR_TrackedObject>().SetDeviceIndex(RightHand);
-        controller.SetActive(true);
-        GameObject hand = Inactive("Hand", typeof(Rigidbody), typeof(ConfigurableJoint), typeof(HandGrabber));
-        hand.transform.SetParent(controller.transform, false);
-        hand.GetComponent<Rigidbody>().isKinematic = true;
-        hand.GetComponent<HandGrabber>().pullRate = 1f;
-        GameObject cursorObject = Inactive("Cursor", typeof(Rigidbody), typeof(SphereCollider), typeof(CursorCollider), typeof(HandCursor));
-        cursorObject.transform.SetParent(hand.transform, false);
-        cursorObject.GetComponent<Rigidbody>().isKinematic = true;
-        cursorObject.GetComponent<SphereCollider>().radius = 0.2f;
-        cursorObject.GetComponent<CursorCollider>().tags = new[] { "interactable" };
-        HandCursor cursor = cursorObject.GetComponent<HandCursor>();
-        cursor.cursorColliders = new[] { cursorObject.GetComponent<CursorCollider>() };
-        hand.GetComponent<HandGrabber>().cursor = cursor;
-        cursorObject.SetActive(true);
-        hand.SetActive(true);
-
-        GameObject gunObject = Inactive("Lightgun", typeof(Rigidbody), typeof(SphereCollider), typeof(AudioSource));
-        gunObject.tag = "interactable";
-        gunObject.transform.position = new Vector3(0.1f, 1f, 0f);
-        gunObject.GetComponent<SphereCollider>().radius = 0.05f;
-        gunObject.GetComponent<Rigidbody>().isKinematic = true;
-        LightgunGrabbable gun = gunObject.AddComponent<LightgunGrabbable>();
-        gun._state = BaseGrabbable.states.ENABLE;
-        gun.fireMode = mode;
-        gun.SubColliders = new Collider[0];
-        gun.SubRigidbodies = new Rigidbody[0];
-        gun.allSubObjects = new GameObject[0];
-        gun.renderers = gun.HighlightRenderers = new Renderer[0];
-        gun.wallHitAudioClips = gun.floorHitAudioClips = gun.thrownAudioClips = gun.grabbedAudioClips = gun.triggerAudioClips = new AudioClip[0];
-        wire?.Invoke(gun);
-        gunObject.SetActive(true);
+        HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out _);
+        LightgunGrabbable gun = Scenes.Grabbable<LightgunGrabbable>("Lightgun", new Vector3(0.1f, 1f, 0f), g =>
+        {
+            g.fireMode = mode;
+            g.triggerAudioClips = new AudioClip[0];
+            wire?.Invoke(g);
+        });
         VrSteps(3);
 
         SteamVR_Controller.SetPress(RightHand, EVRButtonId.k_EButton_Grip, true);
         VrSteps(15);
-        Assert.True(hand.GetComponent<HandGrabber>().isGrabbing);
-        Assert.Same(hand.GetComponent<HandGrabber>(), gun.grabbers[0]);
+        Assert.True(hand.isGrabbing);
+        Assert.Same(hand, gun.grabbers[0]);
         VrSteps(20);
         return gun;
     }

@@ -16,8 +16,7 @@ public class DogFightAndCreditsTests : World
     /// <summary>The boot scene's manager (no splash) and the stats object, with loading allowed.</summary>
     DuckSeasonManager BootManager(Difficulty difficulty)
     {
-        DuckSeasonManager manager = Boot.CreateBootObjects();
-        Object.DestroyImmediate(Object.FindObjectOfType<SplashControl>().gameObject);
+        DuckSeasonManager manager = Scenes.BootWithoutSplash();
         loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
         DuckSeasonManager.isSceneLoadingComplete = true;

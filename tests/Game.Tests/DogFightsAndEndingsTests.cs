@@ -15,8 +15,7 @@ public class DogFightsAndEndingsTests : World
     /// <summary>The boot scene's manager (no splash) and the stats object, with loading allowed.</summary>
     DuckSeasonManager BootManager()
     {
-        DuckSeasonManager manager = Boot.CreateBootObjects();
-        Object.DestroyImmediate(Object.FindObjectOfType<SplashControl>().gameObject);
+        DuckSeasonManager manager = Scenes.BootWithoutSplash();
         loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
         DuckSeasonManager.isSceneLoadingComplete = true;

@@ -1,7 +1,5 @@
 using System;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using Valve.VR;
 using Xunit;
 
@@ -12,38 +10,6 @@ public class GunTests : World
     static readonly EVRButtonId TriggerButton = EVRButtonId.k_EButton_SteamVR_Trigger;
 
     // ---- helpers: the scene's objects ----
-
-    /// <summary>Fills every unset engine-type field (GameObject, Transform, audio, animator, text, ...) with a plain child object, as a scene holds them.</summary>
-    static T Fill<T>(T c) where T : Component
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-        {
-            if (f.FieldType.IsArray)
-            {
-                if (f.GetValue(c) is Array a)
-                    for (int i = 0; i < a.Length; i++)
-                        if (!(a.GetValue(i) is UnityEngine.Object o && o != null))
-                            a.SetValue(Placeholder(f.FieldType.GetElementType(), c, f.Name + i), i);
-            }
-            else if (!(f.GetValue(c) is UnityEngine.Object o && o != null) && Placeholder(f.FieldType, c, f.Name) is object p)
-                f.SetValue(c, p);
-        }
-        return c;
-    }
-
-    static object Placeholder(Type t, Component owner, string name)
-    {
-        if (t == typeof(Material))
-            return new Material((Shader)null);
-        if (t != typeof(GameObject) && t != typeof(Transform) && (!typeof(Component).IsAssignableFrom(t) || t.IsAbstract
-            || t.Assembly != typeof(GameObject).Assembly || typeof(Collider).IsAssignableFrom(t)))
-            return null;
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(owner.transform, false);
-        if (t == typeof(GameObject))
-            return child;
-        return t == typeof(Transform) ? child.transform : child.AddComponent(t);
-    }
 
     static T Add<T>(GameObject go) where T : Component
     {
@@ -69,11 +35,7 @@ public class GunTests : World
 
     static void CreateManager()
     {
-        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
-        GameObject go = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
-        go.GetComponent<DuckSeasonManager>().SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
-        go.GetComponent<DuckSeasonManager>().postProcessProfile = profile;
-        go.SetActive(true);
+        Scenes.Manager();
         new GameObject("Steam").AddComponent<SteamStatsAndAchievements>();
     }
 
@@ -165,22 +127,22 @@ public class GunTests : World
 
         GameObject player = Inactive("Player", typeof(ControllerAssign), typeof(PlayerScore));
         player.tag = "Player";
-        ControllerAssign contAssign = Fill(player.GetComponent<ControllerAssign>());
+        ControllerAssign contAssign = Scenes.Fill(player.GetComponent<ControllerAssign>());
         contAssign.forwardController = forward.GetComponent<SteamVR_TrackedObject>();
         contAssign.rearController = rear.GetComponent<SteamVR_TrackedObject>();
         GameObject menuHands = Inactive("MenuHands", typeof(UIHand));
         contAssign.leftUIHand = contAssign.rightUIHand = menuHands.GetComponent<UIHand>();
-        s.score = Fill(player.GetComponent<PlayerScore>());
+        s.score = Scenes.Fill(player.GetComponent<PlayerScore>());
 
         GameObject scripts = Inactive("Scripts", typeof(Duck), typeof(DuckSeasonMusic), typeof(DuckPool));
         scripts.tag = "scripts";
         // The round logic is another job's: only the hit bookkeeping that the shot calls runs here.
-        s.duckLogic = Fill(scripts.GetComponent<Duck>());
+        s.duckLogic = Scenes.Fill(scripts.GetComponent<Duck>());
         s.duckLogic.enabled = false;
         s.duckLogic.playerScore = s.score;
-        s.duckLogic.duckSeasonMusic = Fill(scripts.GetComponent<DuckSeasonMusic>());
+        s.duckLogic.duckSeasonMusic = Scenes.Fill(scripts.GetComponent<DuckSeasonMusic>());
         s.duckLogic.imageDuckKilled = new GameObject[10];
-        Fill(s.duckLogic);
+        Scenes.Fill(s.duckLogic);
 
         GameObject gun = Inactive("Shotgun", typeof(Shotgun), typeof(AudioControl));
         gun.transform.SetParent(rig.transform, false);
@@ -210,7 +172,7 @@ public class GunTests : World
         belt.transform.localPosition = ShellBelt;
         Trigger<BoxCollider>(belt, Vector3.one * 0.2f);
 
-        AudioControl audio = Fill(gun.GetComponent<AudioControl>());
+        AudioControl audio = Scenes.Fill(gun.GetComponent<AudioControl>());
         s.shotgun.pump = s.pump;
         s.shotgun.tubeLoadedshells = s.tube;
         s.shotgun.loadShotgun = s.loader;
@@ -223,7 +185,7 @@ public class GunTests : World
         s.shotgun.gunTip = Child(gun, "GunTip", new Vector3(0f, 0f, -0.5f)).transform;
         // The gun starts with a round chambered, so the scene holds it ejectable.
         s.shotgun.ejectable = true;
-        Fill(s.shotgun);
+        Scenes.Fill(s.shotgun);
 
         s.pump.enabled = false;
         s.pump.forwardController = forward;
@@ -238,7 +200,7 @@ public class GunTests : World
         s.pump.audioControl = audio;
         s.pump.tutorial = s.tutorial;
         s.pump.pumpCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
-        Fill(s.pump);
+        Scenes.Fill(s.pump);
 
         s.tube.shotgun = s.shotgun;
         s.tube.pump = s.pump;
@@ -250,7 +212,7 @@ public class GunTests : World
             s.tube.lShells[i] = CreateShell(box, "Shell" + i);
         // The scene counts the five shells GrabInitialAmmo puts in the gun.
         s.tube.shellsInTube = s.tube.lShells.Length;
-        Fill(s.tube);
+        Scenes.Fill(s.tube);
 
         s.loader.shotgun = s.shotgun;
         s.loader.pump = s.pump;
@@ -271,20 +233,20 @@ public class GunTests : World
         s.loader.loadShellTrans = Child(forward, "ShellInHand", Vector3.zero).transform;
         s.loader.handGrabShellCollider = Trigger<BoxCollider>(forward, Vector3.one * 0.05f);
         s.loader.handGrabShellCollider.enabled = false;
-        Fill(s.loader);
+        Scenes.Fill(s.loader);
 
         underLoad.loadShotgun = s.loader;
         underLoad.shotgun = s.shotgun;
         underLoad.tubeLoaded = s.tube;
         underLoad.pump = s.pump;
         underLoad.tutorial = s.tutorial;
-        Fill(underLoad);
+        Scenes.Fill(underLoad);
         chamberLoad.shotgun = s.shotgun;
         chamberLoad.pump = s.pump;
         chamberLoad.tubeLoaded = s.tube;
         chamberLoad.loadShotgun = s.loader;
         chamberLoad.tutorial = s.tutorial;
-        Fill(chamberLoad);
+        Scenes.Fill(chamberLoad);
         belt.GetComponent<GrabAShell>().loadShotgun = s.loader;
 
         s.pickUp.pump = s.pump;
@@ -294,12 +256,12 @@ public class GunTests : World
         s.pickUp.leftController = forward;
         s.pickUp.rightController = rear;
         s.pickUp.collider = Trigger<BoxCollider>(s.pickUp.gameObject, Vector3.one * 0.3f);
-        Fill(s.pickUp);
+        Scenes.Fill(s.pickUp);
 
         s.tutorial.pump = s.pump;
         s.tutorial.loadShotgun = s.loader;
         s.tutorial.contAssign = contAssign;
-        Fill(s.tutorial);
+        Scenes.Fill(s.tutorial);
 
         // A duck flying straight down the barrel's line.
         GameObject duckObject = Inactive("Duck", typeof(Rigidbody), typeof(BoxCollider), typeof(Quack));
@@ -316,7 +278,7 @@ public class GunTests : World
         s.duck.gunTip = s.shotgun.gunTip;
         s.duck.waterTakeOffClip = s.duck.grassTakeOffClip = new AudioClip[2];
         s.duck.duckHitClip = new AudioClip[3];
-        Fill(s.duck);
+        Scenes.Fill(s.duck);
 
         foreach (GameObject go in new[] { player, scripts, gun, pumpObject, s.tube.gameObject, s.loader.gameObject, chamberLoad.gameObject,
             s.underLoadPort, s.pickUp.gameObject, rearHand, s.tutorial.gameObject, belt, duckObject })
@@ -331,7 +293,7 @@ public class GunTests : World
             go.transform.SetParent(box.transform, false);
         go.GetComponent<Rigidbody>().isKinematic = true;
         go.GetComponent<BoxCollider>().size = Vector3.one * 0.03f;
-        LoaderShell shell = Fill(go.GetComponent<LoaderShell>());
+        LoaderShell shell = Scenes.Fill(go.GetComponent<LoaderShell>());
         go.SetActive(true);
         return shell;
     }

@@ -15,8 +15,7 @@ public class SaveAndHoursTests : World
     /// <summary>The boot scene's manager (no splash) with the scene loader's clock faces and chimes wired.</summary>
     DuckSeasonManager BootManager()
     {
-        DuckSeasonManager manager = Boot.CreateBootObjects();
-        Object.DestroyImmediate(Object.FindObjectOfType<SplashControl>().gameObject);
+        DuckSeasonManager manager = Scenes.BootWithoutSplash();
         DuckSeasonLevelLoader loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
         for (int i = 0; i < 13; i++)
         {
@@ -33,12 +32,7 @@ public class SaveAndHoursTests : World
     /// <summary>A loading scene's canvas; for the living room also the clock and the desktop player.</summary>
     static LevelLoadCanvasInfo PutCanvas(LevelLoadCanvasInfo.LOADTYPE type)
     {
-        LevelLoadCanvasInfo info = new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>();
-        info.loadType = type;
-        info.fadeImage = new GameObject("Fade").AddComponent<Image>();
-        info.sliderDucks = new Image[10];
-        for (int i = 0; i < info.sliderDucks.Length; i++)
-            info.sliderDucks[i] = new GameObject("Duck" + i).AddComponent<Image>();
+        LevelLoadCanvasInfo info = Scenes.LoadCanvas(type);
         info.clockImage = new GameObject("Clock").AddComponent<Image>();
         info.clockAudio = info.clockImage.gameObject.AddComponent<AudioSource>();
         new GameObject("DesktopPlayer").AddComponent<FPS_PlayerInput>().enabled = false;

@@ -14,8 +14,7 @@ public class SecretsShowroomAndRigTests : World
     /// <summary>The boot scene's manager (no splash), the achievements object, and a loading scene for later loads.</summary>
     static DuckSeasonManager Manager()
     {
-        DuckSeasonManager dsm = Boot.CreateBootObjects();
-        Object.DestroyImmediate(Object.FindObjectOfType<SplashControl>().gameObject);
+        DuckSeasonManager dsm = Scenes.BootWithoutSplash();
         Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
         EngineHost.OnSceneLoad("LoadScreen", () => PutCanvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
@@ -27,12 +26,7 @@ public class SecretsShowroomAndRigTests : World
     /// <summary>The fade canvas every loaded scene holds.</summary>
     static void PutCanvas(LevelLoadCanvasInfo.LOADTYPE type)
     {
-        LevelLoadCanvasInfo info = new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>();
-        info.loadType = type;
-        info.fadeImage = new GameObject("Fade").AddComponent<Image>();
-        info.sliderDucks = new Image[10];
-        for (int i = 0; i < info.sliderDucks.Length; i++)
-            info.sliderDucks[i] = new GameObject("Duck" + i).AddComponent<Image>();
+        Scenes.LoadCanvas(type);
         if (type != LevelLoadCanvasInfo.LOADTYPE.LOAD)
             new GameObject("DesktopPlayer").AddComponent<FPS_PlayerInput>().enabled = false;
     }

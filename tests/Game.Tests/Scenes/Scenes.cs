@@ -82,6 +82,14 @@ public static class Scenes
         return grabber;
     }
 
+    /// <summary>The boot scene's objects with the splash taken away; its manager.</summary>
+    public static DuckSeasonManager BootWithoutSplash()
+    {
+        DuckSeasonManager manager = Boot.CreateBootObjects();
+        UnityEngine.Object.DestroyImmediate(UnityEngine.Object.FindObjectOfType<SplashControl>().gameObject);
+        return manager;
+    }
+
     /// <summary>The manager of a scene played on its own: a scene loader prefab and a post-process profile.</summary>
     public static DuckSeasonManager Manager()
     {
