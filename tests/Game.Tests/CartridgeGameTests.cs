@@ -38,16 +38,7 @@ public class CartridgeGameTests : World
     /// <summary>The cartridge falls into the console's slot and the intro plays through to its end (its animation event).</summary>
     static void DropCartridge(ConsoleGames game)
     {
-        GameObject slot = Inactive("CartridgeSlot", typeof(BoxCollider), typeof(AudioSource), typeof(GameSystemCartridgeInput));
-        slot.transform.position = SlotPos;
-        slot.GetComponent<BoxCollider>().isTrigger = true;
-        slot.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
-        GameSystemCartridgeInput input = slot.GetComponent<GameSystemCartridgeInput>();
-        input.tags = new[] { "cartridge" };
-        input.audioSource = slot.GetComponent<AudioSource>();
-        input.socket = new GameObject("Socket").transform;
-        input.socket.SetParent(slot.transform, false);
-        slot.SetActive(true);
+        Scenes.CartridgeSlot("CartridgeSlot", SlotPos, new Vector3(0.2f, 0.2f, 0.2f), Vector3.zero);
 
         GameObject go = Inactive("Cartridge", typeof(BoxCollider), typeof(Rigidbody), typeof(CartridgeGrabbable));
         go.tag = "cartridge";

@@ -1,7 +1,6 @@
 using CinemaDirector;
 using RootMotion.Dynamics;
 using RootMotion.FinalIK;
-using SWS;
 using UnityEngine;
 using Valve.VR;
 using Xunit;
@@ -38,18 +37,6 @@ public class DogFightAndCreditsTests : World
         return go;
     }
 
-    static PathManager Path(string name, params Vector3[] points)
-    {
-        PathManager path = Add<PathManager>(name);
-        path.waypoints = new Transform[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            path.waypoints[i] = Child(name + i).transform;
-            path.waypoints[i].position = points[i];
-        }
-        return path;
-    }
-
     // ---- J26: the midnight dog fight ----
 
     static Vector3 At(Cue cue)
@@ -77,42 +64,24 @@ public class DogFightAndCreditsTests : World
     /// </summary>
     DogFightDirector Midnight(out Transform head, params Cue[] cues)
     {
-        DogFightDirector.instance = null;
-        Director.instance = null;
-        Director.actors = null;
         GameObject player = Child("Player");
         head = Child("Eye", player.transform).transform;
         head.gameObject.AddComponent<ValveCamera>();
-        GameObject gaze = Inactive("Director", typeof(Director));
-        gaze.GetComponent<Director>().hmdTrackedObject = head;
-        gaze.SetActive(true);
+        MidnightRoom.Gaze(head);
 
-        GameObject dogGo = Inactive("RealWorldDog", typeof(NPC_Control_RealWorldBossDog));
-        NPC_Control_RealWorldBossDog dog = dogGo.GetComponent<NPC_Control_RealWorldBossDog>();
-        dog.bossObject = Child("Boss", dogGo.transform);
-        GameObject puppet = Child("Puppet", dog.bossObject.transform);
-        puppet.AddComponent<PuppetMaster>();
-        GameObject animated = Child("Animated", dog.bossObject.transform);
-        animated.AddComponent<Animator>();
-        animated.AddComponent<splineMove>();
-        animated.AddComponent<AudioSource>();
+        NPC_Control_RealWorldBossDog dog = MidnightRoom.Dog(out _, out GameObject animated);
         GameObject doll = Child("Doll", animated.transform);
         doll.tag = "dogDoll";
         doll.AddComponent<BoxCollider>();
         doll.AddComponent<Rigidbody>().isKinematic = true;
         dog.playerObject = player;
-        dog.HeadKnife = Child("HeadKnife");
-        dog.HeldKnife = Child("HeldKnife");
-        dog.animateDoor = Add<Animation>("GarageDoor");
-        dog.animateKitchen = Add<Animation>("Kitchen");
         dog.animateDoor.clip = AnimationClip.Create("DoorOpen", 2f);
         dog.animateKitchen.clip = AnimationClip.Create("KitchenRattle", 2f);
-        dog.SoftSpook = Add<AudioSource>("SoftSpook");
-        dog.tvWindowPath = Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
-        dog.KitchenWindowPath = Path("KitchenWindow", new Vector3(3, 0, -6), new Vector3(-3, 0, -6));
-        dog.HallwayPath = Path("Hallway", new Vector3(0, 0, 8), new Vector3(0, 0, 0));
-        dog.GaragePath = Path("Garage", new Vector3(8, 0, 0), new Vector3(0, 0, 0));
-        dog.OutsidePath = Path("Outside", new Vector3(8, 0, -8), new Vector3(0, 0, 0));
+        dog.tvWindowPath = MidnightRoom.Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
+        dog.KitchenWindowPath = MidnightRoom.Path("KitchenWindow", new Vector3(3, 0, -6), new Vector3(-3, 0, -6));
+        dog.HallwayPath = MidnightRoom.Path("Hallway", new Vector3(0, 0, 8), new Vector3(0, 0, 0));
+        dog.GaragePath = MidnightRoom.Path("Garage", new Vector3(8, 0, 0), new Vector3(0, 0, 0));
+        dog.OutsidePath = MidnightRoom.Path("Outside", new Vector3(8, 0, -8), new Vector3(0, 0, 0));
         dog.StopPosition = Child("Stop").transform;
         dog.StopPosition.position = new Vector3(0, 0, 1);
 
@@ -121,38 +90,15 @@ public class DogFightAndCreditsTests : World
         director.dogBoss = dog;
         director.midnightAudioActors = new AudioActor[cues.Length];
         for (int i = 0; i < cues.Length; i++)
-        {
-            GameObject spot = Inactive(cues[i].ToString(), typeof(DogFightAudioActor));
-            spot.transform.position = At(cues[i]);
-            DogFightAudioActor actor = spot.GetComponent<DogFightAudioActor>();
-            actor.subjectiveCue = cues[i];
-            actor.baseSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
-            actor.subjectiveSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
-            actor.isFocusAlwaysActivated = true;
-            spot.SetActive(true);
-            director.midnightAudioActors[i] = actor;
-        }
+            director.midnightAudioActors[i] = MidnightRoom.Spot(cues[i], At(cues[i]));
         director.hearThrob = Source("Heartbeat");
         director.thingMusic = Source("ThingMusic");
         director.frontDoorAudio = Source("FrontDoor");
         director.BackyardSound = Source("Backyard");
+        DogDeathEffects effects = MidnightRoom.DeathEffects(director, doll);
 
-        GameObject death = Inactive("DeathEffects", typeof(DogDeathEffects), typeof(SpringJoint));
-        death.GetComponent<DogDeathEffects>().fadeTime = 1f;
-        DogDeathEffects effects = death.GetComponent<DogDeathEffects>();
-        effects.PopEffects = Child("Pop");
-        effects.ActiveEffects = Child("Active");
-        effects.DogRenderer = Child("DogMesh").AddComponent<MeshRenderer>();
-        effects.OutlineEffect = Child("Outline").AddComponent<MeshRenderer>();
-        effects.DogRenderer.sharedMaterial = new Material(Shader.Find("Dog"));
-        effects.OutlineEffect.sharedMaterial = new Material(Shader.Find("Dog"));
-        effects.DogSpineJoint = doll.AddComponent<SpringJoint>();
-        effects.DogObject = dog.bossObject;
-        effects.KillMusic = director.thingMusic;
-        director.DeathEffects = effects;
-
-        dogGo.SetActive(true);
-        death.SetActive(true);
+        dog.gameObject.SetActive(true);
+        effects.gameObject.SetActive(true);
         go.SetActive(true);
         return director;
     }

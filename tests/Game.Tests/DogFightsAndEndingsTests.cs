@@ -250,31 +250,6 @@ public class DogFightsAndEndingsTests : World
     }
     // ---- J26: midnight dog fight ----
 
-    static PathManager Path(string name, params Vector3[] points)
-    {
-        PathManager path = Add<PathManager>(name);
-        path.waypoints = new Transform[points.Length];
-        for (int i = 0; i < points.Length; i++)
-        {
-            path.waypoints[i] = Child(name + i).transform;
-            path.waypoints[i].position = points[i];
-        }
-        return path;
-    }
-
-    static DogFightAudioActor Spot(DogFightDirector.SubjectiveCues cue, Vector3 position)
-    {
-        GameObject go = Inactive(cue.ToString(), typeof(DogFightAudioActor));
-        go.transform.position = position;
-        DogFightAudioActor actor = go.GetComponent<DogFightAudioActor>();
-        actor.subjectiveCue = cue;
-        actor.baseSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
-        actor.subjectiveSourceVolumeRange = new VolumeRange { min = 0f, max = 1f };
-        actor.isFocusAlwaysActivated = true;
-        go.SetActive(true);
-        return actor;
-    }
-
     static void Material(Renderer renderer)
     {
         renderer.sharedMaterial = new Material(Shader.Find("Dog"));
@@ -283,44 +258,23 @@ public class DogFightsAndEndingsTests : World
     /// <summary>The midnight living room: the player's head, the gaze director, two spots, the dog and the director.</summary>
     DogFightDirector Midnight(out Transform head, out GameObject doll)
     {
-        DogFightDirector.instance = null;
-        Director.instance = null;
-        Director.actors = null;
         head = Child("Head").transform;
-        GameObject gaze = Inactive("Director", typeof(Director));
-        gaze.GetComponent<Director>().hmdTrackedObject = head;
-        gaze.SetActive(true);
-        DogFightAudioActor window = Spot(DogFightDirector.SubjectiveCues.WINDOW, new Vector3(0, 0, 5));
-        DogFightAudioActor garage = Spot(DogFightDirector.SubjectiveCues.GARAGE, new Vector3(5, 0, 0));
+        MidnightRoom.Gaze(head);
+        DogFightAudioActor window = MidnightRoom.Spot(DogFightDirector.SubjectiveCues.WINDOW, new Vector3(0, 0, 5));
+        DogFightAudioActor garage = MidnightRoom.Spot(DogFightDirector.SubjectiveCues.GARAGE, new Vector3(5, 0, 0));
 
-        GameObject dogGo = Inactive("RealWorldDog", typeof(NPC_Control_RealWorldBossDog));
-        NPC_Control_RealWorldBossDog dog = dogGo.GetComponent<NPC_Control_RealWorldBossDog>();
-        dog.bossObject = Child("Boss");
-        dog.bossObject.transform.SetParent(dogGo.transform);
-        GameObject puppet = Child("Puppet");
-        puppet.transform.SetParent(dog.bossObject.transform);
-        puppet.AddComponent<PuppetMaster>();
+        NPC_Control_RealWorldBossDog dog = MidnightRoom.Dog(out GameObject puppet, out _);
         doll = Child("Doll");
         doll.tag = "dogDoll";
         doll.transform.SetParent(puppet.transform);
         doll.transform.position = new Vector3(-5, 0, 0);
         doll.AddComponent<BoxCollider>();
         doll.AddComponent<Rigidbody>().isKinematic = true;
-        GameObject animated = Child("Animated");
-        animated.transform.SetParent(dog.bossObject.transform);
-        animated.AddComponent<Animator>();
-        animated.AddComponent<splineMove>();
-        animated.AddComponent<AudioSource>();
         dog.playerObject = Child("Player");
         Child("Eye").transform.SetParent(dog.playerObject.transform);
         dog.playerObject.transform.GetChild(0).gameObject.AddComponent<ValveCamera>();
-        dog.HeadKnife = Child("HeadKnife");
-        dog.HeldKnife = Child("HeldKnife");
-        dog.animateDoor = Add<Animation>("GarageDoor");
-        dog.animateKitchen = Add<Animation>("Kitchen");
-        dog.SoftSpook = Add<AudioSource>("SoftSpook");
-        dog.tvWindowPath = Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
-        dog.GaragePath = Path("Garage", new Vector3(8, 0, 0), new Vector3(4, 0, 0));
+        dog.tvWindowPath = MidnightRoom.Path("TvWindow", new Vector3(-3, 0, 6), new Vector3(3, 0, 6));
+        dog.GaragePath = MidnightRoom.Path("Garage", new Vector3(8, 0, 0), new Vector3(4, 0, 0));
 
         GameObject go = Inactive("DogFightDirector", typeof(DogFightDirector));
         DogFightDirector director = go.GetComponent<DogFightDirector>();
@@ -331,23 +285,10 @@ public class DogFightsAndEndingsTests : World
         director.frontDoorAudio = Add<AudioSource>("FrontDoor");
         director.BackyardSound = Add<AudioSource>("Backyard");
         director.dogHealthGarageMedium = 60;
+        DogDeathEffects effects = MidnightRoom.DeathEffects(director, doll);
 
-        GameObject death = Inactive("DeathEffects", typeof(DogDeathEffects), typeof(SpringJoint));
-        DogDeathEffects effects = death.GetComponent<DogDeathEffects>();
-        effects.fadeTime = 1f;
-        effects.PopEffects = Child("Pop");
-        effects.ActiveEffects = Child("Active");
-        effects.DogRenderer = Child("DogMesh").AddComponent<MeshRenderer>();
-        effects.OutlineEffect = Child("Outline").AddComponent<MeshRenderer>();
-        Material(effects.DogRenderer);
-        Material(effects.OutlineEffect);
-        effects.DogSpineJoint = doll.AddComponent<SpringJoint>();
-        effects.DogObject = dog.bossObject;
-        effects.KillMusic = director.thingMusic;
-        director.DeathEffects = effects;
-
-        dogGo.SetActive(true);
-        death.SetActive(true);
+        dog.gameObject.SetActive(true);
+        effects.gameObject.SetActive(true);
         go.SetActive(true);
         return director;
     }

@@ -98,18 +98,7 @@ public class TelevisionTests : World
 
     GameSystemCartridgeInput BuildConsole()
     {
-        GameObject slot = Inactive("CartridgeSlot", typeof(BoxCollider), typeof(AudioSource), typeof(GameSystemCartridgeInput));
-        slot.transform.position = SlotPos;
-        slot.GetComponent<BoxCollider>().isTrigger = true;
-        slot.GetComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);
-        GameSystemCartridgeInput input = slot.GetComponent<GameSystemCartridgeInput>();
-        input.tags = new[] { "cartridge" };
-        input.audioSource = slot.GetComponent<AudioSource>();
-        input.socket = new GameObject("Socket").transform;
-        input.socket.SetParent(slot.transform, false);
-        input.socket.localPosition = new Vector3(0f, -0.05f, 0f);
-        slot.SetActive(true);
-        return input;
+        return Scenes.CartridgeSlot("CartridgeSlot", SlotPos, new Vector3(0.2f, 0.2f, 0.2f), new Vector3(0f, -0.05f, 0f));
     }
 
     CartridgeGrabbable Cartridge(ConsoleGames game)
