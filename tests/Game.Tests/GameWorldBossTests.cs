@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Rewired;
 using RootMotion.Dynamics;
 using RootMotion.FinalIK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.Characters.FirstPerson;
 using Valve.VR;
 using Xunit;
+using static DuckWorld;
 using Object = UnityEngine.Object;
 
 /// <summary>J27: the game-world dog boss (lifts, throws, summoned ducks shot or slapped, music), its giant form (charge, laser, win by static, loss by broken glass) and the camera shake.</summary>
@@ -17,41 +16,13 @@ public class GameWorldBossTests : World
     const string BossScene = "GameWorld Nightmare_Boss";
     DuckSeasonManager dsm;
     DuckSeasonLevelLoader loader;
-    ShotgunModule gun;
-    AnimMessenger rack;
+    DesktopGun gun;
     NPC_Control_Dog_Gameworld_Boss boss;
     TelevisionHealthBossBattle tv;
     GiantDogBoss giant;
     CameraShake shake;
     ControllerAssign contAssign;
     GameObject sign;
-
-    static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        return Child(name, parent).AddComponent<T>();
-    }
-
-    static GameObject Child(string name, Transform parent = null, Vector3 position = default, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.position = position;
-        go.SetActive(active);
-        return go;
-    }
-
-    static AudioClip Clip(string name, float seconds = 0.1f)
-    {
-        return AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
-    }
-
-    static AudioClip[] Clips(int n)
-    {
-        AudioClip[] clips = new AudioClip[n];
-        for (int i = 0; i < n; i++)
-            clips[i] = Clip("clip" + i);
-        return clips;
-    }
 
     static Sprite[] Sprites(int n)
     {
@@ -119,7 +90,7 @@ public class GameWorldBossTests : World
         scripts.tag = "scripts";
         scripts.SetActive(true);
         CreatePlayer();
-        CreateDesktopGun();
+        CreateDesktopPlayer();
         CreateBoss();
         CreateGiant();
         boss.giantDogBoss = giant;
@@ -147,59 +118,21 @@ public class GameWorldBossTests : World
         player.SetActive(true);
     }
 
-    /// <summary>The desktop player with its shotgun (ShotgunModule), fired with Rewired's "Fire", as in DuckGameTests.</summary>
-    void CreateDesktopGun()
+    /// <summary>DuckWorld's desktop player, its camera shaking (off until the giant needs it) and sounding, the gun with its own
+    /// audio and no sprites.</summary>
+    void CreateDesktopPlayer()
     {
-        Camera cam = Add<Camera>("Main Camera");
-        cam.tag = "MainCamera";
-        shake = cam.gameObject.AddComponent<CameraShake>();
+        gun = CreateDesktopGun();
+        shake = gun.cam.gameObject.AddComponent<CameraShake>();
         shake.enabled = false;
         shake.Distance = 0.2f;
         shake.RumbleRate = 20f;
-        cam.gameObject.AddComponent<AudioSource>();
-        Inactive("Character", typeof(KinematicCharacterController.KinematicCharacterMotor), typeof(KinematicCharacterController.Examples.ExampleCharacterController)).SetActive(true);
-
-        GameObject fps = Inactive("FPSPlayer", typeof(AudioControl), typeof(FPS_PlayerControl), typeof(MouseLook_custom), typeof(FPS_PlayerInput));
-        AudioControl audio = fps.GetComponent<AudioControl>();
-        audio.gunTipAudio = audio.pumpAudio = audio.reverbAudio = audio.rackAudio = Add<AudioSource>("GunAudio", fps.transform);
-        audio.shotClips = audio.rackForwardClips = audio.rackBackClips = Clips(3);
-        audio.reverbSClips = audio.reverbMClips = audio.reverbLClips = Clips(2);
-        FPS_PlayerControl control = fps.GetComponent<FPS_PlayerControl>();
-        control.IKAnim_GW = Add<Animator>("Arms", fps.transform);
-        control.forwHandControl = Child("ForwardHand", fps.transform).transform;
-        control.pump = Child("PumpPoint", fps.transform).transform;
-        control.lerpShells = new[] { new GameObject("LerpShell") };
-        FPS_PlayerInput input = fps.GetComponent<FPS_PlayerInput>();
-        input.cameraMover = cam.gameObject;
-        input.playerRotater = fps;
-        input.nullMover = Child("NullMover", fps.transform);
-
-        GameObject gunObject = Inactive("Shotgun", typeof(AudioSource), typeof(ShotgunModule));
-        gun = gunObject.GetComponent<ShotgunModule>();
-        gun.ammoText = Add<Text>("Ammo", gunObject.transform);
-        gun.gunTip = Child("GunTip", gunObject.transform).transform;
-        gun.muzzle = gun.gunTip;
-        gun.tiltObject = Child("Tilt", gunObject.transform);
-        gun.audio = gunObject.GetComponent<AudioSource>();
-        gun.gunRend = new MeshRenderer[0];
-        gun.allSprites = new GameObject[0];
-        gun.allGoldSprites = new Image[0];
-        rack = Add<AnimMessenger>("ArmsEvents", fps.transform);
-        fps.SetActive(true);
-        gunObject.SetActive(true);
-    }
-
-    /// <summary>Points the gun at a target from 4 m in front (its rays leave along -forward), clicks Fire, and racks it.</summary>
-    void ShootAt(Vector3 target)
-    {
-        gun.transform.position = target + new Vector3(0f, 0f, -4f);
-        gun.transform.rotation = Quaternion.LookRotation(gun.transform.position - target);
-        ReInput.SetButton(0, "Fire", true);
-        Frames(1);
-        ReInput.SetButton(0, "Fire", false);
-        Frames(1);
-        rack.FinishedRack();
-        EngineHost.Run(1f);
+        gun.cam.gameObject.AddComponent<AudioSource>();
+        ShotgunModule shotgun = gun.shotgun;
+        shotgun.audio = shotgun.GetComponent<AudioSource>();
+        shotgun.gunRend = new MeshRenderer[0];
+        shotgun.allSprites = new GameObject[0];
+        shotgun.allGoldSprites = new Image[0];
     }
 
     GameObject CreateBossSign()
@@ -412,7 +345,7 @@ public class GameWorldBossTests : World
     void WakeTheDog()
     {
         LoadBossWorld(Difficulty.EASY);
-        ShootAt(sign.transform.GetChild(0).position);
+        gun.Shoot(sign.transform.GetChild(0).position);
     }
 
     Vector3 LiftTop()
@@ -424,7 +357,7 @@ public class GameWorldBossTests : World
     void HitTheRisenDog()
     {
         Until(() => boss.canDamage && boss.transform.position == LiftTop(), 6f);
-        ShootAt(boss.transform.position + Vector3.up);
+        gun.Shoot(boss.transform.position + Vector3.up);
         boss.dogAnim.SendMessage("ResetReveal");
     }
 
@@ -442,7 +375,7 @@ public class GameWorldBossTests : World
         LoadBossWorld(Difficulty.EASY);
         Assert.False(boss.gameObject.activeSelf);
         Assert.False(giant.gameObject.activeSelf);
-        ShootAt(sign.transform.GetChild(0).position);
+        gun.Shoot(sign.transform.GetChild(0).position);
         Assert.True(boss.gameObject.activeSelf);
         Assert.Equal(6, boss.health);
         Assert.Equal(7, boss.dogSpeed);
@@ -523,7 +456,7 @@ public class GameWorldBossTests : World
         Assert.False(boss.animatedDucks[1].activeSelf);
         Vector3 start = duck.transform.position;
 
-        ShootAt(start);
+        gun.Shoot(start);
         Assert.True(duck.dead);
         Assert.False(duck.duckMesh.enabled);
         Assert.Null(duck.deadBird.transform.parent);
@@ -648,8 +581,8 @@ public class GameWorldBossTests : World
 
     void ShootBothEyes()
     {
-        ShootAt(giant.rightLaserCollider.transform.position);
-        ShootAt(giant.leftLaserCollider.transform.position);
+        gun.Shoot(giant.rightLaserCollider.transform.position);
+        gun.Shoot(giant.leftLaserCollider.transform.position);
     }
 
     [Fact]
@@ -723,7 +656,7 @@ public class GameWorldBossTests : World
     {
         RaiseTheGiant(3000);
         Until(() => giant.charging, 25f);
-        ShootAt(giant.rightLaserCollider.transform.position);
+        gun.Shoot(giant.rightLaserCollider.transform.position);
         Assert.Equal(60, giant.giantHealth);
         Assert.Equal(0, giant.hurtLaserEyes);
         Assert.True(giant.ChargedInteruptEffectRight.activeSelf);
@@ -742,7 +675,7 @@ public class GameWorldBossTests : World
     {
         RaiseTheGiant(3000);
         Until(() => giant.lasering, 25f);
-        ShootAt(new Vector3(0f, 3f, 21f));
+        gun.Shoot(new Vector3(0f, 3f, 21f));
         Assert.Equal(59, giant.giantHealth);
         Assert.Equal(1, giant.hurtLaserEyes);
         Assert.True(giant.lasering);
