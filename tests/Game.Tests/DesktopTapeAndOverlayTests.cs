@@ -108,4 +108,30 @@ public class DesktopTapeAndOverlayTests : World
         Assert.Equal(VHSTape.GHOULS, DuckSeasonManager.instance.vhsTapes);
         AssertNoScriptErrors();
     }
+
+    // ---------------------------------------------------------------- J23: the overlay pausing the desktop player
+
+    [Fact]
+    public void SteamOverlayOpeningPausesTheDesktopPlayerAndClosingResumes()
+    {
+        Room(false);
+        Assert.False(player.lrOptionsMenu.activeSelf);
+        Assert.Equal(FPS_PlayerInput.MouseState.LOOK, input.mouseState);
+
+        SteamAPI.HostSetOverlayActive(true);
+        Steps(2);
+        Assert.True(player.isPaused);
+        Assert.True(player.lrOptionsMenu.activeSelf);
+        Assert.Equal(FPS_PlayerInput.MouseState.PAUSED, input.mouseState);
+        Assert.True(Cursor.visible);
+
+        SteamAPI.HostSetOverlayActive(false);
+        Steps(2);
+        Assert.False(player.isPaused);
+        Assert.False(player.lrOptionsMenu.activeSelf);
+        Assert.Equal(FPS_PlayerInput.MouseState.LOOK, input.mouseState);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "playerInfo.dat")));
+        AssertNoScriptErrors();
+    }
 }
