@@ -7,7 +7,7 @@ using Xunit;
 public class DesktopTapeAndOverlayTests : World
 {
     const float Fixed = 0.02f;
-    static readonly Vector3 SlotPos = new Vector3(1f, 0.5f, 2f);
+    static readonly Vector3 SlotPos = new Vector3(0f, 1.6f, 1.5f);
 
     LR_PlayerControl player;
     FPS_PlayerInput input;
@@ -29,7 +29,7 @@ public class DesktopTapeAndOverlayTests : World
     }
 
     /// <summary>The boot objects (Steam, stats, manager), the living-room TV showing its menu loop, and the desktop
-    /// player; with a VCR whose slot (trigger) takes tapes at (1, 0.5, 2) and whose carry point is that slot.</summary>
+    /// player; with a VCR whose slot (trigger) takes tapes at (0, 1.6, 1.5), straight before the eyes, and whose carry point is that slot.</summary>
     VHSInputGrabber Room(bool withDeck = true)
     {
         DuckSeasonManager.isSceneLoadingComplete = true;
@@ -106,6 +106,26 @@ public class DesktopTapeAndOverlayTests : World
         Assert.Equal("ghouls", video.movieTextureTag);
         Assert.True(video.isPlaying);
         Assert.Equal(VHSTape.GHOULS, DuckSeasonManager.instance.vhsTapes);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AfterLeavingTheTvTheTapePlayingStraightAheadCannotBeAimedAtOrGrabbed()
+    {
+        VHSInputGrabber deck = Room();
+        VHSGrabbable tape = GrabTape();
+        Press("Use");
+        EngineHost.Run(1.8f, Fixed);
+        Assert.Equal("ghouls", video.movieTextureTag);
+        Press("Jump");
+        EngineHost.Run(1.5f, Fixed);
+        Assert.Equal(FPS_PlayerInput.MouseState.LOOK, input.mouseState);
+        Assert.Null(hand.closestGrabbable);
+
+        Press("Grab", 40);
+        Assert.False(hand.isGrabbing);
+        Assert.Same(deck.socket, tape.transform.parent);
+        Assert.Equal("ghouls", video.movieTextureTag);
         AssertNoScriptErrors();
     }
 
