@@ -154,4 +154,23 @@ public class DesktopTapeAndOverlayTests : World
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dataPath, "playerInfo.dat")));
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void SteamOverlayOpeningWhileInspectingPutsTheItemBackAndPauses()
+    {
+        Room(false);
+        GrabTape();
+        Rewired.ReInput.SetButton(0, "Inspect", true);
+        Steps(2);
+        Assert.Equal(FPS_PlayerInput.MouseState.INSPECT, input.mouseState);
+
+        SteamAPI.HostSetOverlayActive(true);
+        Steps(2);
+        Assert.True(player.isPaused);
+        Assert.Equal(FPS_PlayerInput.MouseState.PAUSED, input.mouseState);
+        Assert.Equal(input.grab.position, hand.transform.parent.position);
+        Assert.True(hand.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(hand.isGrabbing);
+        AssertNoScriptErrors();
+    }
 }
