@@ -95,4 +95,170 @@ public class WakeUpAndDebugPageTests : World
         Assert.True(Object.FindObjectOfType<KinematicCharacterController.KinematicCharacterMotor>().enabled);
         AssertNoScriptErrors();
     }
+
+    // ---------------------------------------------------------------- J10 developer and save-file pages
+
+    const int Head = 0, Right = 1;
+    static readonly Vector3 Eye = new Vector3(0f, 1.5f, 0f);
+    DuckSeasonManager dsm;
+    AppMenu menu;
+
+    /// <summary>Hour 1's living room with the VR menu and its pages (options shown), the head and the right controller's UIHand.</summary>
+    void LivingRoomMenu()
+    {
+        dsm = Boot.CreateBootObjects();
+        Object.Destroy(Object.FindObjectOfType<SplashControl>().gameObject);
+        SceneManager.LoadScene("04_Hour01");
+        Frames(1);
+        DuckSeasonManager.isSceneLoadingComplete = true;
+        GameObject go = Inactive("AppMenu", typeof(Animation), typeof(AudioSource), typeof(AppMenu));
+        menu = go.GetComponent<AppMenu>();
+        menu.fadeInAnimation = AnimationClip.Create("FadeIn", 0.3f);
+        menu.fadeOutAnimation = AnimationClip.Create("FadeOut", 0.3f);
+        menu.debugButton = Page("DebugButton", false);
+        menu.savefileButton = Page("SaveFileButton", false);
+        menu.debugScenes = Page("DebugScenes", false);
+        menu.gameOptions = Page("GameOptions", true);
+        menu.saveFile = Page("SaveFile", false);
+        go.SetActive(true);
+
+        GameObject head = Inactive("Camera (eye)", typeof(SteamVR_Camera), typeof(SteamVR_TrackedObject));
+        head.GetComponent<SteamVR_TrackedObject>().index = Head;
+        head.SetActive(true);
+        SteamVR_Controller.SetDevice(Head, ETrackedDeviceClass.HMD, true);
+        SteamVR_Controller.SetPose(Head, Eye, Quaternion.identity, Vector3.zero, Vector3.zero);
+        GameObject controller = new GameObject("Controller (right)");
+        controller.AddComponent<SteamVR_TrackedObject>().index = Right;
+        GameObject pointer = Inactive("UIHand", typeof(MeshRenderer), typeof(UIHand));
+        pointer.transform.SetParent(controller.transform, false);
+        pointer.SetActive(true);
+        SteamVR_Controller.SetDevice(Right, ETrackedDeviceClass.Controller, true);
+        SteamVR_Controller.SetRole(Right, ETrackedControllerRole.RightHand);
+        SteamVR_Controller.SetPose(Right, Eye + Vector3.down * 0.3f, Quaternion.identity, Vector3.zero, Vector3.zero);
+        Frames(1);
+    }
+
+    GameObject Page(string name, bool shown)
+    {
+        GameObject page = new GameObject(name);
+        page.transform.SetParent(menu.transform, false);
+        page.SetActive(shown);
+        return page;
+    }
+
+    /// <summary>A menu item on the UI layer at x (metres, menu space) on the given page, with its collider, background and label.</summary>
+    static T Item<T>(GameObject page, float x) where T : AppMenuButton
+    {
+        GameObject go = Inactive(typeof(T).Name, typeof(BoxCollider), typeof(Image), typeof(T));
+        go.layer = LayerMask.NameToLayer("UI");
+        go.GetComponent<BoxCollider>().size = new Vector3(0.1f, 0.05f, 0.01f);
+        T item = go.GetComponent<T>();
+        item.backgroundImage = go.GetComponent<Image>();
+        new GameObject("Label").AddComponent<Text>().transform.SetParent(go.transform, false);
+        go.transform.SetParent(page.transform, false);
+        go.transform.localPosition = new Vector3(x, 0f, 0f);
+        go.SetActive(true);
+        return item;
+    }
+
+    static void Press(EVRButtonId button)
+    {
+        SteamVR_Controller.SetPress(Right, button, true);
+        Frames(2);
+        SteamVR_Controller.SetPress(Right, button, false);
+        Frames(2);
+    }
+
+    /// <summary>Holds the right hand on the ray from the eye to the menu point x, then pulls and releases the trigger.</summary>
+    static void Click(float x)
+    {
+        SteamVR_Controller.SetPose(Right, Eye + new Vector3(x, 0f, 0.5f) * 0.6f, Quaternion.identity, Vector3.zero, Vector3.zero);
+        Frames(3);
+        Press(EVRButtonId.k_EButton_SteamVR_Trigger);
+    }
+
+    void ClaimAllEndings()
+    {
+        foreach (GameTrophy trophy in System.Enum.GetValues(typeof(GameTrophy)))
+            dsm.ClaimTrophy(trophy);
+    }
+
+    [Fact]
+    public void SaveFileItemsStayShutForAnOrdinarySteamUserEvenWithAllEndingsDone()
+    {
+        LivingRoomMenu();
+        AppMenuShowSaveFile show = Item<AppMenuShowSaveFile>(menu.gameOptions, -0.1f);
+        show.myAppMenu = menu;
+        UIDebugSaveFile page = Inactive("UIDebugSaveFile", typeof(UIDebugSaveFile)).GetComponent<UIDebugSaveFile>();
+        page.gamehour = new GameObject("Hour").AddComponent<Text>();
+        page.transform.SetParent(menu.saveFile.transform, false);
+        page.gameObject.SetActive(true);
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Click(-0.1f);
+        Assert.Equal(show.hoverColor, show.backgroundImage.color);
+        Assert.False(menu.saveFile.activeSelf);
+        Assert.True(menu.gameOptions.activeSelf);
+
+        ClaimAllEndings();
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Assert.True(menu.debugButton.activeSelf);
+        Assert.False(menu.savefileButton.activeSelf);
+        Click(-0.1f);
+        Assert.False(dsm.IsDeveloperToolsEnabled());
+        Assert.False(menu.saveFile.activeSelf);
+        Assert.True(string.IsNullOrEmpty(page.gamehour.text));
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void SceneSelectOpensOnceAllEndingsAreDoneAndItsHourItemLoadsThatHourWhileHideSaveFileStillDoesNothing()
+    {
+        LivingRoomMenu();
+        Item<AppMenuShowSceneSelect>(menu.gameOptions, -0.15f).myAppMenu = menu;
+        AppMenuDebugHourSwitch hourSwitch = Item<AppMenuDebugHourSwitch>(menu.debugScenes, 0f);
+        hourSwitch.hour = GameHour.HOUR7;
+        Item<AppMenuHideSaveFile>(menu.debugScenes, 0.15f).myAppMenu = menu;
+        GameHour before = dsm.gameHour;
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Click(-0.15f);
+        Assert.False(menu.debugScenes.activeSelf);
+        Click(0f);
+        Assert.Equal(before, dsm.gameHour);
+
+        ClaimAllEndings();
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Click(-0.15f);
+        Assert.True(menu.debugScenes.activeSelf);
+        Assert.False(menu.gameOptions.activeSelf);
+        Click(0.15f);
+        Assert.True(menu.debugScenes.activeSelf);
+        Assert.False(menu.gameOptions.activeSelf);
+
+        Click(0f);
+        Assert.Equal(GameHour.HOUR7, dsm.gameHour);
+        Assert.Equal(GameHour.NOON, dsm.lastGameHour);
+        EngineHost.Run(0.3f);
+        Assert.Equal("LoadScreen", SceneManager.GetActiveScene().name);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AutoWinOnTheOpenedSceneSelectPageAdvancesTheHourAndLoadsTheLivingRoom()
+    {
+        LivingRoomMenu();
+        dsm.gameHour = GameHour.HOUR3;
+        ClaimAllEndings();
+        Item<AppMenuShowSceneSelect>(menu.gameOptions, -0.15f).myAppMenu = menu;
+        Item<AppMenuDebugAutoWin>(menu.debugScenes, 0.15f);
+        Press(EVRButtonId.k_EButton_ApplicationMenu);
+        Click(-0.15f);
+        Click(0.15f);
+
+        Assert.Equal(GameHour.HOUR4, dsm.gameHour);
+        EngineHost.Run(0.3f);
+        Assert.Equal("LoadScreen", SceneManager.GetActiveScene().name);
+        AssertNoScriptErrors();
+    }
 }
