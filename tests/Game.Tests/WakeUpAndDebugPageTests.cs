@@ -96,6 +96,26 @@ public class WakeUpAndDebugPageTests : World
         AssertNoScriptErrors();
     }
 
+    [Fact]
+    public void WakingWhileHoldingAToyDropsItBeforeTheDreamIsSwitchedOff()
+    {
+        DreamControl dream = Dream(out GameObject kid, out LR_PlayerControl player);
+        HandGrabbable toy = DesktopRoom.Item<HandGrabbable>("Toy", new Vector3(-3f, 2.6f, 1f), BaseGrabbable.GrabTypes.NONE);
+        Frames(2);
+        Rewired.ReInput.SetButton(0, "Grab", true);
+        Frames(40);
+        Assert.True(dream.handGrabber.isGrabbing);
+
+        kid.SendMessage("WakeTheFuckUp");
+        Frames(1);
+        Rewired.ReInput.SetButton(0, "Grab", false);
+
+        Assert.False(toy.gameObject.activeSelf);
+        Assert.False(dream.handGrabber.isGrabbing);
+        Assert.True(dream.NonDreamObjects.activeSelf);
+        AssertNoScriptErrors();
+    }
+
     // ---------------------------------------------------------------- J10 developer and save-file pages
 
     const int Head = 0, Right = 1;
