@@ -15,6 +15,15 @@ public static class Boot
         new GameObject("SteamStatsAndAchievements").AddComponent<SteamStatsAndAchievements>();
         new GameObject("SteamLeaderboards").AddComponent<SteamLeaderboards>();
 
+        DuckSeasonManager manager = CreateManager();
+
+        new GameObject("Splash").AddComponent<SplashControl>();
+        return manager;
+    }
+
+    /// <summary>Creates DuckSeasonManager with the scene-loader prefab and the post-processing profile its Awake reads.</summary>
+    public static DuckSeasonManager CreateManager()
+    {
         GameObject loaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
 
         PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
@@ -33,7 +42,6 @@ public static class Boot
         manager.postProcessProfile = profile;
         managerObject.SetActive(true);
 
-        new GameObject("Splash").AddComponent<SplashControl>();
         return manager;
     }
 }

@@ -12,25 +12,6 @@ public class GraphicsPauseAndPointerTests : World
 {
     const int Hand = 1;
 
-    /// <summary>The boot's DuckSeasonManager (loader prefab, post-processing profile), without the splash.</summary>
-    static DuckSeasonManager Manager()
-    {
-        PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
-        profile.AddSettings<Bloom>();
-        profile.AddSettings<MotionBlur>();
-        profile.AddSettings<Grain>();
-        profile.AddSettings<Vignette>();
-        profile.AddSettings<ChromaticAberration>();
-        profile.AddSettings<LensDistortion>();
-        profile.AddSettings<AutoExposure>();
-        GameObject go = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
-        DuckSeasonManager manager = go.GetComponent<DuckSeasonManager>();
-        manager.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
-        manager.postProcessProfile = profile;
-        go.SetActive(true);
-        return manager;
-    }
-
     static T Effect<T>() where T : PostProcessEffectSettings
     {
         DuckSeasonManager.instance.postProcessProfile.TryGetSettings(out T setting);
@@ -120,7 +101,7 @@ public class GraphicsPauseAndPointerTests : World
     public void ShootingTheGraphicsItemsOnTheTvThenApplySetsQualityScreenAndEffects()
     {
         Screen.SetResolution(1920, 1080, true);
-        DuckSeasonManager manager = Manager();
+        DuckSeasonManager manager = Boot.CreateManager();
         ValveCamera valveCamera = new GameObject("Camera").AddComponent<ValveCamera>();
         BuildTv(new Vector3(0f, 1.2f, 2f), Quaternion.Euler(0f, 180f, 0f));
 
@@ -413,7 +394,7 @@ public class GraphicsPauseAndPointerTests : World
     [Fact]
     public void VrMenuButtonInTheGameWorldPausesDucksAndModesWithUiHandsAndPressingAgainResumes()
     {
-        Manager();
+        Boot.CreateManager();
         BuildGameWorld(GameType.CHALLENGE);
         BuildVrMenu();
 
@@ -439,7 +420,7 @@ public class GraphicsPauseAndPointerTests : World
     [Fact]
     public void ClassicPauseFreezesTheDucksOnlyAndTheNukeEndingKeepsTheMenuShut()
     {
-        Manager();
+        Boot.CreateManager();
         BuildGameWorld(GameType.CLASSIC);
         BuildVrMenu();
         duck.pauseQuacks[0].animator.speed = 1.5f;
@@ -462,7 +443,7 @@ public class GraphicsPauseAndPointerTests : World
     [Fact]
     public void DesktopMenuPausesAndTheMouseWithFirePressesTheItemUnderIt()
     {
-        Manager();
+        Boot.CreateManager();
         BuildGameWorld(GameType.CHALLENGE);
         GameObject cameraObject = new GameObject("MainCamera");
         cameraObject.tag = "MainCamera";
@@ -502,7 +483,7 @@ public class GraphicsPauseAndPointerTests : World
     [Fact]
     public void SceneSelectStaysShutForAnOrdinaryPlayerAndOpensOnceAllEndingsAreDone()
     {
-        DuckSeasonManager manager = Manager();
+        DuckSeasonManager manager = Boot.CreateManager();
         BuildGameWorld(GameType.CHALLENGE);
         BuildVrMenu();
         AppMenuShowSceneSelect sceneSelect = AddItem<AppMenuShowSceneSelect>(vrMenu);
@@ -524,7 +505,7 @@ public class GraphicsPauseAndPointerTests : World
     [Fact]
     public void TypingTheUnlockCodeUnlocksCheatsButNotDeveloperToolsAndAWrongKeyStartsOver()
     {
-        DuckSeasonManager manager = Manager();
+        DuckSeasonManager manager = Boot.CreateManager();
         foreach (KeyCode key in new[] { KeyCode.U, KeyCode.N, KeyCode.X, KeyCode.L, KeyCode.O, KeyCode.C, KeyCode.K })
             Type(key);
         Assert.False(manager.isCheatsUnlocked);

@@ -35,7 +35,7 @@ public class GunTests : World
 
     static void CreateManager()
     {
-        Scenes.Manager();
+        Boot.CreateManager();
         new GameObject("Steam").AddComponent<SteamStatsAndAchievements>();
     }
 

@@ -243,7 +243,7 @@ public class HandsTests : World
     {
         RegisterPhysicsWake();
         DuckSeasonManager.isSceneLoadingComplete = true;
-        Scenes.Manager();
+        Boot.CreateManager();
         HandGrabber hand = VRHand(out _);
         GameObject rig = Inactive("[CameraRig]", typeof(SteamVR_ControllerManager), typeof(HandGrabberManager));
         rig.GetComponent<SteamVR_ControllerManager>().right = hand.transform.parent.gameObject;
@@ -279,7 +279,7 @@ public class HandsTests : World
     LR_PlayerControl DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand)
     {
         DuckSeasonManager.isSceneLoadingComplete = true;
-        Scenes.Manager();
+        Boot.CreateManager();
         LR_PlayerControl player = DesktopRoom.Player(out input, out hand);
         Steps(2);
         return player;

@@ -132,7 +132,7 @@ public class ToysAndDesktopRoomTests : World
     {
         DuckSeasonManager.isSceneLoadingComplete = true;
         Duck.paused = false;
-        Scenes.Manager();
+        Boot.CreateManager();
         console = Scenes.CartridgeSlot("Console", new Vector3(1f, 0.5f, 2f), new Vector3(0.3f, 0.1f, 0.3f), Vector3.zero);
         LR_PlayerControl player = DesktopRoom.Player(out input, out hand, console);
         Steps(2);

@@ -688,18 +688,6 @@ public class TrophiesGazeAndStoryTests : World
         AssertNoScriptErrors();
     }
 
-    static void Throw(string name, Vector3 at)
-    {
-        GameObject thing = new GameObject(name);
-        thing.transform.position = at + Vector3.left * 0.5f;
-        thing.AddComponent<SphereCollider>().radius = 0.05f;
-        Rigidbody body = thing.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.velocity = Vector3.right * 4f;
-        EngineHost.Run(0.3f);
-        Object.Destroy(thing);
-    }
-
     [Fact]
     public void FirstDreamPutsThePlayerOnTheWallAndThreeHitsWakeTheKid()
     {
@@ -733,21 +721,21 @@ public class TrophiesGazeAndStoryTests : World
         Assert.False(dream.NonDreamObjects.activeSelf);
         Assert.Equal(new Vector3(-3f, 1f, 0f), dream.PC_PlayerRig.transform.position);
         Assert.False(Object.FindObjectOfType<KinematicCharacterController.KinematicCharacterMotor>().enabled);
-        Throw("ball", kidBody.transform.position);
+        Scenes.Throw("ball", kidBody.transform.position);
         Assert.False(dream.KidAnimator.GetBool("Hit_A"));
 
         EngineHost.Run(3f);
-        Throw("interactable_globe", kidBody.transform.position);
+        Scenes.Throw("interactable_globe", kidBody.transform.position);
         Assert.True(dream.KidAnimator.GetBool("Hit_A"));
         Assert.Equal(new Vector3(-0.479f, 2.473f, -1.339f), dream.PlayerRig.transform.localPosition);
-        Throw("ball", kidBody.transform.position);
+        Scenes.Throw("ball", kidBody.transform.position);
         Assert.False(dream.KidAnimator.GetBool("Hit_B"));
         EngineHost.Run(3f);
-        Throw("ball", kidBody.transform.position);
+        Scenes.Throw("ball", kidBody.transform.position);
         Assert.True(dream.KidAnimator.GetBool("Hit_B"));
         Assert.Equal(new Vector3(1.602f, 1.106f, -1.416f), dream.PlayerRig.transform.localPosition);
         EngineHost.Run(3f);
-        Throw("interactable_toy_truck", kidBody.transform.position);
+        Scenes.Throw("interactable_toy_truck", kidBody.transform.position);
 
         Assert.False(dream.KidAnimator.GetBool("Asleep"));
         Assert.Equal(RootMotion.Dynamics.PuppetMaster.Mode.Kinematic, dream.KidPuppet.mode);

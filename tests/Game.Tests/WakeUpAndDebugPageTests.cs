@@ -9,24 +9,11 @@ public class WakeUpAndDebugPageTests : World
 {
     // ---------------------------------------------------------------- J25 the dream wakes back to the room
 
-    /// <summary>A fast ball (or named toy) flying through the kid's body.</summary>
-    static void Throw(string name, Vector3 at)
-    {
-        GameObject thing = new GameObject(name);
-        thing.transform.position = at + Vector3.left * 0.5f;
-        thing.AddComponent<SphereCollider>().radius = 0.05f;
-        Rigidbody body = thing.AddComponent<Rigidbody>();
-        body.useGravity = false;
-        body.velocity = Vector3.right * 4f;
-        EngineHost.Run(0.3f);
-        Object.Destroy(thing);
-    }
-
     /// <summary>The first load of the living room: the desktop player, the dream, the sleeping kid with its hit box and wake-up.</summary>
     DreamControl Dream(out GameObject kid, out LR_PlayerControl player)
     {
         DuckSeasonManager.isSceneLoadingComplete = true;
-        Scenes.Manager();
+        Boot.CreateManager();
         player = DesktopRoom.Player(out _, out HandGrabber hand);
         GameObject go = Inactive("DreamControl", typeof(DreamControl));
         DreamControl dream = go.GetComponent<DreamControl>();
@@ -72,11 +59,11 @@ public class WakeUpAndDebugPageTests : World
         Assert.Equal(new Vector3(-3f, 1f, 0f), player.transform.position);
         Vector3 kidAt = new Vector3(0f, 1f, 5f);
         EngineHost.Run(3f);
-        Throw("ball", kidAt);
+        Scenes.Throw("ball", kidAt);
         EngineHost.Run(3f);
-        Throw("ball", kidAt);
+        Scenes.Throw("ball", kidAt);
         EngineHost.Run(3f);
-        Throw("ball", kidAt);
+        Scenes.Throw("ball", kidAt);
         Assert.False(dream.KidAnimator.GetBool("Asleep"));
         EngineHost.Run(1f);
         Assert.True(dream.TVAudio.enabled);

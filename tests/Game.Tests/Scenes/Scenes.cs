@@ -90,15 +90,17 @@ public static class Scenes
         return manager;
     }
 
-    /// <summary>The manager of a scene played on its own: a scene loader prefab and a post-process profile.</summary>
-    public static DuckSeasonManager Manager()
+    /// <summary>A fast ball (or a named toy) flying through the point given, as if thrown.</summary>
+    public static void Throw(string name, Vector3 at)
     {
-        GameObject managerObject = Inactive("DuckSeasonManager", typeof(DuckSeasonManager));
-        DuckSeasonManager manager = managerObject.GetComponent<DuckSeasonManager>();
-        manager.SceneLoaderPrefab = EngineHost.CreatePrefab("SceneLoader", typeof(AudioSource), typeof(DuckSeasonLevelLoader));
-        manager.postProcessProfile = ScriptableObject.CreateInstance<UnityEngine.Rendering.PostProcessing.PostProcessProfile>();
-        managerObject.SetActive(true);
-        return manager;
+        GameObject thing = new GameObject(name);
+        thing.transform.position = at + Vector3.left * 0.5f;
+        thing.AddComponent<SphereCollider>().radius = 0.05f;
+        Rigidbody body = thing.AddComponent<Rigidbody>();
+        body.useGravity = false;
+        body.velocity = Vector3.right * 4f;
+        EngineHost.Run(0.3f);
+        UnityEngine.Object.Destroy(thing);
     }
 
     /// <summary>The fade canvas a loaded scene holds, with its ten loading ducks.</summary>
