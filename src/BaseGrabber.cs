@@ -124,8 +124,8 @@ public class BaseGrabber : MonoBehaviour {
     #endregion
 
     /// <summary>
-    /// Makes a grabbable the current target; the earlier target goes back to ENABLE so only one
-    /// object shows as focused and it stays grabbable.
+    /// Makes a grabbable the current target; the earlier target goes back to NONE so only one
+    /// object shows as focused.
     /// </summary>
     protected void Focus(BaseGrabbable grabbable)
     {
@@ -146,7 +146,7 @@ public class BaseGrabber : MonoBehaviour {
         }
 
         if (targetGrabbable != null) {
-            targetGrabbable.state = BaseGrabbable.states.ENABLE; //prev still in focus? set to negative
+            targetGrabbable.state = BaseGrabbable.states.NONE; //prev still in focus? set to negative
         }
 
         grabbable.state = BaseGrabbable.states.FOCUS;

@@ -40,7 +40,7 @@ public class CursorCollider : TriggerEventManager {
     }
 
     /// <summary>
-    /// Distance is measured from the parent, not from this collider. Grabbables in state NONE are
+    /// Distance is measured from the parent, not from this collider. Grabbables in state DISABLE are
     /// skipped, and null comes back when no candidate is left.
     /// </summary>
     public BaseGrabbable GetClosestGrabbable ()
@@ -52,7 +52,7 @@ public class CursorCollider : TriggerEventManager {
         {
 			BaseGrabbable currentGrabbable = grabbables[i];
 
-			if (currentGrabbable.state == BaseGrabbable.states.NONE) {
+			if (currentGrabbable.state == BaseGrabbable.states.DISABLE) {
 				continue;
 			}
 

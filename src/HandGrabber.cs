@@ -192,9 +192,9 @@ public class HandGrabber : BaseGrabber
                     case "cartridge": {
                             BaseGrabbable bg = hits[i].collider.gameObject.GetComponent<BaseGrabbable>();
                             if (bg) {
-                                // Objects in state NONE are not taken as candidates, but their hit
+                                // Objects in state DISABLE are not taken as candidates, but their hit
                                 // distance is still recorded.
-                                if (bg.state != BaseGrabbable.states.NONE) {
+                                if (bg.state != BaseGrabbable.states.DISABLE) {
                                     tempGrabbable = bg;
                                 }
                                 distance = Vector3.Distance(startCap.position, hit.point);
@@ -204,7 +204,7 @@ public class HandGrabber : BaseGrabber
                     case "interactable": {
                             BaseGrabbable bg = hits[i].collider.gameObject.GetComponent<BaseGrabbable>();
                             if (bg) {
-                                if (bg.state != BaseGrabbable.states.NONE) {
+                                if (bg.state != BaseGrabbable.states.DISABLE) {
                                     tempGrabbable = bg;
                                 }
                                 distance = Vector3.Distance(startCap.position, hit.point);
@@ -214,7 +214,7 @@ public class HandGrabber : BaseGrabber
                     case "VHSTape": {
                             BaseGrabbable bg = hits[i].collider.gameObject.GetComponent<BaseGrabbable>();
                             if (bg) {
-                                if (bg.state != BaseGrabbable.states.NONE) {
+                                if (bg.state != BaseGrabbable.states.DISABLE) {
                                     tempGrabbable = bg;
                                 }
                                 distance = Vector3.Distance(startCap.position, hit.point);
@@ -282,9 +282,9 @@ public class HandGrabber : BaseGrabber
                 gripState = GripState.RESTED;
 
                 if (lastGrabbable != null) {
-                    // When nothing is in reach, the last target is set back to ENABLE (unfocused
-                    // but grabbable); the scans skip only NONE.
-                    lastGrabbable.state = BaseGrabbable.states.ENABLE;
+                    // When nothing is in reach, the last target is set back to NONE (unfocused);
+                    // the scans still take it when it comes in reach again.
+                    lastGrabbable.state = BaseGrabbable.states.NONE;
                 }
             }
         }

@@ -78,7 +78,7 @@ public class HandsTests : World
         HandGrabber hand = VRHand(out HandCursor cursor);
         HandGrabbable far = Scenes.Grabbable<HandGrabbable>("Far", new Vector3(0.15f, 1f, 0f));
         HandGrabbable near = Scenes.Grabbable<HandGrabbable>("Near", new Vector3(0f, 1.05f, 0f));
-        HandGrabbable off = Scenes.Grabbable<HandGrabbable>("Off", new Vector3(0f, 1f, 0.02f), g => g._state = BaseGrabbable.states.NONE);
+        HandGrabbable off = Scenes.Grabbable<HandGrabbable>("Off", new Vector3(0f, 1f, 0.02f), g => g._state = BaseGrabbable.states.DISABLE);
         Steps(3);
 
         Assert.Equal(3, cursor.GetCount());
@@ -91,6 +91,25 @@ public class HandsTests : World
         Steps(2);
         Assert.Equal(1, cursor.GetCount());
         Assert.Same(far, cursor.GetClosestGrabbable());
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void AHandHoveringALockedBookOrAPumpkinOutsideGamePlusCannotTakeIt()
+    {
+        RegisterPhysicsWake();
+        Scenes.BootWithoutSplash();
+        HandGrabber hand = VRHand(out _);
+        NecronomiconGrabbable book = Scenes.Grabbable<NecronomiconGrabbable>("Necronomicon", new Vector3(0.1f, 1f, 0f));
+        PumpkinGrabbable pumpkin = Scenes.Grabbable<PumpkinGrabbable>("Pumpkin", new Vector3(0f, 1.05f, 0f), p => p.gameObject.AddComponent<MeshCollider>());
+        Steps(10);
+        Trigger(true);
+        Steps(15);
+
+        Assert.False(hand.isGrabbing);
+        Assert.Equal(BaseGrabbable.states.DISABLE, book.state);
+        Assert.Equal(BaseGrabbable.states.DISABLE, pumpkin.state);
+        Assert.Null(book.transform.parent);
         AssertNoScriptErrors();
     }
 

@@ -1,6 +1,7 @@
 using System;
 using Steamworks;
 using UnityEngine;
+using Valve.VR;
 using Xunit;
 
 /// <summary>J20, J21, J22: the TV and the console, the VCR, and the cartridge games.</summary>
@@ -20,6 +21,7 @@ public class TelevisionTests : World
         DuckSeasonManager.isSceneLoadingComplete = true;
         Boot.CreateBootObjects();
         UnityEngine.Object.DestroyImmediate(GameObject.Find("Splash"));
+        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
 
         GameObject movies = Inactive("MovieManager", typeof(MovieManager));
         movies.GetComponent<MovieManager>().playableVideos = new[]
@@ -83,6 +85,27 @@ public class TelevisionTests : World
         hand.playerLeftHand = go.transform;
         go.SetActive(true);
         return hand;
+    }
+
+    /// <summary>The right controller's hand at a place, its cursor taking objects with the tag given.</summary>
+    static HandGrabber VRHand(Vector3 at, string tag)
+    {
+        HandGrabber hand = Scenes.RightHand(at, out HandCursor cursor);
+        cursor.cursorColliders[0].tags = new[] { tag };
+        Frames(3);
+        return hand;
+    }
+
+    static void Trigger(bool pressed, int frames)
+    {
+        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
+        Frames(frames);
+    }
+
+    static void MoveController(Vector3 to)
+    {
+        SteamVR_Controller.SetPose(1, to, Quaternion.identity, Vector3.zero, Vector3.zero);
+        Frames(6);
     }
 
     /// <summary>The player reaches to the object, takes it, and carries it to a place.</summary>
@@ -186,11 +209,14 @@ public class TelevisionTests : World
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
         VHSInputGrabber deck = BuildDeck();
         VHSGrabbable tape = Tape();
-        HandGrabber hand = Hand();
+        SphereCollider handle = tape.gameObject.AddComponent<SphereCollider>();
+        handle.radius = 0.02f;
+        handle.isTrigger = true;
+        HandGrabber hand = VRHand(ShelfPos, "VHSTape");
 
-        Carry(hand, tape, SlotPos);
-        hand.OnTriggerDepressed();
-        Frames(10);
+        Trigger(true, 20);
+        MoveController(SlotPos);
+        Trigger(false, 10);
         Assert.Same(deck.socket, tape.transform.parent);
         Assert.Equal(BaseGrabbable.states.IMMOBILE, tape.state);
         Assert.Equal("menu", video.movieTextureTag);
@@ -203,10 +229,11 @@ public class TelevisionTests : World
         Assert.True(SteamUserStats.GetStat("STAT_VHS_PLAYED", out int watched));
         Assert.Equal(1, watched);
 
-        hand.transform.parent.position = tape.transform.position;
-        hand.Grab(tape);
-        Frames(1);
+        MoveController(ShelfPos);
+        MoveController(SlotPos);
+        Trigger(true, 2);
         Assert.Equal("menu", video.movieTextureTag);
+        Assert.False(hand.isGrabbing);
         EngineHost.Run(1.5f);
         Assert.Null(tape.transform.parent);
         Assert.False(deck.isEmpty);
@@ -295,7 +322,6 @@ public class TelevisionTests : World
         console.television = tv;
         slot.SetActive(true);
         Animator animator = body.GetComponent<Animator>();
-        HandGrabber hand = Hand();
 
         EngineHost.Run(5.1f);
         Assert.True(animator.GetBool("Eject"));
@@ -304,12 +330,13 @@ public class TelevisionTests : World
         Frames(1);
         Assert.False(cartridge.isIgnoreGrab);
 
-        Carry(hand, cartridge, ShelfPos);
-        hand.transform.parent.position = SlotPos;
-        Frames(4);
+        HandGrabber hand = VRHand(SlotPos, "FinalFiestaCartrage");
+        Trigger(true, 20);
+        Assert.Same(hand.transform, cartridge.transform.parent);
+        MoveController(ShelfPos);
+        MoveController(SlotPos);
         Assert.Same(cartridge, console.targetGrabbable);
-        hand.OnTriggerDepressed();
-        Frames(1);
+        Trigger(false, 1);
         Assert.True(animator.GetBool("Load"));
         Assert.True(cartridge.isIgnoreGrab);
         animator.Play("Loaded");

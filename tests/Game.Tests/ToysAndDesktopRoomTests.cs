@@ -100,7 +100,7 @@ public class ToysAndDesktopRoomTests : World
         second.transform.position = new Vector3(0f, 1.02f, 0f);
         Steps(3);
         Assert.Same(second, hand.closestGrabbable);
-        Assert.Equal(BaseGrabbable.states.ENABLE, first.state);
+        Assert.Equal(BaseGrabbable.states.NONE, first.state);
 
         second.transform.position = new Vector3(2f, 1f, 0f);
         Steps(3);
@@ -310,7 +310,7 @@ public class ToysAndDesktopRoomTests : World
         float turned = mover.eulerAngles.y;
         Assert.InRange(turned, 30f, 180f);
         Assert.Null(hand.closestGrabbable);
-        Assert.Equal(BaseGrabbable.states.ENABLE, ball.state);
+        Assert.Equal(BaseGrabbable.states.NONE, ball.state);
 
         Mouse("AimHorizontalMouse", -1f, 30);
         Assert.InRange(mover.eulerAngles.y, -0.01f, 0.01f);
