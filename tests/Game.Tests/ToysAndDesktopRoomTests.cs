@@ -348,6 +348,21 @@ public class ToysAndDesktopRoomTests : World
     }
 
     [Fact]
+    public void AimingRaisesTheHeldLightGunToTheEyesAndLettingGoLowersItToTheHip()
+    {
+        LR_PlayerControl player = DesktopPlayer(out _, out _, out _);
+        Transform eyes = player.cameraObj.transform, gun = player.lightGun.transform;
+
+        Button("Aim", true);
+        Steps(10);
+        Assert.Equal(0f, Vector3.Distance(eyes.TransformPoint(gun.parent.localPosition), gun.position), 3);
+        Button("Aim", false);
+        Steps(10);
+        Assert.Equal(0f, Vector3.Distance(eyes.TransformPoint(player.localRightHipPosition + gun.parent.localPosition), gun.position), 3);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
     public void UseOnTheHeldPhoneHoldsItToTheEarCallsTheCopsAndHangsUp()
     {
         LR_PlayerControl player = DesktopPlayer(out _, out HandGrabber hand, out _);
