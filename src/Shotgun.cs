@@ -1294,6 +1294,10 @@ public class Shotgun : MonoBehaviour {
                                     // reset at the end of the block are all skipped.
                                     return;
 
+                                case "signFlip":
+                                    r.collider.gameObject.GetComponent<GrabSign>().ToggleSignRot();
+                                    return;
+
                                 case "forwardDuck":
                                     device.TriggerHapticPulse(6000, EVRButtonId.k_EButton_Axis0);
 

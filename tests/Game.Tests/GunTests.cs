@@ -403,4 +403,30 @@ public class GunTests : World
         Assert.Equal(1, s.score.totalDuckHits);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void VrShotAtTheSeasonSignFlipsItAndStoresRabbitSeason()
+    {
+        VrShotgun s = CreateVrShotgun();
+        var stored = new System.Collections.Generic.List<string>();
+        Steamworks.Callback<Steamworks.UserAchievementStored_t>.Create(a => stored.Add(a.m_rgchAchievementName));
+        GameObject signObject = Inactive("DuckRabbitSign", typeof(BoxCollider), typeof(GrabSign));
+        signObject.tag = "signFlip";
+        signObject.transform.position = new Vector3(0f, 0f, -5f);
+        GrabSign sign = signObject.GetComponent<GrabSign>();
+        sign.pump = s.pump;
+        sign.duckSeason = true;
+        sign.flipSign = Child(signObject, "Face", Vector3.zero);
+        signObject.SetActive(true);
+        PickUp(s);
+
+        FireTrigger();
+        Frames(2);
+
+        Assert.False(sign.duckSeason);
+        Assert.Equal(180f, sign.flipSign.transform.localEulerAngles.z, 3);
+        Assert.Equal(new[] { "ACH_RABBIT_SEASON" }, stored);
+        Assert.False(s.duck.dead);
+        AssertNoScriptErrors();
+    }
 }
