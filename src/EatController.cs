@@ -16,6 +16,9 @@ public class EatController : MonoBehaviour {
 		if (EatableSubobjects.Length <= 0) {
 			EatableSubobjects = GetComponentsInChildren<eatable>();
 		}
+		foreach (eatable bite in EatableSubobjects) {
+			bite.parentController = this;
+		}
 	}
 
 	void Start(){

@@ -2,6 +2,7 @@ using UnityEngine;
 
 	/// <summary>
 	/// Plays a chomp, blow or sip sound depending on the tag of the object passed to MouthSounds.
+	/// A bite (eatable) that meets the mouth is sounded, eaten and counted off by its EatController.
 	/// </summary>
 	public class MouthTrigger : MonoBehaviour
 	{
@@ -24,6 +25,17 @@ using UnityEngine;
     }
 
 	
+	void OnTriggerEnter(Collider other)
+	{
+		eatable bite = other.GetComponent<eatable>();
+		if (bite != null)
+		{
+			MouthSounds(other.gameObject);
+			bite.JustEatIt();
+			bite.parentController.CheckList();
+		}
+	}
+
 	public void DrinkSounds ()
 	{
 		print("sipclip audio");

@@ -395,4 +395,58 @@ public class HandsTests : World
         Assert.False(hand.isGrabbing);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void VRHandHoldingACookieToTheMouthEatsItBiteByBiteAndTheLastBiteEmptiesTheHand()
+    {
+        RegisterPhysicsWake();
+        HandGrabber hand = VRHand(out _);
+        GameObject mouthObject = Inactive("Mouth", typeof(AudioSource), typeof(ParticleSystem), typeof(MouthTrigger));
+        mouthObject.transform.SetParent(new GameObject("Camera (eye)").transform, false);
+        mouthObject.transform.position = new Vector3(0f, 1.5f, 0.1f);
+        SphereCollider mouthCollider = mouthObject.AddComponent<SphereCollider>();
+        mouthCollider.isTrigger = true;
+        mouthCollider.radius = 0.03f;
+        MouthTrigger mouth = mouthObject.GetComponent<MouthTrigger>();
+        mouth.ChompClip = AudioClip.Create("Chomp", 44100, 1, 44100, false);
+        mouthObject.SetActive(true);
+        eatable[] bites = new eatable[2];
+        HandGrabbable cookie = Scenes.Grabbable<HandGrabbable>("Cookie", new Vector3(0.1f, 1f, 0f), g =>
+        {
+            g.gameObject.AddComponent<EatController>().EatableSubobjects = new eatable[0];
+            for (int i = 0; i < bites.Length; i++)
+            {
+                GameObject bite = Inactive("Bite" + i, typeof(SphereCollider));
+                bite.tag = "EatMe";
+                bite.transform.SetParent(g.transform, false);
+                bite.transform.localPosition = new Vector3(0f, 0f, 0.06f - 0.12f * i);
+                bite.GetComponent<SphereCollider>().radius = 0.03f;
+                bites[i] = bite.AddComponent<eatable>();
+                bites[i].ObjectsToDisable = new System.Collections.Generic.List<GameObject>();
+                bite.SetActive(true);
+            }
+        });
+        Steps(2);
+        Trigger(true);
+        Steps(15);
+        Assert.True(hand.isGrabbing);
+
+        // The cookie rides at the hand; each pose holds one bite (6 cm either side of its middle) to the mouth.
+        AudioSource chomp = mouth.GetComponent<AudioSource>();
+        for (int i = 1; i >= 0; i--)
+        {
+            Assert.False(chomp.isPlaying);
+            Pose(new Vector3(0f, 1.5f, 0.04f + 0.12f * i));
+            Steps(2);
+            Assert.False(bites[i].gameObject.activeSelf);
+            Assert.Equal(i == 1, bites[0].gameObject.activeSelf);
+            Assert.True(chomp.isPlaying);
+            Assert.Same(mouth.ChompClip, chomp.clip);
+            EngineHost.Run(1.1f, Fixed);
+        }
+        Assert.False(hand.isGrabbing);
+        Assert.Empty(cookie.grabbers);
+        Assert.False(cookie.gameObject.activeSelf);
+        AssertNoScriptErrors();
+    }
 }
