@@ -19,6 +19,11 @@ public class GameWorldGunManager : MonoBehaviour
         switchHands = FindObjectOfType<SwitchHands>();
     }
 
+    void Start()
+    {
+        SetHands(DuckSeasonManager.instance.isRightHanded);
+    }
+
     /// <summary>
     /// Flips the stored handedness and applies it through SetHands.
     /// </summary>

@@ -545,6 +545,22 @@ public class MenuAndSettingsTests : World
     }
 
     [Fact]
+    public void LeftHandedSaveEnteringTheGameWorldPutsTheGunInTheLeftHand()
+    {
+        Manager("GameWorld");
+        dsm.isRightHanded = false;
+        GameWorldGunManager guns = GameWorldPlayer(out SwitchHands switcher, out HandManager kid);
+
+        Assert.False(guns.isRightHanded);
+        Assert.False(switcher.contAssign.rightHanded);
+        Assert.Same(rig.left, switcher.contAssign.rearController.gameObject);
+        Assert.True(switcher.lHandGun.activeSelf);
+        Assert.False(switcher.rHandGun.activeSelf);
+        Assert.Equal(-1f, kid.rigToInvert.localScale.x);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
     public void WithTheLightgunPuckTheLeftHandButtonSavesLeftHanded()
     {
         Manager("GameWorld");
