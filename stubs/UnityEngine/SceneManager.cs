@@ -202,7 +202,15 @@ namespace UnityEngine.SceneManagement
             EngineHost.BuildScene(sceneName);
             if (mode == LoadSceneMode.Additive)
                 active = previous;
-            sceneLoaded?.Invoke(scene, mode);
+            // As in Unity, a handler's exception is logged and the load goes on.
+            try
+            {
+                sceneLoaded?.Invoke(scene, mode);
+            }
+            catch (Exception e)
+            {
+                EngineHost.Report(e);
+            }
         }
     }
 }
