@@ -5,7 +5,6 @@ using KinematicCharacterController;
 using KinematicCharacterController.Examples;
 using Rewired;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.FirstPerson;
@@ -107,7 +106,6 @@ public class DesktopGunAndLightgunTests : World
     {
         Duck.paused = false;
         DuckSeasonManager dsm = Scenes.BootWithoutSplash();
-        Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
         DuckSeasonManager.isSceneLoadingComplete = true;
         dsm.masterMouseSens = savedMouseSens;
         dsm.isInverted = inverted;
@@ -627,7 +625,7 @@ public class DesktopGunAndLightgunTests : World
     /// <summary>The right controller with its hand and grab cursor, and the light gun resting by it; the grip takes it and holds it.</summary>
     static LightgunGrabbable GrabVrLightgun(LightgunGrabbable.FireMode mode, Action<LightgunGrabbable> wire = null)
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        Boot.RegisterResources();
         HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out _);
         LightgunGrabbable gun = Scenes.Grabbable<LightgunGrabbable>("Lightgun", new Vector3(0.1f, 1f, 0f), g =>
         {

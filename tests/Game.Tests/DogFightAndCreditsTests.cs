@@ -125,7 +125,7 @@ public class DogFightAndCreditsTests : World
     /// <summary>The right controller holding the light gun by its grip, its barrel along the controller's forward.</summary>
     static LightgunGrabbable HeldLightgun(Vector3 position)
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        Boot.RegisterResources();
         Scenes.RightHand(position, out _);
 
         LightgunGrabbable gun = Handle<LightgunGrabbable>("Lightgun", BaseGrabbable.GrabTypes.NONE, false);

@@ -34,17 +34,12 @@ public class HandsTests : World
         SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
     }
 
-    void RegisterPhysicsWake()
-    {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
-    }
-
     // ---------------------------------------------------------------- J18: VR hands
 
     [Fact]
     public void TriggerNearAGrabbablePullsItIntoTheHandAndASwingingReleaseThrowsIt()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out _);
         HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.15f, 1f, 0f));
         Steps(3);
@@ -97,7 +92,7 @@ public class HandsTests : World
     [Fact]
     public void ReleasingAStillHandDropsTheObject()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out _);
         HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.1f, 1f, 0f));
         Steps(2);
@@ -116,7 +111,7 @@ public class HandsTests : World
     [Fact]
     public void PullingAFarObjectTakesDistanceOverPullRate()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out HandCursor cursor);
         cursor.GetComponent<SphereCollider>().radius = 1f;
         HandGrabbable ball = Scenes.Grabbable<HandGrabbable>("Ball", new Vector3(0.8f, 1f, 0f));
@@ -174,7 +169,7 @@ public class HandsTests : World
     [Fact]
     public void HeldFlashlightTakesTheBlueFilterFromTheLowerRightOfTheTouchpad()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out _);
         FlashLightGrabbable torch = Scenes.Grabbable<FlashLightGrabbable>("FlashLight", new Vector3(0.1f, 1f, 0f), f =>
         {
@@ -203,7 +198,7 @@ public class HandsTests : World
     [Fact]
     public void HeldActionFigureFiresItsMissileOnTouchpadAndReloadsItAfterTwoSeconds()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out _);
         ActionFigureGrabbable figure = Scenes.Grabbable<ActionFigureGrabbable>("ActionFigure", new Vector3(0.1f, 1f, 0f), f =>
         {
@@ -241,7 +236,7 @@ public class HandsTests : World
     [Fact]
     public void ControllerThatDisconnectsDropsWhatItsHandHoldsAndTheHandIsDisabled()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         DuckSeasonManager.isSceneLoadingComplete = true;
         Boot.CreateManager();
         HandGrabber hand = VRHand(out _);

@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,24 +8,24 @@ using Xunit;
 /// <summary>J2, J3: saving and loading progress and settings; story hours, the loading screen's clock, FadeStatic.</summary>
 public class SaveAndHoursTests : World
 {
-    Sprite[] clockFaces = new Sprite[13];
-    AudioClip[] chimes = new AudioClip[13];
+    Sprite[] clockFaces;
+    AudioClip[] chimes;
 
-    /// <summary>The boot scene's manager (no splash) with the scene loader's clock faces and chimes wired.</summary>
+    /// <summary>The boot scene's manager (no splash); the clock faces and chimes its scene loader holds.</summary>
     DuckSeasonManager BootManager()
     {
         DuckSeasonManager manager = Scenes.BootWithoutSplash();
-        DuckSeasonLevelLoader loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
-        for (int i = 0; i < 13; i++)
-        {
-            clockFaces[i] = new Sprite();
-            chimes[i] = AudioClip.Create("Chime" + i, 44100, 1, 44100, false);
-        }
-        loader.clockFacesSprites = clockFaces;
-        loader.clockChimeClips = chimes;
-        Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
+        LoaderClock();
         DuckSeasonManager.isSceneLoadingComplete = true;
         return manager;
+    }
+
+    /// <summary>The clock faces and chimes the scene loader holds (Boot's placeholders).</summary>
+    void LoaderClock()
+    {
+        DuckSeasonLevelLoader loader = Object.FindObjectOfType<DuckSeasonLevelLoader>();
+        clockFaces = loader.clockFacesSprites;
+        chimes = loader.clockChimeClips;
     }
 
     /// <summary>A loading scene's canvas; for the living room also the clock and the desktop player.</summary>
@@ -191,6 +190,49 @@ public class SaveAndHoursTests : World
         Assert.Same(clockFaces[11], canvas.clockImage.sprite);
         Assert.True(DuckSeasonManager.isSceneLoadingComplete);
         Assert.Equal(GameHour.HOUR11, dsm.lastGameHour);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void StartFromAnHourFourSaveWalksOutOfTheTitleIntoTheLivingRoomShowingClockFaceAndChimeFour()
+    {
+        DuckSeasonManager saved = Boot.CreateBootObjects();
+        saved.gameHour = GameHour.HOUR4;
+        saved.Save();
+        Restart();
+        DuckSeasonManager.isSceneLoadingComplete = false;
+        ShowroomTrigger door = null;
+        LevelLoadCanvasInfo canvas = null;
+        EngineHost.OnSceneLoad("LoadScreen", () => PutCanvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
+        EngineHost.OnSceneLoad("01_Title", () =>
+        {
+            DesktopRoom.Player(out _, out _);
+            LevelLoadCanvasInfo title = Object.FindObjectOfType<LevelLoadCanvasInfo>();
+            title.loadType = LevelLoadCanvasInfo.LOADTYPE.TITLE;
+            title.fadeImage = new GameObject("Fade").AddComponent<Image>();
+            door = new GameObject("ExitDoor").AddComponent<ShowroomTrigger>();
+            door.trigType = ShowroomTrigger.TrigType.EXIT;
+        });
+        EngineHost.OnSceneLoad("07_Hour04", () => canvas = PutCanvas(LevelLoadCanvasInfo.LOADTYPE.LR));
+
+        Boot.CreateBootObjects();
+        LoaderClock();
+        EngineHost.Run(11.5f);
+        Assert.Equal("01_Title", SceneManager.GetActiveScene().name);
+        // The desktop player walks into the title's exit door and presses Use.
+        door.ShowRoomCollisionEnter();
+        Rewired.ReInput.SetButton(0, "Use", true);
+        Frames(2);
+        Rewired.ReInput.SetButton(0, "Use", false);
+        EngineHost.Run(3f);
+        Assert.Equal("07_Hour04", SceneManager.GetActiveScene().name);
+
+        EngineHost.Run(2f);
+        Assert.Same(clockFaces[4], canvas.clockImage.sprite);
+        Assert.Same(chimes[4], canvas.clockAudio.clip);
+        Assert.True(canvas.clockAudio.isPlaying);
+        EngineHost.Run(3f);
+        Assert.True(DuckSeasonManager.isSceneLoadingComplete);
         AssertNoScriptErrors();
     }
 

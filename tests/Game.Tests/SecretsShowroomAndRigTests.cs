@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -15,7 +14,6 @@ public class SecretsShowroomAndRigTests : World
     static DuckSeasonManager Manager()
     {
         DuckSeasonManager dsm = Scenes.BootWithoutSplash();
-        Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));
         new GameObject("Stats").AddComponent<SteamStatsAndAchievements>();
         EngineHost.OnSceneLoad("LoadScreen", () => PutCanvas(LevelLoadCanvasInfo.LOADTYPE.LOAD));
         DuckSeasonManager.isSceneLoadingComplete = true;

@@ -19,7 +19,7 @@ public class ToysAndDesktopRoomTests : World
     /// <summary>A right controller at (0, 1, 0) with a hand and its cursor (radius 0.2) on it.</summary>
     static HandGrabber VRHand()
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        Boot.RegisterResources();
         HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out _);
         Steps(2);
         return hand;

@@ -10,7 +10,7 @@ public static class DesktopRoom
     /// </summary>
     public static LR_PlayerControl Player(out FPS_PlayerInput input, out HandGrabber hand, GameSystemCartridgeInput console = null)
     {
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
+        Boot.RegisterResources();
         if (console == null)
             new GameObject("Console").AddComponent<GameSystemCartridgeInput>().socket = new GameObject("Slot").transform;
         new GameObject("Lightgun").AddComponent<LightgunFPS>();
