@@ -26,7 +26,7 @@ public static class Boot
     }
 
     /// <summary>The assets the scripts load from Resources: the clock chime's mixer (DuckSeasonLevelLoader), the wake a
-    /// dropped grabbable leaves (HandGrabbable) and the movie keeper a scene without one falls back on (MovieManager).</summary>
+    /// pulled grabbable leaves (HandGrabbable) and the movie keeper a scene without one falls back on (MovieManager).</summary>
     public static void RegisterResources()
     {
         Resources.Register("DS_AudioMixer", AudioMixer.Create("DS_AudioMixer", new[] { "Master/Game SFX/Music" }));

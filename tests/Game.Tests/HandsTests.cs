@@ -92,7 +92,6 @@ public class HandsTests : World
     [Fact]
     public void AHandHoveringALockedBookOrAPumpkinOutsideGamePlusCannotTakeIt()
     {
-        RegisterPhysicsWake();
         Scenes.BootWithoutSplash();
         HandGrabber hand = VRHand(out _);
         NecronomiconGrabbable book = Scenes.Grabbable<NecronomiconGrabbable>("Necronomicon", new Vector3(0.1f, 1f, 0f));
@@ -413,7 +412,7 @@ public class HandsTests : World
     [Fact]
     public void VRHandHoldingACookieToTheMouthEatsItBiteByBiteAndTheLastBiteEmptiesTheHand()
     {
-        RegisterPhysicsWake();
+        Boot.RegisterResources();
         HandGrabber hand = VRHand(out _);
         GameObject mouthObject = Inactive("Mouth", typeof(AudioSource), typeof(ParticleSystem), typeof(MouthTrigger));
         mouthObject.transform.SetParent(new GameObject("Camera (eye)").transform, false);

@@ -21,7 +21,6 @@ public class TelevisionTests : World
         DuckSeasonManager.isSceneLoadingComplete = true;
         Boot.CreateBootObjects();
         UnityEngine.Object.DestroyImmediate(GameObject.Find("Splash"));
-        Resources.Register("PhysicsWake", EngineHost.CreatePrefab("PhysicsWake"));
 
         GameObject movies = Inactive("MovieManager", typeof(MovieManager));
         movies.GetComponent<MovieManager>().playableVideos = new[]
