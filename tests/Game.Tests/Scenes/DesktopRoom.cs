@@ -5,7 +5,7 @@ using UnityEngine;
 public static class DesktopRoom
 {
     /// <summary>
-    /// The desktop player standing at the origin and looking along +z, with the light gun and the floor it needs;
+    /// The desktop player standing at the origin and looking along +z (its character a 2 m capsule on the mover), with the light gun and the floor it needs;
     /// a bare console unless the room has one. Nothing has run a frame yet.
     /// </summary>
     public static LR_PlayerControl Player(out FPS_PlayerInput input, out HandGrabber hand, GameSystemCartridgeInput console = null)
@@ -19,9 +19,10 @@ public static class DesktopRoom
         GameObject root = Scenes.Inactive("LR_Player", typeof(AudioSource), typeof(UnityStandardAssets.Characters.FirstPerson.MouseLook_custom));
         Transform t = root.transform;
         new GameObject("Canvas").AddComponent<LevelLoadCanvasInfo>().transform.SetParent(t, false);
-        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(KinematicCharacterController.KinematicCharacterMotor),
+        GameObject mover = new GameObject("Mover", typeof(Rigidbody), typeof(CapsuleCollider), typeof(KinematicCharacterController.KinematicCharacterMotor),
             typeof(KinematicCharacterController.Examples.ExampleCharacterController));
         mover.GetComponent<Rigidbody>().isKinematic = true;
+        mover.GetComponent<CapsuleCollider>().center = Vector3.up;
         mover.transform.SetParent(t, false);
         Transform cameraObj = Scenes.Child(mover.transform, "Camera", new Vector3(0f, 1.6f, 0f));
         Camera camera = cameraObj.gameObject.AddComponent<Camera>();
@@ -87,6 +88,8 @@ public static class DesktopRoom
         input.grab = Scenes.Child(cameraObj, "GrabAnchor", handObject.transform.parent.localPosition);
         input.centerScreen = Scenes.Child(cameraObj, "Center", new Vector3(0f, 0f, 0.5f));
         input.grabParent = handObject.transform.parent.gameObject;
+        input.walkAudio = Scenes.Child(mover.transform, "Steps", Vector3.zero).gameObject.AddComponent<AudioSource>();
+        input.walkClips = new[] { AudioClip.Create("Step", 4410, 1, 44100, false) };
         root.SetActive(true);
         return control;
     }
