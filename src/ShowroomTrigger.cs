@@ -4,8 +4,8 @@ using KinematicCharacterController;
 using KinematicCharacterController.Examples;
 
 /// <summary>
-/// Zone component whose behaviour is picked by trigType. The two ShowRoomCollision methods are
-/// public and must be called from outside.
+/// Zone component whose behaviour is picked by trigType. Its trigger calls the two ShowRoomCollision
+/// methods when the player's character (charMotor) enters and leaves it.
 /// </summary>
 public class ShowroomTrigger : MonoBehaviour
 {
@@ -44,6 +44,18 @@ public class ShowroomTrigger : MonoBehaviour
 
         if(isDoor){
             doorAudio = GetComponent<AudioSource>();
+        }
+    }
+
+    void OnTriggerEnter(Collider other) {
+        if (other.transform == charMotor.transform) {
+            ShowRoomCollisionEnter();
+        }
+    }
+
+    void OnTriggerExit(Collider other) {
+        if (other.transform == charMotor.transform) {
+            ShowRoomCollisionExit();
         }
     }
 

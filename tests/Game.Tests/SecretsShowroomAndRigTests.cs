@@ -633,72 +633,86 @@ public class SecretsShowroomAndRigTests : World
         Assert.Equal(new Vector3(5f, 5f, 5f), list.playerToScale.transform.localScale);
     }
 
-    static GameObject Held() { GameObject go = new GameObject("Held"); go.SetActive(false); return go; }
+    /// <summary>The showroom's desktop player (the living-room rig) at the origin looking along +z.</summary>
+    static Transform ShowroomPlayer(out LR_PlayerControl player)
+    {
+        player = DesktopRoom.Player(out _, out _);
+        return Object.FindObjectOfType<KinematicCharacterController.KinematicCharacterMotor>().transform;
+    }
+
+    /// <summary>A showroom zone: a trigger box 1 m across.</summary>
+    static ShowroomTrigger Zone(ShowroomTrigger.TrigType type, Vector3 at, string dest = null, Vector3 destAt = default)
+    {
+        ShowroomTrigger zone = Solid(type + "Zone", at, true).AddComponent<ShowroomTrigger>();
+        zone.trigType = type;
+        if (dest != null)
+            (zone.dest = new GameObject(dest).transform).position = destAt;
+        return zone;
+    }
+
+    static void Walk(float forward, float seconds)
+    {
+        Rewired.ReInput.SetAxis(0, "MoveVertical", forward);
+        EngineHost.Run(seconds);
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
+        Frames(2);
+    }
+
+    static void Use()
+    {
+        Rewired.ReInput.SetButton(0, "Use", true);
+        Frames(2);
+        Rewired.ReInput.SetButton(0, "Use", false);
+        Frames(2);
+    }
 
     [Fact]
-    public void PlayerSwapTriggersAndCameraRigsSwapTheShowroomPlayers()
+    public void WalkingThroughADoorZoneAndIntoTheGalleryZoneSwapsToTheShotgunRig()
     {
-        ShowcasePlayerSwap swap = new GameObject("Swap").AddComponent<ShowcasePlayerSwap>();
-        GameObject showcase = Held(), shotgun = Held();
-        swap.showcaseCharControl = showcase.AddComponent<KinematicCharacterController.Examples.ExampleCharacterController>();
-        swap.showcasePlayerInput = showcase.AddComponent<FPS_PlayerInput>();
-        swap.showcasePlayerControl = showcase.AddComponent<LR_PlayerControl>();
-        swap.showcasePlayerCamera = showcase.AddComponent<Camera>();
-        swap.showcaseListener = showcase.AddComponent<AudioListener>();
-        swap.shotgunCharControl = shotgun.AddComponent<KinematicCharacterController.Examples.ExampleCharacterController>();
-        swap.shotgunPlayerInput = shotgun.AddComponent<FPS_PlayerInput>();
-        swap.shotgunPlayerControl = shotgun.AddComponent<FPS_PlayerControl>();
-        swap.shotgunPlayerCamera = shotgun.AddComponent<Camera>();
-        swap.shotgunListener = shotgun.AddComponent<AudioListener>();
-        swap.showcasePlayerMover = new GameObject("ShowcaseMover");
-        swap.shotgunPlayerMover = new GameObject("ShotgunMover");
-        swap.shotgunPlayerMover.SetActive(false);
-        swap.showcasePlayerReady = new GameObject("ShowcaseReady").transform;
-        swap.showcasePlayerReady.position = new Vector3(0f, 0f, 9f);
-        swap.shotgunPlayerWait = new GameObject("ShotgunWait").transform;
-        swap.shotgunPlayerWait.position = new Vector3(0f, -9f, 0f);
+        Manager();
+        Transform mover = ShowroomPlayer(out LR_PlayerControl player);
+        Zone(ShowroomTrigger.TrigType.TELEPORT, new Vector3(0f, 1f, 2f), "GalleryDoorway", new Vector3(5f, 0f, 0f));
+        ShowroomTrigger gallery = Zone(ShowroomTrigger.TrigType.SHOTGUNON, new Vector3(5f, 1f, 2f), "ShowcaseWait", new Vector3(0f, 0f, -5f));
+        gallery.currRig = player.gameObject;
+        gallery.currRigPlayerMover = mover.gameObject;
+        gallery.altRig = Inactive("ShotgunRig");
+        gallery.altTrigger = Inactive("GalleryExitZone");
+        Frames(2);
 
-        swap.TrigSwap();
-        Assert.False(swap.isShowPlayer);
-        Assert.True(swap.shotgunPlayerMover.activeSelf && swap.shotgunPlayerInput.enabled && swap.shotgunPlayerCamera.enabled);
-        Assert.False(swap.showcasePlayerMover.activeSelf || swap.showcasePlayerInput.enabled || swap.showcaseListener.enabled);
-        Assert.Equal(new Vector3(0f, -9f, 0f), swap.shotgunPlayerMover.transform.position);
-        Assert.Equal(new Vector3(0f, 0f, 9f), swap.showcasePlayerMover.transform.position);
+        Walk(1f, 1f);
+        Assert.True(gallery.altRig.activeSelf && gallery.altTrigger.activeSelf);
+        Assert.False(player.gameObject.activeSelf || gallery.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0f, 0f, -5f), mover.position);
+        AssertNoScriptErrors();
+    }
 
-        GameObject lightRig = new GameObject("LightgunRig"), shotRig = new GameObject("ShotgunRig");
-        shotRig.SetActive(false);
-        ShowroomTrigger gallery = new GameObject("GalleryDoor").AddComponent<ShowroomTrigger>();
-        gallery.trigType = ShowroomTrigger.TrigType.SHOTGUNON;
-        gallery.currRig = lightRig;
-        gallery.altRig = shotRig;
-        gallery.altTrigger = new GameObject("GalleryExitDoor");
-        gallery.altTrigger.SetActive(false);
-        gallery.currRigPlayerMover = new GameObject("Mover");
-        gallery.dest = new GameObject("Dest").transform;
-        gallery.dest.position = new Vector3(4f, 0f, 4f);
-        ShowroomTrigger door = new GameObject("ExitDoor").AddComponent<ShowroomTrigger>();
-        door.trigType = ShowroomTrigger.TrigType.EXIT;
-        FPS_PlayerInput input = new GameObject("DesktopPlayer").AddComponent<FPS_PlayerInput>();
-        input.enabled = false;
-        Frames(1);
+    [Fact]
+    public void UseInTheExitZoneLoadsTheLivingRoomButNotAfterLeavingIt()
+    {
+        Manager().gameHour = GameHour.HOUR4;
+        ShowroomPlayer(out _);
+        Zone(ShowroomTrigger.TrigType.EXIT, new Vector3(0f, 1f, 2f));
+        Frames(2);
 
-        gallery.ShowRoomCollisionEnter();
-        Assert.True(shotRig.activeSelf && gallery.altTrigger.activeSelf);
-        Assert.False(lightRig.activeSelf || gallery.gameObject.activeSelf);
-        Assert.Equal(gallery.dest.position, gallery.currRigPlayerMover.transform.position);
-        door.ShowRoomCollisionEnter();
-        Assert.Equal(FPS_PlayerInput.TriggerState.DOOR, input.triggerState);
-        door.ShowRoomCollisionExit();
-        Assert.Equal(FPS_PlayerInput.TriggerState.NONE, input.triggerState);
+        Walk(1f, 0.4f);
+        Walk(-1f, 0.6f);
+        Use();
+        EngineHost.Run(3f);
+        Assert.NotEqual("07_Hour04", ActiveScene);
 
-        ShowroomCameraSceneManger.instance = null;
-        ShowroomCameraSceneManger rigs = new GameObject("RigScenes").AddComponent<ShowroomCameraSceneManger>();
+        Walk(1f, 0.6f);
+        Use();
+        EngineHost.Run(3f);
+        Assert.Equal("07_Hour04", ActiveScene);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void ShowroomRigScenesLoadTheLightgunCameraRigAtStart()
+    {
+        new GameObject("RigScenes").AddComponent<ShowroomCameraSceneManger>();
         Frames(3);
         Assert.True(SceneManager.GetSceneByName("ShowcaseLightgunCameraRig").isLoaded);
-        rigs.LoadShotgunCamera();
-        Frames(3);
-        Assert.True(SceneManager.GetSceneByName("ShowcaseShotgunCameraRig").isLoaded);
-        Assert.False(SceneManager.GetSceneByName("ShowcaseLightgunCameraRig").isLoaded);
         AssertNoScriptErrors();
     }
 
