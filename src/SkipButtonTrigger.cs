@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using KinematicCharacterController;
 
 public class SkipButtonTrigger : MonoBehaviour {
     public UnityEvent OnClick;
@@ -69,6 +70,11 @@ public class SkipButtonTrigger : MonoBehaviour {
             return;
         }
 
+        if(other.GetComponent<KinematicCharacterMotor>())
+        {
+            FindObjectOfType<FPS_PlayerInput>().SkipButtonCollision(true, GetComponent<Animation>(), this);
+        }
+
         if((other.gameObject.layer == handGrabberLayer || 
             other.gameObject.layer == handInteractableLayer ||
             other.gameObject.layer == cableColLayer ||
@@ -81,6 +87,11 @@ public class SkipButtonTrigger : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
+        if(other.GetComponent<KinematicCharacterMotor>())
+        {
+            FindObjectOfType<FPS_PlayerInput>().SkipButtonCollision(false, GetComponent<Animation>(), this);
+        }
+
         if(isCoolingDown)
         {
             return;

@@ -120,6 +120,45 @@ public class DogFightsAndEndingsTests : World
         Assert.Equal(Cutscene.CutsceneState.Paused, ending.cutscene.State);
         AssertNoScriptErrors();
     }
+
+    /// <summary>The desktop player 3 m before the skip button, looking at it; it walks up to the button and presses Use.</summary>
+    static void DesktopPlayerWalksToTheButtonAndUses(CinematicEndingManager ending)
+    {
+        DesktopRoom.Player(out _, out _).transform.position = new Vector3(0f, 0f, -3f);
+        ending.PlayCutscene();
+        EngineHost.Run(3f);
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 1f);
+        EngineHost.Run(0.6f);
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
+        Rewired.ReInput.SetButton(0, "Use", true);
+        Frames(2);
+        Rewired.ReInput.SetButton(0, "Use", false);
+        EngineHost.Run(0.5f);
+    }
+
+    [Fact]
+    public void DesktopPlayerAtAnEarnedSkipButtonSkipsTheCutsceneWithUse()
+    {
+        BootManager().ClaimSkipButton(SkipButton.ENDING_DOG);
+        CinematicEndingManager ending = Ending(60f, out _, out _);
+        DesktopPlayerWalksToTheButtonAndUses(ending);
+
+        Assert.Equal("01_Title", loader.loadNext);
+        Assert.Equal(Cutscene.CutsceneState.Paused, ending.cutscene.State);
+        AssertNoScriptErrors();
+    }
+
+    [Fact]
+    public void DesktopPlayerAtASkipButtonNotYetShownCannotSkip()
+    {
+        BootManager();
+        CinematicEndingManager ending = Ending(60f, out _, out _);
+        DesktopPlayerWalksToTheButtonAndUses(ending);
+
+        Assert.True(string.IsNullOrEmpty(loader.loadNext), loader.loadNext);
+        Assert.Equal(Cutscene.CutsceneState.Playing, ending.cutscene.State);
+        AssertNoScriptErrors();
+    }
     // ---- J27: game-world dog boss ----
 
     static GameObject Child(string name, bool active = true)
