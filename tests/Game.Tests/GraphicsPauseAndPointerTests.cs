@@ -440,43 +440,43 @@ public class GraphicsPauseAndPointerTests : World
         Assert.False(Duck.paused);
     }
 
+    static void PressPause()
+    {
+        ReInput.SetButton(0, "Pause", true);
+        Frames(2);
+        ReInput.SetButton(0, "Pause", false);
+        Frames(2);
+    }
+
     [Fact]
-    public void DesktopMenuPausesAndTheMouseWithFirePressesTheItemUnderIt()
+    public void DesktopPauseOpensTheOptionsCanvasPausingDucksAndModesAndPausingAgainResumes()
     {
         Boot.CreateManager();
         BuildGameWorld(GameType.CHALLENGE);
-        GameObject cameraObject = new GameObject("MainCamera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.AddComponent<Camera>();
-        cameraObject.transform.position = new Vector3(0f, 1.6f, 0f);
-        AppMenuPC menu = AddMenu<AppMenuPC>(m =>
-        {
-            m.cameraObject = cameraObject;
-            m.duckLogic = duck;
-            m.masterGameModeControl = modes;
-            m.gunManager = guns;
-        });
-        AppMenuQuit quit = AddItem<AppMenuQuit>(menu);
+        DuckSeasonManager.instance.difficulty = Difficulty.EASY;
+        FPS_PlayerControl control = DuckWorld.CreateDesktopGun(true).control;
+        control.optionsCanvas = new GameObject("OptionsCanvas");
+        Toggle_PC_DebugMenu pages = control.optionsCanvas.AddComponent<Toggle_PC_DebugMenu>();
+        pages.optionsMenu = new GameObject("Options");
+        pages.debugMenu = new GameObject("Debug");
+        pages.optionsFirstSelected = new GameObject("Resume");
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Frames(2);
+        Assert.False(control.optionsCanvas.activeSelf);
 
-        menu.ToggleGameWorld();
+        PressPause();
         Assert.True(Duck.paused);
         Assert.True(modes.paused);
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-        Frames(2);
-        Assert.Equal(quit.hoverColor, quit.backgroundImage.color);
-        ReInput.SetButton(0, "Fire", true);
-        Frames(2);
-        Assert.False(EngineHost.QuitRequested);
-        ReInput.SetButton(0, "Fire", false);
-        Frames(2);
-        Assert.True(EngineHost.QuitRequested);
+        Assert.True(control.optionsCanvas.activeSelf && pages.optionsMenu.activeSelf);
+        Assert.False(pages.debugMenu.activeSelf);
+        Assert.Same(pages.optionsFirstSelected, EventSystem.current.currentSelectedGameObject);
+        Assert.True(Cursor.visible);
 
-        Input.mousePosition = Vector3.zero;
-        Frames(2);
-        Assert.Equal(quit.defaultColor, quit.backgroundImage.color);
-        menu.ToggleGameWorld();
+        PressPause();
         Assert.False(Duck.paused);
         Assert.False(modes.paused);
+        Assert.False(control.optionsCanvas.activeSelf);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         AssertNoScriptErrors();
     }
 
