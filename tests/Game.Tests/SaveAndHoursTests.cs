@@ -210,7 +210,9 @@ public class SaveAndHoursTests : World
             LevelLoadCanvasInfo title = Object.FindObjectOfType<LevelLoadCanvasInfo>();
             title.loadType = LevelLoadCanvasInfo.LOADTYPE.TITLE;
             title.fadeImage = new GameObject("Fade").AddComponent<Image>();
-            door = new GameObject("ExitDoor").AddComponent<ShowroomTrigger>();
+            door = new GameObject("ExitDoor", typeof(BoxCollider)).AddComponent<ShowroomTrigger>();
+            door.GetComponent<BoxCollider>().isTrigger = true;
+            door.transform.position = new Vector3(0f, 1f, 2f);
             door.trigType = ShowroomTrigger.TrigType.EXIT;
         });
         EngineHost.OnSceneLoad("07_Hour04", () => canvas = PutCanvas(LevelLoadCanvasInfo.LOADTYPE.LR));
@@ -220,7 +222,9 @@ public class SaveAndHoursTests : World
         EngineHost.Run(11.5f);
         Assert.Equal("01_Title", SceneManager.GetActiveScene().name);
         // The desktop player walks into the title's exit door and presses Use.
-        door.ShowRoomCollisionEnter();
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 1f);
+        EngineHost.Run(0.4f);
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
         Rewired.ReInput.SetButton(0, "Use", true);
         Frames(2);
         Rewired.ReInput.SetButton(0, "Use", false);
