@@ -127,12 +127,8 @@ public class DogFightsAndEndingsTests : World
         DesktopRoom.Player(out _, out _).transform.position = new Vector3(0f, 0f, -3f);
         ending.PlayCutscene();
         EngineHost.Run(3f);
-        Rewired.ReInput.SetAxis(0, "MoveVertical", 1f);
-        EngineHost.Run(0.6f);
-        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
-        Rewired.ReInput.SetButton(0, "Use", true);
-        Frames(2);
-        Rewired.ReInput.SetButton(0, "Use", false);
+        DesktopRoom.Walk(1f, 0.6f);
+        DesktopRoom.Use();
         EngineHost.Run(0.5f);
     }
 

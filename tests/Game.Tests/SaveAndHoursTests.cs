@@ -222,12 +222,8 @@ public class SaveAndHoursTests : World
         EngineHost.Run(11.5f);
         Assert.Equal("01_Title", SceneManager.GetActiveScene().name);
         // The desktop player walks into the title's exit door and presses Use.
-        Rewired.ReInput.SetAxis(0, "MoveVertical", 1f);
-        EngineHost.Run(0.4f);
-        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
-        Rewired.ReInput.SetButton(0, "Use", true);
-        Frames(2);
-        Rewired.ReInput.SetButton(0, "Use", false);
+        DesktopRoom.Walk(1f, 0.4f);
+        DesktopRoom.Use();
         EngineHost.Run(3f);
         Assert.Equal("07_Hour04", SceneManager.GetActiveScene().name);
 

@@ -648,22 +648,6 @@ public class SecretsShowroomAndRigTests : World
         return zone;
     }
 
-    static void Walk(float forward, float seconds)
-    {
-        Rewired.ReInput.SetAxis(0, "MoveVertical", forward);
-        EngineHost.Run(seconds);
-        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
-        Frames(2);
-    }
-
-    static void Use()
-    {
-        Rewired.ReInput.SetButton(0, "Use", true);
-        Frames(2);
-        Rewired.ReInput.SetButton(0, "Use", false);
-        Frames(2);
-    }
-
     [Fact]
     public void WalkingThroughADoorZoneAndIntoTheGalleryZoneSwapsToTheShotgunRig()
     {
@@ -677,7 +661,7 @@ public class SecretsShowroomAndRigTests : World
         gallery.altTrigger = Inactive("GalleryExitZone");
         Frames(2);
 
-        Walk(1f, 1f);
+        DesktopRoom.Walk(1f, 1f);
         Assert.True(gallery.altRig.activeSelf && gallery.altTrigger.activeSelf);
         Assert.False(player.gameObject.activeSelf || gallery.gameObject.activeSelf);
         Assert.Equal(new Vector3(0f, 0f, -5f), mover.position);
@@ -692,14 +676,14 @@ public class SecretsShowroomAndRigTests : World
         Zone(ShowroomTrigger.TrigType.EXIT, new Vector3(0f, 1f, 2f));
         Frames(2);
 
-        Walk(1f, 0.4f);
-        Walk(-1f, 0.6f);
-        Use();
+        DesktopRoom.Walk(1f, 0.4f);
+        DesktopRoom.Walk(-1f, 0.6f);
+        DesktopRoom.Use();
         EngineHost.Run(3f);
         Assert.NotEqual("07_Hour04", ActiveScene);
 
-        Walk(1f, 0.6f);
-        Use();
+        DesktopRoom.Walk(1f, 0.6f);
+        DesktopRoom.Use();
         EngineHost.Run(3f);
         Assert.Equal("07_Hour04", ActiveScene);
         AssertNoScriptErrors();

@@ -112,4 +112,25 @@ public static class DesktopRoom
             wire?.Invoke(g);
         }, active);
     }
+
+    /// <summary>The player walks forward (or back) for some seconds and stops.</summary>
+    public static void Walk(float forward, float seconds)
+    {
+        Rewired.ReInput.SetAxis(0, "MoveVertical", forward);
+        EngineHost.Run(seconds);
+        Rewired.ReInput.SetAxis(0, "MoveVertical", 0f);
+        EngineHost.Step();
+        EngineHost.Step();
+    }
+
+    /// <summary>The player presses Use and lets go.</summary>
+    public static void Use()
+    {
+        Rewired.ReInput.SetButton(0, "Use", true);
+        EngineHost.Step();
+        EngineHost.Step();
+        Rewired.ReInput.SetButton(0, "Use", false);
+        EngineHost.Step();
+        EngineHost.Step();
+    }
 }
