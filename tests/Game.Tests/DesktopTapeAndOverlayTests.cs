@@ -1,6 +1,8 @@
 using Steamworks;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static DesktopRoom;
 
 /// <summary>J19, J23: the desktop living-room player inserts a VHS tape that the TV then plays, and the Steam overlay
 /// pauses that player.</summary>
@@ -13,20 +15,6 @@ public class DesktopTapeAndOverlayTests : World
     FPS_PlayerInput input;
     HandGrabber hand;
     VideoChannel video;
-
-    static void Steps(int count)
-    {
-        for (int i = 0; i < count; i++)
-            EngineHost.Step(Fixed);
-    }
-
-    static void Press(string action, int steps = 2)
-    {
-        Rewired.ReInput.SetButton(0, action, true);
-        Steps(steps);
-        Rewired.ReInput.SetButton(0, action, false);
-        Steps(2);
-    }
 
     /// <summary>The boot objects (Steam, stats, manager), the living-room TV showing its menu loop, and the desktop
     /// player; with a VCR whose slot (trigger) takes tapes at (0, 1.6, 1.5), straight before the eyes, and whose carry point is that slot.</summary>

@@ -2,6 +2,8 @@ using System;
 using UnityEngine;
 using Valve.VR;
 using Xunit;
+using static Scenes;
+using static DesktopRoom;
 
 /// <summary>J18, J19: the hands grab, pull, throw and socket things and the toys work when held; the desktop
 /// living-room player looks, grabs, inspects, throws along the arc, crouches, eats and pauses.</summary>
@@ -10,28 +12,12 @@ public class HandsTests : World
     const int Right = 1;
     const float Fixed = 0.02f;
 
-    static void Steps(int count)
-    {
-        for (int i = 0; i < count; i++)
-            EngineHost.Step(Fixed);
-    }
-
     /// <summary>A right controller at the origin of tracking space with a hand on it.</summary>
     static HandGrabber VRHand(out HandCursor cursor)
     {
         HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out cursor);
         Steps(2);
         return hand;
-    }
-
-    static void Pose(Vector3 position)
-    {
-        SteamVR_Controller.SetPose(Right, position, Quaternion.identity, Vector3.zero, Vector3.zero);
-    }
-
-    static void Trigger(bool pressed)
-    {
-        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
     }
 
     // ---------------------------------------------------------------- J18: VR hands
@@ -327,14 +313,6 @@ public class HandsTests : World
         Assert.False(input.Arc.isShown);
         Assert.True(Vector3.Distance(expected, body.velocity) < 0.25f, body.velocity + " vs " + expected);
         AssertNoScriptErrors();
-    }
-
-    static void Press(string action, int steps = 2)
-    {
-        Button(action, true);
-        Steps(steps);
-        Button(action, false);
-        Steps(2);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using Steamworks;
 using UnityEngine;
-using Valve.VR;
 using Xunit;
 
 /// <summary>J20, J21, J22: the TV and the console, the VCR, and the cartridge games.</summary>
@@ -97,13 +96,13 @@ public class TelevisionTests : World
 
     static void Trigger(bool pressed, int frames)
     {
-        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
+        Scenes.Trigger(pressed);
         Frames(frames);
     }
 
     static void MoveController(Vector3 to)
     {
-        SteamVR_Controller.SetPose(1, to, Quaternion.identity, Vector3.zero, Vector3.zero);
+        Scenes.Pose(to);
         Frames(6);
     }
 

@@ -1,20 +1,14 @@
 using System;
 using UnityEngine;
-using Valve.VR;
 using Xunit;
+using static Scenes;
+using static DesktopRoom;
 
 /// <summary>J18, J19: the toys work when held and used, a dropped or unfocused grabbable can be grabbed again, and the
 /// desktop living-room player looks with the mouse, inspects and spins an item, phones, and inserts a cartridge or tape.</summary>
 public class ToysAndDesktopRoomTests : World
 {
-    const int Right = 1;
     const float Fixed = 0.02f;
-
-    static void Steps(int count)
-    {
-        for (int i = 0; i < count; i++)
-            EngineHost.Step(Fixed);
-    }
 
     /// <summary>A right controller at (0, 1, 0) with a hand and its cursor (radius 0.2) on it.</summary>
     static HandGrabber VRHand()
@@ -23,16 +17,6 @@ public class ToysAndDesktopRoomTests : World
         HandGrabber hand = Scenes.RightHand(new Vector3(0f, 1f, 0f), out _);
         Steps(2);
         return hand;
-    }
-
-    static void Pose(Vector3 position)
-    {
-        SteamVR_Controller.SetPose(Right, position, Quaternion.identity, Vector3.zero, Vector3.zero);
-    }
-
-    static void Trigger(bool pressed)
-    {
-        SteamVR_Controller.SetPress(Right, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
     }
 
     // ---------------------------------------------------------------- J18: grabbing again
@@ -116,14 +100,6 @@ public class ToysAndDesktopRoomTests : World
     static void Button(string action, bool pressed)
     {
         Rewired.ReInput.SetButton(0, action, pressed);
-    }
-
-    static void Press(string action, int steps = 2)
-    {
-        Button(action, true);
-        Steps(steps);
-        Button(action, false);
-        Steps(2);
     }
 
     /// <summary>The desktop player of a living-room scene at the origin looking along +z, a console with a

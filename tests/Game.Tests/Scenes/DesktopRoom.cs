@@ -123,6 +123,15 @@ public static class DesktopRoom
         EngineHost.Step();
     }
 
+    /// <summary>The player holds an action for some physics steps and lets go.</summary>
+    public static void Press(string action, int steps = 2)
+    {
+        Rewired.ReInput.SetButton(0, action, true);
+        Scenes.Steps(steps);
+        Rewired.ReInput.SetButton(0, action, false);
+        Scenes.Steps(2);
+    }
+
     /// <summary>The player presses Use and lets go.</summary>
     public static void Use()
     {

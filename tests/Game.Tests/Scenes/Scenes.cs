@@ -82,6 +82,25 @@ public static class Scenes
         return grabber;
     }
 
+    /// <summary>Host frames as long as a physics step (0.02 s), so that each runs FixedUpdate once.</summary>
+    public static void Steps(int count)
+    {
+        for (int i = 0; i < count; i++)
+            EngineHost.Step(0.02f);
+    }
+
+    /// <summary>The right controller (device 1) moved to a position.</summary>
+    public static void Pose(Vector3 position)
+    {
+        SteamVR_Controller.SetPose(1, position, Quaternion.identity, Vector3.zero, Vector3.zero);
+    }
+
+    /// <summary>The right controller's trigger pressed or let go.</summary>
+    public static void Trigger(bool pressed)
+    {
+        SteamVR_Controller.SetPress(1, EVRButtonId.k_EButton_SteamVR_Trigger, pressed);
+    }
+
     /// <summary>The boot scene's objects with the splash taken away; its manager.</summary>
     public static DuckSeasonManager BootWithoutSplash()
     {
