@@ -847,14 +847,23 @@ public class LR_PlayerControl : MonoBehaviour
         {
             lightgunIsHidden = true;
             rightParentFollow.enabled = false;
-            StartCoroutine(RightHandToAim(MoveTo.Hide));
+            if (movingRoutine != null)
+            {
+                StopCoroutine(movingRoutine);
+            }
+
+            movingRoutine = StartCoroutine(RightHandToAim(MoveTo.Hide));
         }
         else
         {
             lightgunIsHidden = false;
             rightParentFollow.enabled = true;
+            if (movingRoutine != null)
+            {
+                StopCoroutine(movingRoutine);
+            }
 
-            StartCoroutine(RightHandToAim(MoveTo.Hip));
+            movingRoutine = StartCoroutine(RightHandToAim(MoveTo.Hip));
         }
     }
 

@@ -297,7 +297,7 @@ public class ToysAndDesktopRoomTests : World
     }
 
     [Fact]
-    public void HoldingInspectBringsTheItemBeforeTheEyesTheMouseSpinsItAndLettingGoPutsItBack()
+    public void HoldingInspectBringsTheItemBeforeTheEyesTheMouseSpinsItAndLettingGoPutsItBackAndTheGunHandToTheHip()
     {
         LR_PlayerControl player = DesktopPlayer(out FPS_PlayerInput input, out HandGrabber hand, out _);
         HandGrabbable ball = Item<HandGrabbable>("Ball", BaseGrabbable.GrabTypes.NONE);
@@ -320,6 +320,10 @@ public class ToysAndDesktopRoomTests : World
         Assert.True(hand.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(Vector3.zero, hand.GetComponent<Rigidbody>().angularVelocity);
         Assert.True(hand.isGrabbing);
+        Steps(10);
+        Transform gunHand = player.rightParentFollow.transform, gunFollow = player.rightParentFollow.target;
+        Assert.Equal(player.localRightHipPosition, gunFollow.localPosition);
+        Assert.Equal(gunFollow.position, gunHand.position);
         AssertNoScriptErrors();
     }
 
