@@ -843,25 +843,21 @@ public class LR_PlayerControl : MonoBehaviour
     //Called when the right hand should be hidden or shown again
     public void HideGun(bool hide)
     {
+        if (movingRoutine != null)
+        {
+            StopCoroutine(movingRoutine);
+        }
+
         if (hide)
         {
             lightgunIsHidden = true;
             rightParentFollow.enabled = false;
-            if (movingRoutine != null)
-            {
-                StopCoroutine(movingRoutine);
-            }
-
             movingRoutine = StartCoroutine(RightHandToAim(MoveTo.Hide));
         }
         else
         {
             lightgunIsHidden = false;
             rightParentFollow.enabled = true;
-            if (movingRoutine != null)
-            {
-                StopCoroutine(movingRoutine);
-            }
 
             movingRoutine = StartCoroutine(RightHandToAim(MoveTo.Hip));
         }
