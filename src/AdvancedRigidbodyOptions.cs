@@ -26,10 +26,12 @@ public class AdvancedRigidbodyOptions : MonoBehaviour
 		if (this.overrideDefaults)
 		{
 			this.rb.maxDepenetrationVelocity = this.maxDepenetrationVelocity;
+			this.rb.maxAngularVelocity = this.maxAngularVelocity;
 		}
 		else
 		{
 			this.rb.maxDepenetrationVelocity = this.defaultMaxDepenetrationVelocity;
+			this.rb.maxAngularVelocity = this.defaultMaxAngularVelocity;
 		}
 	}
 }
