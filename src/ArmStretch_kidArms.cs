@@ -10,6 +10,8 @@ public class ArmStretch_kidArms : MonoBehaviour
 	private float ElbowHand;
 	private float baseArmLength;
 	private float stretchValue;
+	private float baseShoulderScaleX;
+	private float baseHandScaleX;
 	/// <summary>
 	/// The rest arm length is measured once. Stretching applies only while the target is farther
 	/// away than this.
@@ -19,6 +21,8 @@ public class ArmStretch_kidArms : MonoBehaviour
 		this.ShoulderElbow = Vector3.Distance(this.Shoulder.position, this.Elbow.position);
 		this.ElbowHand = Vector3.Distance(this.Elbow.position, this.Hand.position);
 		this.baseArmLength = this.ShoulderElbow + this.ElbowHand;
+		this.baseShoulderScaleX = this.Shoulder.transform.localScale.x;
+		this.baseHandScaleX = this.Hand.transform.localScale.x;
 	}
 	private void FixedUpdate()
 	{
@@ -33,6 +37,11 @@ public class ArmStretch_kidArms : MonoBehaviour
 			float d = num2 / num;
 			this.Shoulder.transform.localScale = new Vector3(this.Shoulder.transform.localScale.x * this.stretchValue, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
 			this.Hand.transform.localScale = new Vector3(this.Hand.transform.localScale.x * d, this.Hand.transform.localScale.y, this.Hand.transform.localScale.z);
+		}
+		else
+		{
+			this.Shoulder.transform.localScale = new Vector3(this.baseShoulderScaleX, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
+			this.Hand.transform.localScale = new Vector3(this.baseHandScaleX, this.Hand.transform.localScale.y, this.Hand.transform.localScale.z);
 		}
 	}
 }
