@@ -10,12 +10,16 @@ public class ArmStretch_v04 : MonoBehaviour
 	private float ElbowHand;
 	private float baseArmLength;
 	private float stretchValue;
+	private Vector3 handRestLocalPosition;
+	private Vector3 elbowRestLocalPosition;
   
 	private void Start()
 	{
 		this.ShoulderElbow = Vector3.Distance(this.Shoulder.position, this.Elbow.position);
 		this.ElbowHand = Vector3.Distance(this.Elbow.position, this.Hand.position);
 		this.baseArmLength = this.ShoulderElbow + this.ElbowHand;
+		this.handRestLocalPosition = this.Hand.localPosition;
+		this.elbowRestLocalPosition = this.Elbow.localPosition;
 	}
 	private void FixedUpdate()
 	{
@@ -35,6 +39,8 @@ public class ArmStretch_v04 : MonoBehaviour
 		else
 		{
 			this.stretchValue = 1f;
+			this.Hand.localPosition = this.handRestLocalPosition;
+			this.Elbow.localPosition = this.elbowRestLocalPosition;
 		}
 	}
 }
