@@ -22,8 +22,8 @@ public class AudioGlitchTesting : MonoBehaviour
 
     private void Awake()
     {
-        SetRandomvideo();
         mManager = MovieManager.instance;
+        SetRandomvideo();
     }
 
     private void Start()
@@ -73,6 +73,10 @@ public class AudioGlitchTesting : MonoBehaviour
         for (; ; )
         {
             HandGrabbable[] array = this.handGrabbables;
+            if (array.Length == 0)
+            {
+                yield return null;
+            }
             foreach (HandGrabbable grabbable in array)
             {
                 HandGrabber grabber = this.grabbers[this.grabbersIndex];
