@@ -382,6 +382,7 @@ public class BaseGrabber : MonoBehaviour {
     private IEnumerator CoBreakOutPull(BaseGrabbable grabbable, Transform ogTrans)
     {
         yield return new WaitForSeconds(2);
+        breakPullRoutine = null;
         if(isGrabbing == false)
         {
             grabbable.gameObject.layer = 25;
@@ -418,6 +419,11 @@ public class BaseGrabber : MonoBehaviour {
             pullCoroutine = null;
         }
 
+        if (breakPullRoutine != null) {
+            StopCoroutine (breakPullRoutine);
+            breakPullRoutine = null;
+        }
+
         if (targetGrabbable.SubColliders != null && targetGrabbable.SubColliders.Length > 0)
         {
             foreach (Collider col in targetGrabbable.SubColliders)
@@ -433,6 +439,7 @@ public class BaseGrabber : MonoBehaviour {
     /// </summary>
     private IEnumerator CoPull() {
 
+        BaseGrabbable pulledGrabbable = targetGrabbable;
         Vector3 startPosition = targetGrabbable.transform.position;
         Vector3 lastPosition = Vector3.zero;
         float distance = Vector3.Distance (targetRigidbody.transform.position, transform.position);
@@ -448,7 +455,7 @@ public class BaseGrabber : MonoBehaviour {
         }
         while (progress < duration) {
             // A drop or refocus that resets the state to NONE cancels the pull without grabbing.
-            if (targetGrabbable.state == BaseGrabbable.states.NONE) {
+            if (targetGrabbable != pulledGrabbable || targetGrabbable.state == BaseGrabbable.states.NONE) {
                 yield break;
             }
             targetRigidbody.useGravity = false;
@@ -471,6 +478,10 @@ public class BaseGrabber : MonoBehaviour {
             distance = Vector3.Distance (targetRigidbody.transform.position, transform.position);
 
             yield return new WaitForFixedUpdate ();
+        }
+
+        if (targetGrabbable != pulledGrabbable) {
+            yield break;
         }
 
         Grab();
@@ -642,7 +653,7 @@ public class BaseGrabber : MonoBehaviour {
                 for (int i = 0; i < targetGrabbable.SubRigidbodies.Length; i++)
                 {
                     targetGrabbable.SubRigidbodies[i].isKinematic = active;
-                    targetGrabbable.SubRigidbodies[i].useGravity = active;
+                    targetGrabbable.SubRigidbodies[i].useGravity = !active;
                 }
             }
             
