@@ -139,6 +139,7 @@ public class DreamControl : MonoBehaviour
             if (awakeness == 1 && canBeHit == true)
             {
                 StartCoroutine(BubblePop(0));
+                StopCoroutine("WakeUp");
                 // No CanBeHit reset here, so the final hit is taken once.
                 Invoke("DreamOver", 0);
                 canBeHit = false;
