@@ -1282,14 +1282,13 @@ public class Duck : MonoBehaviour
                     quack.animator.SetBool("reflect", true);
 
                 }
+                Dcount++;
+                localCount++;
             }
-
-            Dcount++;
-            localCount++;
 
 
             //check for high double
-            if (ducksPerWave > 2 && localCount == 2)
+            if (ducksPerWave > 2 && localCount == 2 && Dcount < roundCount)
             {
                 StartCoroutine(WaitForThirdDuck());
 
