@@ -35,6 +35,7 @@ public class DuckInput : BaseInput
 
            RectTransform rt = currGo.GetComponent<RectTransform>();
            Vector3 cursorPos = currGo.transform.position - (currGo.transform.forward / 10.0f);
+           cursor.position = cursorPos;
         }
         // The flag keeps one coroutine per hover; without it each new UI hit would start another
         // loop writing the same laser point.
