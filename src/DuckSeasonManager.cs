@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
@@ -970,6 +971,7 @@ public class DuckSeasonManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/playerInfo.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
             try
             {
@@ -999,6 +1001,7 @@ public class DuckSeasonManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/playerExtraInfo.dat"))
         {
             BinaryFormatter bf = new BinaryFormatter();
+            bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/playerExtraInfo.dat", FileMode.Open);
             try
             {
@@ -1014,6 +1017,22 @@ public class DuckSeasonManager : MonoBehaviour
         else
         {
             gameExtraData = new DSGameExtraData();
+        }
+    }
+
+    private sealed class SaveDataBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName == typeof(DSGameData).FullName)
+            {
+                return typeof(DSGameData);
+            }
+            if (typeName == typeof(DSGameExtraData).FullName)
+            {
+                return typeof(DSGameExtraData);
+            }
+            throw new SerializationException("Unexpected type in save file: " + typeName);
         }
     }
 
