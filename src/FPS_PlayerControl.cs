@@ -90,6 +90,7 @@ public class FPS_PlayerControl : MonoBehaviour
     new Camera camera;
     float crouchLerp;
     float standLerp;
+    Coroutine crouchRoutine;
 
     Coroutine hipRoutine;
     float hipLerpPerc = 0;
@@ -298,17 +299,24 @@ public class FPS_PlayerControl : MonoBehaviour
 
     public void Crouch(bool state)
     {
+        if (crouchRoutine != null)
+        {
+            StopCoroutine(crouchRoutine);
+        }
+        crouchLerp = 0;
+        standLerp = 0;
+
         if(state)
         {
             isCrouching = true;
 
-            StartCoroutine(SmoothCrouch(playerCam.transform.localPosition, crouchDuration));
+            crouchRoutine = StartCoroutine(SmoothCrouch(playerCam.transform.localPosition, crouchDuration));
         }
         else
         {
             isCrouching = false;
 
-            StartCoroutine(SmoothStand(playerCam.transform.localPosition, crouchDuration));
+            crouchRoutine = StartCoroutine(SmoothStand(playerCam.transform.localPosition, crouchDuration));
         }
     }
 
@@ -329,8 +337,8 @@ public class FPS_PlayerControl : MonoBehaviour
         }
 
         // The lerp value is a field, not a local, so it must be reset to 0 here or the next crouch
-        // would skip its loop. A crouch and a stand running together use separate fields, so both
-        // coroutines move the camera at once.
+        // would skip its loop. Crouch stops any running crouch or stand before starting a new one,
+        // so only one coroutine moves the camera at a time.
         crouchLerp = 0;
     }
 
