@@ -1529,6 +1529,7 @@ public class FPS_PlayerInput : MonoBehaviour
 					// StopInspecting then sets it to null, and the next non-globe inspect fetches
 					// it again.
 					grabberBody = handGrabber.GetComponent<Rigidbody>();
+					spinForce = 20f;
 					if (mouseState == MouseState.INSPECTGLOBE)
 					{
 						StopInspecting(isGlobe: true);
