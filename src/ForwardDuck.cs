@@ -87,9 +87,9 @@ public class ForwardDuck : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // While shot stays true this calls ShotForwardDuck every frame, restarting its coroutines
-        // each time.
+        // When shot is set, this clears the flag and calls ShotForwardDuck once.
         if (shot){
+			shot = false;
 			ShotForwardDuck ();
 		}
 	}
