@@ -88,6 +88,7 @@ public class ForwardDuckSanity : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (shot){
+			shot = false;
 			ShotForwardDuck ();
 		}
 	}
@@ -154,7 +155,7 @@ public class ForwardDuckSanity : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call adds one kill, so if shot stays true the count grows every frame.
+	/// Each call adds one kill.
 	/// </summary>
 	public void ShotForwardDuck (){
 		//add to sanity vision steam stats
