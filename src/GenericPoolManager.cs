@@ -29,10 +29,11 @@ public class GenericPoolManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The default rotation is all zeros, not Quaternion.identity.
+    /// The default rotation is all zeros and is treated as Quaternion.identity.
     /// </summary>
     public GameObject Spawn(Vector3 position = new Vector3(), Quaternion rotation = new Quaternion())
     {
+        if (rotation.Equals(new Quaternion())) rotation = Quaternion.identity;
         for (int i = 0; i < pooledObjects.Count; i++)
         {
             // An object under an inactive parent counts as free.
