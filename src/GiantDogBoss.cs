@@ -373,12 +373,14 @@ public class GiantDogBoss : MonoBehaviour {
 
     public void LowerGiantLaserHealth(bool right)
     {
+        bool bothEyesHit = false;
         if (right)
         {
             rightHit = true;
             rightLaser.SetActive(false);
             if (leftHit)
             {
+                bothEyesHit = true;
                 StartCoroutine(WaitForAnimation(true));
                 giantHealth -= 20;
                 giantSlider.value = giantHealth;
@@ -390,6 +392,7 @@ public class GiantDogBoss : MonoBehaviour {
             leftLaser.SetActive(false);
             if (rightHit)
             {
+                bothEyesHit = true;
                 StartCoroutine(WaitForAnimation(false));
                 giantHealth -= 20;
                 giantSlider.value = giantHealth;
@@ -447,7 +450,8 @@ public class GiantDogBoss : MonoBehaviour {
                 rightLaser.SetActive(false);
                 rightLaserCollider.SetActive(false);
                 LaserSparks.SetActive(false);
-                StartCoroutine(WaitForAnimation(true));
+                if (!bothEyesHit)
+                    StartCoroutine(WaitForAnimation(true));
             }
             else
             {
@@ -462,7 +466,8 @@ public class GiantDogBoss : MonoBehaviour {
                 rightLaser.SetActive(false);
                 rightLaserCollider.SetActive(false);
                 LaserSparks.SetActive(false);
-                StartCoroutine(WaitForAnimation(false));
+                if (!bothEyesHit)
+                    StartCoroutine(WaitForAnimation(false));
             }
             int goal = UnityEngine.Random.Range(0, startPositions.Length);
             currentTarget = startPositions[goal];
