@@ -46,6 +46,7 @@ public class GloveLook : MonoBehaviour
         {
 
             Vector3 newRotation = rotation.eulerAngles;
+            if (newRotation.x > 180f) { newRotation.x -= 360f; }
             if (newRotation.x > highXR) { newRotation.x = highXR; }
             if (newRotation.x < lowXR) { newRotation.x = lowXR; }
 
