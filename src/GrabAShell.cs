@@ -15,11 +15,11 @@ public class GrabAShell : MonoBehaviour
 		if (other.tag == "lHand" || other.tag =="rHand") {
 			loadShotgun.grabbableShell = false;
 		}
-		// GetComponent on an Untagged collider that is not a shell returns null, and shell.inGun
-		// then throws.
+		// GetComponent on an Untagged collider that is not a shell returns null, and such
+		// colliders are skipped.
 		if (other.tag == "Untagged" || other.tag == "loadShell") {
 			LoaderShell shell = other.GetComponent<LoaderShell>();
-			if (!shell.inGun) {
+			if (shell != null && !shell.inGun) {
 				shell.OnGround = true;
 				// startTime marks when the shell left the volume, timing its stay on the ground.
 				shell.startTime = Time.time;
