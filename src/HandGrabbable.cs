@@ -180,6 +180,8 @@ public class HandGrabbable : BaseGrabbable {
 
                 base.OnGrab();
 
+                StopReturnHome();
+
                 if (isSilent) {
                     break;
                 }
