@@ -53,10 +53,10 @@ public class HeadParentFollow : MonoBehaviour
             var currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
             // Set the position of the camera on the x-z plane to:
             // distance meters behind the target
-            transform.position = Vector3.MoveTowards(transform.position, localHeadTransform.position, positionDamping * Time.deltaTime);
-            // Steps toward the head, then backs off by distance along the damped yaw. With
-            // distance 0 it only closes in at positionDamping metres per second.
-            transform.position -= currentRotation * Vector3.forward * distance;
+            Vector3 wantedPosition = localHeadTransform.position - currentRotation * Vector3.forward * distance;
+            // Steps toward the point distance behind the head along the damped yaw, at
+            // positionDamping metres per second.
+            transform.position = Vector3.MoveTowards(transform.position, wantedPosition, positionDamping * Time.deltaTime);
             // Set the height of the camera
             transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
         }
@@ -70,6 +70,7 @@ public class HeadParentFollow : MonoBehaviour
     public void ParentMeNow()
     {
         transform.parent = localHead.transform;
+        parentedAlready = true;
         transform.localPosition = localHead.transform.localPosition;
     }
 }
