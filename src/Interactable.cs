@@ -15,6 +15,7 @@ public class Interactable : MonoBehaviour
     public static readonly Color redHighlight = new Color(116f/255f, 28f/255f, 33f/255f);
 
     Rigidbody body;
+    float defaultMaxAngularVelocity;
     protected Renderer[] renderers;
     public AudioClip[] hit;
     public AudioClip thrown;
@@ -27,6 +28,7 @@ public class Interactable : MonoBehaviour
         gameObject.tag = Tag;
         gameObject.layer = ToyLayer;
         body = GetComponent<Rigidbody>();
+        defaultMaxAngularVelocity = body.maxAngularVelocity;
         body.isKinematic = false;
         renderers = GetComponents<Renderer>();
 
@@ -49,9 +51,9 @@ public class Interactable : MonoBehaviour
             body.angularVelocity = device.angularVelocity;
         }
 
-        // Caps spin at the release speed so physics never spins it faster later; a zero release
-        // (-1 index) locks rotation entirely.
-        body.maxAngularVelocity = body.angularVelocity.magnitude;
+        // Caps spin at the release speed, but never below the body's original limit, so a slow or
+        // zero release (-1 index) still lets physics rotate it.
+        body.maxAngularVelocity = Mathf.Max(defaultMaxAngularVelocity, body.angularVelocity.magnitude);
     }
 
 
