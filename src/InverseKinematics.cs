@@ -48,12 +48,15 @@ public class InverseKinematics : MonoBehaviour
 
 
                     // The left foot goal is set inside the right-hand check, so it only applies
-                    // when rightHandObj is assigned. In that case leftFootObj must be assigned
-                    // too.
-                    animator.SetIKPositionWeight(AvatarIKGoal.LeftFoot, 1);
-                    animator.SetIKRotationWeight(AvatarIKGoal.LeftFoot, 1);
-                    animator.SetIKPosition(AvatarIKGoal.LeftFoot, leftFootObj.position);
-                    animator.SetIKRotation(AvatarIKGoal.LeftFoot, leftFootObj.rotation);
+                    // when rightHandObj is assigned, and only if leftFootObj is assigned as
+                    // well.
+                    if (leftFootObj != null)
+                    {
+                        animator.SetIKPositionWeight(AvatarIKGoal.LeftFoot, 1);
+                        animator.SetIKRotationWeight(AvatarIKGoal.LeftFoot, 1);
+                        animator.SetIKPosition(AvatarIKGoal.LeftFoot, leftFootObj.position);
+                        animator.SetIKRotation(AvatarIKGoal.LeftFoot, leftFootObj.rotation);
+                    }
                 }
 
             }
