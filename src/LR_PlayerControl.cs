@@ -139,6 +139,7 @@ public class LR_PlayerControl : MonoBehaviour
     public GameObject handGrabRotObj;
     public GameObject playerMover;
     KinematicCharacterMotor charMotor;
+    bool motorWasEnabled = true;
 
     public GameObject[] buttonPrompts;
     public bool isReadyToSkip;
@@ -705,11 +706,14 @@ public class LR_PlayerControl : MonoBehaviour
             if (charMotor)
             {
                 playerInput._moveInputVector = Vector3.zero;
-                charMotor.enabled = true;
+                charMotor.enabled = motorWasEnabled;
             }
 
-            ZoomCamera(false);
-            StopAimingLightgun();
+            if (!isFocused && !startedFocus)
+            {
+                ZoomCamera(false);
+                StopAimingLightgun();
+            }
 
             DuckSeasonManager.instance.Save();
         }
@@ -719,6 +723,7 @@ public class LR_PlayerControl : MonoBehaviour
             {
                 charMotor.CharacterRigidbody.velocity = Vector3.zero;
                 charMotor.CharacterRigidbody.angularVelocity = Vector3.zero;
+                motorWasEnabled = charMotor.enabled;
                 charMotor.enabled = false;
                 playerInput._moveInputVector = Vector3.zero;
             }

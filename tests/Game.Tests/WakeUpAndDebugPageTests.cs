@@ -57,6 +57,10 @@ public class WakeUpAndDebugPageTests : World
         DreamControl dream = Dream(out GameObject kid, out LR_PlayerControl player);
         player.dreamSequence = true;
         Assert.Equal(new Vector3(-3f, 1f, 0f), player.transform.position);
+        // Pausing and resuming in the dream leaves the character motor off, as the dream set it.
+        DesktopRoom.Press("Pause");
+        DesktopRoom.Press("Pause");
+        Assert.False(Object.FindObjectOfType<KinematicCharacterController.KinematicCharacterMotor>().enabled);
         Vector3 kidAt = new Vector3(0f, 1f, 5f);
         EngineHost.Run(3f);
         Scenes.Throw("ball", kidAt);
