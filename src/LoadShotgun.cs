@@ -122,6 +122,9 @@ public class LoadShotgun : MonoBehaviour {
     private int velHistoryLastIndex;
     private Vector3[] velHistory = new Vector3[4];
 
+    private bool touchpadWasPressed;
+    private bool triggerWasPressed;
+
     private int angVelHistoryLastIndex;
     private Vector3[] angVelHistory = new Vector3[4];
 
@@ -316,24 +319,22 @@ public class LoadShotgun : MonoBehaviour {
     }
 
     /// <summary>
-    /// This sums the differences between consecutive samples in the 4-slot ring, oldest first, so
-    /// the result reflects the change in hand velocity rather than the velocity itself. It is then
-    /// scaled by 0.15.
+    /// This averages the samples in the 4-slot ring, oldest first, so the result is the smoothed
+    /// hand velocity.
     /// </summary>
     Vector3 GetAverageVelocity()
     {
         Vector3 sum = Vector3.zero;
-        for (int i = 0; i < velHistory.Length - 1; i++)
+        for (int i = 0; i < velHistory.Length; i++)
         {
             // velHistoryLastIndex points at the oldest sample because FixedUpdate advances it
             // after each write.
             Vector3 v1 = velHistory[(i + velHistoryLastIndex) % velHistory.Length];
-            Vector3 v2 = velHistory[(i + velHistoryLastIndex + 1) % velHistory.Length];
 
-            sum += v2 - v1;
+            sum += v1;
         }
 
-        Vector3 avg = sum / (velHistory.Length - 1) * 0.15f;
+        Vector3 avg = sum / velHistory.Length;
         return avg;
     }
 
@@ -415,9 +416,16 @@ public class LoadShotgun : MonoBehaviour {
                 velHistoryLastIndex = (velHistoryLastIndex + 1) % velHistory.Length;
             }
 
+            bool touchpadPressed = device.GetPress(SteamVR_Controller.ButtonMask.Touchpad);
+            bool triggerPressed = device.GetPress(SteamVR_Controller.ButtonMask.Trigger);
+            bool touchpadUp = touchpadWasPressed && !touchpadPressed;
+            bool triggerUp = triggerWasPressed && !triggerPressed;
+            touchpadWasPressed = touchpadPressed;
+            triggerWasPressed = triggerPressed;
+
             // Releasing the touchpad drops the held shell. It inherits the controller's raw
             // velocity, converted into world space through the tracking origin.
-            if (device.GetPressUp(SteamVR_Controller.ButtonMask.Touchpad))
+            if (touchpadUp)
             {
                 grabbing = false;
                 forwardHandAnim.SetBool("load", false);
@@ -478,7 +486,7 @@ public class LoadShotgun : MonoBehaviour {
 
             // Releasing the trigger throws the shell using the smoothed velocity instead of the
             // raw one. It also starts the collider cooldown.
-            if (device.GetPressUp(SteamVR_Controller.ButtonMask.Trigger) && pump.oneHanded)
+            if (triggerUp && pump.oneHanded)
             {
                 grabbing = false;
                 runColTimer = true;
