@@ -359,8 +359,8 @@ public class MasterGameModeControl : MonoBehaviour
                 }
 
                 // round was already raised by the pass handler, so this leaves the arcade once the
-                // third round has been passed.
-                if (round >= 3)
+                // fourth round has been passed.
+                if (round >= 5)
                 {
                     playerScore.SaveHighScore();
                     print("Passed all four new games! Progress to LivingRoom!");
@@ -981,6 +981,10 @@ public class MasterGameModeControl : MonoBehaviour
                 }
 
             print("Fat round over!" + fatDucksInTheWild + "fat ducks in the wild " + minFatDucks);
+            CheckFatDuckTotal();
+        }
+        else
+        {
             CheckFatDuckTotal();
         }
 

@@ -140,20 +140,22 @@ public class ArcadeModeTests : World
         AssertNoScriptErrors();
     }
 
-    [Fact]
-    public void GreatSignAfterTheThirdPassedStoryRoundSendsThePlayerToTheNextHour()
+    [Theory]
+    [InlineData(3, GameHour.HOUR2)] // two arcade rounds already passed this hour
+    [InlineData(4, GameHour.HOUR3)] // three already passed: this is the fourth
+    public void GreatSignSendsThePlayerToTheNextHourOnlyAfterTheFourthPassedStoryRound(int round, GameHour hour)
     {
         CreateGameWorld(GameMode.STORY, GameType.CLASSIC, GameHour.HOUR2);
         Frames(1);
         dsm.gameType = GameType.TIMETRIAL;
-        master.round = 2; // two arcade rounds already passed this hour
+        master.round = round;
         PlayTimeTrial(5);
         EngineHost.Run(15f);
-        Assert.Equal(3, master.round);
+        Assert.Equal(round + 1, master.round);
         gun.Shoot(master.greatSign.transform.position);
-        Assert.Equal(GameHour.HOUR3, dsm.gameHour);
-        Assert.False(DuckSeasonManager.isSceneLoadingComplete);
-        Assert.Equal(score.score, PlayerPrefs.GetInt("Highscore"));
+        Assert.Equal(hour, dsm.gameHour);
+        Assert.Equal(hour == GameHour.HOUR2, DuckSeasonManager.isSceneLoadingComplete);
+        Assert.Equal(hour == GameHour.HOUR3 ? score.score : 0, PlayerPrefs.GetInt("Highscore"));
         AssertNoScriptErrors();
     }
 
