@@ -29,11 +29,12 @@ public class MicrophoneInput : MonoBehaviour {
 
     float GetAveragedVolume()
     {
-        // Averages the first 256 samples of the clip, not the latest ones near the recording
-        // position.
+        // Averages the latest 256 samples of the clip, just before the recording position.
         float[] data = new float[256];
         float sum = 0;
-        MicAuido.clip.GetData(data, 0);
+        int offset = Microphone.GetPosition(null) - data.Length;
+        if (offset < 0) offset += MicAuido.clip.samples;
+        MicAuido.clip.GetData(data, offset);
         foreach (float s in data)
         {
             sum += Mathf.Abs(s);
