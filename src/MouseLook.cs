@@ -69,6 +69,7 @@ public class MouseLook : MonoBehaviour
             // angles wrapped into 0..360.
             float rotationX = transform.localEulerAngles.y + player.GetAxis("AimHorizontalMouse") * sensitivityX;
             rotationY += player.GetAxis("AimVerticalMouse") * sensitivityY;
+            rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
             // Pitch is negated because a positive x rotation tilts the view down.
             transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
         }
@@ -76,9 +77,10 @@ public class MouseLook : MonoBehaviour
         if (activeInputSource == ControllerType.Joystick)
         {
             // Stick input is scaled ten times further: full deflection at sensitivity 15 adds 150
-            // degrees of yaw.
-            float rotationX = transform.localEulerAngles.y + player.GetAxis("AimHorizontalJoy") * sensitivityX * 10;
-            rotationY += player.GetAxis("AimVerticalJoy") * sensitivityY * 10;
+            // degrees of yaw per second.
+            float rotationX = transform.localEulerAngles.y + player.GetAxis("AimHorizontalJoy") * sensitivityX * 10 * Time.deltaTime;
+            rotationY += player.GetAxis("AimVerticalJoy") * sensitivityY * 10 * Time.deltaTime;
+            rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
             transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0);
         }
     }
