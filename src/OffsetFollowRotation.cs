@@ -11,9 +11,8 @@ public class OffsetFollowRotation : MonoBehaviour {
 	// Update is called once per frame
 	public void Update () {
 		Quaternion offsetRotation = driver.rotation;
-		// This adds to the raw quaternion component rather than rotating by degrees, and the
-		// result is not normalised.
-		offsetRotation.x += offsetX;
+		// Tilt the driver's rotation by offsetX degrees about its local X axis.
+		offsetRotation = offsetRotation * Quaternion.Euler(offsetX, 0f, 0f);
 
 
 		follower.transform.rotation = offsetRotation;
