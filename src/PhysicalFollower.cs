@@ -88,9 +88,9 @@ public class PhysicalFollower : MonoBehaviour {
 			// Cross of two unit vectors has magnitude sin(angle), so Asin gives the angle only up
 			// to 90 degrees. Past that the angle shrinks again, so a target turned nearly
 			// backwards gets a small correction.
-			float angleRight = Mathf.Asin ( crossRight.magnitude ); // amount of rotation in radians
-			float angleForward = Mathf.Asin ( crossForward.magnitude ); // amount of rotation in radians
-			float angleUp = Mathf.Asin ( crossUp.magnitude ); // amount of rotation in radians
+			float angleRight = Mathf.Asin ( Mathf.Min ( crossRight.magnitude, 1f ) ); // amount of rotation in radians
+			float angleForward = Mathf.Asin ( Mathf.Min ( crossForward.magnitude, 1f ) ); // amount of rotation in radians
+			float angleUp = Mathf.Asin ( Mathf.Min ( crossUp.magnitude, 1f ) ); // amount of rotation in radians
 
 			// Dividing by the step gives the angular velocity needed to close the gap in one fixed
 			// step.
