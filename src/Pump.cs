@@ -384,7 +384,7 @@ public class Pump : MonoBehaviour
 
         // Inverted remap: a distance of 0 gives 1 and distanceStartRemap (0.4) gives 0, so 0.1
         // gives 0.75. The result is clamped after any twist penalty.
-        distanceRemapped = remap(distance, distanceStartRemap, 0f, 0f, 1f);
+        distanceRemapped = ready ? remap(distance, distanceStartRemap, 0f, 0f, 1f) : 0f;
 
         if (visualDebug == true) {
             distDebugSphereSmall.transform.localScale = new Vector3(distanceStartRemap / weightX, distanceStartRemap / weightY, distanceStartRemap / weightZ);
@@ -433,7 +433,7 @@ public class Pump : MonoBehaviour
         // Blend zone: inside 0.4 the hand, and the gun's aim, are pulled toward the grip in
         // proportion to closeness; outside it the springs take the gun back to its rest
         // orientation.
-        if (distance < distanceStartRemap && shellInHand == false)
+        if (distance < distanceStartRemap && shellInHand == false && ready)
         {
             forwardHand.transform.position = Vector3.Lerp(upLookPos.position, currForwardStaticHand.transform.position, curve.Evaluate(distanceRemapped));
 
@@ -857,10 +857,14 @@ public class Pump : MonoBehaviour
                 slidePump.transform.localPosition = new Vector3(-0.021f, 0.062f, -0.8f);
                 staticGunPos.transform.localPosition = new Vector3(-0.009f, -0.15f, 0.34f);
 
-                // Runs every frame while the pump is forward, so the clip is restarted each frame
-                // that slideDistance stays above 0.28.
-                GetComponent<AudioSource>().clip = pumpBackClip;
-                GetComponent<AudioSource>().Play();
+                // Plays once per forward stroke, on the first frame that slideDistance is above
+                // 0.28.
+                if (chamberCheck < 2)
+                {
+                    AudioSource pumpAudio = GetComponent<AudioSource>();
+                    pumpAudio.clip = pumpBackClip;
+                    pumpAudio.Play();
+                }
             }
         }
     }
