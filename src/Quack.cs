@@ -341,7 +341,7 @@ public class Quack : MonoBehaviour {
 
 			Vector3 rightDir = laserEyesForw.position - laserEyes.position;
 			RaycastHit hitRight;
-			if(Physics.Raycast(laserEyesReflect.position, rightDir, out hitRight, 4f, mask)){
+			if(Physics.Raycast(laserEyes.position, rightDir, out hitRight, 4f, mask)){
 				dangerCloseRight = true;
 				if(visDebug)
 				{
@@ -689,8 +689,8 @@ public class Quack : MonoBehaviour {
 
 		Vector3 rightDir = laserEyesForw.position - laserEyes.position;
 		RaycastHit hitRight;
-		if(Physics.Raycast(laserEyesReflect.position, rightDir, out hitRight, 7f, mask)){
-			distanceToRightwall = Vector3.Distance(laserEyesReflect.position, hitRight.point);
+		if(Physics.Raycast(laserEyes.position, rightDir, out hitRight, 7f, mask)){
+			distanceToRightwall = Vector3.Distance(laserEyes.position, hitRight.point);
 			dangerCloseRight = true;
 			if(visDebug)
 			{
@@ -747,7 +747,7 @@ public class Quack : MonoBehaviour {
 		// A melee duck moves by Translate and ignores the turning flag.
 		if(dead == false && meleeDuck == true)
 		{
-			transform.Translate(transform.forward * Time.deltaTime * moveRate);
+			transform.Translate(transform.forward * Time.deltaTime * moveRate, Space.World);
 		}
 
 		// EscapeDuck sets escapee, so this fires only once per life.
