@@ -58,6 +58,9 @@ public class RevovlerGrabbable : HandGrabbable {
     }
 
     public void FireRevolver() {
+        if (!isReady) {
+            return;
+        }
         // Firing with the cylinder spent reloads instead of shooting; bulletIdx runs 0 to
         // maxBullets and indexes bullets, so bullets needs at least maxBullets entries.
         if( bulletIdx >= maxBullets) {
