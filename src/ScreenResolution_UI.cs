@@ -102,6 +102,7 @@ public class ScreenResolution_UI : MonoBehaviour
 	/// recorded at toggle time and reused on Apply.
 	/// </summary>
 	public void ToggleResolution ( bool up ) { // Resolution Preset UI Up and Down
+		if ( availResolutions.Length == 0 ) { return; }
 		resolutionChanged = true;
 		if ( up ) {
 			currRes++;
@@ -128,12 +129,14 @@ public class ScreenResolution_UI : MonoBehaviour
 	}
 
 	public void ApplyGraphicsSettings ( ){ // When Done hit Apply
+		Vector2 size = new Vector2 ( Screen.width, Screen.height );
 		if ( resolutionChanged ) {
 			resolutionChanged = false;
 			Screen.SetResolution ( availResolutions[currRes].width, availResolutions[currRes].height, isFullScreen );
+			size = new Vector2 ( availResolutions[currRes].width, availResolutions[currRes].height );
 		}
-		// Saves Screen.width and Screen.height. Right after SetResolution these can still show the
-		// old size.
-		DuckSeasonManager.instance.SaveAndApplyGraphicsSettings ( new Vector2 ( Screen.width, Screen.height ) );
+		// Saves the chosen resolution when one was picked, otherwise Screen.width and
+		// Screen.height.
+		DuckSeasonManager.instance.SaveAndApplyGraphicsSettings ( size );
 	}
 }
