@@ -8,7 +8,7 @@ public class SendMessage : StateMachineBehaviour {
     /// Finds the boss controller in the animator's parents once and keeps it. If none is found, it
     /// does nothing.
     /// </summary>
-    void OnStateEnter(Animator animator) {
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         if (BossController == null) {
             BossController = animator.GetComponentInParent<NPC_Control_RealWorldBossDog>();
         }

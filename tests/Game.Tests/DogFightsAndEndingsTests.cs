@@ -425,4 +425,20 @@ public class DogFightsAndEndingsTests : World
         Assert.Equal("Cinematic_Ending_YouDie", loader.loadNext);
         AssertNoScriptErrors();
     }
+
+    [Fact]
+    public void KnifeStrikeStateOfTheDogsAnimatorPutsTheKnifeInThePlayersHead()
+    {
+        DogFightDirector director = Midnight(out _, out _);
+        Animator animator = director.dogBoss.bossObject.transform.Find("Animated").GetComponent<Animator>();
+        animator.AddStateBehaviour("KnifeStrike", ScriptableObject.CreateInstance<SendMessage>());
+        director.dogBoss.BloodFader = Child("Blood").AddComponent<MeshRenderer>();
+        Material(director.dogBoss.BloodFader);
+
+        animator.Play("KnifeStrike");
+        EngineHost.Run(0.1f);
+        Assert.True(director.dogBoss.HeadKnife.activeSelf);
+        Assert.False(director.dogBoss.HeldKnife.activeSelf);
+        AssertNoScriptErrors();
+    }
 }
