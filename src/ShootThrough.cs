@@ -19,6 +19,7 @@ public class ShootThrough : MonoBehaviour
 	{
 		// Red markers show forward hits within 100 units, one marker per hit.
 		RaycastHit[] array = Physics.RaycastAll(base.transform.position, base.transform.forward, 100f);
+		System.Array.Sort(array, (a, b) => a.distance.CompareTo(b.distance));
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (i > 0)
