@@ -301,6 +301,10 @@ public class Shotgun : MonoBehaviour {
                 print("gold shell has entered the chamber, add golden gun effect here!");
 
             }
+            else {
+                forceMultiplier = 1;
+                goldShellInChamber = false;
+            }
             pump.chamberRound = curShell;
             curShell.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
             curShell.transform.parent = pump.chamberRoundFollow.transform;
@@ -1007,7 +1011,7 @@ public class Shotgun : MonoBehaviour {
             }
 
         // Both shot modifiers last exactly one shot. Any return taken earlier in the pellet loop
-        // leaves them set for the next shot.
+        // leaves them set until the next round is chambered.
         goldShellInChamber = false;
         forceMultiplier = 1; //reset force multiplier for pellets
 
@@ -1758,7 +1762,7 @@ public class Shotgun : MonoBehaviour {
                     }
 
                     // Both shot modifiers last exactly one shot. Any return taken earlier in the
-                    // pellet loop leaves them set for the next shot.
+                    // pellet loop leaves them set until the next round is chambered.
                     goldShellInChamber = false;
                     forceMultiplier = 1; //reset force multiplier for pellets
 
