@@ -70,12 +70,12 @@ public class ShowroomGunManager : MonoBehaviour
 				{
 					// If neither controller matches the puck, parent and tracked object stay as
 					// they were, but the offset below is still applied to the current parent.
-					if ((uint)controllerRight.index == trackingPuckIndex)
+					if (trackingPuckIndex != uint.MaxValue && (uint)controllerRight.index == trackingPuckIndex)
 					{
 						showroomTeleporterLightgun.svrTrackedObject = controllerRight;
 						lightgun.parent = controllerRight.transform;
 					}
-					if ((uint)controllerLeft.index == trackingPuckIndex)
+					if (trackingPuckIndex != uint.MaxValue && (uint)controllerLeft.index == trackingPuckIndex)
 					{
 						showroomTeleporterLightgun.svrTrackedObject = controllerLeft;
 						lightgun.parent = controllerLeft.transform;
@@ -95,12 +95,12 @@ public class ShowroomGunManager : MonoBehaviour
 			}
 			else if (DuckSeasonManager.instance.isLightgunPerif)
 			{
-				if ((uint)controllerRight.index == trackingPuckIndex)
+				if (trackingPuckIndex != uint.MaxValue && (uint)controllerRight.index == trackingPuckIndex)
 				{
 					showroomTeleporterLightgun.svrTrackedObject = controllerRight;
 					lightgun.parent = controllerRight.transform;
 				}
-				if ((uint)controllerLeft.index == trackingPuckIndex)
+				if (trackingPuckIndex != uint.MaxValue && (uint)controllerLeft.index == trackingPuckIndex)
 				{
 					showroomTeleporterLightgun.svrTrackedObject = controllerLeft;
 					lightgun.parent = controllerLeft.transform;
@@ -189,7 +189,7 @@ public class ShowroomGunManager : MonoBehaviour
 		if (DuckSeasonManager.instance.isLightgunPerif)
 		{
 			uint trackingPuckIndex = this.GetTrackingPuckIndex();
-			if (trackingPuckIndex == (uint)controllerRight.index)
+			if (trackingPuckIndex != uint.MaxValue && trackingPuckIndex == (uint)controllerRight.index)
 			{
 				lHandModel.enabled = true;
 				rHandModel.enabled = false;
@@ -198,7 +198,7 @@ public class ShowroomGunManager : MonoBehaviour
 				leftPlayerHand.SetActive(true);
 				rightPlayerHand.SetActive(false);
 			}
-			else if (trackingPuckIndex == (uint)controllerLeft.index)
+			else if (trackingPuckIndex != uint.MaxValue && trackingPuckIndex == (uint)controllerLeft.index)
 			{
 				lHandModel.enabled = false;
 				rHandModel.enabled = true;
