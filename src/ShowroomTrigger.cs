@@ -74,7 +74,7 @@ public class ShowroomTrigger : MonoBehaviour
                 gameObject.SetActive(false);
                 break;
             case TrigType.TELEPORT:
-                charMotor.transform.position = dest.position;
+                charMotor.SetPosition(dest.position);
 
                 if(isDoor){
                     doorAudio.Play();

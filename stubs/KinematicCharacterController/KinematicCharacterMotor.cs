@@ -30,6 +30,14 @@ namespace KinematicCharacterController
             get { return isGrounded; }
         }
 
+        /// <summary>
+        /// Moves the character to position; the next frame moves on from there.
+        /// </summary>
+        public void SetPosition(Vector3 position)
+        {
+            transform.position = position;
+        }
+
         private void Awake()
         {
             characterRigidbody = GetComponent<Rigidbody>();
