@@ -145,8 +145,9 @@ public class SinatraControl : TelevisionChannel
         defeatScreen.SetActive(false);
         gameIsPlaying = false;
         
-        // This also stops a pending WaitForReset, which then never clears resetting.
+        // This also stops a pending WaitForReset, so resetting is cleared here instead.
         StopAllCoroutines();
+        resetting = false;
         
         StopAudio();
 
