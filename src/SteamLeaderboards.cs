@@ -176,7 +176,7 @@ public class SteamLeaderboards : MonoBehaviour
 		{
 			// Results for another board's handle are ignored and leave the pending handler in
 			// place.
-			if (pCallback.m_hSteamLeaderboard != m_SteamLeaderboard)
+			if (!bIOFailure && pCallback.m_hSteamLeaderboard != m_SteamLeaderboard)
 				return;
 
 
@@ -212,7 +212,7 @@ public class SteamLeaderboards : MonoBehaviour
 		//------------------------------------------
 		void OnLeaderboardDownloaded( LeaderboardScoresDownloaded_t pCallback, bool bIOFailure )
 		{
-			if (pCallback.m_hSteamLeaderboard != m_SteamLeaderboard)
+			if (!bIOFailure && pCallback.m_hSteamLeaderboard != m_SteamLeaderboard)
 				return;
 
 			bool bFailed = false;
