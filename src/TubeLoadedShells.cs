@@ -204,9 +204,9 @@ public class TubeLoadedShells : MonoBehaviour {
 			currLoadingShell.transform.rotation = shellTrans [shells.Count - 1].transform.rotation;
 			pushAnim.Play ("resetShell");
 		} else {
-			currLoadingShell.transform.parent = shellTrans [shells.Count].transform;
+			currLoadingShell.transform.parent = shellTrans [shellTrans.Length - 1].transform;
 			currLoadingShell.transform.localPosition = Vector3.zero;
-			currLoadingShell.transform.rotation = shellTrans [shells.Count].transform.rotation;
+			currLoadingShell.transform.rotation = shellTrans [shellTrans.Length - 1].transform.rotation;
 			pushAnim.Play ("resetShell");
 		}
 	}
