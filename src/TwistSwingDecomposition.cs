@@ -86,12 +86,12 @@ public class TwistSwingDecomposition
         {
             if ((swingTwistAngles.x * 180) / 3.1415927f < twMin)
             {
-                temp = twMin - ((swingTwistAngles.x * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.x * 180) / 3.1415927f) - twMin;
                 qx2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * xAxis);	  //twMin 
             }
             if ((swingTwistAngles.x * 180) / 3.1415927f > twMax)
             {
-                temp = twMax - ((swingTwistAngles.x * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.x * 180) / 3.1415927f) - twMax;
                 qx2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * xAxis);	    //twMax 
             }
         }
@@ -101,13 +101,13 @@ public class TwistSwingDecomposition
         {
             if ((swingTwistAngles.y * 180) / 3.1415927f < sxMin)
             {
-                temp = sxMin - ((swingTwistAngles.y * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.y * 180) / 3.1415927f) - sxMin;
 
                 qy2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * crossVec);	  //swMin  
             }
             if ((swingTwistAngles.y * 180) / 3.1415927f > sxMax)
             {
-                temp = sxMax - ((swingTwistAngles.y * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.y * 180) / 3.1415927f) - sxMax;
 
                 qy2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * crossVec);	//swMax 
             }
@@ -118,7 +118,7 @@ public class TwistSwingDecomposition
         {
             if ((swingTwistAngles.z * 180) / 3.1415927f < syMin)
             {
-                temp = syMin - ((swingTwistAngles.z * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.z * 180) / 3.1415927f) - syMin;
 
                 qz2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * zAxis);		 //swMin 
             }
@@ -126,7 +126,7 @@ public class TwistSwingDecomposition
             if ((swingTwistAngles.z * 180) / 3.1415927f > syMax)
             {
 
-                temp = syMax - ((swingTwistAngles.z * 180) / 3.1415927f);
+                temp = ((swingTwistAngles.z * 180) / 3.1415927f) - syMax;
 
                 qz2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * zAxis); 	    //swMax  
             }
