@@ -108,9 +108,9 @@ public class UISens : MonoBehaviour {
 
     public void SetSens(int idx)
     {
-        // The upper bound is Length, not Length - 1. Index 0 still lights bar 0, so at least one
+        // The upper bound is Length - 1, the last bar. Index 0 still lights bar 0, so at least one
         // bar is always green. Example: 5 bars, idx 2 makes bars 0–2 green and 3–4 red.
-        idx = Mathf.Clamp(idx, 0, volumeBars.Length);
+        idx = Mathf.Clamp(idx, 0, volumeBars.Length - 1);
 
         for (int i = 0; i < volumeBars.Length; i++)
         {
