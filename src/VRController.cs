@@ -224,6 +224,10 @@ public class VRController : MonoBehaviour
                     }
                     else if (deviceLeft != -1 && deviceLeft != leftIndex && deviceLeft != rightIndex)
                     {
+                        if (rightIndex != -1)
+                        {
+                            unassigned.Add(rightIndex);
+                        }
                         rightIndex = deviceLeft;
                         unassigned.Remove(rightIndex);
                     }
