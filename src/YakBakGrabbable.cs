@@ -179,10 +179,15 @@ public class YakBakGrabbable : HandGrabbable
         OnEndRecording();
         float tempVol = AudioListener.volume;
         Debug.Log(tempVol + "volume");
-        // Playback is forced to full listener volume; the earlier volume is read into tempVol but
-        // never put back.
+        // Playback is forced to full listener volume; the earlier volume is kept in tempVol and
+        // put back when playback ends.
         AudioListener.volume = 1;
         mainAudioSource.Play();
+        while (mainAudioSource.isPlaying)
+        {
+            yield return null;
+        }
+        AudioListener.volume = tempVol;
      
 
     }
