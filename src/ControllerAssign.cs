@@ -86,7 +86,7 @@ public class ControllerAssign : MonoBehaviour {
 
             // With the lightgun, the objects swap only when the tracker sits on the forward slot,
             // which leaves the tracker as the rear one; otherwise nothing moves.
-            if ((uint)forwardController.index == trackingPuckIndex) {
+            if (trackingPuckIndex != OpenVR.k_unTrackedDeviceIndexInvalid && (uint)forwardController.index == trackingPuckIndex) {
                 SteamVR_TrackedObject tempTrackObject = rearController;
                 rearController = forwardController;
                 forwardController = tempTrackObject;
