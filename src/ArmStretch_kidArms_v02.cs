@@ -12,6 +12,10 @@ public class ArmStretch_kidArms_v02 : MonoBehaviour
 	private float ElbowHand;
 	private float baseArmLength;
 	private float stretchValue;
+	private float baseShoulderScaleX;
+	private float baseElbowScaleX;
+	private float baseElbowScaleChildX;
+	private float baseHandScaleChildX;
 	/// <summary>
 	/// The rest arm length is measured once at start. Stretching applies only when the target is
 	/// beyond it.
@@ -21,6 +25,10 @@ public class ArmStretch_kidArms_v02 : MonoBehaviour
 		this.ShoulderElbow = Vector3.Distance(this.Shoulder.position, this.Elbow.position);
 		this.ElbowHand = Vector3.Distance(this.Elbow.position, this.Hand.position);
 		this.baseArmLength = this.ShoulderElbow + this.ElbowHand;
+		this.baseShoulderScaleX = this.Shoulder.transform.localScale.x;
+		this.baseElbowScaleX = this.Elbow.transform.localScale.x;
+		this.baseElbowScaleChildX = this.Elbow_Scale.transform.localScale.x;
+		this.baseHandScaleChildX = this.Hand_Scale.transform.localScale.x;
 	}
 	private void FixedUpdate()
 	{
@@ -38,6 +46,13 @@ public class ArmStretch_kidArms_v02 : MonoBehaviour
 			// parents stretch.
 			this.Elbow_Scale.transform.localScale = new Vector3(this.Elbow_Scale.transform.localScale.x * d, this.Elbow_Scale.transform.localScale.y, this.Elbow_Scale.transform.localScale.z);
 			this.Hand_Scale.transform.localScale = new Vector3(this.Hand_Scale.transform.localScale.x * d, this.Hand_Scale.transform.localScale.y, this.Hand_Scale.transform.localScale.z);
+		}
+		else
+		{
+			this.Shoulder.transform.localScale = new Vector3(this.baseShoulderScaleX, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
+			this.Elbow.transform.localScale = new Vector3(this.baseElbowScaleX, this.Elbow.transform.localScale.y, this.Elbow.transform.localScale.z);
+			this.Elbow_Scale.transform.localScale = new Vector3(this.baseElbowScaleChildX, this.Elbow_Scale.transform.localScale.y, this.Elbow_Scale.transform.localScale.z);
+			this.Hand_Scale.transform.localScale = new Vector3(this.baseHandScaleChildX, this.Hand_Scale.transform.localScale.y, this.Hand_Scale.transform.localScale.z);
 		}
 	}
 }
