@@ -219,13 +219,16 @@ public class PhoneRecevierGrabbable : HandGrabbable {
     }
 
     /// <summary>
-    /// Mean absolute amplitude of the first 256 samples of the looping buffer; e.g. 256 samples of
-    /// magnitude 0.1 give 0.1, compared against audioThreshold.
+    /// Mean absolute amplitude of the latest 256 samples of the looping buffer, just before the
+    /// recording position; e.g. 256 samples of magnitude 0.1 give 0.1, compared against
+    /// audioThreshold.
     /// </summary>
     float GetAveragedVolume() {
         float[] data = new float[256];
         float a = 0;
-        mic.clip.GetData(data, 0);
+        int offset = Microphone.GetPosition(null) - data.Length;
+        if (offset < 0) offset += mic.clip.samples;
+        mic.clip.GetData(data, offset);
         foreach (float s in data) {
             a += Mathf.Abs(s);
         }
