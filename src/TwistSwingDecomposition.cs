@@ -82,51 +82,51 @@ public class TwistSwingDecomposition
         float temp = 0;
 
         // X-TWIST
-        if ((swingTwistAngles.x * 180) / 3.1415927f < twMin || (swingTwistAngles.x * 180) / 3.1415927f > twMax)
+        if ((swingTwistAngles.x * 180) / Mathf.PI < twMin || (swingTwistAngles.x * 180) / Mathf.PI > twMax)
         {
-            if ((swingTwistAngles.x * 180) / 3.1415927f < twMin)
+            if ((swingTwistAngles.x * 180) / Mathf.PI < twMin)
             {
-                temp = ((swingTwistAngles.x * 180) / 3.1415927f) - twMin;
+                temp = ((swingTwistAngles.x * 180) / Mathf.PI) - twMin;
                 qx2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * xAxis);	  //twMin 
             }
-            if ((swingTwistAngles.x * 180) / 3.1415927f > twMax)
+            if ((swingTwistAngles.x * 180) / Mathf.PI > twMax)
             {
-                temp = ((swingTwistAngles.x * 180) / 3.1415927f) - twMax;
+                temp = ((swingTwistAngles.x * 180) / Mathf.PI) - twMax;
                 qx2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * xAxis);	    //twMax 
             }
         }
 
         // Y
-        if ((swingTwistAngles.y * 180) / 3.1415927f < sxMin || (swingTwistAngles.y * 180) / 3.1415927f > sxMax)
+        if ((swingTwistAngles.y * 180) / Mathf.PI < sxMin || (swingTwistAngles.y * 180) / Mathf.PI > sxMax)
         {
-            if ((swingTwistAngles.y * 180) / 3.1415927f < sxMin)
+            if ((swingTwistAngles.y * 180) / Mathf.PI < sxMin)
             {
-                temp = ((swingTwistAngles.y * 180) / 3.1415927f) - sxMin;
+                temp = ((swingTwistAngles.y * 180) / Mathf.PI) - sxMin;
 
                 qy2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * crossVec);	  //swMin  
             }
-            if ((swingTwistAngles.y * 180) / 3.1415927f > sxMax)
+            if ((swingTwistAngles.y * 180) / Mathf.PI > sxMax)
             {
-                temp = ((swingTwistAngles.y * 180) / 3.1415927f) - sxMax;
+                temp = ((swingTwistAngles.y * 180) / Mathf.PI) - sxMax;
 
                 qy2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * crossVec);	//swMax 
             }
         }
 
         // Z
-        if ((swingTwistAngles.z * 180) / 3.1415927f < syMin || (swingTwistAngles.z * 180) / 3.1415927f > syMax)
+        if ((swingTwistAngles.z * 180) / Mathf.PI < syMin || (swingTwistAngles.z * 180) / Mathf.PI > syMax)
         {
-            if ((swingTwistAngles.z * 180) / 3.1415927f < syMin)
+            if ((swingTwistAngles.z * 180) / Mathf.PI < syMin)
             {
-                temp = ((swingTwistAngles.z * 180) / 3.1415927f) - syMin;
+                temp = ((swingTwistAngles.z * 180) / Mathf.PI) - syMin;
 
                 qz2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * zAxis);		 //swMin 
             }
 
-            if ((swingTwistAngles.z * 180) / 3.1415927f > syMax)
+            if ((swingTwistAngles.z * 180) / Mathf.PI > syMax)
             {
 
-                temp = ((swingTwistAngles.z * 180) / 3.1415927f) - syMax;
+                temp = ((swingTwistAngles.z * 180) / Mathf.PI) - syMax;
 
                 qz2 = Quaternion.AngleAxis(-temp, gameObj.transform.rotation * zAxis); 	    //swMax  
             }
