@@ -26,17 +26,17 @@ public class ArmStretch_kidArms : MonoBehaviour
 	}
 	private void FixedUpdate()
 	{
-		float num = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
-		float num2 = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
-		if (num > this.baseArmLength)
+		float targetDistance = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
+		float armLength = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
+		if (targetDistance > this.baseArmLength)
 		{
 			// Example: target 3 from the shoulder with a current arm of 2 grows the shoulder
 			// x-scale by 1.5 and shrinks the hand by 2/3 to offset it. The scale multiplies again
 			// on every step the condition holds.
-			this.stretchValue = num / num2;
-			float d = num2 / num;
+			this.stretchValue = targetDistance / armLength;
+			float shrink = armLength / targetDistance;
 			this.Shoulder.transform.localScale = new Vector3(this.Shoulder.transform.localScale.x * this.stretchValue, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
-			this.Hand.transform.localScale = new Vector3(this.Hand.transform.localScale.x * d, this.Hand.transform.localScale.y, this.Hand.transform.localScale.z);
+			this.Hand.transform.localScale = new Vector3(this.Hand.transform.localScale.x * shrink, this.Hand.transform.localScale.y, this.Hand.transform.localScale.z);
 		}
 		else
 		{

@@ -32,20 +32,20 @@ public class ArmStretch_kidArms_v02 : MonoBehaviour
 	}
 	private void FixedUpdate()
 	{
-		float num = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
-		float num2 = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
-		if (num > this.baseArmLength)
+		float targetDistance = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
+		float armLength = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
+		if (targetDistance > this.baseArmLength)
 		{
 			// Example: target distance 3 with a current arm length of 2 gives a stretch of 1.5 and
 			// an inverse of 2/3. The factors multiply the existing scale on each physics step.
-			this.stretchValue = num / num2;
-			float d = num2 / num;
+			this.stretchValue = targetDistance / armLength;
+			float shrink = armLength / targetDistance;
 			this.Shoulder.transform.localScale = new Vector3(this.Shoulder.transform.localScale.x * this.stretchValue, this.Shoulder.transform.localScale.y, this.Shoulder.transform.localScale.z);
 			this.Elbow.transform.localScale = new Vector3(this.Elbow.transform.localScale.x * this.stretchValue, this.Elbow.transform.localScale.y, this.Elbow.transform.localScale.z);
 			// The scale children get the inverse factor so they keep their own size while their
 			// parents stretch.
-			this.Elbow_Scale.transform.localScale = new Vector3(this.Elbow_Scale.transform.localScale.x * d, this.Elbow_Scale.transform.localScale.y, this.Elbow_Scale.transform.localScale.z);
-			this.Hand_Scale.transform.localScale = new Vector3(this.Hand_Scale.transform.localScale.x * d, this.Hand_Scale.transform.localScale.y, this.Hand_Scale.transform.localScale.z);
+			this.Elbow_Scale.transform.localScale = new Vector3(this.Elbow_Scale.transform.localScale.x * shrink, this.Elbow_Scale.transform.localScale.y, this.Elbow_Scale.transform.localScale.z);
+			this.Hand_Scale.transform.localScale = new Vector3(this.Hand_Scale.transform.localScale.x * shrink, this.Hand_Scale.transform.localScale.y, this.Hand_Scale.transform.localScale.z);
 		}
 		else
 		{

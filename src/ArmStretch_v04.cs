@@ -23,15 +23,15 @@ public class ArmStretch_v04 : MonoBehaviour
 	}
 	private void FixedUpdate()
 	{
-		float num = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
-		float num2 = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
+		float targetDistance = Vector3.Distance(this.IkTarget.position, this.Shoulder.position);
+		float armLength = Vector3.Distance(this.Shoulder.position, this.Elbow.position) + Vector3.Distance(this.Elbow.position, this.Hand.position);
 		
-		if (num > this.baseArmLength)
+		if (targetDistance > this.baseArmLength)
 		{
 			// Joint offsets are multiplied in place, so the stretch compounds on each step while
 			// the target stays out of reach. Example: target 3 with an arm of 2 gives a factor of
 			// 1.5.
-			this.stretchValue = num / num2;
+			this.stretchValue = targetDistance / armLength;
 
             Hand.localPosition *= this.stretchValue;
             Elbow.localPosition *= this.stretchValue;

@@ -15,14 +15,14 @@ public class ArmTwist_v003 : MonoBehaviour
 	}
 	private void Update()
 	{
-		Vector3 vector = this.handJoint.transform.position - this.lowerTwistObject.transform.position;
+		Vector3 handDirection = this.handJoint.transform.position - this.lowerTwistObject.transform.position;
 		// Blends from the rest up toward the current hand up. With the defaults the lower twist
 		// follows by 0.8 and the upper by 0.5, which spreads the twist along the arm.
-		Vector3 upwards = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.lowerInfluence);
-		Vector3 upwards2 = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.upperInfluence);
-		Quaternion rotation = Quaternion.LookRotation(vector, upwards);
-		Quaternion rotation2 = Quaternion.LookRotation(vector, upwards2);
-		this.lowerTwistObject.transform.rotation = rotation;
-		this.upperTwistObject.transform.rotation = rotation2;
+		Vector3 lowerUp = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.lowerInfluence);
+		Vector3 upperUp = Vector3.Lerp(this.baseUp, this.handJoint.transform.up, this.upperInfluence);
+		Quaternion lowerRotation = Quaternion.LookRotation(handDirection, lowerUp);
+		Quaternion upperRotation = Quaternion.LookRotation(handDirection, upperUp);
+		this.lowerTwistObject.transform.rotation = lowerRotation;
+		this.upperTwistObject.transform.rotation = upperRotation;
 	}
 }

@@ -42,8 +42,8 @@ public class IKUlnaRot : MonoBehaviour
         if (isRight)
         {
             Vector3 localRotNew = transform.localEulerAngles;
-            float num = localRotNew.y == 180 ? 0 : 180;
-            localRotNew.y = localRotNew.z = num;
+            float turn = localRotNew.y == 180 ? 0 : 180;
+            localRotNew.y = localRotNew.z = turn;
             transform.localEulerAngles = localRotNew;
         }
     }
