@@ -106,18 +106,18 @@ public class AudioActor : Actor
 		}
 		// The target blend falls linearly with distance. Example: a combined radius of 2 and a
 		// distance of 0.5 give 0.75. Out of focus the target is 0.
-		float num = 1f - distFromFocalPoint / (Director.instance.focusRadiusFromFocalPoint + focusRadius);
+		float targetBlend = 1f - distFromFocalPoint / (Director.instance.focusRadiusFromFocalPoint + focusRadius);
 		if (!IsInFocus)
 		{
-			num = 0f;
+			targetBlend = 0f;
 		}
 		// Moves toward the target at 1/blendGrowthTime or 1/blendDecayTime per second, so it can
 		// overshoot by one frame's step.
-		if (blendPercentage < num)
+		if (blendPercentage < targetBlend)
 		{
 			blendPercentage += Time.deltaTime / blendGrowthTime;
 		}
-		if (blendPercentage > num)
+		if (blendPercentage > targetBlend)
 		{
 			blendPercentage -= Time.deltaTime / blendDecayTime;
 		}
@@ -129,16 +129,16 @@ public class AudioActor : Actor
 		}
 		float min = baseSourceVolumeRange.min;
 		float max = baseSourceVolumeRange.max;
-		float num2 = max - min;
+		float range = max - min;
 		// Base volume is max minus the blend share. Example: range 0.2 to 1 at blend 0.5 gives
 		// 0.6.
-		baseSource.volume = min + num2 - blendPercentage * num2;
+		baseSource.volume = min + range - blendPercentage * range;
 
 		min = subjectiveSourceVolumeRange.min;
 		max = subjectiveSourceVolumeRange.max;
-		num2 = max - min;
+		range = max - min;
 		// minBlendPercentage is added on top of the subjective range.
-		subjectiveSource.volume = min + blendPercentage * num2 + minBlendPercentage;
+		subjectiveSource.volume = min + blendPercentage * range + minBlendPercentage;
 	}
     
 	public override void OnInFocus()

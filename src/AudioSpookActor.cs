@@ -106,16 +106,16 @@ public class AudioSpookActor : Actor
         {
             return;
         }
-        float num = 1f - this.distFromFocalPoint / (Director.instance.focusRadiusFromFocalPoint + this.focusRadius);
+        float targetBlend = 1f - this.distFromFocalPoint / (Director.instance.focusRadiusFromFocalPoint + this.focusRadius);
         if (!this.IsInFocus)
         {
-            num = 0f;
+            targetBlend = 0f;
         }
-        if (this.blendPercentage < num)
+        if (this.blendPercentage < targetBlend)
         {
             this.blendPercentage += Time.deltaTime / this.blendGrowthTime;
         }
-        if (this.blendPercentage > num)
+        if (this.blendPercentage > targetBlend)
         {
             this.blendPercentage -= Time.deltaTime / this.blendDecayTime;
         }
@@ -126,12 +126,12 @@ public class AudioSpookActor : Actor
         }
         float min = this.baseSourceVolumeRange.min;
         float max = this.baseSourceVolumeRange.max;
-        float num2 = max - min;
-        this.baseSource.volume = min + num2 - this.blendPercentage * num2;
+        float range = max - min;
+        this.baseSource.volume = min + range - this.blendPercentage * range;
         min = this.subjectiveSourceVolumeRange.min;
         max = this.subjectiveSourceVolumeRange.max;
-        num2 = max - min;
-        this.subjectiveSource.volume = min + this.blendPercentage * num2;
+        range = max - min;
+        this.subjectiveSource.volume = min + this.blendPercentage * range;
     }
 
     /// <summary>

@@ -402,8 +402,8 @@ public class HandGrabbable : BaseGrabbable {
             Material[] materials = renderers[i].materials;
             for (int j = 0; j < materials.Length; j++)
             {
-                float val = materials[j].GetFloat("g_flReflectanceMax");
-                materials[j].SetFloat("g_flReflectanceMax", val + value);
+                float reflectance = materials[j].GetFloat("g_flReflectanceMax");
+                materials[j].SetFloat("g_flReflectanceMax", reflectance + value);
             }
         }
     }

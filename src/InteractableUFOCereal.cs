@@ -190,7 +190,7 @@ public class InteractableUFOCereal: HandGrabbable {
             float magnitude = col.relativeVelocity.magnitude;
             // Volume rises linearly with speed, e.g. speed 5 gives 5 * 0.16 + 0.2 = 1.0, and speed
             // 2 gives 0.52.
-            float num = (magnitude * 0.16f + 0.2f);
+            float hitVolume = (magnitude * 0.16f + 0.2f);
             switch (col.gameObject.tag)
             {
                 case "carpet":
@@ -200,7 +200,7 @@ public class InteractableUFOCereal: HandGrabbable {
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
                 case "wall":
@@ -210,7 +210,7 @@ public class InteractableUFOCereal: HandGrabbable {
                             myAudioSource.minDistance = wallHitSoundMinDistance;
                             myAudioSource.maxDistance = wallHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, num, false);
+                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, hitVolume, false);
                         break;
                     }
                 // Any untagged or other surface uses the floor sound settings.
@@ -221,7 +221,7 @@ public class InteractableUFOCereal: HandGrabbable {
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
             }

@@ -50,7 +50,7 @@ public class KidWizardGrabbable : HandGrabbable
         {
             float magnitude = col.relativeVelocity.magnitude;
             // Same volume curve as the other grabbables: speed 5 gives 1.0.
-            float num = (magnitude * 0.16f + 0.2f);
+            float hitVolume = (magnitude * 0.16f + 0.2f);
             switch (col.gameObject.tag)
             {
                 case "carpet":
@@ -60,7 +60,7 @@ public class KidWizardGrabbable : HandGrabbable
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
                 case "wall":
@@ -70,7 +70,7 @@ public class KidWizardGrabbable : HandGrabbable
                             myAudioSource.minDistance = wallHitSoundMinDistance;
                             myAudioSource.maxDistance = wallHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, num, false);
+                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, hitVolume, false);
                         break;
                     }
                 default:
@@ -80,7 +80,7 @@ public class KidWizardGrabbable : HandGrabbable
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
             }

@@ -35,7 +35,7 @@ public class NecronomiconGrabbable : HandGrabbable
         {
             float magnitude = col.relativeVelocity.magnitude;
             // Speed 5 gives volume 5 * 0.16 + 0.2 = 1.0.
-            float num = (magnitude * 0.16f + 0.2f);
+            float hitVolume = (magnitude * 0.16f + 0.2f);
             switch (col.gameObject.tag)
             {
                 case "carpet":
@@ -45,7 +45,7 @@ public class NecronomiconGrabbable : HandGrabbable
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
                 case "wall":
@@ -55,7 +55,7 @@ public class NecronomiconGrabbable : HandGrabbable
                             myAudioSource.minDistance = wallHitSoundMinDistance;
                             myAudioSource.maxDistance = wallHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, num, false);
+                        PlayRandomAudio(wallHitAudioClips, wallHitMixerGroup, hitVolume, false);
                         break;
                     }
                 default:
@@ -65,7 +65,7 @@ public class NecronomiconGrabbable : HandGrabbable
                             myAudioSource.minDistance = floorHitSoundMinDistance;
                             myAudioSource.maxDistance = floorHitSoundMaxDistance;
                         }
-                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, num, false);
+                        PlayRandomAudio(floorHitAudioClips, floorHitMixerGroup, hitVolume, false);
                         break;
                     }
             }

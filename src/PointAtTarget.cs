@@ -6,13 +6,13 @@ public class PointAtTarget : MonoBehaviour {
 	void Update () {
 		// activeSelf ignores a target whose parent is inactive.
 		if(LookAtTarget != null && LookAtTarget.gameObject.activeSelf){
-			Vector3 vector = LookAtTarget.position - this.transform.position;
+			Vector3 toTarget = LookAtTarget.position - this.transform.position;
 			// Rotation is skipped when the offset is not finite.
-			if(float.IsNaN(vector.magnitude) ||  float.IsPositiveInfinity(vector.magnitude) || float.IsNegativeInfinity(vector.magnitude))
+			if(float.IsNaN(toTarget.magnitude) ||  float.IsPositiveInfinity(toTarget.magnitude) || float.IsNegativeInfinity(toTarget.magnitude))
 			{
 				return;
 			}
-			this.transform.rotation =Quaternion.LookRotation(vector);
+			this.transform.rotation =Quaternion.LookRotation(toTarget);
 		}
 	}
 }

@@ -18,29 +18,29 @@ public class ShootThrough : MonoBehaviour
 	public void Fire()
 	{
 		// Red markers show forward hits within 100 units, one marker per hit.
-		RaycastHit[] array = Physics.RaycastAll(base.transform.position, base.transform.forward, 100f);
-		System.Array.Sort(array, (a, b) => a.distance.CompareTo(b.distance));
-		for (int i = 0; i < array.Length; i++)
+		RaycastHit[] hits = Physics.RaycastAll(base.transform.position, base.transform.forward, 100f);
+		System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+		for (int i = 0; i < hits.Length; i++)
 		{
 			if (i > 0)
 			{
-				Debug.DrawLine(array[i - 1].point, array[i].point, Color.red);
+				Debug.DrawLine(hits[i - 1].point, hits[i].point, Color.red);
 			}
-			cardsRed[i].transform.position = array[i].point;
+			cardsRed[i].transform.position = hits[i].point;
 			cardsRed[i].SetActive(true);
-			lastHit = array[i].point;
+			lastHit = hits[i].point;
 		}
 		// Subtracting a negative offset puts the reverse cast's start 2 units beyond the last hit.
 		Vector3 position = lastHit - base.transform.forward * -2f;
 		cardblack.transform.position = position;
-		RaycastHit[] array2 = Physics.RaycastAll(position, -base.transform.forward, 100f);
-		for (int j = 0; j < array2.Length; j++)
+		RaycastHit[] backHits = Physics.RaycastAll(position, -base.transform.forward, 100f);
+		for (int j = 0; j < backHits.Length; j++)
 		{
 			if (j > 0)
 			{
-				Debug.DrawLine(array2[j - 1].point, array2[j].point, Color.green);
+				Debug.DrawLine(backHits[j - 1].point, backHits[j].point, Color.green);
 			}
-			cardsGreen[j].transform.position = array2[j].point;
+			cardsGreen[j].transform.position = backHits[j].point;
 			cardsGreen[j].SetActive(true);
 		}
 	}

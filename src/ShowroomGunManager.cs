@@ -40,15 +40,15 @@ public class ShowroomGunManager : MonoBehaviour
 		{
 			// One slot, pre-filled with the invalid index, so an empty result is still read as "no
 			// puck".
-			uint[] array = new uint[]
+			uint[] indices = new uint[]
 			{
 				uint.MaxValue
 			};
-			system.GetSortedTrackedDeviceIndicesOfClass(ETrackedDeviceClass.GenericTracker, array, 0U);
-			uint num = array[0];
-			if (num != uint.MaxValue)
+			system.GetSortedTrackedDeviceIndicesOfClass(ETrackedDeviceClass.GenericTracker, indices, 0U);
+			uint puckIndex = indices[0];
+			if (puckIndex != uint.MaxValue)
 			{
-				return num;
+				return puckIndex;
 			}
 		}
 		return uint.MaxValue;

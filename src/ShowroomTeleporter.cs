@@ -51,8 +51,8 @@ public class ShowroomTeleporter : MonoBehaviour
 		{
 			if (raycastHit.transform.tag == "exit")
 			{
-				ShowroomTeleportHotspot component = raycastHit.collider.gameObject.GetComponent<ShowroomTeleportHotspot>();
-				if (component == null)
+				ShowroomTeleportHotspot hotspot = raycastHit.collider.gameObject.GetComponent<ShowroomTeleportHotspot>();
+				if (hotspot == null)
 				{
 					if (this.lastFocusedHotspot != null)
 					{
@@ -65,33 +65,33 @@ public class ShowroomTeleporter : MonoBehaviour
 				// not every frame.
 				if (this.lastFocusedHotspot != null)
 				{
-					if (this.lastFocusedHotspot != component)
+					if (this.lastFocusedHotspot != hotspot)
 					{
 						this.lastFocusedHotspot._OnBlur();
 						this.lastFocusedHotspot = null;
 					}
 				}
-				if (component != this.lastFocusedHotspot)
+				if (hotspot != this.lastFocusedHotspot)
 				{
-					component._OnFocus();
+					hotspot._OnFocus();
 				}
-				this.lastFocusedHotspot = component;
+				this.lastFocusedHotspot = hotspot;
 				if (device.GetHairTriggerDown())
 				{
-					if (component.isEnabled)
+					if (hotspot.isEnabled)
 					{
-						if (component.destination != null)
+						if (hotspot.destination != null)
 						{
 							// The destination is read before _OnTriggered changes currentRoom, so
 							// the move uses the room the player is leaving.
-							cameraRig.position = component.destination.position;
+							cameraRig.position = hotspot.destination.position;
 						}
 						else
 						{
-							cameraRig.position = component.gameObject.transform.position;
+							cameraRig.position = hotspot.gameObject.transform.position;
 						}
 					}
-					if (component.isEnabled)
+					if (hotspot.isEnabled)
 					{
 						if (ShowroomTeleportHotspot.currentHotspot != null)
 						{
@@ -100,23 +100,23 @@ public class ShowroomTeleporter : MonoBehaviour
 							ShowroomTeleportHotspot.currentHotspot.gameObject.SetActive(true);
 							ShowroomTeleportHotspot.currentHotspot._OnExit();
 						}
-						if (component.destination != null)
+						if (hotspot.destination != null)
 						{
-							component.destination.gameObject.SetActive(false);
+							hotspot.destination.gameObject.SetActive(false);
 						}
-						ShowroomTeleportHotspot component2 = (component.destination != null) ? component.destination.GetComponent<ShowroomTeleportHotspot>() : null;
-						if (component2 != null)
+						ShowroomTeleportHotspot destinationHotspot = (hotspot.destination != null) ? hotspot.destination.GetComponent<ShowroomTeleportHotspot>() : null;
+						if (destinationHotspot != null)
 						{
-							ShowroomTeleportHotspot.currentHotspot = component2;
+							ShowroomTeleportHotspot.currentHotspot = destinationHotspot;
 						}
 						else
 						{
-							ShowroomTeleportHotspot.currentHotspot = component;
+							ShowroomTeleportHotspot.currentHotspot = hotspot;
 						}
 					}
 					// Runs even when the hotspot is disabled for this room, so subclass actions
 					// and the room switch still happen.
-					component._OnTriggered();
+					hotspot._OnTriggered();
 				}
 			}
 		}

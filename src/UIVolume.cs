@@ -32,21 +32,21 @@ public class UIVolume : MonoBehaviour
 		{
 			// Bar count comes from the shared volume. For example, 10 bars at 0.55 gives 5 green
 			// bars.
-			int num = (int)((float)volumeBars.Length * DuckSeasonManager.instance.masterVolume);
-			num = Mathf.Clamp(num, 0, volumeBars.Length);
-			SetVolume(num);
+			int greenBars = (int)(volumeBars.Length * DuckSeasonManager.instance.masterVolume);
+			greenBars = Mathf.Clamp(greenBars, 0, volumeBars.Length);
+			SetVolume(greenBars);
 		}
 	}
 
 	public void AddVolume()
 	{
 		SetVolume(currentVolume + 1);
-		DuckSeasonManager.instance.masterVolume = (float)currentVolume / (float)volumeBars.Length;
+		DuckSeasonManager.instance.masterVolume = (float)currentVolume / volumeBars.Length;
 	}
 
 	public void RemoveVolume()
 	{
 		SetVolume(currentVolume - 1);
-		DuckSeasonManager.instance.masterVolume = (float)currentVolume / (float)volumeBars.Length;
+		DuckSeasonManager.instance.masterVolume = (float)currentVolume / volumeBars.Length;
 	}
 }

@@ -14,8 +14,8 @@ public class WanderingDuck : MonoBehaviour
 	public void MakeQuackAudio()
 	{
 		// The integer Random.Range excludes the upper bound, so any clip can play.
-		int num = UnityEngine.Random.Range(0, quackClips.Length);
-		audio.clip = quackClips[num];
+		int clipIndex = UnityEngine.Random.Range(0, quackClips.Length);
+		audio.clip = quackClips[clipIndex];
 		audio.Play();
 	}
 }
