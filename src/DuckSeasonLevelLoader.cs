@@ -433,7 +433,7 @@ public class DuckSeasonLevelLoader : MonoBehaviour
 		// least image + 1 entries, which is 10 entries at the cap.
 		for (int a = 0; a <= image; a++)
 		{
-			if((bool)canvasInfo &&(bool)canvasInfo.sliderDucks[a])
+			if(canvasInfo && canvasInfo.sliderDucks[a])
 			{
 
 					canvasInfo.sliderDucks[a].enabled = true;

@@ -352,7 +352,7 @@ public class FPS_PlayerInput : MonoBehaviour
 		if (isLR_Player)
 		{
 			LightgunFPS lightgunFPS = FindObjectOfType<LightgunFPS>();
-			if ((bool)lightgunFPS)
+			if (lightgunFPS)
 			{
 				trailerRends = lightgunFPS.gunTrailerRends;
 			}
@@ -617,17 +617,17 @@ public class FPS_PlayerInput : MonoBehaviour
 		if (!isGlobe)
 		{
 			handGrabber.targetRigidbody.isKinematic = false;
-			if ((bool)handGrabber.grabbable.secondaryBody)
+			if (handGrabber.grabbable.secondaryBody)
 			{
 				handGrabber.grabbable.secondaryBody.isKinematic = false;
 				handGrabber.grabbable.secondaryBody.useGravity = false;
 			}
 			grabberBody = handGrabber.GetComponent<Rigidbody>();
 			savedRotation = grabberBody.transform.rotation;
-			Rigidbody component = handGrabber.grabbable.GetComponent<Rigidbody>();
+			Rigidbody grabbedBody = handGrabber.grabbable.GetComponent<Rigidbody>();
 			grabberBody.isKinematic = false;
 			grabberBody.angularDrag = 1f;
-			component.useGravity = false;
+			grabbedBody.useGravity = false;
 			lrPlayerControl.leftParentFollow.enabled = false;
 			lrPlayerControl.rightParentFollow.enabled = false;
 			grabParent.transform.position = centerScreen.position;
@@ -681,15 +681,15 @@ public class FPS_PlayerInput : MonoBehaviour
 		{
 			grabParent.transform.position = grab.position;
 			handGrabber.targetRigidbody.isKinematic = true;
-			if ((bool)handGrabber.grabbable.secondaryBody)
+			if (handGrabber.grabbable.secondaryBody)
 			{
 				handGrabber.grabbable.secondaryBody.isKinematic = false;
 				handGrabber.grabbable.secondaryBody.useGravity = true;
 			}
-			Rigidbody component = handGrabber.grabbable.GetComponent<Rigidbody>();
+			Rigidbody grabbedBody = handGrabber.grabbable.GetComponent<Rigidbody>();
 			grabberBody.angularDrag = 0.05f;
 			grabberBody.isKinematic = true;
-			component.useGravity = true;
+			grabbedBody.useGravity = true;
 			grabberBody.angularVelocity = Vector3.zero;
 			// handGrabbable is the one stored on the last Grab press.
 			if (handGrabbable.grabType == BaseGrabbable.GrabTypes.MAGAZINE)
@@ -698,7 +698,7 @@ public class FPS_PlayerInput : MonoBehaviour
 			}
 			grabberBody.transform.rotation = savedRotation;
 			grabberBody.transform.localPosition = Vector3.zero;
-			component.transform.position = grab.position;
+			grabbedBody.transform.position = grab.position;
 			lrPlayerControl.leftParentFollow.enabled = true;
 			if (lrPlayerControl.sceneType != LR_PlayerControl.SceneType.TINY)
 			{
@@ -948,9 +948,9 @@ public class FPS_PlayerInput : MonoBehaviour
 					waitingForReload = true;
 				}
 			}
-			if (player.GetButtonDown("Use") && triggerState == TriggerState.SKIP && (bool)skipButton)
+			if (player.GetButtonDown("Use") && triggerState == TriggerState.SKIP && skipButton)
 			{
-				if ((bool)skipAnim)
+				if (skipAnim)
 				{
 					skipAnim.Play();
 				}
@@ -1083,7 +1083,7 @@ public class FPS_PlayerInput : MonoBehaviour
 			{
 				Cursor.visible = false;
 				Cursor.lockState = CursorLockMode.Locked;
-				if ((bool)lightgunGrabbable)
+				if (lightgunGrabbable)
 				{
 					lightgunGrabbable.FireLightGun();
 				}
@@ -1091,7 +1091,7 @@ public class FPS_PlayerInput : MonoBehaviour
 		}
 		if (player.GetButtonUp("Fire"))
 		{
-			if ((bool)lightgunGrabbable)
+			if (lightgunGrabbable)
 			{
 				lightgunGrabbable.ReleaseTrigger();
 			}
@@ -1211,7 +1211,7 @@ public class FPS_PlayerInput : MonoBehaviour
 				}
 				break;
 			case TriggerState.SKIP:
-				if ((bool)skipButton)
+				if (skipButton)
 				{
 					// Returning here skips the rest of Update for this frame, including Grab and
 					// inspect handling.
@@ -1219,7 +1219,7 @@ public class FPS_PlayerInput : MonoBehaviour
 					{
 						return;
 					}
-					if ((bool)skipAnim)
+					if (skipAnim)
 					{
 						skipAnim.Play();
 					}
@@ -1279,9 +1279,9 @@ public class FPS_PlayerInput : MonoBehaviour
 				lrPlayerControl.StopAimingLightgun();
 				lrPlayerControl.ZoomCamera(aiming: false);
 			}
-			if (triggerState == TriggerState.SKIP && (bool)skipButton)
+			if (triggerState == TriggerState.SKIP && skipButton)
 			{
-				if ((bool)skipAnim)
+				if (skipAnim)
 				{
 					skipAnim.Play();
 				}
@@ -1290,7 +1290,7 @@ public class FPS_PlayerInput : MonoBehaviour
 			if (handGrabber.grabbable != null)
 			{
 				handGrabbable = handGrabber.targetRigidbody.gameObject.GetComponent<HandGrabbable>();
-				if ((bool)handGrabbable)
+				if (handGrabbable)
 				{
 					switch (handGrabbable.grabType)
 					{
@@ -1391,9 +1391,9 @@ public class FPS_PlayerInput : MonoBehaviour
 						break;
 					case BaseGrabbable.GrabTypes.YAKBAK:
 					{
-						YakBakGrabbable component = handGrabber.targetRigidbody.gameObject.GetComponent<YakBakGrabbable>();
+						YakBakGrabbable yakBak = handGrabber.targetRigidbody.gameObject.GetComponent<YakBakGrabbable>();
 						lrPlayerControl.startedYakRecord = false;
-						component.hasAClip = false;
+						yakBak.hasAClip = false;
 						print("Cleared YakBack clip");
 						break;
 					}
@@ -1402,7 +1402,7 @@ public class FPS_PlayerInput : MonoBehaviour
 						handGrabbable.gameObject.layer = 28;
 						break;
 					case BaseGrabbable.GrabTypes.GLOBE:
-						if ((bool)globeAudio)
+						if (globeAudio)
 						{
 							globeAudio.volume = 0f;
 							globeAudio.Stop();
@@ -1517,11 +1517,11 @@ public class FPS_PlayerInput : MonoBehaviour
 				}
 				if (handGrabbable.grabType == BaseGrabbable.GrabTypes.GLOBE)
 				{
-					if ((bool)grabberBody)
+					if (grabberBody)
 					{
 						grabberBody.angularVelocity = Vector3.zero;
 					}
-					if ((bool)globeAudio)
+					if (globeAudio)
 					{
 						globeAudio.Stop();
 					}
@@ -1596,11 +1596,11 @@ public class FPS_PlayerInput : MonoBehaviour
 				}
 				if (handGrabbable.grabType == BaseGrabbable.GrabTypes.GLOBE)
 				{
-					if ((bool)grabberBody)
+					if (grabberBody)
 					{
 						grabberBody.angularVelocity = Vector3.zero;
 					}
-					if ((bool)globeAudio)
+					if (globeAudio)
 					{
 						globeAudio.Stop();
 					}
@@ -1684,8 +1684,8 @@ public class FPS_PlayerInput : MonoBehaviour
 		Vector3 velocity = playerMover.GetComponent<Rigidbody>().velocity;
 		if (Vector3.Distance(velocity, Vector3.zero) > 0.1f)
 		{
-			int num = UnityEngine.Random.Range(0, walkClips.Length);
-			walkAudio.clip = walkClips[num];
+			int clipIndex = UnityEngine.Random.Range(0, walkClips.Length);
+			walkAudio.clip = walkClips[clipIndex];
 			walkAudio.Play();
 		}
 		yield return new WaitForSeconds(0.5f);
@@ -1854,15 +1854,15 @@ public class FPS_PlayerInput : MonoBehaviour
 				rotationXMouse = player.GetAxis("AimHorizontalMouse") * 0.01f;
 				rotationYMouse = player.GetAxis("AimVerticalMouse") * 0.01f;
 				grabberBody.AddTorque(new Vector3(0f - rotationYMouse, 0f - rotationXMouse, 0f));
-				if ((bool)globeAudio)
+				if (globeAudio)
 				{
-					float num = Mathf.Abs(grabberBody.angularVelocity.y);
+					float spin = Mathf.Abs(grabberBody.angularVelocity.y);
 					// Spin speed of 0..5 rad/s maps to 0..1. At 2.5 rad/s t is 0.5, giving volume
 					// 0.25 and pitch 0.875. Faster spins give t above 1, which Mathf.Lerp clamps,
 					// so volume stays at most 0.5 and pitch at most 1.
-					float num2 = remap(num, 0f, 5f, 0f, 1f);
-					globeAudio.volume = Mathf.Lerp(0f, 0.5f, num2);
-					globeAudio.pitch = Mathf.Lerp(0.75f, 1f, num2);
+					float spinAmount = remap(spin, 0f, 5f, 0f, 1f);
+					globeAudio.volume = Mathf.Lerp(0f, 0.5f, spinAmount);
+					globeAudio.pitch = Mathf.Lerp(0.75f, 1f, spinAmount);
 				}
 			}
 			else
@@ -1877,12 +1877,12 @@ public class FPS_PlayerInput : MonoBehaviour
 				{
 					grabberBody.AddTorque(new Vector3(0f - rotationYJoy, 0f - rotationXJoy, 0f));
 				}
-				if ((bool)globeAudio)
+				if (globeAudio)
 				{
-					float num3 = Mathf.Abs(grabberBody.angularVelocity.y);
-					float num4 = remap(num3, 0f, 5f, 0f, 1f);
-					globeAudio.volume = Mathf.Lerp(0f, 0.5f, num4);
-					globeAudio.pitch = Mathf.Lerp(0.75f, 1f, num4);
+					float spin = Mathf.Abs(grabberBody.angularVelocity.y);
+					float spinAmount = remap(spin, 0f, 5f, 0f, 1f);
+					globeAudio.volume = Mathf.Lerp(0f, 0.5f, spinAmount);
+					globeAudio.pitch = Mathf.Lerp(0.75f, 1f, spinAmount);
 				}
 			}
 			break;
@@ -1897,7 +1897,7 @@ public class FPS_PlayerInput : MonoBehaviour
 				grabberBody.AddTorque(new Vector3(0f - rotationYMouse, 0f - rotationXMouse, 0f));
 				grabberBody.velocity = Vector3.zero;
 				grabberBody.transform.localPosition = Vector3.zero;
-				if ((bool)handGrabber.grabbable.secondaryBody)
+				if (handGrabber.grabbable.secondaryBody)
 				{
 					handGrabber.grabbable.secondaryBody.velocity = Vector3.zero;
 				}
@@ -1916,7 +1916,7 @@ public class FPS_PlayerInput : MonoBehaviour
 				}
 				// The gamepad branch clears velocity but does not reset the local position.
 				grabberBody.velocity = Vector3.zero;
-				if ((bool)handGrabber.grabbable.secondaryBody)
+				if (handGrabber.grabbable.secondaryBody)
 				{
 					handGrabber.grabbable.secondaryBody.velocity = Vector3.zero;
 				}
@@ -2055,11 +2055,11 @@ public class FPS_PlayerInput : MonoBehaviour
 		// 114.59156 is 2 * 180 / pi: atan gives the half angle in radians, and this turns it into
 		// the full angle in degrees. For a 60 degree pitch q.x / q.w is tan(30°) ≈ 0.577, atan
 		// gives 0.5236 and the result is 60.
-		float num = 114.59156f * Mathf.Atan(q.x);
-		num = Mathf.Clamp(num, MinimumX, MaximumX);
-		// Math.PI / 360 undoes the step above, going from degrees back to a half-angle in radians,
+		float angleX = 114.59156f * Mathf.Atan(q.x);
+		angleX = Mathf.Clamp(angleX, MinimumX, MaximumX);
+		// PI / 360 undoes the step above, going from degrees back to a half-angle in radians,
 		// so a clamped 90 becomes tan(45°) = 1.
-		q.x = Mathf.Tan((float)Math.PI / 360f * num);
+		q.x = Mathf.Tan(Mathf.PI / 360f * angleX);
 		return q;
 	}
 
