@@ -72,12 +72,11 @@ public class AudioGlitchTesting : MonoBehaviour
         float time = 0f;
         for (; ; )
         {
-            HandGrabbable[] array = this.handGrabbables;
-            if (array.Length == 0)
+            if (this.handGrabbables.Length == 0)
             {
                 yield return null;
             }
-            foreach (HandGrabbable grabbable in array)
+            foreach (HandGrabbable grabbable in this.handGrabbables)
             {
                 HandGrabber grabber = this.grabbers[this.grabbersIndex];
                 yield return null;
