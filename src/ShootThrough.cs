@@ -34,6 +34,7 @@ public class ShootThrough : MonoBehaviour
 		Vector3 position = lastHit - base.transform.forward * -2f;
 		cardblack.transform.position = position;
 		RaycastHit[] backHits = Physics.RaycastAll(position, -base.transform.forward, 100f);
+		System.Array.Sort(backHits, (a, b) => a.distance.CompareTo(b.distance));
 		for (int j = 0; j < backHits.Length; j++)
 		{
 			if (j > 0)
