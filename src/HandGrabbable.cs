@@ -192,11 +192,6 @@ public class HandGrabbable : BaseGrabbable {
                 }
                 
                 PlayRandomAudio(grabbedAudioClips, grabbedSoundMixerGroup);
-
-                if (returnHomeCoroutine != null) {
-                    StopCoroutine(returnHomeCoroutine);
-                    returnHomeCoroutine = null;
-                }
             }
             break;
         }
