@@ -981,12 +981,8 @@ public class MasterGameModeControl : MonoBehaviour
                 }
 
             print("Fat round over!" + fatDucksInTheWild + "fat ducks in the wild " + minFatDucks);
-            CheckFatDuckTotal();
         }
-        else
-        {
-            CheckFatDuckTotal();
-        }
+        CheckFatDuckTotal();
 
         fatIsRunning = false;
     }
