@@ -347,7 +347,7 @@ public class NPC_Control_RealWorldBossDog : MonoBehaviour
         }
 
         //If already dieing, don't change states
-        if (oldState == DogStates.LUNGING && newState == DogStates.DIEING) return oldState;
+        if (oldState == DogStates.DIEING) return oldState;
         if (newState == DogStates.LUNGING && oldState == DogStates.DIEING) return oldState;
         switch (newState)
         {

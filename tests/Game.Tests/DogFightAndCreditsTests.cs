@@ -176,6 +176,7 @@ public class DogFightAndCreditsTests : World
         Assert.Equal(10f, director.dogHealth);
         Shoot();
         Assert.Equal(PuppetMaster.State.Dead, Animated(director).parent.GetComponentInChildren<PuppetMaster>().state);
+        Assert.True(Animated(director).GetComponent<Animator>().GetBool("Killed"));
         EngineHost.Run(20f);
         Assert.Equal("Cinematic_Ending_Canon", loader.loadNext);
         AssertNoScriptErrors();
