@@ -672,7 +672,10 @@ public class BaseGrabber : MonoBehaviour {
             targetGrabbable.transform.SetParent (playerLeftHand);
         } else {
             targetRigidbody.interpolation = RigidbodyInterpolation.Interpolate;
-            targetGrabbable.transform.SetParent (grabbablesParent);
+            // CRANK objects were never reparented on grab, so they stay where they are.
+            if (targetGrabbable.grabType != BaseGrabbable.GrabTypes.CRANK) {
+                targetGrabbable.transform.SetParent (grabbablesParent);
+            }
             if (inspect == false)
             {
                 SwapLayers(targetGrabbable, false, inspect);

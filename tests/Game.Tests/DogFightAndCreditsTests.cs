@@ -398,6 +398,7 @@ public class DogFightAndCreditsTests : World
         HandGrabbable handle = Handle<HandGrabbable>("CrankHandle", BaseGrabbable.GrabTypes.CRANK, false);
         handle.cranks = cranks;
         handle.transform.position = crankAt;
+        handle.transform.SetParent(machine.transform, true);
         handle.gameObject.SetActive(true);
         lever = Handle<LeverGrabbable>("Lever", BaseGrabbable.GrabTypes.LEVER, false);
         lever.transform.position = leverAt;
@@ -431,6 +432,11 @@ public class DogFightAndCreditsTests : World
         Assert.True(cranks.isCutscenePlaying);
         Assert.Equal(Cutscene.CutsceneState.Playing, cranks.cutscene.State);
         Assert.InRange(lever.creditsTransform.position.y, 0.1f, 3f);
+
+        Hold("Grab", false, 0.1f);
+        Hold("Grab", true, 0.1f);
+        Hold("Grab", false, 0.5f);
+        Assert.NotNull(cranks.transform.Find("CrankHandle"));
         AssertNoScriptErrors();
     }
 
