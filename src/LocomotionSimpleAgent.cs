@@ -42,6 +42,11 @@ using RootMotion.FinalIK;
 
             bool shouldMove = velocity.magnitude > 0.5f && agent.remainingDistance > agent.radius;
 
+            // Update animation parameters
+            anim.SetBool("move", shouldMove);
+            anim.SetFloat("velx", velocity.x);
+            anim.SetFloat("vely", velocity.y);
+
             // Pull agent towards character
             agent.nextPosition = transform.position + 0.9f * worldDeltaPosition;
 

@@ -884,4 +884,18 @@ public class SecretsShowroomAndRigTests : World
         EngineHost.Run(0.1f);
         Assert.Equal(original, go.GetComponent<Rigidbody>().maxDepenetrationVelocity);
     }
+
+    [Fact]
+    public void AnAgentWalkingToItsDestinationTellsTheAnimatorToMoveForward()
+    {
+        GameObject walker = Inactive("Walker", typeof(UnityEngine.AI.NavMeshAgent), typeof(Animator), typeof(LocomotionSimpleAgent));
+        walker.SetActive(true);
+        walker.GetComponent<UnityEngine.AI.NavMeshAgent>().destination = new Vector3(0f, 0f, 10f);
+        EngineHost.Run(0.5f);
+        Animator animator = walker.GetComponent<Animator>();
+        Assert.True(animator.GetBool("move"));
+        Assert.True(animator.GetFloat("vely") > 0.5f);
+        Assert.Equal(0f, animator.GetFloat("velx"), 3);
+        AssertNoScriptErrors();
+    }
 }
