@@ -348,7 +348,6 @@ public class NPC_Control_RealWorldBossDog : MonoBehaviour
 
         //If already dieing, don't change states
         if (oldState == DogStates.DIEING) return oldState;
-        if (newState == DogStates.LUNGING && oldState == DogStates.DIEING) return oldState;
         switch (newState)
         {
             case DogStates.NONE:
